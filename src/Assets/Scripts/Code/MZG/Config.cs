@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public static class Config
+{
+    public static float width = 128f;
+
+    public static float height = 128f;
+
+    public static string lockBoxPath = "tile/box/lockBox";
+
+    public static string normalBoxPath = "tile/box/Box";
+
+    public static Vector3 getPosByIndex(int index, int row, int col)
+    {
+        int num = index / col;
+        int num2 = index % col;
+        return new Vector3((float)num2 * width, -(float)num * height, 0f);
+    }
+}
