@@ -15,7 +15,7 @@ using Encode;
 using LitJson;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 
 

@@ -9,7 +9,7 @@ public class AppGlobal
     /// <summary>
     /// 资源文件夹在服务器的路径
     /// </summary>
-    public static readonly string MAIN_RES_IP = "http://encr.example/main/";
+    public static readonly string MAIN_RES_IP = System.Environment.GetEnvironmentVariable("MAIN_RES_IP") ?? "http://encr.example/main/";
 
     public static readonly string MAIN_SERVER_IP = MAIN_RES_IP + "CrBack/";
 

@@ -28,7 +28,7 @@ public class Talk : MonoBehaviour
         rightTween.Pause();
     }
 
-    public void startTk(List<TalkContentModel> tk, mHandle tag)
+    public void startTk(List<TalkContentModel> tk, mHandle tag = null)
     {
         canNext = true;
         if (tk == null)

@@ -9,7 +9,7 @@ public class AssistantItemInfo {
     public int grade;
     public string path;
     public danTiaodelegate openDanTiaoEvt;
-    public ResultEvent openRiChange;
+    public HttpUtil.ResultEvent openRiChange;
     public bool isEvent;
     public int special = 0;
     public int talkId = 0;

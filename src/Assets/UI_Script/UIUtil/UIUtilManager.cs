@@ -186,7 +186,7 @@ public class UIUtilManager : MonoBehaviour
         JhSDKUtils.exit();
     }
     #region 设置gameObject的方法
-    public void setActiveForAnim(GameObject gm, bool b, float delay = 0, bool isAudio = true, bool animPingBi = true )
+    public void setActiveForAnim(GameObject gm, bool b = true, float delay = 0, bool isAudio = true, bool animPingBi = true )
     {
         StartCoroutine(WaitAndPrint(delay, gm, b, isAudio, animPingBi));
     }

@@ -9,7 +9,7 @@ public class DialogisOK : MonoBehaviour {
 	public delegate void DialogDelegate();
 	public event DialogDelegate digClick;
     public event DialogDelegate cenClick;
-	 public void openDialog(string stitle,string bt1name,string bt2name,DialogDelegate result,DialogDelegate cenClick=null)
+	 public void openDialog(string stitle,string bt1name,string bt2name="取消",DialogDelegate result=null,DialogDelegate cenClick=null)
     {
 		 UM.setActiveForAnim(gameObject,true,0,true,true);
 		titleTxt.text=stitle;

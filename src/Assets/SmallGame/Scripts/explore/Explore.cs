@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 public class Explore : MonoBehaviour
 {
-    private const string EXPLORE_CODE_KEY = "YOUR_EXPLORE_CODE_KEY";
+    private const string EXPLORE_CODE_KEY = "EXPLORE_KEY_16CH";
 
     /// <summary>
     /// 功能界面

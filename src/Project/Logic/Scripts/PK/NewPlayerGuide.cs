@@ -1698,7 +1698,7 @@ public class NewPlayerGuide: MonoBehaviour {
         });
     }
 
-    public void clearClick(UnityAction ea, bool destroy = true) {
+    public void clearClick(UnityAction ea = null, bool destroy = true) {
         if (tempButton != null && destroy) {
             Destroy(tempButton.gameObject);
             tempButton = null;
