@@ -41,7 +41,7 @@ public static class Player
                     Engine.Step(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
                     return true;
                 case "show":
-                    Show(parts[1]);
+                    Console.Write(Texts(parts[1]));
                     return true;
                 case "type":
                     Find(parts[1]).GetComponent<InputField>().text = parts.Length > 2 ? parts[2] : "";
@@ -92,19 +92,21 @@ public static class Player
         m.Invoke(c, values);
     }
 
-    /// <summary>Prints the texts that the player sees under a path: each active Text with its path.</summary>
-    static void Show(string path)
+    /// <summary>The texts that the player sees under a path: each active Text with its path, one a line.</summary>
+    public static string Texts(string path)
     {
         string[] parts = path.Split(new[] { '/' }, 2);
         GameObject root = Engine.Roots.FirstOrDefault(r => r.name == parts[0]);
         Transform start = root == null ? null : parts.Length == 1 ? root.transform : Engine.FindExisting(root.transform, parts[1]);
-        if (start == null || !start.gameObject.activeInHierarchy) { Console.WriteLine(path + ": not shown"); return; }
+        if (start == null || !start.gameObject.activeInHierarchy) return path + ": not shown\n";
+        string shown = "";
         foreach (Text t in start.GetComponentsInChildren<Text>())
         {
             if (t.text.Length == 0) continue;
             string p = t.name;
             for (Transform x = t.transform.parent; x != null && x != start.parent; x = x.parent) p = x.name + "/" + p;
-            Console.WriteLine(p + ": " + t.text);
+            shown += p + ": " + t.text + "\n";
         }
+        return shown;
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -15,24 +17,34 @@ namespace Game.Tests
     {
         static bool started;
 
+        /// <summary>Starts a game server stand-in (its own process) on a free port with a data folder; gives its address.</summary>
+        public static string Serve(string data)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Process server = Process.Start(new ProcessStartInfo("dotnet") { ArgumentList = { typeof(Program).Assembly.Location, port.ToString(), data }, RedirectStandardOutput = true });
+            server.OutputDataReceived += (s, e) => { };
+            server.BeginOutputReadLine();
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => server.Kill();
+            for (int i = 0; i < 100 && !Listening(port); i++) Thread.Sleep(50);
+            return "http://127.0.0.1:" + port + "/";
+        }
+
+        /// <summary>The player's start: the loading scene, its notice on the main scene's login.</summary>
         public static void Start()
         {
             if (!started)
             {
                 started = true;
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                string data = Path.Combine(Root(), "stubs", "GameServer", "data");
-                new Thread(() => Program.Main(new[] { port.ToString(), data })) { IsBackground = true }.Start();
-                for (int i = 0; i < 100 && !Listening(port); i++) Thread.Sleep(50);
-                Environment.SetEnvironmentVariable("MAIN_RES_IP", "http://127.0.0.1:" + port + "/main/");
+                Environment.SetEnvironmentVariable("MAIN_RES_IP", Serve(Path.Combine(Root(), "stubs", "GameServer", "data")) + "main/");
                 Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "jhgame-tests-" + Guid.NewGuid().ToString("N"));
                 Scenes.Register();
             }
             Engine.LoadSceneNow("loading");
-            Engine.Step(2f);
+            for (int i = 0; i < 20 && !Engine.Roots.Any(r => r.name == "Window" && Engine.FindExisting(r.transform, "login/GongGao(Clone)") != null); i++)
+                Engine.Step(0.5f);
         }
 
         static bool Listening(int port)
@@ -41,7 +53,16 @@ namespace Game.Tests
             catch (SocketException) { return false; }
         }
 
-        static string Root()
+        /// <summary>The start, then the notice closed, the first server chosen and the test player logged in.</summary>
+        public static void Login()
+        {
+            Start();
+            Type("click Window/login/GongGao(Clone) GongGao.DestoryGm",
+                "type Window/login/uname tester", "type Window/login/pwd 123456",
+                "click Window/login Login.LoginGo", "wait 1");
+        }
+
+        public static string Root()
         {
             DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
             while (!File.Exists(Path.Combine(d.FullName, "Assembly-CSharp.csproj"))) d = d.Parent;
@@ -54,9 +75,10 @@ namespace Game.Tests
             foreach (string line in lines) global::Player.Run(line);
         }
 
-        public static string Text(string path)
+        /// <summary>The texts shown under a path, one "path: text" a line.</summary>
+        public static string Shown(string path)
         {
-            return GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+            return global::Player.Texts(path);
         }
     }
 }

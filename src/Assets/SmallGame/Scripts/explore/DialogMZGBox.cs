@@ -19,6 +19,14 @@ public class DialogMZGBox : MonoBehaviour
     private Transform rightTf;
     private bool canNext = true;
 
+    private void Awake()
+    {
+        if (talks == null)
+        {
+            gameObject.SetActive(false);
+        }
+    }
+
     /// <summary>
     /// 开始对话,left为玩家一方(isLeft),right为对方
     /// </summary>

@@ -10,6 +10,14 @@ public class ExMsgRect : MonoBehaviour
     public Text msg;
     private Action callBack;
 
+    private void Awake()
+    {
+        if (string.IsNullOrEmpty(msg.text))
+        {
+            gameObject.SetActive(false);
+        }
+    }
+
     public void showMessage(string message, Action act = null)
     {
         CancelInvoke("hideMessage");

@@ -59,6 +59,10 @@ public class playerMzgMove : MonoBehaviour
 
     private void LateUpdate()
     {
+        if (Explore.Instance == null || Explore.Instance.mapInfo == null)
+        {
+            return;
+        }
         Camera cam = Explore.Instance.mapInfo.mapsCamera;
         cam.transform.position = new Vector3(transform.position.x, transform.position.y, cam.transform.position.z);
     }
