@@ -109,6 +109,7 @@ namespace UnityEngine
             {
                 if (co.Ready(false)) co.Advance();
             }
+            Rigidbody2D.Simulate(Time.deltaTime);
             if (onFrame != null) Guard(onFrame);
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
@@ -534,8 +535,10 @@ namespace UnityEngine
             if (depth > 12) return;
             foreach (FieldInfo f in Fields(c.GetType()))
             {
-                if (f.IsDefined(typeof(HideInInspector), true) || f.GetValue(c) != null) continue;
+                if (f.GetValue(c) != null) continue;
                 Type ft = f.FieldType;
+                if (ft == typeof(string)) { f.SetValue(c, ""); continue; }
+                if (f.IsDefined(typeof(HideInInspector), true)) continue;
                 if (typeof(Object).IsAssignableFrom(ft))
                 {
                     Object o = Blank(c, ft, f.Name);
@@ -543,7 +546,13 @@ namespace UnityEngine
                     continue;
                 }
                 Type et = Element(ft);
-                if (et == null || !typeof(Object).IsAssignableFrom(et)) continue;
+                if (et == null) continue;
+                if (!typeof(Object).IsAssignableFrom(et))
+                {
+                    // Unity gives a serialized array or list of plain values as empty, never null
+                    if (Copied(et)) f.SetValue(c, ft.IsArray ? Array.CreateInstance(et, 0) : Activator.CreateInstance(ft));
+                    continue;
+                }
                 IList list = ft.IsArray ? (IList)Array.CreateInstance(et, ListPlaceholders) : (IList)Activator.CreateInstance(ft);
                 for (int i = 0; i < ListPlaceholders; i++)
                 {

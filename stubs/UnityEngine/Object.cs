@@ -339,6 +339,8 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index)
         {
+            if (index >= children.Count && index < 100 && gameObject.placeholder)
+                while (children.Count <= index) Engine.CreatePlaceholder(name + children.Count, this);
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }

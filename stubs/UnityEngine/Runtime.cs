@@ -429,6 +429,20 @@ namespace UnityEngine
     public enum ForceMode2D { Force, Impulse }
     public class Rigidbody2D : Component
     {
+        static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+        public Rigidbody2D() { bodies.Add(this); }
+        /// <summary>Moves each body by its velocity and slows it by its drag (no gravity, no collisions).</summary>
+        internal static void Simulate(float dt)
+        {
+            bodies.RemoveAll(b => b.destroyed);
+            foreach (Rigidbody2D b in bodies.ToArray())
+            {
+                if (!b.simulated || b.bodyType == RigidbodyType2D.Static || b.gameObject == null || !b.gameObject.activeInHierarchy) continue;
+                b.transform.position += (Vector3)(b.velocity * dt);
+                b.velocity = b.velocity * Mathf.Max(0f, 1f - b.drag * dt);
+            }
+        }
+        public float drag { get; set; }
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1f;
         public bool isKinematic { get; set; }

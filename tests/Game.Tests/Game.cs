@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -15,8 +16,6 @@ namespace Game.Tests
     /// <summary>The game as the player runs it: the server stand-in on a free port, the scenes, the frame loop.</summary>
     public static class Game
     {
-        static bool started;
-
         /// <summary>Starts a game server stand-in (its own process) on a free port with a data folder; gives its address.</summary>
         public static string Serve(string data)
         {
@@ -32,16 +31,18 @@ namespace Game.Tests
             return "http://127.0.0.1:" + port + "/";
         }
 
+        /// <summary>Before any test touches the game: the server stand-in that AppGlobal's address points at, the player's folder, the scenes.</summary>
+        [ModuleInitializer]
+        internal static void Setup()
+        {
+            Environment.SetEnvironmentVariable("MAIN_RES_IP", Serve(Path.Combine(Root(), "stubs", "GameServer", "data")) + "main/");
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "jhgame-tests-" + Guid.NewGuid().ToString("N"));
+            Scenes.Register();
+        }
+
         /// <summary>The player's start: the loading scene, its notice on the main scene's login.</summary>
         public static void Start()
         {
-            if (!started)
-            {
-                started = true;
-                Environment.SetEnvironmentVariable("MAIN_RES_IP", Serve(Path.Combine(Root(), "stubs", "GameServer", "data")) + "main/");
-                Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "jhgame-tests-" + Guid.NewGuid().ToString("N"));
-                Scenes.Register();
-            }
             Engine.LoadSceneNow("loading");
             for (int i = 0; i < 20 && !Engine.Roots.Any(r => r.name == "Window" && Engine.FindExisting(r.transform, "login/GongGao(Clone)") != null); i++)
                 Engine.Step(0.5f);
