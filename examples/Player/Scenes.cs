@@ -19,6 +19,25 @@ public static class Scenes
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();
             window.AddComponent<InitJhData>();
+            GameObject games = Engine.CreateSceneObject("otherGameManager", window.transform);
+            games.AddComponent<OtherGameManager>();
+            GameObject tank = Engine.CreateSceneObject("shouHuGame", games.transform);
+            tank.SetActive(false);
+            tank.AddComponent<TankGameCtrl>();
+            Transform map = Engine.CreateSceneObject("mapLayer", tank.transform).transform;
+            GameObject tanker = Engine.CreateSceneObject("player", map);
+            tanker.tag = TankConstDefine.playerTag;
+            tanker.AddComponent<Rigidbody2D>().drag = 3f;
+            tanker.AddComponent<PlayerInfo>();
+            tanker.AddComponent<PlayerMove>();
+            tanker.AddComponent<PlayerAttack>();
+            foreach (PropType t in System.Enum.GetValues(typeof(PropType)))
+                Engine.CreateSceneObject("prop", Engine.CreateSceneObject(t.ToString(), map).transform).AddComponent<Prop>().pType = t;
+            Engine.CreateSceneObject("joyStick", Engine.CreateSceneObject("UILayer", tank.transform).transform).AddComponent<Eat_JoyStick>();
+            GameObject bom = Engine.CreateSceneObject("bomGame", games.transform);
+            bom.SetActive(false);
+            bom.AddComponent<BombGameCtrl>();
+            Engine.CreateSceneObject("player", Engine.CreateSceneObject("gameLayer", bom.transform).transform).AddComponent<BombPlayerCtrl>();
         });
         Engine.RegisterPrefab("dialog/login", login =>
         {

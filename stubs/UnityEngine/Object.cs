@@ -105,6 +105,7 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = srcGo.CopyTree(map);
             copy.name = srcGo.name + "(Clone)";
+            if (copy.heldInactive) { copy.heldInactive = false; copy.selfActive = true; }
             foreach (KeyValuePair<Object, Object> pair in map.ToList())
             {
                 if (pair.Key is Component && !(pair.Key is Transform)) Serialization.CopyFields((Component)pair.Key, (Component)pair.Value, map);
@@ -128,6 +129,8 @@ namespace UnityEngine
         /// <summary>true for prefab and scene objects: their missing serialized fields, children and components are blank placeholders</summary>
         internal bool placeholder;
         internal bool isAsset;
+        /// <summary>inactive only by the stand-in (a game script's field placeholder, kept from waking as a prefab is): its copies are active</summary>
+        internal bool heldInactive;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -164,6 +167,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            heldInactive = false;
             if (selfActive == value) return;
             bool was = activeInHierarchy;
             selfActive = value;
@@ -256,6 +260,7 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(name, false);
             copy.selfActive = selfActive;
+            copy.heldInactive = heldInactive;
             copy.tag = tag;
             copy.layer = layer;
             copy.placeholder = placeholder;

@@ -457,6 +457,8 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
+        /// <summary>For the host, as the 2D physics is not rebuilt: this collider enters the trigger at a scene path, whose scripts get OnTriggerEnter2D(this).</summary>
+        public void EnterTrigger(string path) { GameObject.Find(path).SendMessage("OnTriggerEnter2D", this); }
     }
     public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } = Vector2.one; }
     public class CircleCollider2D : Collider2D { public float radius { get; set; } = 0.5f; }

@@ -9,10 +9,10 @@ public class Eat_JoyStick : MonoBehaviour
     private bool isTouching;
     private Vector2 touchVec;
 
-    public void touchMove(Vector2 vec)
+    public void touchMove(float x, float y)
     {
         isTouching = true;
-        touchVec = vec;
+        touchVec = new Vector2(x, y);
         if (OnJoyStickTouchMove != null)
         {
             OnJoyStickTouchMove(touchVec);

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // Controller of the tank mini-game: its layers and state, the values kept as "n|" strings, the score (ScoreManager),
-// the base's HP, the prop counters and warnings, the player's drift (its Rigidbody2D velocity) and the end of the game.
+// the base's HP, the prop counters and warnings and the end of the game.
 public class TankGameCtrl : MonoBehaviour
 {
     public static TankGameCtrl instance;
@@ -17,7 +17,6 @@ public class TankGameCtrl : MonoBehaviour
 
     public string initialBaseHp = "20|";
     public int enemyScore = 10;
-    public float playerDrag = 3f;
 
     private string baseHp = "20|";
     private ScoreManager scoreManager = new ScoreManager();
@@ -76,19 +75,6 @@ public class TankGameCtrl : MonoBehaviour
             player.isAlive = true;
         }
         gameStates = GameStates.Playing;
-    }
-
-    void Update()
-    {
-        if (gameStates != GameStates.Playing) return;
-
-        PlayerInfo player = PlayerInfo.instance;
-        if (player != null && player.isAlive)
-        {
-            Rigidbody2D rb = player.GetComponent<Rigidbody2D>();
-            player.transform.position += (Vector3)(rb.velocity * Time.deltaTime);
-            rb.velocity = rb.velocity * Mathf.Max(0f, 1f - playerDrag * Time.deltaTime);
-        }
     }
 
     public void playAudio(AudioClip clip, bool isStop)

@@ -50,7 +50,6 @@ public class Bomb : MonoBehaviour
 
     public void readyBomb(bool fromPlayer)
     {
-        gameObject.SetActive(true);
         isFromPlayer = fromPlayer;
 
         BombGameCtrl ctrl = BombGameCtrl.instance;

@@ -18,7 +18,6 @@ public class BombBullet : MonoBehaviour
 
     public void setData(Bomb_Direction d, float speed, float w, float h, int r, int c, float mapHeight)
     {
-        gameObject.SetActive(true);
         dir = d;
         this.speed = speed;
         _girdWidth = w;

@@ -115,8 +115,6 @@ public class BombGameCtrl : MonoBehaviour
             }
         }
 
-        player.transform.SetParent(gameLayer, false);
-        player.gameObject.SetActive(true);
         player.playerState = Bomb_State.Idle;
         player.dirKey = 0;
         player.initPlayerData(girdWidth, girdHeight, 1, 1, mapHeight, playerSpeed, playerHp);
@@ -166,7 +164,6 @@ public class BombGameCtrl : MonoBehaviour
     {
         BombGird gird = Instantiate(prefab);
         gird.transform.SetParent(gameLayer, false);
-        gird.gameObject.SetActive(true);
         gird.gird_type = type;
         gird.setWHRC(girdWidth, girdHeight, r, c, mapHeight);
         return gird;
@@ -185,7 +182,6 @@ public class BombGameCtrl : MonoBehaviour
         }
         BombEnemyBase enemy = Instantiate(prefab);
         enemy.transform.SetParent(gameLayer, false);
-        enemy.gameObject.SetActive(true);
         enemy.initEnemyData(girdWidth, girdHeight, r, c, mapHeight, type, enemyScore, stageLv);
         _enemys.Add(enemy);
     }
@@ -194,7 +190,6 @@ public class BombGameCtrl : MonoBehaviour
     {
         BombProp prop = Instantiate(propPrefab);
         prop.transform.SetParent(gameLayer, false);
-        prop.gameObject.SetActive(true);
         prop.initProp((BombPropType)Random.Range(2, 5), r, c, girdWidth, girdHeight, mapHeight);
         _props.Add(prop);
     }

@@ -1,35 +1,17 @@
-using System;
 using UnityEngine;
 
-// The bomber game's joystick: while held (touchMove) it raises OnJoyStickTouchMove every frame; touchEnd lets it go.
+// The bomber game's joystick: touchMove points the player's walk along the touch's main axis (dirKey 1 up, 2 right,
+// 3 down, 4 left); touchEnd stops it.
 public class MEat_JoyStick : MonoBehaviour
 {
-    public event Action<Vector2> OnJoyStickTouchMove;
-
-    private bool isTouching;
-    private Vector2 touchVec;
-
-    public void touchMove(Vector2 vec)
+    public void touchMove(float x, float y)
     {
-        isTouching = true;
-        touchVec = vec;
-        if (OnJoyStickTouchMove != null)
-        {
-            OnJoyStickTouchMove(touchVec);
-        }
+        int key = Mathf.Abs(x) > Mathf.Abs(y) ? (x > 0 ? 2 : 4) : (y > 0 ? 1 : 3);
+        BombGameCtrl.instance.player.dirKey = x == 0 && y == 0 ? 0 : key;
     }
 
     public void touchEnd()
     {
-        isTouching = false;
-        touchVec = Vector2.zero;
-    }
-
-    void Update()
-    {
-        if (isTouching && OnJoyStickTouchMove != null)
-        {
-            OnJoyStickTouchMove(touchVec);
-        }
+        BombGameCtrl.instance.player.dirKey = 0;
     }
 }
