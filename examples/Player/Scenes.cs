@@ -19,6 +19,13 @@ public static class Scenes
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();
             window.AddComponent<InitJhData>();
+            GameObject adventure = Engine.CreateSceneObject("Adventure", window.transform);
+            adventure.SetActive(false);
+            adventure.AddComponent<Adventure>();
+            Engine.CreateSceneObject("levelDifficulty", adventure.transform).AddComponent<LevelDifficulty>();
+            GameObject pk = Engine.CreateSceneObject("PkEvent", window.transform);
+            pk.AddComponent<PKControl>();
+            Engine.CreateSceneObject("MC", pk.transform).AddComponent<MoveControl>();
         });
         Engine.RegisterPrefab("dialog/login", login =>
         {

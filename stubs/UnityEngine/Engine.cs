@@ -304,7 +304,8 @@ namespace UnityEngine
             }
             if (found == null && roots.Any(r => r.placeholder))
             {
-                GameObject root = roots.FirstOrDefault(r => r.name == parts[0]) ?? CreateSceneObject(parts[0]);
+                GameObject root = roots.FirstOrDefault(r => r.name == parts[0]);
+                if (root == null) { root = CreateSceneObject(parts[0]); root.standsIn = true; }
                 if (!root.placeholder) return null;
                 found = parts.Length == 1 ? root : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1))?.gameObject;
             }
@@ -511,7 +512,7 @@ namespace UnityEngine
     /// <summary>Which fields Unity serializes; placeholders for them; their copies on Instantiate.</summary>
     internal static class Serialization
     {
-        const int ListPlaceholders = 10;
+        internal const int ListPlaceholders = 10;
         static readonly Assembly engine = typeof(Object).Assembly;
 
         static IEnumerable<FieldInfo> Fields(Type type)
@@ -585,7 +586,10 @@ namespace UnityEngine
                 Component existing = child.gameObject.FindComponent(type);
                 if (existing != null) return existing;
                 if (typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine && child.gameObject.components.Count == 1)
+                {
                     child.gameObject.selfActive = false;
+                    child.gameObject.hiddenGuess = true;
+                }
                 return Engine.AddComponent(child.gameObject, type, true);
             }
             Object asset = (Object)Activator.CreateInstance(type, true);

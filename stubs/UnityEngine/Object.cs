@@ -105,6 +105,8 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = srcGo.CopyTree(map);
             copy.name = srcGo.name + "(Clone)";
+            // a field's placeholder that the stand-in kept hidden as a panel is, when instantiated, a prefab: its copy is active
+            if (srcGo.hiddenGuess && !srcGo.selfActive) copy.selfActive = true;
             foreach (KeyValuePair<Object, Object> pair in map.ToList())
             {
                 if (pair.Key is Component && !(pair.Key is Transform)) Serialization.CopyFields((Component)pair.Key, (Component)pair.Value, map);
@@ -128,6 +130,9 @@ namespace UnityEngine
         /// <summary>true for prefab and scene objects: their missing serialized fields, children and components are blank placeholders</summary>
         internal bool placeholder;
         internal bool isAsset;
+        /// <summary>a root that the game found by a name the scene was not built with: it stands for the scene object holding the game's managers</summary>
+        internal bool standsIn;
+        internal bool hiddenGuess;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -188,6 +193,11 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             Component c = FindComponent(type);
+            if (c == null && standsIn && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != typeof(Object).Assembly)
+            {
+                Component[] held = Engine.roots.ToArray().SelectMany(r => r.SelfAndDescendants()).Select(g => g.FindComponent(type)).Where(x => x != null).ToArray();
+                if (held.Length == 1) return held[0];
+            }
             if (c == null && placeholder && !isAsset && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface) c = AddComponent(type);
             return c;
         }
@@ -217,6 +227,9 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> list = new List<T>();
+            // a prefab's group of icons or rows: a placeholder without children gets a few blank ones carrying T
+            if (placeholder && !isAsset && tr.children.Count == 0 && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(Transform).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+                for (int i = 0; i < Serialization.ListPlaceholders; i++) Engine.CreatePlaceholder(name + i, tr).GetComponent(typeof(T));
             foreach (GameObject g in SelfAndDescendants())
             {
                 if (!includeInactive && !g.activeInHierarchy && g != this) continue;
