@@ -21,7 +21,7 @@ public static class Scenes
             window.AddComponent<InitJhData>();
             GameObject adventure = Engine.CreateSceneObject("Adventure", window.transform);
             adventure.SetActive(false);
-            adventure.AddComponent<Adventure>();
+            adventure.AddComponent<Adventure>().maps = window.transform.Find("maps").gameObject;
             Engine.CreateSceneObject("levelDifficulty", adventure.transform).AddComponent<LevelDifficulty>();
             GameObject pk = Engine.CreateSceneObject("PkEvent", window.transform);
             pk.AddComponent<PKControl>();
