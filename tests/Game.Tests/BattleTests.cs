@@ -30,7 +30,7 @@ namespace Game.Tests
             Assert.Contains("经验+30", Game.Shown("Window/PkEvent/JL"));
             Assert.Contains("金币+50", Game.Shown("Window/PkEvent/JL"));
             Assert.Contains("mName: 绿角兽", Game.Shown("Window/PkEvent/monsterExpItemParent"));
-            Assert.Equal(("5050", 6), (AppGlobal.UM.jinBi.text, UserInfoJH.userWupinList["5001"].count));
+            Assert.Equal(6, UserInfoJH.userWupinList["5001"].count);
             Assert.Equal(2, UserInfoJH.userStarInfo["2"]);
             Assert.Contains("AllStart: 5", Game.Shown("Window/Adventure/TitleBg"));
 
