@@ -38,6 +38,13 @@ public static class Scenes
             bom.SetActive(false);
             bom.AddComponent<BombGameCtrl>();
             Engine.CreateSceneObject("player", Engine.CreateSceneObject("gameLayer", bom.transform).transform).AddComponent<BombPlayerCtrl>();
+            GameObject adventure = Engine.CreateSceneObject("Adventure", window.transform);
+            adventure.SetActive(false);
+            adventure.AddComponent<Adventure>().maps = window.transform.Find("maps").gameObject;
+            Engine.CreateSceneObject("levelDifficulty", adventure.transform).AddComponent<LevelDifficulty>();
+            GameObject pk = Engine.CreateSceneObject("PkEvent", window.transform);
+            pk.AddComponent<PKControl>();
+            Engine.CreateSceneObject("MC", pk.transform).AddComponent<MoveControl>();
         });
         Engine.RegisterPrefab("dialog/login", login =>
         {

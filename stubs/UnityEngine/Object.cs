@@ -131,6 +131,8 @@ namespace UnityEngine
         internal bool isAsset;
         /// <summary>inactive only by the stand-in (a game script's field placeholder, kept from waking as a prefab is): its copies are active</summary>
         internal bool heldInactive;
+        /// <summary>a root that the game found by a name the scene was not built with: it stands for the scene object holding the game's managers</summary>
+        internal bool standsIn;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -192,6 +194,11 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             Component c = FindComponent(type);
+            if (c == null && standsIn && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != typeof(Object).Assembly)
+            {
+                Component[] held = Engine.roots.ToArray().SelectMany(r => r.SelfAndDescendants()).Select(g => g.FindComponent(type)).Where(x => x != null).ToArray();
+                if (held.Length == 1) return held[0];
+            }
             if (c == null && placeholder && !isAsset && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface) c = AddComponent(type);
             return c;
         }
@@ -221,6 +228,9 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> list = new List<T>();
+            // a prefab's group of icons or rows: a placeholder without children gets a few blank ones carrying T
+            if (placeholder && !isAsset && tr.children.Count == 0 && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(Transform).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+                for (int i = 0; i < Serialization.ListPlaceholders; i++) Engine.CreatePlaceholder(name + i, tr).GetComponent(typeof(T));
             foreach (GameObject g in SelfAndDescendants())
             {
                 if (!includeInactive && !g.activeInHierarchy && g != this) continue;
