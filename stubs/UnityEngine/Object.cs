@@ -105,6 +105,7 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = srcGo.CopyTree(map);
             copy.name = srcGo.name + "(Clone)";
+            if (srcGo.fieldTemplate) copy.selfActive = true; // a script's prefab field: the prefab itself is active
             foreach (KeyValuePair<Object, Object> pair in map.ToList())
             {
                 if (pair.Key is Component && !(pair.Key is Transform)) Serialization.CopyFields((Component)pair.Key, (Component)pair.Value, map);
@@ -128,6 +129,8 @@ namespace UnityEngine
         /// <summary>true for prefab and scene objects: their missing serialized fields, children and components are blank placeholders</summary>
         internal bool placeholder;
         internal bool isAsset;
+        /// <summary>a blank made inactive for a game script's field: it stands for a prefab too, whose copies are active</summary>
+        internal bool fieldTemplate;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
