@@ -15,6 +15,13 @@ public static class Scenes
             window.AddComponent<UIUtilManager>();
             GameObject dialog = Engine.CreateSceneObject("dialog", window.transform);
             Engine.CreateSceneObject("getMsg", dialog.transform).AddComponent<HttpGetMsg>();
+            GameObject shops = Engine.CreateSceneObject("shops", dialog.transform);
+            shops.SetActive(false);
+            shops.AddComponent<ShopManager>();
+            GameObject smi = Engine.CreateSceneObject("SMI", shops.transform);
+            smi.AddComponent<ShopMonsterInfo>();
+            GameObject skillSlots = Engine.CreateSceneObject("sksParent", smi.transform);
+            for (int i = 0; i < 10; i++) Engine.CreateSceneObject("sk" + i, skillSlots.transform);
             GameObject main = Engine.CreateSceneObject("ScenceWinowMain", window.transform);
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();

@@ -535,7 +535,15 @@ namespace UnityEngine
             if (depth > 12) return;
             foreach (FieldInfo f in Fields(c.GetType()))
             {
-                if (f.GetValue(c) != null) continue;
+                object have = f.GetValue(c);
+                if (have is Array && typeof(Object).IsAssignableFrom(Element(f.FieldType)) && !f.IsDefined(typeof(HideInInspector), true))
+                {
+                    // an array that the script sizes itself: the prefab's entries take its slots
+                    Array slots = (Array)have;
+                    for (int i = 0; i < slots.Length; i++)
+                        if (slots.GetValue(i) == null) slots.SetValue(Blank(c, Element(f.FieldType), f.Name + i), i);
+                }
+                if (have != null) continue;
                 Type ft = f.FieldType;
                 if (ft == typeof(string)) { f.SetValue(c, ""); continue; }
                 if (f.IsDefined(typeof(HideInInspector), true)) continue;

@@ -172,7 +172,9 @@ namespace UnityEngine.UI
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
+        Graphic target;
+        // on a prefab or scene object, the editor points it at the object's own Image
+        public Graphic targetGraphic { get { if (target == null && gameObject != null && gameObject.placeholder) target = GetComponent<Image>(); return target; } set { target = value; } }
         public Transition transition { get; set; }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public virtual void Select() { }
