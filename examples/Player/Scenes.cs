@@ -20,8 +20,8 @@ public static class Scenes
             shops.AddComponent<ShopManager>();
             GameObject smi = Engine.CreateSceneObject("SMI", shops.transform);
             smi.AddComponent<ShopMonsterInfo>();
-            GameObject skillSlots = Engine.CreateSceneObject("sksParent", smi.transform);
-            for (int i = 0; i < 10; i++) Engine.CreateSceneObject("sk" + i, skillSlots.transform);
+            Slots(smi.transform, "sksParent", 10);
+            Slots(Engine.CreateSceneObject("zhuzao", dialog.transform).transform, "imageGroup", 10);
             GameObject main = Engine.CreateSceneObject("ScenceWinowMain", window.transform);
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();
@@ -33,5 +33,12 @@ public static class Scenes
             login.AddComponent<Login>();
             login.transform.Find("register").gameObject.AddComponent<Register>();
         });
+    }
+
+    /// <summary>A container that the prefab fills with a fixed number of slots, which its script counts.</summary>
+    static void Slots(Transform panel, string name, int count)
+    {
+        GameObject slots = Engine.CreateSceneObject(name, panel);
+        for (int i = 0; i < count; i++) Engine.CreateSceneObject(name + i, slots.transform);
     }
 }
