@@ -214,6 +214,8 @@ namespace Game.Tests
 
             Game.Type("click Window/dialog/shops ShopManager.NextPage", "wait 0.5", "click Window/dialog/shops/itemContent/shopItem(Clone)/bt");
             Assert.Contains("【撕咬】", Game.Shown("Window/dialog/shops/itDesc"));
+            Game.Type("click Window/dialog/shops ShopManager.select gushu", "click Window/dialog/shops ShopManager.PGSaiXuan 5", "wait 0.5");
+            Assert.Contains("pgTagTxt: 兽族", Game.Shown("Window/dialog/shops"));
 
             Game.Type("click Window/dialog/shops ShopManager.LastPage", "wait 0.5", "click Window/dialog/shops/itemContent/shopItem(Clone)/bt",
                 "type Window/dialog/shops/wpCountTxt 0", "click Window/dialog/shops ShopManager.goumai");
@@ -280,7 +282,8 @@ namespace Game.Tests
             Assert.Contains("类型:盘古石", Game.Shown("Window/zhuangBeiDes"));
 
             UserInfoJH.userWupinList.Remove("5033");
-            Game.Type("wait 1");
+            Game.Type("click Window/zhuangBeiDes ZhuangBeiDes.close", "click Window/wuPinJLDig/wpParent/wpGmItem(Clone)", "wait 1");
+            Assert.Contains("wpName: 撕咬古书", Game.Shown("Window/zhuangBeiDes"));
             Answered("nopoints", "click Window/dialog/jiFenShop(Clone)/exchangeBt");
             Assert.Contains("魔票不足", Message());
             Assert.False(InBag("5033"));
