@@ -15,6 +15,13 @@ public static class Scenes
             window.AddComponent<UIUtilManager>();
             GameObject dialog = Engine.CreateSceneObject("dialog", window.transform);
             Engine.CreateSceneObject("getMsg", dialog.transform).AddComponent<HttpGetMsg>();
+            GameObject shops = Engine.CreateSceneObject("shops", dialog.transform);
+            shops.SetActive(false);
+            shops.AddComponent<ShopManager>();
+            GameObject smi = Engine.CreateSceneObject("SMI", shops.transform);
+            smi.AddComponent<ShopMonsterInfo>();
+            Slots(smi.transform, "sksParent", 10);
+            Slots(Engine.CreateSceneObject("zhuzao", dialog.transform).transform, "imageGroup", 10);
             GameObject main = Engine.CreateSceneObject("ScenceWinowMain", window.transform);
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();
@@ -52,5 +59,12 @@ public static class Scenes
             login.AddComponent<Login>();
             login.transform.Find("register").gameObject.AddComponent<Register>();
         });
+    }
+
+    /// <summary>A container that the prefab fills with a fixed number of slots, which its script counts.</summary>
+    static void Slots(Transform panel, string name, int count)
+    {
+        GameObject slots = Engine.CreateSceneObject(name, panel);
+        for (int i = 0; i < count; i++) Engine.CreateSceneObject(name + i, slots.transform);
     }
 }
