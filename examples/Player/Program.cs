@@ -88,8 +88,16 @@ public static class Player
         Component c = go.GetComponent(type);
         string[] args = words.Length > 1 ? words[1].Split(' ') : new string[0];
         MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public).First(x => x.Name == method && x.GetParameters().Length == args.Length);
-        object[] values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        object[] values = m.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
         m.Invoke(c, values);
+    }
+
+    /// <summary>An argument as a Button's onClick holds it: a scene object or component by its path, or a value.</summary>
+    static object Arg(string arg, Type type)
+    {
+        if (type == typeof(GameObject)) return Find(arg);
+        if (typeof(Component).IsAssignableFrom(type)) return Find(arg).GetComponent(type);
+        return Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>The texts that the player sees under a path: each active Text with its path, one a line.</summary>

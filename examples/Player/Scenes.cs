@@ -15,11 +15,20 @@ public static class Scenes
             window.AddComponent<UIUtilManager>();
             GameObject dialog = Engine.CreateSceneObject("dialog", window.transform);
             Engine.CreateSceneObject("getMsg", dialog.transform).AddComponent<HttpGetMsg>();
+            GameObject chat = Engine.CreateSceneObject("Chat", window.transform);
+            chat.SetActive(false);
+            chat.AddComponent<ChatGetMessage>();
+            GameObject firents = Engine.CreateSceneObject("firents", window.transform);
+            firents.SetActive(false);
+            firents.AddComponent<FirendsControls>();
+            firents.transform.Find("bg/selectFirendWindow").gameObject.AddComponent<AddFriend>();
             GameObject main = Engine.CreateSceneObject("ScenceWinowMain", window.transform);
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();
+            Engine.CreateSceneObject("scrollDialog", main.transform).AddComponent<ScrollDialog>();
             window.AddComponent<InitJhData>();
         });
+        Engine.RegisterPrefab("dialog/chatSelectMos", select => select.AddComponent<ChatSelectMos>().skParent.GetChild(9));
         Engine.RegisterPrefab("dialog/login", login =>
         {
             login.AddComponent<LoginInit>();

@@ -105,6 +105,7 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = srcGo.CopyTree(map);
             copy.name = srcGo.name + "(Clone)";
+            if (srcGo.hiddenByGuess) copy.selfActive = true;
             foreach (KeyValuePair<Object, Object> pair in map.ToList())
             {
                 if (pair.Key is Component && !(pair.Key is Transform)) Serialization.CopyFields((Component)pair.Key, (Component)pair.Value, map);
@@ -128,6 +129,8 @@ namespace UnityEngine
         /// <summary>true for prefab and scene objects: their missing serialized fields, children and components are blank placeholders</summary>
         internal bool placeholder;
         internal bool isAsset;
+        /// <summary>made inactive by the stand-in's guess that a game-script field is a panel; copies of it are active, as a prefab's</summary>
+        internal bool hiddenByGuess;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -164,6 +167,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            hiddenByGuess = false;
             if (selfActive == value) return;
             bool was = activeInHierarchy;
             selfActive = value;
