@@ -1,5 +1,6 @@
 // The game's scenes and the prefabs that carry scripts, as the Unity project holds them: which script sits on which object.
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -17,7 +18,11 @@ public static class Scenes
             Engine.CreateSceneObject("getMsg", dialog.transform).AddComponent<HttpGetMsg>();
             GameObject chat = Engine.CreateSceneObject("Chat", window.transform);
             chat.SetActive(false);
-            chat.AddComponent<ChatGetMessage>();
+            ChatGetMessage channels = chat.AddComponent<ChatGetMessage>();
+            for (int i = 0; i < 5; i++) channels.btns.Add(chat.transform.Find("btns/" + i).gameObject.AddComponent<Button>());
+            GameObject card = Engine.CreateSceneObject("SUI", window.transform);
+            card.SetActive(false);
+            card.AddComponent<SeeUserInfo>().chengHaoTxt = card.transform.Find("chengHao/chengHaoTxt").gameObject.AddComponent<Text>();
             GameObject firents = Engine.CreateSceneObject("firents", window.transform);
             firents.SetActive(false);
             firents.AddComponent<FirendsControls>();

@@ -10,7 +10,7 @@ public class BuLuo : MonoBehaviour
 
     void Awake()
     {
-        UM = GameObject.Find("MainCameraUM").GetComponent<UIUtilManager>();
+        UM = AppGlobal.UM;
         if (int.Parse(UM.level.text) < 8)
         {
             UM.messageRect.showMessage("食物链到达8段后开启部落！");

@@ -14,7 +14,7 @@ public class NotBuluo : MonoBehaviour {
     public GameObject inBuLuo;
     // Use this for initialization
     void Awake(){
-        UM = GameObject.Find("MainCameraUM").GetComponent<UIUtilManager>();
+        UM = AppGlobal.UM;
     }
 
     void OnEnable() {

@@ -1,0 +1,93 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SocialTests
+    {
+        const string LevelUp = "click Window/level Text.set_text 20";
+
+        static void OpenChat()
+        {
+            Game.Login();
+            Game.Type("wait 2", "click Window/Chat ChatGetMessage.open");
+        }
+
+        [Fact]
+        public void ChatPollsMessagesWithLinksAndTheTicker()
+        {
+            OpenChat();
+            string chat = Game.Shown("Window/Chat/content");
+            Assert.Contains("nickName: 阿花<color=white>[世界]</color>", chat);
+            Assert.Contains("chengHaoText: 勇者", chat);
+            Assert.Contains("content: <color=#272783FF><size=30>【绿角兽】</size></color>", chat);
+            Assert.Contains("阿花</color>:大家好，有人一起打部落BO.", Game.Shown("Window/ScenceWinowMain/scrollDialog"));
+        }
+
+        [Fact]
+        public void ChatRefusesEmptyRefusedWordsAndLowLevelThenSends()
+        {
+            OpenChat();
+            Game.Type("click Window/Chat ChatGetMessage.sendMessageJH");
+            Assert.Contains("请输入聊天内容", Game.Shown("Window/messageRect"));
+            Game.Type("type Window/Chat/contxt 管理员你好", "click Window/Chat ChatGetMessage.sendMessageJH");
+            Assert.Contains("不能包含敏感词：管理员", Game.Shown("Window/messageRect"));
+            Game.Type("type Window/Chat/contxt 你好", "click Window/Chat ChatGetMessage.sendMessageJH");
+            Assert.Contains("食物链达到11级才可以发言噢！", Game.Shown("Window/messageRect"));
+            Game.Type(LevelUp, "wait 5", "type Window/Chat/contxt 大家好", "click Window/Chat ChatGetMessage.sendMessageJH");
+            Assert.Contains("content/chatItemMe(Clone)/nickName: <color=white>[世界]</color>小谷主\ncontent/chatItemMe(Clone)/timeTxt: 刚刚\ncontent/chatItemMe(Clone)/level: 食物链:20\ncontent/chatItemMe(Clone)/content: 大家好", Game.Shown("Window/Chat/content"));
+        }
+
+        [Fact]
+        public void ChatSharesAMonsterAndAnItemLink()
+        {
+            OpenChat();
+            Game.Type(LevelUp, "click Window/Chat ChatGetMessage.openMonster Window/Chat");
+            Assert.Contains("nameJh: 绿角兽", Game.Shown("Window/Chat/chatSelectMos(Clone)"));
+            Game.Type("click Window/Chat/chatSelectMos(Clone) ChatSelectMos.sendMsg", "wait 5",
+                "click Window/Chat ChatGetMessage.openMonster Window/Chat", "click Window/Chat/chatSelectMos(Clone)/bg/ShowWuPin",
+                "click Window/Chat/chatSelectMos(Clone)/bg/WPleft/content/wpItem(Clone)", "click Window/Chat/chatSelectMos(Clone) ChatSelectMos.sendMsg");
+            string chat = Game.Shown("Window/Chat/content");
+            Assert.StartsWith("content/chatItemMe(Clone)/nickName: <color=white>[世界]</color>小谷主\ncontent/chatItemMe(Clone)/timeTxt: 刚刚\ncontent/chatItemMe(Clone)/level: 食物链:20\ncontent/chatItemMe(Clone)/content: <color=#272783FF><size=30>【野果】", chat);
+            Assert.Contains("小谷主\ncontent/chatItemMe(Clone)/timeTxt: 刚刚\ncontent/chatItemMe(Clone)/level: 食物链:20\ncontent/chatItemMe(Clone)/content: <color=#272783FF><size=30>【绿角兽】", chat);
+        }
+
+        [Fact]
+        public void ACardBlocksAPlayerInItsFileAndAddsAFriendFromLevel19()
+        {
+            OpenChat();
+            Game.Type("click Window/Chat/content/chatItemMe(Clone)/head");
+            Assert.Contains("SUI/nickNameTxt: 路人甲", Game.Shown("Window/SUI"));
+            Assert.Contains("SUI/buluoTxt: 暂无", Game.Shown("Window/SUI"));
+            Game.Type("click Window/SUI SeeUserInfo.pingBi", "click Window/dialogisOK DialogisOK.okClick");
+            Assert.Contains("取消屏蔽", Game.Shown("Window/SUI"));
+            Assert.Contains("\"10002\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "1", "10001", "black_uids")));
+            Game.Type("click Window/Chat ChatGetMessage.leftClick Window/Chat/btns/1", "wait 1");
+            Assert.DoesNotContain("路人甲", Game.Shown("Window/Chat/content"));
+            Game.Type("click Window/SUI SeeUserInfo.pingBi");
+            Assert.Equal(-1, BlackPlayerList.isInBlackList("10002"));
+
+            Game.Type("click Window/SUI SeeUserInfo.addFriend");
+            Assert.Contains("开启好友功能需要食物链达到19段", Game.Shown("Window/messageRect"));
+            Game.Type(LevelUp, "click Window/SUI SeeUserInfo.addFriend", "wait 0.5");
+            Assert.Equal("路人甲", UserInfoJH.friends["10002"].nickName);
+        }
+
+        [Fact]
+        public void FriendsAddByNicknameAndKeepThePrivateChat()
+        {
+            Game.Login();
+            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/firents",
+                "type Window/firents/bg/selectFirendWindow/nickNameInput 小谷主", "click Window/firents/bg/selectFirendWindow/addBtn");
+            Assert.Contains("不能添加自己为好友噢！", Game.Shown("Window/messageRect"));
+            Game.Type("type Window/firents/bg/selectFirendWindow/nickNameInput 路人甲", "click Window/firents/bg/selectFirendWindow/addBtn",
+                "click Window/firents/firendParent/firendItem(Clone)", "type Window/firents/contxt 你好呀", "click Window/firents/sendBtn", "wait 0.5",
+                "click Window/closeGmScritp CloseGameObject.closeGmNotAnim Window/firents", "click Window/showGmScritp ShowGameObject.showGM Window/firents",
+                "click Window/firents/firendParent/firendItem(Clone)");
+            Assert.Contains("firendItem(Clone)/name: 路人甲", Game.Shown("Window/firents/firendParent"));
+            Assert.Contains("content/chatItemMe(Clone)/content: 你好呀", Game.Shown("Window/firents/content"));
+            Assert.Contains("你好呀", File.ReadAllText(Path.Combine(Application.persistentDataPath, "1", "10001", "firendMsg", "10002")));
+        }
+    }
+}
