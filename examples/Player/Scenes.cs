@@ -34,6 +34,14 @@ public static class Scenes
             window.AddComponent<InitJhData>();
         });
         Engine.RegisterPrefab("dialog/chatSelectMos", select => select.AddComponent<ChatSelectMos>().skParent.GetChild(9));
+        Engine.RegisterPrefab("dialog/buluo", buluo =>
+        {
+            BuLuo tribe = buluo.AddComponent<BuLuo>();
+            tribe.notBuluo.SetActive(false);
+            tribe.notBuluo.AddComponent<NotBuluo>().inBuLuo = tribe.inbuluo;
+            tribe.inbuluo.SetActive(false);
+            tribe.inbuluo.AddComponent<InBuLuo>().buLuoInfoTxt = tribe.inbuluo.transform.Find("info/buLuoInfoTxt").gameObject.AddComponent<Text>();
+        });
         Engine.RegisterPrefab("dialog/login", login =>
         {
             login.AddComponent<LoginInit>();

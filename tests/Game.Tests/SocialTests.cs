@@ -89,5 +89,51 @@ namespace Game.Tests
             Assert.Contains("content/chatItemMe(Clone)/content: 你好呀", Game.Shown("Window/firents/content"));
             Assert.Contains("你好呀", File.ReadAllText(Path.Combine(Application.persistentDataPath, "1", "10001", "firendMsg", "10002")));
         }
+        static void OpenTribe()
+        {
+            Game.Login();
+            Game.Type(LevelUp, "click Window UIUtilManager.instenceGm dialog/buluo");
+        }
+
+        [Fact]
+        public void TheTribeWindowOpensFromFoodChain8()
+        {
+            Game.Login();
+            Game.Type("click Window UIUtilManager.instenceGm dialog/buluo");
+            Assert.Contains("食物链到达8段后开启部落！", Game.Shown("Window/messageRect"));
+            Assert.Contains("not shown", Game.Shown("buluo(Clone)"));
+        }
+
+        [Fact]
+        public void WithoutATribeTheListAppliesAndCreatesOne()
+        {
+            OpenTribe();
+            Assert.Contains("item(Clone)/mingci: 兽族\nbuluo(Clone)/notBuluo/itemParent/item(Clone)/val1: 狂野部落", Game.Shown("buluo(Clone)"));
+            Game.Type("click buluo(Clone)/notBuluo/itemParent/item(Clone)/val3");
+            Assert.Contains("申请已提交", Game.Shown("Window/messageRect"));
+            Game.Type("type buluo(Clone)/notBuluo/blNameTxt 谷主部落", "click buluo(Clone)/notBuluo NotBuluo.createBl");
+            Assert.Contains("请选择你部落的种族", Game.Shown("Window/messageRect"));
+            Game.Type("click buluo(Clone)/notBuluo NotBuluo.zhongzuClick buluo(Clone)/notBuluo/zhongzu/shouzu", "click buluo(Clone)/notBuluo NotBuluo.createBl", "click buluo(Clone)/inbuluo InBuLuo.click 0");
+            Assert.Equal("9", AppGlobal.UM.blId);
+            Assert.Contains("部落：谷主部落\n\n等级:2(30/200)", Game.Shown("buluo(Clone)/inbuluo/info"));
+        }
+
+        [Fact]
+        public void InATribeMembersBuildingShopAndRequests()
+        {
+            OpenTribe();
+            Game.Type("click buluo(Clone)/notBuluo NotBuluo.zhongzuClick buluo(Clone)/notBuluo/zhongzu/shouzu", "type buluo(Clone)/notBuluo/blNameTxt 谷主部落",
+                "click buluo(Clone)/notBuluo NotBuluo.createBl", "click buluo(Clone)/inbuluo InBuLuo.click 1", "click buluo(Clone)/inbuluo InBuLuo.sortCYByIndex 3");
+            Assert.StartsWith("itemParent/item(Clone)/mingci: 12\nitemParent/item(Clone)/val1: 路人甲\nitemParent/item(Clone)/val2: 村民", Game.Shown("buluo(Clone)/inbuluo/itemParent"));
+            Game.Type("click buluo(Clone)/inbuluo InBuLuo.click 2", "click buluo(Clone)/inbuluo InBuLuo.jianShe 1", "click buluo(Clone)/inbuluo InBuLuo.goJianShe shouzu");
+            Assert.Equal("4000", AppGlobal.UM.jinBi.text);
+            Game.Type("click buluo(Clone)/inbuluo InBuLuo.click 3", "click buluo(Clone)/inbuluo InBuLuo.buyGoods 1", "click Window/dialogisOK DialogisOK.okClick");
+            Assert.Equal(6, UserInfoJH.userWupinList["5001"].count);
+            Assert.Contains("currentGongXianTxt: 30", Game.Shown("buluo(Clone)/inbuluo/currentGongXianTxt"));
+            Game.Type("click buluo(Clone)/inbuluo InBuLuo.click 4", "click buluo(Clone)/inbuluo InBuLuo.optShenQing 1");
+            Assert.Contains("你还未选择", Game.Shown("Window/messageRect"));
+            Game.Type("click buluo(Clone)/inbuluo/addItemParent/shenQingItem(Clone)", "click buluo(Clone)/inbuluo InBuLuo.optShenQing 1");
+            Assert.Contains("已同意该玩家加入部落", Game.Shown("Window/messageRect"));
+        }
     }
 }
