@@ -42,6 +42,11 @@ public static class Scenes
             tribe.inbuluo.SetActive(false);
             tribe.inbuluo.AddComponent<InBuLuo>().buLuoInfoTxt = tribe.inbuluo.transform.Find("info/buLuoInfoTxt").gameObject.AddComponent<Text>();
         });
+        Engine.RegisterPrefab("dialog/blck", blck =>
+        {
+            Transform slots = blck.AddComponent<BlStore>().ckParent;
+            for (int i = 0; i < 4; i++) slots.Find("slot" + i).gameObject.AddComponent<blckItem>();
+        });
         Engine.RegisterPrefab("dialog/login", login =>
         {
             login.AddComponent<LoginInit>();

@@ -121,9 +121,8 @@ namespace Game.Tests
         [Fact]
         public void InATribeMembersBuildingShopAndRequests()
         {
-            OpenTribe();
-            Game.Type("click buluo(Clone)/notBuluo NotBuluo.zhongzuClick buluo(Clone)/notBuluo/zhongzu/shouzu", "type buluo(Clone)/notBuluo/blNameTxt 谷主部落",
-                "click buluo(Clone)/notBuluo NotBuluo.createBl", "click buluo(Clone)/inbuluo InBuLuo.click 1", "click buluo(Clone)/inbuluo InBuLuo.sortCYByIndex 3");
+            JoinTribe();
+            Game.Type("click buluo(Clone)/inbuluo InBuLuo.click 1", "click buluo(Clone)/inbuluo InBuLuo.sortCYByIndex 3");
             Assert.StartsWith("itemParent/item(Clone)/mingci: 12\nitemParent/item(Clone)/val1: 路人甲\nitemParent/item(Clone)/val2: 村民", Game.Shown("buluo(Clone)/inbuluo/itemParent"));
             Game.Type("click buluo(Clone)/inbuluo InBuLuo.click 2", "click buluo(Clone)/inbuluo InBuLuo.jianShe 1", "click buluo(Clone)/inbuluo InBuLuo.goJianShe shouzu");
             Assert.Equal("4000", AppGlobal.UM.jinBi.text);
@@ -134,6 +133,29 @@ namespace Game.Tests
             Assert.Contains("你还未选择", Game.Shown("Window/messageRect"));
             Game.Type("click buluo(Clone)/inbuluo/addItemParent/shenQingItem(Clone)", "click buluo(Clone)/inbuluo InBuLuo.optShenQing 1");
             Assert.Contains("已同意该玩家加入部落", Game.Shown("Window/messageRect"));
+        }
+        static void JoinTribe()
+        {
+            OpenTribe();
+            Game.Type("click buluo(Clone)/notBuluo NotBuluo.zhongzuClick buluo(Clone)/notBuluo/zhongzu/shouzu", "type buluo(Clone)/notBuluo/blNameTxt 谷主部落",
+                "click buluo(Clone)/notBuluo NotBuluo.createBl");
+        }
+
+        [Fact]
+        public void TheWarehouseShowsGivesAndDestroysAnItem()
+        {
+            JoinTribe();
+            const string store = "buluo(Clone)/inbuluo/ck/blck(Clone)";
+            Game.Type("click buluo(Clone)/inbuluo InBuLuo.showWZCK buluo(Clone)/inbuluo/ck", "click " + store + " BlStore.destroy");
+            Assert.Contains("请先选择要销毁的物品!", Game.Shown("Window/messageRect"));
+            Game.Type("click " + store + "/ckParent/slot0/btn");
+            Assert.Contains("bInfo/_name: 魔力果\nbInfo/pinZhi: B\nbInfo/type: 类型:道具", Game.Shown(store + "/bInfo"));
+            Game.Type("click " + store + " BlStore.showJlUI", "click " + store + "/itemParent/item(Clone)");
+            Assert.Contains("确定将<color=red>【魔力果】</color>赠予<color=Yellow>小谷主</color>?", Game.Shown("Window/dialogisOK"));
+            Game.Type("click Window/dialogisOK DialogisOK.okClick");
+            Assert.Contains("赠送成功", Game.Shown("Window/messageRect"));
+            Game.Type("click " + store + "/ckParent/slot0/btn", "click " + store + " BlStore.destroy", "click Window/dialogisOK DialogisOK.okClick");
+            Assert.Contains("摧毁成功", Game.Shown("Window/messageRect"));
         }
     }
 }
