@@ -47,6 +47,11 @@ public static class Scenes
             Transform slots = blck.AddComponent<BlStore>().ckParent;
             for (int i = 0; i < 4; i++) slots.Find("slot" + i).gameObject.AddComponent<blckItem>();
         });
+        Engine.RegisterPrefab("dialog/buluoboss", boss =>
+        {
+            Transform ranking = boss.AddComponent<TribalPeriphery>().itemParent;
+            for (int i = 0; i < 3; i++) ranking.Find("pai" + i).gameObject.AddComponent<Text>();
+        });
         Engine.RegisterPrefab("dialog/login", login =>
         {
             login.AddComponent<LoginInit>();

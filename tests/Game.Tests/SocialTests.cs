@@ -157,5 +157,17 @@ namespace Game.Tests
             Game.Type("click " + store + "/ckParent/slot0/btn", "click " + store + " BlStore.destroy", "click Window/dialogisOK DialogisOK.okClick");
             Assert.Contains("摧毁成功", Game.Shown("Window/messageRect"));
         }
+        [Fact]
+        public void TheTribeBossShowsItsRankingAndIsChallenged()
+        {
+            JoinTribe();
+            Game.Type("click buluo(Clone)/inbuluo InBuLuo.click 7");
+            string boss = Game.Shown("buluo(Clone)/inbuluo/buluoboss(Clone)");
+            Assert.Contains("pai0: 1. 狂野部落<size=25><color=#FB4848FF> 1200</color></size>", boss);
+            Assert.Contains("shengMing: 当前生命值:8000\nbuluoboss(Clone)/coldText: 可挑战次数：1", boss);
+            Game.Type("click buluo(Clone)/inbuluo/buluoboss(Clone) TribalPeriphery.tzBoss");
+            Assert.Equal("资源+20", AppGlobal.UM.PC.JL.expTxt.text);
+            Assert.Equal("对首领造成了60点伤害", AppGlobal.UM.PC.JL.msgTxt.text);
+        }
     }
 }
