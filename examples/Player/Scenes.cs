@@ -27,6 +27,15 @@ public static class Scenes
             firents.SetActive(false);
             firents.AddComponent<FirendsControls>();
             firents.transform.Find("bg/selectFirendWindow").gameObject.AddComponent<AddFriend>();
+            GameObject talk = Engine.CreateSceneObject("TK", window.transform);
+            talk.SetActive(false);
+            Talk box = talk.AddComponent<Talk>();
+            box.leftModel = Engine.CreateSceneObject("leftModel", talk.transform).AddComponent<TalkModel>();
+            box.rightModel = Engine.CreateSceneObject("rightModel", talk.transform).AddComponent<TalkModel>();
+            GameObject legion = Engine.CreateSceneObject("oldLegion", dialog.transform);
+            legion.SetActive(false);
+            legion.AddComponent<OldLegion>();
+            legion.transform.Find("bg/jtMap").gameObject.AddComponent<JtMonMap>();
             GameObject main = Engine.CreateSceneObject("ScenceWinowMain", window.transform);
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();
@@ -37,6 +46,7 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/buluo", buluo =>
         {
             BuLuo tribe = buluo.AddComponent<BuLuo>();
+            tribe.inbuluo = buluo.transform.Find("bg/inbuluo").gameObject;
             tribe.notBuluo.SetActive(false);
             tribe.notBuluo.AddComponent<NotBuluo>().inBuLuo = tribe.inbuluo;
             tribe.inbuluo.SetActive(false);
@@ -52,6 +62,7 @@ public static class Scenes
             Transform ranking = boss.AddComponent<TribalPeriphery>().itemParent;
             for (int i = 0; i < 3; i++) ranking.Find("pai" + i).gameObject.AddComponent<Text>();
         });
+        Engine.RegisterPrefab("dialog/banpaiFight", war => war.AddComponent<FightOfFaction>());
         Engine.RegisterPrefab("dialog/login", login =>
         {
             login.AddComponent<LoginInit>();

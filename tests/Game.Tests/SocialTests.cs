@@ -113,25 +113,25 @@ namespace Game.Tests
             Assert.Contains("申请已提交", Game.Shown("Window/messageRect"));
             Game.Type("type buluo(Clone)/notBuluo/blNameTxt 谷主部落", "click buluo(Clone)/notBuluo NotBuluo.createBl");
             Assert.Contains("请选择你部落的种族", Game.Shown("Window/messageRect"));
-            Game.Type("click buluo(Clone)/notBuluo NotBuluo.zhongzuClick buluo(Clone)/notBuluo/zhongzu/shouzu", "click buluo(Clone)/notBuluo NotBuluo.createBl", "click buluo(Clone)/inbuluo InBuLuo.click 0");
+            Game.Type("click buluo(Clone)/notBuluo NotBuluo.zhongzuClick buluo(Clone)/notBuluo/zhongzu/shouzu", "click buluo(Clone)/notBuluo NotBuluo.createBl", "click buluo(Clone)/bg/inbuluo InBuLuo.click 0");
             Assert.Equal("9", AppGlobal.UM.blId);
-            Assert.Contains("部落：谷主部落\n\n等级:2(30/200)", Game.Shown("buluo(Clone)/inbuluo/info"));
+            Assert.Contains("部落：谷主部落\n\n等级:2(30/200)", Game.Shown("buluo(Clone)/bg/inbuluo/info"));
         }
 
         [Fact]
         public void InATribeMembersBuildingShopAndRequests()
         {
             JoinTribe();
-            Game.Type("click buluo(Clone)/inbuluo InBuLuo.click 1", "click buluo(Clone)/inbuluo InBuLuo.sortCYByIndex 3");
-            Assert.StartsWith("itemParent/item(Clone)/mingci: 12\nitemParent/item(Clone)/val1: 路人甲\nitemParent/item(Clone)/val2: 村民", Game.Shown("buluo(Clone)/inbuluo/itemParent"));
-            Game.Type("click buluo(Clone)/inbuluo InBuLuo.click 2", "click buluo(Clone)/inbuluo InBuLuo.jianShe 1", "click buluo(Clone)/inbuluo InBuLuo.goJianShe shouzu");
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 1", "click buluo(Clone)/bg/inbuluo InBuLuo.sortCYByIndex 3");
+            Assert.StartsWith("itemParent/item(Clone)/mingci: 12\nitemParent/item(Clone)/val1: 路人甲\nitemParent/item(Clone)/val2: 村民", Game.Shown("buluo(Clone)/bg/inbuluo/itemParent"));
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 2", "click buluo(Clone)/bg/inbuluo InBuLuo.jianShe 1", "click buluo(Clone)/bg/inbuluo InBuLuo.goJianShe shouzu");
             Assert.Equal("4000", AppGlobal.UM.jinBi.text);
-            Game.Type("click buluo(Clone)/inbuluo InBuLuo.click 3", "click buluo(Clone)/inbuluo InBuLuo.buyGoods 1", "click Window/dialogisOK DialogisOK.okClick");
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 3", "click buluo(Clone)/bg/inbuluo InBuLuo.buyGoods 1", "click Window/dialogisOK DialogisOK.okClick");
             Assert.Equal(6, UserInfoJH.userWupinList["5001"].count);
-            Assert.Contains("currentGongXianTxt: 30", Game.Shown("buluo(Clone)/inbuluo/currentGongXianTxt"));
-            Game.Type("click buluo(Clone)/inbuluo InBuLuo.click 4", "click buluo(Clone)/inbuluo InBuLuo.optShenQing 1");
+            Assert.Contains("currentGongXianTxt: 30", Game.Shown("buluo(Clone)/bg/inbuluo/currentGongXianTxt"));
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 4", "click buluo(Clone)/bg/inbuluo InBuLuo.optShenQing 1");
             Assert.Contains("你还未选择", Game.Shown("Window/messageRect"));
-            Game.Type("click buluo(Clone)/inbuluo/addItemParent/shenQingItem(Clone)", "click buluo(Clone)/inbuluo InBuLuo.optShenQing 1");
+            Game.Type("click buluo(Clone)/bg/inbuluo/addItemParent/shenQingItem(Clone)", "click buluo(Clone)/bg/inbuluo InBuLuo.optShenQing 1");
             Assert.Contains("已同意该玩家加入部落", Game.Shown("Window/messageRect"));
         }
         static void JoinTribe()
@@ -145,8 +145,8 @@ namespace Game.Tests
         public void TheWarehouseShowsGivesAndDestroysAnItem()
         {
             JoinTribe();
-            const string store = "buluo(Clone)/inbuluo/ck/blck(Clone)";
-            Game.Type("click buluo(Clone)/inbuluo InBuLuo.showWZCK buluo(Clone)/inbuluo/ck", "click " + store + " BlStore.destroy");
+            const string store = "buluo(Clone)/bg/inbuluo/ck/blck(Clone)";
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.showWZCK buluo(Clone)/bg/inbuluo/ck", "click " + store + " BlStore.destroy");
             Assert.Contains("请先选择要销毁的物品!", Game.Shown("Window/messageRect"));
             Game.Type("click " + store + "/ckParent/slot0/btn");
             Assert.Contains("bInfo/_name: 魔力果\nbInfo/pinZhi: B\nbInfo/type: 类型:道具", Game.Shown(store + "/bInfo"));
@@ -161,13 +161,61 @@ namespace Game.Tests
         public void TheTribeBossShowsItsRankingAndIsChallenged()
         {
             JoinTribe();
-            Game.Type("click buluo(Clone)/inbuluo InBuLuo.click 7");
-            string boss = Game.Shown("buluo(Clone)/inbuluo/buluoboss(Clone)");
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 7");
+            string boss = Game.Shown("buluo(Clone)/bg/inbuluo/buluoboss(Clone)");
             Assert.Contains("pai0: 1. 狂野部落<size=25><color=#FB4848FF> 1200</color></size>", boss);
             Assert.Contains("shengMing: 当前生命值:8000\nbuluoboss(Clone)/coldText: 可挑战次数：1", boss);
-            Game.Type("click buluo(Clone)/inbuluo/buluoboss(Clone) TribalPeriphery.tzBoss");
+            Game.Type("click buluo(Clone)/bg/inbuluo/buluoboss(Clone) TribalPeriphery.tzBoss");
             Assert.Equal("资源+20", AppGlobal.UM.PC.JL.expTxt.text);
             Assert.Equal("对首领造成了60点伤害", AppGlobal.UM.PC.JL.msgTxt.text);
+        }
+        [Fact]
+        public void TheTribeWarMapLetsTheLeaderAttackAndOpensTheTeamChannel()
+        {
+            JoinTribe();
+            Game.Type("wait 2", "click Window/Chat ChatGetMessage.open", "click buluo(Clone)/bg/inbuluo InBuLuo.click 6");
+            string map = Game.Shown("Window/dialog/banpaiFight(Clone)");
+            Assert.Contains("titleTxt: 谷主部落", map);
+            Assert.Contains("facMonBtn(Clone): 狂野部落(勇者)\n<color=yellow>(2人队伍)</color>", map);
+            Assert.Contains("not shown", Game.Shown("buluo(Clone)"));
+            Game.Type("click Window/Chat ChatGetMessage.leftClick Window/Chat/btns/3", "click Window/dialog/banpaiFight(Clone)/map/mapContent/facMonBtn(Clone)");
+            Assert.Equal("部争", AppGlobal.duiWuType);
+            Assert.Contains("bgClose: 开战！等待对方队伍入场", Game.Shown("Window/dialog/banpaiFight(Clone)"));
+        }
+
+        [Fact]
+        public void OnlyTheTeamLeaderPicksAWarTarget()
+        {
+            JoinTribe();
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "social"));
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 6", "click Window/dialog/banpaiFight(Clone)/map/mapContent/facMonBtn(Clone)");
+            Assert.Contains("你不是队长,无法进行该操作!", Game.Shown("Window/messageRect"));
+        }
+
+        [Fact]
+        public void TheLegionBossMapShowsLiveBossesAndTheLeaderPicksOne()
+        {
+            Game.Login();
+            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/dialog/oldLegion");
+            Assert.Equal("oldLegion/bg/jtMap/mapContent/monBtn(Clone): 雪狼王<color=yellow>(2星)</color>\n", Game.Shown("Window/dialog/oldLegion"));
+            Game.Type("click Window/dialog/oldLegion/bg/jtMap/mapContent/monBtn(Clone)");
+            Assert.Equal("oldLegion/zheZhaoGm: 队长选定目标,即将开始战斗!\n", Game.Shown("Window/dialog/oldLegion"));
+        }
+
+        [Fact]
+        public void TheStoryBoxShowsEachLineThenRunsItsEnd()
+        {
+            Game.Login();
+            bool ended = false;
+            AppGlobal.UM.TK.startTk(new System.Collections.Generic.List<TalkContentModel> {
+                new TalkContentModel { nickName = "洛怡", content = "点击申请就可以申请进入该部落了", headId = "145" },
+                new TalkContentModel { content = "我来了", isLeft = true } }, () => ended = true);
+            Assert.Contains("rightModel/content: 点击申请就可以申请进入该部落了", Game.Shown("Window/TK"));
+            Game.Type("wait 0.3", "click Window/TK Talk.nextTk");
+            Assert.Contains("leftModel/content: 我来了", Game.Shown("Window/TK"));
+            Game.Type("wait 0.3", "click Window/TK Talk.nextTk");
+            Assert.True(ended);
+            Assert.Contains("not shown", Game.Shown("Window/TK"));
         }
     }
 }
