@@ -1,0 +1,221 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SocialTests
+    {
+        const string LevelUp = "click Window/level Text.set_text 20";
+
+        static void OpenChat()
+        {
+            Game.Login();
+            Game.Type("wait 2", "click Window/Chat ChatGetMessage.open");
+        }
+
+        [Fact]
+        public void ChatPollsMessagesWithLinksAndTheTicker()
+        {
+            OpenChat();
+            string chat = Game.Shown("Window/Chat/content");
+            Assert.Contains("nickName: 阿花<color=white>[世界]</color>", chat);
+            Assert.Contains("chengHaoText: 勇者", chat);
+            Assert.Contains("content: <color=#272783FF><size=30>【绿角兽】</size></color>", chat);
+            Assert.Contains("阿花</color>:大家好，有人一起打部落BO.", Game.Shown("Window/ScenceWinowMain/scrollDialog"));
+        }
+
+        [Fact]
+        public void ChatRefusesEmptyRefusedWordsAndLowLevelThenSends()
+        {
+            OpenChat();
+            Game.Type("click Window/Chat ChatGetMessage.sendMessageJH");
+            Assert.Contains("请输入聊天内容", Game.Shown("Window/messageRect"));
+            Game.Type("type Window/Chat/contxt 管理员你好", "click Window/Chat ChatGetMessage.sendMessageJH");
+            Assert.Contains("不能包含敏感词：管理员", Game.Shown("Window/messageRect"));
+            Game.Type("type Window/Chat/contxt 你好", "click Window/Chat ChatGetMessage.sendMessageJH");
+            Assert.Contains("食物链达到11级才可以发言噢！", Game.Shown("Window/messageRect"));
+            Game.Type(LevelUp, "wait 5", "type Window/Chat/contxt 大家好", "click Window/Chat ChatGetMessage.sendMessageJH");
+            Assert.Contains("content/chatItemMe(Clone)/nickName: <color=white>[世界]</color>小谷主\ncontent/chatItemMe(Clone)/timeTxt: 刚刚\ncontent/chatItemMe(Clone)/level: 食物链:20\ncontent/chatItemMe(Clone)/content: 大家好", Game.Shown("Window/Chat/content"));
+        }
+
+        [Fact]
+        public void ChatSharesAMonsterAndAnItemLink()
+        {
+            OpenChat();
+            Game.Type(LevelUp, "click Window/Chat ChatGetMessage.openMonster Window/Chat");
+            Assert.Contains("nameJh: 绿角兽", Game.Shown("Window/Chat/chatSelectMos(Clone)"));
+            Game.Type("click Window/Chat/chatSelectMos(Clone) ChatSelectMos.sendMsg", "wait 5",
+                "click Window/Chat ChatGetMessage.openMonster Window/Chat", "click Window/Chat/chatSelectMos(Clone)/bg/ShowWuPin",
+                "click Window/Chat/chatSelectMos(Clone)/bg/WPleft/content/wpItem(Clone)", "click Window/Chat/chatSelectMos(Clone) ChatSelectMos.sendMsg");
+            string chat = Game.Shown("Window/Chat/content");
+            Assert.StartsWith("content/chatItemMe(Clone)/nickName: <color=white>[世界]</color>小谷主\ncontent/chatItemMe(Clone)/timeTxt: 刚刚\ncontent/chatItemMe(Clone)/level: 食物链:20\ncontent/chatItemMe(Clone)/content: <color=#272783FF><size=30>【野果】", chat);
+            Assert.Contains("小谷主\ncontent/chatItemMe(Clone)/timeTxt: 刚刚\ncontent/chatItemMe(Clone)/level: 食物链:20\ncontent/chatItemMe(Clone)/content: <color=#272783FF><size=30>【绿角兽】", chat);
+        }
+
+        [Fact]
+        public void ACardBlocksAPlayerInItsFileAndAddsAFriendFromLevel19()
+        {
+            OpenChat();
+            Game.Type("click Window/Chat/content/chatItemMe(Clone)/head");
+            Assert.Contains("SUI/nickNameTxt: 路人甲", Game.Shown("Window/SUI"));
+            Assert.Contains("SUI/buluoTxt: 暂无", Game.Shown("Window/SUI"));
+            Game.Type("click Window/SUI SeeUserInfo.pingBi", "click Window/dialogisOK DialogisOK.okClick");
+            Assert.Contains("取消屏蔽", Game.Shown("Window/SUI"));
+            Assert.Contains("\"10002\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "1", "10001", "black_uids")));
+            Game.Type("click Window/Chat ChatGetMessage.leftClick Window/Chat/btns/1", "wait 1");
+            Assert.DoesNotContain("路人甲", Game.Shown("Window/Chat/content"));
+            Game.Type("click Window/SUI SeeUserInfo.pingBi");
+            Assert.Equal(-1, BlackPlayerList.isInBlackList("10002"));
+
+            Game.Type("click Window/SUI SeeUserInfo.addFriend");
+            Assert.Contains("开启好友功能需要食物链达到19段", Game.Shown("Window/messageRect"));
+            Game.Type(LevelUp, "click Window/SUI SeeUserInfo.addFriend", "wait 0.5");
+            Assert.Equal("路人甲", UserInfoJH.friends["10002"].nickName);
+        }
+
+        [Fact]
+        public void FriendsAddByNicknameAndKeepThePrivateChat()
+        {
+            Game.Login();
+            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/firents",
+                "type Window/firents/bg/selectFirendWindow/nickNameInput 小谷主", "click Window/firents/bg/selectFirendWindow/addBtn");
+            Assert.Contains("不能添加自己为好友噢！", Game.Shown("Window/messageRect"));
+            Game.Type("type Window/firents/bg/selectFirendWindow/nickNameInput 路人甲", "click Window/firents/bg/selectFirendWindow/addBtn",
+                "click Window/firents/firendParent/firendItem(Clone)", "type Window/firents/contxt 你好呀", "click Window/firents/sendBtn", "wait 0.5",
+                "click Window/closeGmScritp CloseGameObject.closeGmNotAnim Window/firents", "click Window/showGmScritp ShowGameObject.showGM Window/firents",
+                "click Window/firents/firendParent/firendItem(Clone)");
+            Assert.Contains("firendItem(Clone)/name: 路人甲", Game.Shown("Window/firents/firendParent"));
+            Assert.Contains("content/chatItemMe(Clone)/content: 你好呀", Game.Shown("Window/firents/content"));
+            Assert.Contains("你好呀", File.ReadAllText(Path.Combine(Application.persistentDataPath, "1", "10001", "firendMsg", "10002")));
+        }
+        static void OpenTribe()
+        {
+            Game.Login();
+            Game.Type(LevelUp, "click Window UIUtilManager.instenceGm dialog/buluo");
+        }
+
+        [Fact]
+        public void TheTribeWindowOpensFromFoodChain8()
+        {
+            Game.Login();
+            Game.Type("click Window UIUtilManager.instenceGm dialog/buluo");
+            Assert.Contains("食物链到达8段后开启部落！", Game.Shown("Window/messageRect"));
+            Assert.Contains("not shown", Game.Shown("buluo(Clone)"));
+        }
+
+        [Fact]
+        public void WithoutATribeTheListAppliesAndCreatesOne()
+        {
+            OpenTribe();
+            Assert.Contains("item(Clone)/mingci: 兽族\nbuluo(Clone)/notBuluo/itemParent/item(Clone)/val1: 狂野部落", Game.Shown("buluo(Clone)"));
+            Game.Type("click buluo(Clone)/notBuluo/itemParent/item(Clone)/val3");
+            Assert.Contains("申请已提交", Game.Shown("Window/messageRect"));
+            Game.Type("type buluo(Clone)/notBuluo/blNameTxt 谷主部落", "click buluo(Clone)/notBuluo NotBuluo.createBl");
+            Assert.Contains("请选择你部落的种族", Game.Shown("Window/messageRect"));
+            Game.Type("click buluo(Clone)/notBuluo NotBuluo.zhongzuClick buluo(Clone)/notBuluo/zhongzu/shouzu", "click buluo(Clone)/notBuluo NotBuluo.createBl", "click buluo(Clone)/bg/inbuluo InBuLuo.click 0");
+            Assert.Equal("9", AppGlobal.UM.blId);
+            Assert.Contains("部落：谷主部落\n\n等级:2(30/200)", Game.Shown("buluo(Clone)/bg/inbuluo/info"));
+        }
+
+        [Fact]
+        public void InATribeMembersBuildingShopAndRequests()
+        {
+            JoinTribe();
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 1", "click buluo(Clone)/bg/inbuluo InBuLuo.sortCYByIndex 3");
+            Assert.StartsWith("itemParent/item(Clone)/mingci: 12\nitemParent/item(Clone)/val1: 路人甲\nitemParent/item(Clone)/val2: 村民", Game.Shown("buluo(Clone)/bg/inbuluo/itemParent"));
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 2", "click buluo(Clone)/bg/inbuluo InBuLuo.jianShe 1", "click buluo(Clone)/bg/inbuluo InBuLuo.goJianShe shouzu");
+            Assert.Equal("4000", AppGlobal.UM.jinBi.text);
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 3", "click buluo(Clone)/bg/inbuluo InBuLuo.buyGoods 1", "click Window/dialogisOK DialogisOK.okClick");
+            Assert.Equal(6, UserInfoJH.userWupinList["5001"].count);
+            Assert.Contains("currentGongXianTxt: 30", Game.Shown("buluo(Clone)/bg/inbuluo/currentGongXianTxt"));
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 4", "click buluo(Clone)/bg/inbuluo InBuLuo.optShenQing 1");
+            Assert.Contains("你还未选择", Game.Shown("Window/messageRect"));
+            Game.Type("click buluo(Clone)/bg/inbuluo/addItemParent/shenQingItem(Clone)", "click buluo(Clone)/bg/inbuluo InBuLuo.optShenQing 1");
+            Assert.Contains("已同意该玩家加入部落", Game.Shown("Window/messageRect"));
+        }
+        static void JoinTribe()
+        {
+            OpenTribe();
+            Game.Type("click buluo(Clone)/notBuluo NotBuluo.zhongzuClick buluo(Clone)/notBuluo/zhongzu/shouzu", "type buluo(Clone)/notBuluo/blNameTxt 谷主部落",
+                "click buluo(Clone)/notBuluo NotBuluo.createBl");
+        }
+
+        [Fact]
+        public void TheWarehouseShowsGivesAndDestroysAnItem()
+        {
+            JoinTribe();
+            const string store = "buluo(Clone)/bg/inbuluo/ck/blck(Clone)";
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.showWZCK buluo(Clone)/bg/inbuluo/ck", "click " + store + " BlStore.destroy");
+            Assert.Contains("请先选择要销毁的物品!", Game.Shown("Window/messageRect"));
+            Game.Type("click " + store + "/ckParent/slot0/btn");
+            Assert.Contains("bInfo/_name: 霜剑\nbInfo/pinZhi: S\nbInfo/type: 类型:装备", Game.Shown(store + "/bInfo"));
+            Game.Type("click " + store + " BlStore.showJlUI", "click " + store + "/itemParent/item(Clone)");
+            Assert.Contains("确定将<color=red>【霜剑】</color>赠予<color=Yellow>小谷主</color>?", Game.Shown("Window/dialogisOK"));
+            Game.Type("click Window/dialogisOK DialogisOK.okClick");
+            Assert.Contains("赠送成功", Game.Shown("Window/messageRect"));
+            Game.Type("click " + store + "/ckParent/slot0/btn", "click " + store + " BlStore.destroy", "click Window/dialogisOK DialogisOK.okClick");
+            Assert.Contains("摧毁成功", Game.Shown("Window/messageRect"));
+        }
+        [Fact]
+        public void TheTribeBossShowsItsRankingAndIsChallenged()
+        {
+            JoinTribe();
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 7");
+            string boss = Game.Shown("buluo(Clone)/bg/inbuluo/buluoboss(Clone)");
+            Assert.Contains("pai0: 1. 狂野部落<size=25><color=#FB4848FF> 1200</color></size>", boss);
+            Assert.Contains("shengMing: 当前生命值:8000\nbuluoboss(Clone)/coldText: 可挑战次数：1", boss);
+            Game.Type("click buluo(Clone)/bg/inbuluo/buluoboss(Clone) TribalPeriphery.tzBoss");
+            Assert.Equal("资源+20", AppGlobal.UM.PC.JL.expTxt.text);
+            Assert.Equal("对首领造成了60点伤害", AppGlobal.UM.PC.JL.msgTxt.text);
+        }
+        [Fact]
+        public void TheTribeWarMapLetsTheLeaderAttackAndOpensTheTeamChannel()
+        {
+            JoinTribe();
+            Game.Type("wait 2", "click Window/Chat ChatGetMessage.open", "click buluo(Clone)/bg/inbuluo InBuLuo.click 6");
+            string map = Game.Shown("Window/dialog/banpaiFight(Clone)");
+            Assert.Contains("titleTxt: 谷主部落", map);
+            Assert.Contains("facMonBtn(Clone): 狂野部落(勇者)\n<color=yellow>(2人队伍)</color>", map);
+            Assert.Contains("not shown", Game.Shown("buluo(Clone)"));
+            Game.Type("click Window/Chat ChatGetMessage.leftClick Window/Chat/btns/3", "click Window/dialog/banpaiFight(Clone)/map/mapContent/facMonBtn(Clone)");
+            Assert.Equal("部争", AppGlobal.duiWuType);
+            Assert.Contains("bgClose: 开战！等待对方队伍入场", Game.Shown("Window/dialog/banpaiFight(Clone)"));
+        }
+
+        [Fact]
+        public void OnlyTheTeamLeaderPicksAWarTarget()
+        {
+            JoinTribe();
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "social"));
+            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 6", "click Window/dialog/banpaiFight(Clone)/map/mapContent/facMonBtn(Clone)");
+            Assert.Contains("你不是队长,无法进行该操作!", Game.Shown("Window/messageRect"));
+        }
+
+        [Fact]
+        public void TheLegionBossMapShowsLiveBossesAndTheLeaderPicksOne()
+        {
+            Game.Login();
+            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/dialog/oldLegion");
+            Assert.Equal("oldLegion/bg/jtMap/mapContent/monBtn(Clone): 雪狼王<color=yellow>(2星)</color>\n", Game.Shown("Window/dialog/oldLegion"));
+            Game.Type("click Window/dialog/oldLegion/bg/jtMap/mapContent/monBtn(Clone)");
+            Assert.Equal("oldLegion/zheZhaoGm: 队长选定目标,即将开始战斗!\n", Game.Shown("Window/dialog/oldLegion"));
+        }
+
+        [Fact]
+        public void TheStoryBoxShowsEachLineThenRunsItsEnd()
+        {
+            Game.Login();
+            bool ended = false;
+            AppGlobal.UM.TK.startTk(new System.Collections.Generic.List<TalkContentModel> {
+                new TalkContentModel { nickName = "洛怡", content = "点击申请就可以申请进入该部落了", headId = "145" },
+                new TalkContentModel { content = "我来了", isLeft = true } }, () => ended = true);
+            Assert.Contains("rightModel/content: 点击申请就可以申请进入该部落了", Game.Shown("Window/TK"));
+            Game.Type("wait 0.3", "click Window/TK Talk.nextTk");
+            Assert.Contains("leftModel/content: 我来了", Game.Shown("Window/TK"));
+            Game.Type("wait 0.3", "click Window/TK Talk.nextTk");
+            Assert.True(ended);
+            Assert.Contains("not shown", Game.Shown("Window/TK"));
+        }
+    }
+}
