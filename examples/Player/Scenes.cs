@@ -26,5 +26,6 @@ public static class Scenes
             login.AddComponent<Login>();
             login.transform.Find("register").gameObject.AddComponent<Register>();
         });
+        Engine.RegisterPrefab("ExploreChooseUI", ui => ui.AddComponent<ExploreChooseUI>().sumZhangJie = 1);
     }
 }

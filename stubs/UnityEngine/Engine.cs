@@ -585,7 +585,7 @@ namespace UnityEngine
                 Component existing = child.gameObject.FindComponent(type);
                 if (existing != null) return existing;
                 if (typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine && child.gameObject.components.Count == 1)
-                    child.gameObject.selfActive = false;
+                    child.gameObject.selfActive = !(child.gameObject.unopenedPanel = true);
                 return Engine.AddComponent(child.gameObject, type, true);
             }
             Object asset = (Object)Activator.CreateInstance(type, true);

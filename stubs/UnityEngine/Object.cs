@@ -105,6 +105,7 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = srcGo.CopyTree(map);
             copy.name = srcGo.name + "(Clone)";
+            if (srcGo.unopenedPanel) copy.selfActive = true;
             foreach (KeyValuePair<Object, Object> pair in map.ToList())
             {
                 if (pair.Key is Component && !(pair.Key is Transform)) Serialization.CopyFields((Component)pair.Key, (Component)pair.Value, map);
@@ -128,6 +129,8 @@ namespace UnityEngine
         /// <summary>true for prefab and scene objects: their missing serialized fields, children and components are blank placeholders</summary>
         internal bool placeholder;
         internal bool isAsset;
+        /// <summary>a script field's placeholder, inactive until the game opens it; what the game copies of it is a prefab's copy, active</summary>
+        internal bool unopenedPanel;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -164,6 +167,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            unopenedPanel = false;
             if (selfActive == value) return;
             bool was = activeInHierarchy;
             selfActive = value;
@@ -259,6 +263,7 @@ namespace UnityEngine
             copy.tag = tag;
             copy.layer = layer;
             copy.placeholder = placeholder;
+            copy.unopenedPanel = unopenedPanel;
             map[this] = copy;
             map[tr] = copy.tr;
             copy.tr.CopyLayout(tr);

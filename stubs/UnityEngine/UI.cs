@@ -172,7 +172,9 @@ namespace UnityEngine.UI
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
+        Graphic graphic;
+        // as Selectable.Reset: a scene or prefab Selectable targets the Image on its own object
+        public Graphic targetGraphic { get { if (graphic == null && gameObject != null && gameObject.placeholder) graphic = GetComponent<Image>(); return graphic; } set { graphic = value; } }
         public Transition transition { get; set; }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public virtual void Select() { }
