@@ -19,6 +19,9 @@ public static class Scenes
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();
             window.AddComponent<InitJhData>();
+            GameObject pk = Engine.CreateSceneObject("PkEvent", window.transform);
+            pk.AddComponent<PKControl>();
+            Engine.CreateSceneObject("MC", pk.transform).AddComponent<MoveControl>();
         });
         Engine.RegisterPrefab("dialog/login", login =>
         {
@@ -27,5 +30,12 @@ public static class Scenes
             login.transform.Find("register").gameObject.AddComponent<Register>();
         });
         Engine.RegisterPrefab("ExploreChooseUI", ui => ui.AddComponent<ExploreChooseUI>().sumZhangJie = 1);
+        Engine.RegisterPrefab("dialog/ExploreScence", explore =>
+        {
+            UIMZGPropCtrl bar = explore.transform.Find("UILayer/UIPropCtrl").gameObject.AddComponent<UIMZGPropCtrl>();
+            bar.propLine = bar.transform.Find("propMask/PropLine");
+            bar.grid = bar.propLine.Find("gird");
+            for (int i = 0; i < 20; i++) bar.grid.Find("item" + i + "/PropItem").gameObject.AddComponent<PropItem>();
+        });
     }
 }

@@ -585,7 +585,10 @@ namespace UnityEngine
                 Component existing = child.gameObject.FindComponent(type);
                 if (existing != null) return existing;
                 if (typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine && child.gameObject.components.Count == 1)
-                    child.gameObject.selfActive = !(child.gameObject.unopenedPanel = true);
+                {
+                    child.gameObject.selfActive = false;
+                    child.gameObject.hiddenGuess = true;
+                }
                 return Engine.AddComponent(child.gameObject, type, true);
             }
             Object asset = (Object)Activator.CreateInstance(type, true);

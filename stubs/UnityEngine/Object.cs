@@ -105,7 +105,8 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = srcGo.CopyTree(map);
             copy.name = srcGo.name + "(Clone)";
-            if (srcGo.unopenedPanel) copy.selfActive = true;
+            // a field's placeholder that the stand-in kept hidden as a panel is, when instantiated, a prefab: its copy is active
+            if (srcGo.hiddenGuess && !srcGo.selfActive) copy.selfActive = true;
             foreach (KeyValuePair<Object, Object> pair in map.ToList())
             {
                 if (pair.Key is Component && !(pair.Key is Transform)) Serialization.CopyFields((Component)pair.Key, (Component)pair.Value, map);
@@ -129,8 +130,7 @@ namespace UnityEngine
         /// <summary>true for prefab and scene objects: their missing serialized fields, children and components are blank placeholders</summary>
         internal bool placeholder;
         internal bool isAsset;
-        /// <summary>a script field's placeholder, inactive until the game opens it; what the game copies of it is a prefab's copy, active</summary>
-        internal bool unopenedPanel;
+        internal bool hiddenGuess;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -167,7 +167,6 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            unopenedPanel = false;
             if (selfActive == value) return;
             bool was = activeInHierarchy;
             selfActive = value;
@@ -263,7 +262,7 @@ namespace UnityEngine
             copy.tag = tag;
             copy.layer = layer;
             copy.placeholder = placeholder;
-            copy.unopenedPanel = unopenedPanel;
+            copy.hiddenGuess = hiddenGuess;
             map[this] = copy;
             map[tr] = copy.tr;
             copy.tr.CopyLayout(tr);
