@@ -37,5 +37,11 @@ public static class Scenes
             bar.grid = bar.propLine.Find("gird");
             for (int i = 0; i < 20; i++) bar.grid.Find("item" + i + "/PropItem").gameObject.AddComponent<PropItem>();
         });
+        Engine.RegisterPrefab("tile/Cans", cans =>
+        {
+            LockBoxEvent jar = cans.AddComponent<LockBoxEvent>();
+            jar.isCans = jar.isObstacle = jar.stayTrigger = true;
+            jar._keyCount = "0";
+        });
     }
 }
