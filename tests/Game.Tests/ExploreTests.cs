@@ -68,17 +68,208 @@ namespace Game.Tests
         public void ATrapHurtsAndAPotionASpringAndAPickUpHelp()
         {
             Enter();
-            Tap(66);
+            Tap(90);
             Assert.Contains("hpText: 90%", Game.Shown(Ui));
             Tap(85);
             Assert.Contains("hpText: 100%", Game.Shown(Ui));
-            Tap(66, 69);
+            Tap(90, 69);
             Assert.Contains("hpText: 100%", Game.Shown(Ui));
             Tap(69);
             Assert.Contains("泉水已枯竭", Game.Shown(Ui + "/dialogBox"));
             Talk(1);
             Tap(72);
             Assert.Equal("2", Item("1"));
+        }
+        [Fact]
+        public void AFightKillsTheDogWhichCountsTheHuntersTaskAndHisRewardIsAHoe()
+        {
+            Enter();
+            Tap(50);
+            Assert.Contains("汪！汪汪！", Game.Shown(Ui + "/dialogBox"));
+            Talk(1);
+            Game.Type("wait 15", "click Window/PkEvent PKControl.ClosePk True", "wait 2");
+            Assert.Contains("hpText: 78%", Game.Shown(Ui));
+            Assert.Equal(1, Explore.Instance.getCurrentTaskCount("1"));
+            Assert.Equal("1", Item("1"));
+            Tap(63);
+            Assert.Contains("这把锄头送给你", Game.Shown(Ui + "/dialogBox"));
+            Talk(1);
+            Assert.Equal("1", Item("7"));
+        }
+
+        [Fact]
+        public void TheGamblerRefusesWithoutDiceAndPlaysWithOne()
+        {
+            Enter();
+            Tap(48, 48);
+            Game.Type(Yes);
+            Assert.Contains("你没有骰子,不能进行赌博!", Game.Shown("Window/messageRect"));
+            Tap(71, 48);
+            Game.Type(Yes, "wait 2");
+            Assert.Matches("你(赢|输)了", Game.Shown("ExploreScence(Clone)/" + Explore.Instance.mapInfo.name));
+            Assert.Equal("0", Item("6"));
+        }
+
+        [Fact]
+        public void TheApothecaryTakesTheRatsBluePotionForARedOne()
+        {
+            Enter();
+            Tap(61);
+            Assert.Contains("能帮我找一瓶蓝药水吗？", Game.Shown(Ui + "/dialogBox"));
+            Talk(2);
+            Tap(53);
+            Talk(1);
+            Assert.Equal("1", Item("2"));
+            Tap(61);
+            Talk(1);
+            Assert.Contains("是否交出1瓶蓝药水？", Game.Shown(Ui + "/dialogOkLayer(Clone)"));
+            Game.Type(Yes, "wait 1");
+            Assert.Equal("0", Item("2"));
+            Assert.Equal("1", Item("1"));
+            Assert.False(Stands(61, "npc"));
+        }
+
+        [Fact]
+        public void TheAltarShowsALockedBoxThatRefusesWithoutItsKeyAndOpensWithIt()
+        {
+            Enter();
+            Tap(43, 33);
+            Assert.Contains("祭坛亮起来了", Game.Shown(Ui + "/dialogBox"));
+            Talk(1);
+            Tap(2);
+            Game.Type(Yes);
+            Assert.Contains("你没有钥匙,无法开启宝箱!", Game.Shown("Window/messageRect"));
+            Tap(64);
+            Game.Type("wait 3");
+            Assert.Equal("1", Item("5"));
+            Assert.Equal("1", Item("3"));
+            Tap(2);
+            Game.Type(Yes, "wait 1");
+            Assert.Contains("boxAmount: 1/1", Game.Shown(Ui));
+            Assert.Equal("0", Item("5"));
+            Assert.True(Explore.Instance.mapInfo.getTiles(2).Single() is UnusedBox);
+        }
+
+        [Fact]
+        public void AStonePushedOntoThePlateBringsDownTheWall()
+        {
+            Enter();
+            Tap(59, 58);
+            Assert.Contains("远处传来石墙倒塌的声音", Game.Shown(Ui + "/dialogBox"));
+            Talk(1);
+            Game.Type("wait 1");
+            Assert.True(Stands(57, "stone"));
+            Assert.False(Explore.Instance.mapInfo.isBarrier(42));
+        }
+
+        [Fact]
+        public void AMagicOrgansBallKillsTheBatAndTheTurretHitsThePlayer()
+        {
+            Enter();
+            Tap(43, 36);
+            Assert.Contains("你要怎么使用它呢", Game.Shown(Ui + "/dialogOkLayer(Clone)"));
+            Game.Type(Yes, "wait 2");
+            Assert.False(Stands(37, "mon"));
+            Tap(30);
+            Assert.Equal(30, playerMzgMove.instance.getIndex());
+            Assert.DoesNotContain("hpText: 100%", Game.Shown(Ui));
+        }
+
+        [Fact]
+        public void ACrackedWallHidesAPotionAndATriggerTileTalks()
+        {
+            Enter();
+            Tap(68);
+            Game.Type("wait 1");
+            Assert.False(Stands(68, "crackWall"));
+            Tap(60);
+            Assert.Equal("1", Item("1"));
+            Tap(87);
+            Assert.Contains("这里就是诺森德遗迹了", Game.Shown(Ui + "/dialogBox"));
+            Assert.Equal(87, playerMzgMove.instance.getIndex());
+        }
+
+        [Fact]
+        public void ATeleportCarriesThePlayerAndObstaclesTalk()
+        {
+            Enter();
+            Tap(43, 38);
+            Assert.Contains("水坑似乎可以用地板填平", Game.Shown(Ui + "/dialogBox"));
+            Talk(1);
+            Tap(19);
+            Assert.Contains("石头可以推到机关上", Game.Shown(Ui + "/dialogBox"));
+            Talk(2);
+            Tap(12, 12);
+            Assert.Equal(15, playerMzgMove.instance.getIndex());
+        }
+
+        [Fact]
+        public void ThePropBarUsesAPotionAndTheSlabFillsThePitInItsDirection()
+        {
+            Enter();
+            Tap(72);
+            Game.Type("click " + Ui + "/UIPropCtrl/propMask/PropLine/gird/item0/PropItem PropItem.itemClick");
+            Assert.Contains("你现在生命足够", Game.Shown(Ui + "/message"));
+            Tap(90);
+            Game.Type("click " + Ui + "/UIPropCtrl/propMask/PropLine/gird/item0/PropItem PropItem.itemClick", Yes);
+            Assert.Contains("hpText: 100%", Game.Shown(Ui));
+            Assert.Equal("1", Item("1"));
+            Tap(79, 52);
+            Game.Type("click " + Ui + "/UIPropCtrl/propMask/PropLine/gird/item1/PropItem PropItem.itemClick", Yes, "click " + Ui + "/atkFwCtrlPre(Clone)/t/t3");
+            Assert.Contains("附近没有可以填平的坑洞", Game.Shown(Ui + "/message"));
+            Game.Type("click " + Ui + "/UIPropCtrl/propMask/PropLine/gird/item1/PropItem PropItem.itemClick", Yes, "click " + Ui + "/atkFwCtrlPre(Clone)/t/t0", "wait 1");
+            Assert.False(Explore.Instance.mapInfo.isBarrier(44));
+            Assert.Equal("0", Item("4"));
+        }
+
+        [Fact]
+        public void TheFirstChapterGuidesTheFirstStep()
+        {
+            Enter();
+            Tap(100);
+            Assert.Contains("远处传来敲击声", Game.Shown(Ui + "/dialogBox"));
+            Talk(2);
+            Game.Type("click " + Ui + "/Plot(Clone) PlotEvent.magBallMove", "wait 3");
+            Assert.Contains("我是指引你的魔法球", Game.Shown(Ui + "/dialogBox"));
+            Talk(3);
+            Tap(92);
+            Assert.Equal(100, playerMzgMove.instance.getIndex());
+            Game.Type("click " + Ui + "/Plot(Clone)/GuidePanel/GuideBt", "wait 1");
+            Tap(92);
+            Assert.Equal(92, playerMzgMove.instance.getIndex());
+        }
+
+        [Fact]
+        public void ThePortalLeadsToTheSecondFloorWhoseExitSettlesTheBox()
+        {
+            Enter();
+            Tap(43, 3);
+            Assert.Contains("是否传送至第2层地图", Game.Shown(Ui + "/dialogOkLayer(Clone)"));
+            Game.Type(Yes, "wait 3");
+            Assert.Contains("layer: 2/2层", Game.Shown(Ui));
+            Tap(2);
+            Game.Type(Yes, "wait 1");
+            string shown = Game.Shown(Ui + "/Settlement");
+            Assert.Contains("完成", shown);
+            Assert.Contains("wpName: 野果", shown);
+            Assert.Contains("名望+10", shown);
+            Assert.Equal(6, UserInfoJH.userWupinList["5001"].count);
+            Assert.Equal("1", UserInfoJH.userExploreMapInfo);
+        }
+
+        [Fact]
+        public void LeavingSavesTheMapWhichTheChoiceOffersToLoad()
+        {
+            Enter();
+            Tap(72);
+            Game.Type("click ExploreScence(Clone) Explore.ExitGameBt", Yes, "wait 2");
+            Assert.Contains("1.诺森德", Game.Shown("ExploreChooseUI(Clone)"));
+            Game.Type("click ExploreChooseUI(Clone)/parent/exploreOption/begin", Choose + " CoMonSelectUI.refreshUI 2",
+                Choose + "/seleParent/seleItem(Clone)/modelButtn", Choose + " CoMonSelectUI.okClick");
+            Assert.Contains("是否读取上次存档", Game.Shown("Window/dialogisOK"));
+            Game.Type("click Window/dialogisOK DialogisOK.okClick", "wait 2");
+            Assert.Equal("2", Item("1"));
+            Assert.Equal(72, playerMzgMove.instance.getIndex());
         }
     }
 }

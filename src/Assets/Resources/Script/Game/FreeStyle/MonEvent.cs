@@ -179,6 +179,7 @@ public class MonEvent : UiImageCrl
         if (prop == null)
         {
             AppGlobal.UM.messageRect.showMessage("你没有骰子,不能进行赌博!");
+            carryout = false;
             return;
         }
         prop.ExternalUse(1);
