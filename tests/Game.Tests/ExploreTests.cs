@@ -98,6 +98,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheGuardIsChallengedAndLeavesAJarWithAPotion()
+        {
+            Enter();
+            Tap(43, 25);
+            Talk(1);
+            Assert.Contains("是否挑战", Game.Shown(Ui + "/dialogOkLayer(Clone)"));
+            Game.Type(Yes, "wait 15", "click Window/PkEvent PKControl.ClosePk True", "wait 2");
+            Assert.True(Stands(25, "Cans"));
+            Tap(25);
+            Assert.Equal("1", Item("1"));
+        }
+
+        [Fact]
         public void TheGamblerRefusesWithoutDiceAndPlaysWithOne()
         {
             Enter();
