@@ -102,6 +102,20 @@ public static class Scenes
             login.AddComponent<Login>();
             login.transform.Find("register").gameObject.AddComponent<Register>();
         });
+        Engine.RegisterPrefab("ExploreChooseUI", ui => ui.AddComponent<ExploreChooseUI>().sumZhangJie = 1);
+        Engine.RegisterPrefab("dialog/ExploreScence", explore =>
+        {
+            UIMZGPropCtrl bar = explore.transform.Find("UILayer/UIPropCtrl").gameObject.AddComponent<UIMZGPropCtrl>();
+            bar.propLine = bar.transform.Find("propMask/PropLine");
+            bar.grid = bar.propLine.Find("gird");
+            for (int i = 0; i < 20; i++) bar.grid.Find("item" + i + "/PropItem").gameObject.AddComponent<PropItem>();
+        });
+        Engine.RegisterPrefab("tile/Cans", cans =>
+        {
+            LockBoxEvent jar = cans.AddComponent<LockBoxEvent>();
+            jar.isCans = jar.isObstacle = jar.stayTrigger = true;
+            jar._keyCount = "0";
+        });
     }
 
     /// <summary>A container that the prefab fills with a fixed number of slots, which its script counts.</summary>
