@@ -13,6 +13,7 @@ public static class Scenes
         {
             GameObject window = Engine.CreateSceneObject("Window");
             window.AddComponent<UIUtilManager>();
+            window.AddComponent<AssetManager>();
             GameObject dialog = Engine.CreateSceneObject("dialog", window.transform);
             Engine.CreateSceneObject("getMsg", dialog.transform).AddComponent<HttpGetMsg>();
             GameObject main = Engine.CreateSceneObject("ScenceWinowMain", window.transform);
