@@ -556,26 +556,27 @@ namespace UnityEngine
                 IList list = ft.IsArray ? (IList)Array.CreateInstance(et, ListPlaceholders) : (IList)Activator.CreateInstance(ft);
                 for (int i = 0; i < ListPlaceholders; i++)
                 {
-                    Object o = Blank(c, et, f.Name + i);
+                    Object o = Blank(c, et, f.Name + i, false);
                     if (ft.IsArray) list[i] = o; else list.Add(o);
                 }
                 f.SetValue(c, list);
             }
         }
 
-        static Object Blank(Component owner, Type type, string name)
+        static Object Blank(Component owner, Type type, string name, bool single = true)
         {
             if (type.IsAbstract || type.IsInterface) return null;
             if (type == typeof(GameObject)) return Child(owner, name).gameObject;
             if (typeof(Transform).IsAssignableFrom(type)) return Child(owner, name);
             if (typeof(Component).IsAssignableFrom(type))
             {
-                for (Transform t = owner.transform; t != null; t = t.parentTr)
+                // each element of a list is an object of its own
+                for (Transform t = owner.transform; single && t != null; t = t.parentTr)
                 {
                     Component up = t.gameObject.FindComponent(type);
                     if (up != null) return up;
                 }
-                if (typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine)
+                if (single && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine)
                 {
                     // a panel of the game's own that the scene holds once: the one already there
                     Component same = owner.transform.root.gameObject.SelfAndDescendants().Select(g => g.FindComponent(type)).FirstOrDefault(x => x != null);

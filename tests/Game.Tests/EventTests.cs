@@ -1,0 +1,183 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EventTests
+    {
+        const string Fuli = "Window/ScenceWinowMain/LeftPanel/fuLi", Panel = Fuli + "/dialog/HuoDongPanel(Clone)";
+
+        static void OpenWelfare()
+        {
+            Game.Login();
+            Game.Type("click " + Fuli + " ShowFuli.showFuliPanel 0", "wait 1");
+        }
+
+        static void Tab(string type, params string[] lines)
+        {
+            Game.Type("click " + Panel + " HuoDongCtrl.doClick " + type, "wait 0.5");
+            Game.Type(lines);
+        }
+
+        /// <summary>The login of the test player at adventure level 18, from this area's data; the rest from the stand-in.</summary>
+        static void LoginAtLevel18()
+        {
+            Game.Start();
+            Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "lv18"));
+            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait 1");
+            AppGlobal.SERVER_IP = main;
+        }
+
+        static int Count(string userWpId)
+        {
+            return UserInfoJH.userWupinList.ContainsKey(userWpId) ? UserInfoJH.userWupinList[userWpId].count : 0;
+        }
+
+        [Fact]
+        public void WelfareWindowListsOpenEventsAndServesTheFreeMeal()
+        {
+            OpenWelfare();
+            string tabs = Game.Shown(Panel + "/leftParent");
+            Assert.Contains("免费大餐", tabs);
+            Assert.Contains("限购礼盒", tabs);
+            Assert.DoesNotContain("冒险奖励", tabs);
+
+            Game.Type("click " + Panel + "/rightLunchUI/GetLunch", "wait 0.5");
+            Assert.Equal("90", AppGlobal.UM.TiLi);
+            Assert.Contains("已经领取", Game.Shown(Panel + "/rightLunchUI"));
+            Assert.Contains("饱餐一顿，体力+30", Game.Shown("Window/dialogisOK"));
+            Game.Type("click Window/dialogisOK DialogisOK.noClick");
+            Assert.Contains("not shown", Game.Shown("Window/dialogisOK"));
+        }
+
+        [Fact]
+        public void WishRefusesAnUnfinishedWishAndRefreshesOnlyAfterTheConfirm()
+        {
+            OpenWelfare();
+            string wish = Panel + "/rightMask/rightWishUI/GetWishUI";
+            Tab("2", "click " + wish + "/GetWishButton");
+            Assert.Contains("愿望还未实现", Game.Shown("Window/messageRect"));
+
+            Game.Type("click " + wish + "/WishButton", "wait 0.5", "click Window/dialogisOK DialogisOK.noClick");
+            Assert.Equal("100", AppGlobal.UM.zuanShi.text);
+            Game.Type("click " + wish + "/WishButton", "wait 0.5", "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
+            Assert.Equal("80", AppGlobal.UM.zuanShi.text);
+            Assert.Contains("WishButton: 刷新许愿", Game.Shown(wish));
+        }
+
+        [Fact]
+        public void RechargeRewardsStayLockedForAnUnpaidPlayer()
+        {
+            OpenWelfare();
+            Tab("14");
+            Assert.Contains("活动还剩:7天12小时0分钟", Game.Shown(Panel + "/xianShiChonZhiUI"));
+            Tab("6", "click " + Panel + "/danBiUI/GameObject/content/hd_DanBiCZItem(Clone)/Button");
+            Assert.Contains("充值该笔订单才能领取奖励!", Game.Shown("Window/messageRect"));
+
+            OpenWelfare();
+            Tab("3");
+            Assert.Contains("当前充值:0元", Game.Shown(Panel + "/rightChargeUI"));
+            Game.Type("click " + Panel + "/rightChargeUI/scrollRect/content/hd_rightChargeItem(Clone)/Button");
+            Assert.True(GameObject.Find(Fuli).GetComponent<ShowFuli>().CZJM.activeSelf);
+            Assert.Contains("not shown", Game.Shown(Panel));
+        }
+
+        [Fact]
+        public void ShopSpendRewardsAndPacksTradeDiamondsForItems()
+        {
+            OpenWelfare();
+            Tab("4", "click " + Panel + "/rightExchangeUI/Item1/Button", "wait 0.5");
+            Assert.Equal("91", AppGlobal.UM.zuanShi.text);
+            Assert.Equal(6, Count("5001"));
+
+            Tab("7", "click " + Panel + "/LJXHUI/GameObject/content/hd_LJXHItem(Clone)/Button", "wait 0.5");
+            string spend = Game.Shown(Panel + "/LJXHUI");
+            Assert.Contains("Button: 已领取", spend);
+            Assert.Contains("Button: 未满足", spend);
+
+            Tab("18", "click " + Panel + "/xianGouLiHeUI/scrollRect/content/liHeItem(Clone)/buyBtn", "wait 0.5");
+            Assert.Equal("71", AppGlobal.UM.zuanShi.text);
+            string packs = Game.Shown(Panel + "/xianGouLiHeUI");
+            Assert.Contains("剩余购买次数:1", packs);
+            Assert.Contains("剩余购买次数:0", packs);
+        }
+
+        [Fact]
+        public void MaterialExchangeAndCreatingAnAlienRespectTheirLimits()
+        {
+            OpenWelfare();
+            Tab("13", "click " + Panel + "/duiHuanPanel/GameObject/content/hd_DuiHuanItem(Clone)/Button", "wait 0.5");
+            Assert.Equal(5, Count("5001"));
+            Game.Type("click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
+            Assert.Equal(2, Count("5001"));
+            Assert.Equal(3, Count("5002"));
+
+            Tab("16", "click " + Panel + "/rightMask/CreateMonster/GameObject/content/hd_CreateMonItem(Clone)/Button");
+            Assert.Contains("该种族，今天没有创造次数了!", Game.Shown("Window/messageRect"));
+            Game.Type("click " + Panel + " HuoDongCtrl.create_monster 2", "wait 0.5");
+            Assert.Equal("异形岩石怪", UserInfoJH.userMonsters["1003"].name);
+            Assert.Equal("20", AppGlobal.UM.zuanShi.text);
+        }
+
+        [Fact]
+        public void SignInsOpenAtLevel18AndClaimTheDay()
+        {
+            OpenWelfare();
+            Tab("11");
+            Assert.Contains("冒险等级达到18级后开启连续签到！", Game.Shown("Window/messageRect"));
+
+            LoginAtLevel18();
+            Game.Type("click " + Fuli + " ShowFuli.showFuliPanel 0", "wait 1");
+            Tab("11", "wait 0.5");
+            SignSystem sign = GameObject.Find("Window/dialog/SignSystem(Clone)").GetComponent<SignSystem>();
+            Assert.Equal("×10", sign.signItemLists[2].signedText.text);
+            Assert.True(sign.signItemLists[1].maskImg.gameObject.activeSelf);
+            Game.Type("click Window/dialog/SignSystem(Clone) SignSystem.sign", "wait 1");
+            Assert.Equal(15, Count("5001"));
+
+            string kaiFu = "Window/dialog/KaiFuSignSystem(Clone)";
+            Tab("12", "wait 0.5");
+            string days = Game.Shown(kaiFu);
+            Assert.Contains("signs0/signs00: 已领取", days);
+            Assert.Contains("signs1/signs10: 补签", days);
+            Assert.Contains("signs2/signs20: 可领取", days);
+            Game.Type("click " + kaiFu + "/signs5");
+            Assert.Contains("签到还没有到第6天!", Game.Shown("Window/messageRect"));
+            Game.Type("click " + kaiFu + "/signs1", "click Window/dialogisOK DialogisOK.okClick", "wait 1");
+            Assert.Equal("80", AppGlobal.UM.zuanShi.text);
+            Assert.Equal(3, Count("5002"));
+        }
+
+        [Fact]
+        public void FestivalExchangeTradesOnceADay()
+        {
+            OpenWelfare();
+            string row = "Window/dialog/FestivalExchange(Clone)/GameObject/content/fesExchangeItem(Clone)";
+            Tab("17", "wait 0.5");
+            Assert.Contains("春节兑换", Game.Shown("Window/dialog/FestivalExchange(Clone)"));
+            Game.Type("click " + row + "/Button", "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
+            Assert.Equal(3, Count("5002"));
+            Assert.Contains("jindu/Text: 1/1", Game.Shown(row));
+            Game.Type("click " + row + "/Button");
+            Assert.Contains("今天兑换次数已经用完!", Game.Shown("Window/messageRect"));
+        }
+
+        [Fact]
+        public void AnnualCardAndFirstRechargeGiftStayLockedForAnUnpaidPlayer()
+        {
+            Game.Login();
+            Game.Type("click Window/dialog/JiJinPanel JiJinPanel.lingQuYueKa", "wait 0.5");
+            Assert.Contains("你不是年卡会员", Game.Shown("Window/dialog/JiJinPanel"));
+            Assert.Contains("你还不是年卡会员", Game.Shown("Window/messageRect"));
+            Assert.Equal("100", AppGlobal.UM.zuanShi.text);
+
+            Game.Type("click Window/dialog/ShouChongGm ShouChongGm.drawLibao", "wait 0.5");
+            Assert.Contains("还需充值:<color=#FFCE00FF>6元</color>", Game.Shown("Window/dialog/ShouChongGm"));
+            Assert.Contains("请先充值任意金额后再回来领取大礼包吧！", Game.Shown("Window/messageRect"));
+            Assert.True(GameObject.Find("Window/dialog/chongzhi").activeSelf);
+        }
+    }
+}
