@@ -27,5 +27,6 @@ public static class Scenes
             login.AddComponent<Login>();
             login.transform.Find("register").gameObject.AddComponent<Register>();
         });
+        Engine.RegisterPrefab("dialog/mainTask", task => task.AddComponent<MainTask>());
     }
 }

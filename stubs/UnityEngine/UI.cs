@@ -172,7 +172,13 @@ namespace UnityEngine.UI
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
+        Graphic target;
+        // as Unity's editor sets it when the component is added: the graphic on the same object
+        public Graphic targetGraphic
+        {
+            get { if (target == null && gameObject != null && gameObject.placeholder) target = (Graphic)gameObject.FindComponent(typeof(Graphic)) ?? GetComponent<Image>(); return target; }
+            set { target = value; }
+        }
         public Transition transition { get; set; }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public virtual void Select() { }

@@ -179,5 +179,60 @@ namespace Game.Tests
             Assert.Contains("请先充值任意金额后再回来领取大礼包吧！", Game.Shown("Window/messageRect"));
             Assert.True(GameObject.Find("Window/dialog/chongzhi").activeSelf);
         }
+
+        [Fact]
+        public void AchievementsListRowsClaimARewardAndToastTheNewOne()
+        {
+            Game.Login();
+            Game.Type("click Window/dialog/ChengJiu ChengJiu.init liCheng", "wait 0.5", "click Window/dialog/ChengJiu ChengJiu.init shengWu", "wait 0.5");
+            string rows = Game.Shown("Window/dialog/ChengJiu/itemParent");
+            Assert.Contains("name: 初出茅庐", rows);
+            Assert.Contains("name: 冒险家", rows);
+            int claimable = 0;
+            foreach (Transform row in GameObject.Find("Window/dialog/ChengJiu/itemParent").transform) if (row.Find("bt").gameObject.activeSelf) claimable++;
+            Assert.Equal(1, claimable);
+
+            Game.Type("click Window/dialog/ChengJiu/itemParent/item(Clone)/bt", "wait 0.5");
+            Assert.Contains("领取成功", Game.Shown("Window/messageRect"));
+            Assert.Equal(10, Count("5001"));
+            Assert.Contains("nameTxt: 成就达人", Game.Shown("Window/chengJiuDg"));
+            Game.Type("wait 3");
+            Assert.Contains("not shown", Game.Shown("Window/chengJiuDg"));
+        }
+
+        [Fact]
+        public void MainQuestClaimsItsRewardThenExplainsTheNextOne()
+        {
+            Game.Login();
+            Game.Type("click Window UIUtilManager.instenceGm dialog/mainTask", "wait 0.5");
+            Assert.Contains("sumbit0: 可领取", Game.Shown("mainTask(Clone)"));
+            Game.Type("click mainTask(Clone)/bg/sumbit", "wait 0.5");
+            Assert.Equal(10, Count("5001"));
+            string task = Game.Shown("mainTask(Clone)");
+            Assert.Contains("title: 培养怪物", task);
+            Assert.Contains("jindu: 进度:3/5", task);
+            Game.Type("click mainTask(Clone)/bg/sumbit", "wait 0.5");
+            Assert.Contains("titleTxt: 将一只怪物升到5级", Game.Shown("Window/dialogisOK"));
+            Assert.Equal(10, Count("5001"));
+        }
+
+        [Fact]
+        public void ToastLoadingBlockerAndTheAndroidCallbackShowAndHide()
+        {
+            Game.Login();
+            Game.Type("click Window JHAndroidCallBack.showMeg 支付已取消");
+            Assert.Contains("txt: 支付已取消", Game.Shown("Window/messageRect"));
+            Game.Type("wait 2");
+            Assert.Contains("not shown", Game.Shown("Window/messageRect"));
+
+            LodingUtil loding = AppGlobal.UM.loding;
+            Game.Type("click Window/loding LodingUtil.showLoding");
+            Assert.True(loding.ldBg.activeSelf);
+            Assert.False(loding.ldAn.activeSelf);
+            Game.Type("wait 0.5");
+            Assert.True(loding.ldAn.activeSelf);
+            Game.Type("click Window/loding LodingUtil.closeLoding");
+            Assert.False(loding.ldBg.activeSelf || loding.ldAn.activeSelf);
+        }
     }
 }
