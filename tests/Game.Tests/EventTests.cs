@@ -234,5 +234,47 @@ namespace Game.Tests
             Game.Type("click Window/loding LodingUtil.closeLoding");
             Assert.False(loding.ldBg.activeSelf || loding.ldAn.activeSelf);
         }
+
+        [Fact]
+        public void PrefabComponentsSlideCountRevealSortTintAndDestroy()
+        {
+            Game.Login();
+            Game.Type("click Window/dialog/side AnimationPlayer.OnPlayAnimClick true", "wait 0.5");
+            AnimationPlayer side = GameObject.Find("Window/dialog/side").GetComponent<AnimationPlayer>();
+            Assert.Equal(520f, side.rightRT.anchoredPosition.x);
+            Game.Type("click Window/dialog/side/closeBtn", "wait 0.5");
+            Assert.Equal(845f, side.rightRT.anchoredPosition.x);
+            Assert.False(side.closeBtn.gameObject.activeSelf);
+
+            Game.Type("click Window/dialog/fire EventAnim.Play", "click Window/dialog/fire EventAnim.playAudio 1");
+            EventAnim anim = GameObject.Find("Window/dialog/fire").GetComponent<EventAnim>();
+            Assert.True(anim.fire.isPlaying);
+            Assert.Same(anim.audios[1], AppGlobal.UM.bgAudioSource.clip);
+
+            Game.Type("click Window/dialog/fps FPSshow.IsInvoking", "click Window/dialog/boom AutoDes.IsInvoking",
+                "click Window/dialog/top UIDepth.IsInvoking", "wait 1");
+            Assert.Contains("m_Text: 30 FPS", Game.Shown("Window/dialog/fps"));
+            Assert.True(GameObject.Find("Window/dialog/top").GetComponent<Canvas>().overrideSorting);
+            Game.Type("wait 1");
+            Assert.Contains("not shown", Game.Shown("Window/dialog/boom"));
+
+            Game.Type("click Window/dialog/debug TestHttp.click");
+            Assert.Equal(1, AppGlobal.UM.maoxianLevel);
+
+            OnDownScript hold = GameObject.Find("Window/dialog/hold").AddComponent<OnDownScript>();
+            hold.OnPointerDown(null);
+            Assert.True(hold.needGm.activeSelf);
+            hold.OnPointerUp(null);
+            Assert.False(hold.needGm.activeSelf);
+
+            TextJianBian tint = GameObject.Find("Window/dialog/title").AddComponent<TextJianBian>();
+            UnityEngine.UI.VertexHelper mesh = new UnityEngine.UI.VertexHelper();
+            mesh.AddVert(new UIVertex { position = new Vector3(0, 0) });
+            mesh.AddVert(new UIVertex { position = new Vector3(0, 10) });
+            tint.ModifyMesh(mesh);
+            UIVertex top = new UIVertex();
+            mesh.PopulateUIVertex(ref top, 1);
+            Assert.Equal(tint.topColor, top.color);
+        }
     }
 }
