@@ -20,15 +20,20 @@ namespace Game.Tests
             Game.Type(lines);
         }
 
-        /// <summary>The login of the test player at adventure level 18, from this area's data; the rest from the stand-in.</summary>
-        static void LoginAtLevel18()
+        /// <summary>The login of the test player at food-chain level 10 and adventure level 18, from this area's data; the rest from the stand-in.</summary>
+        static void LoginAsVeteran()
         {
             Game.Start();
             Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
             string main = AppGlobal.SERVER_IP;
-            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "lv18"));
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "veteran"));
             Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait 1");
             AppGlobal.SERVER_IP = main;
+        }
+
+        static void WaitFor(string path, string text)
+        {
+            for (int i = 0; i < 20 && !Game.Shown(path).Contains(text); i++) Game.Type("wait 1");
         }
 
         static int Count(string userWpId)
@@ -129,7 +134,7 @@ namespace Game.Tests
             Tab("11");
             Assert.Contains("冒险等级达到18级后开启连续签到！", Game.Shown("Window/messageRect"));
 
-            LoginAtLevel18();
+            LoginAsVeteran();
             Game.Type("click " + Fuli + " ShowFuli.showFuliPanel 0", "wait 1");
             Tab("11", "wait 0.5");
             SignSystem sign = GameObject.Find("Window/dialog/SignSystem(Clone)").GetComponent<SignSystem>();
@@ -275,6 +280,28 @@ namespace Game.Tests
             UIVertex top = new UIVertex();
             mesh.PopulateUIVertex(ref top, 1);
             Assert.Equal(tint.topColor, top.color);
+        }
+
+        [Fact]
+        public void RedEnvelopeIsSentAndOnlyAPlayerAboveLevel8GrabsOneFromTheBanner()
+        {
+            Game.Login();
+            Game.Type("click Window/dialog/sendHongBao SendHongBao.hbClice 1", "wait 0.5");
+            Assert.Contains("红包已发出", Game.Shown("Window/messageRect"));
+            Assert.Equal("50", AppGlobal.UM.zuanShi.text);
+
+            string main = AppGlobal.SERVER_IP, banner = "Window/dialog/getMsg/JF";
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "hongbao"));
+            WaitFor(banner, "大富翁发了一个钻石红包");
+            Assert.Contains("大富翁发了一个钻石红包", Game.Shown(banner));
+            Assert.False(GameObject.Find(banner).GetComponent<JHnotify>().hongBaoBt.gameObject.activeSelf);
+
+            LoginAsVeteran();
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "hongbao"));
+            WaitFor(banner, "大富翁发了一个钻石红包");
+            AppGlobal.SERVER_IP = main;
+            Game.Type("click " + banner + "/hongBaoBt", "wait 0.5");
+            Assert.Contains("zuanShiTxt: ×5", Game.Shown("Window/hongBao(Clone)"));
         }
     }
 }
