@@ -303,5 +303,23 @@ namespace Game.Tests
             Game.Type("click " + banner + "/hongBaoBt", "wait 0.5");
             Assert.Contains("zuanShiTxt: ×5", Game.Shown("Window/hongBao(Clone)"));
         }
+
+        [Fact]
+        public void FeedbackRefusesAnEmptySuggestionReadsTheReplyAndSubmits()
+        {
+            Game.Login();
+            string advice = "Window/dialog/advice";
+            Game.Type("click " + advice + " AdvicePanel.submitClick", "wait 0.5");
+            Assert.Contains("意见不能为空!", Game.Shown("Window/messageRect"));
+            Assert.Contains("redPointImg: 1", Game.Shown(advice + "/redPointImg"));
+
+            Game.Type("click " + advice + "/msgLooktn", "click " + advice + "/content/content0/Button", "wait 0.5");
+            Assert.Contains("replyText: 感谢建议，新怪物正在制作中", Game.Shown(advice));
+            Assert.False(GameObject.Find(advice + "/redPointImg").activeSelf);
+
+            Game.Type("type " + advice + "/adviceInput 希望增加更多怪物", "click " + advice + "/submitBtn", "wait 0.5");
+            Assert.Contains("提交成功", Game.Shown("Window/messageRect"));
+            Assert.Contains("not shown", Game.Shown(advice));
+        }
     }
 }
