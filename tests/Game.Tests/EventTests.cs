@@ -315,11 +315,30 @@ namespace Game.Tests
 
             Game.Type("click " + advice + "/msgLooktn", "click " + advice + "/content/content0/Button", "wait 0.5");
             Assert.Contains("replyText: 感谢建议，新怪物正在制作中", Game.Shown(advice));
-            Assert.False(GameObject.Find(advice + "/redPointImg").activeSelf);
+            Assert.Contains("not shown", Game.Shown(advice + "/redPointImg"));
 
             Game.Type("type " + advice + "/adviceInput 希望增加更多怪物", "click " + advice + "/submitBtn", "wait 0.5");
             Assert.Contains("提交成功", Game.Shown("Window/messageRect"));
             Assert.Contains("not shown", Game.Shown(advice));
+        }
+
+        [Fact]
+        public void TitlesAreWornOnceChosenAndTakenOff()
+        {
+            Game.Login();
+            string titles = "Window/dialog/chenHao";
+            Game.Type("click " + titles + " UserChenHao.useCh", "wait 0.5");
+            Assert.Contains("请先选择要使用的称号!", Game.Shown("Window/messageRect"));
+            Assert.Contains("currentChtext: 初出茅庐", Game.Shown(titles));
+            Assert.Contains("冒险王(未获得)", Game.Shown(titles));
+
+            Game.Type("click " + titles + " UserChenHao.useCh", "wait 0.5");
+            Assert.Equal("收藏家", AppGlobal.UM._selfChenHao);
+            Game.Type("click " + titles + " UserChenHao.useCh");
+            Assert.Contains("你正在使用该称号!", Game.Shown("Window/messageRect"));
+            Game.Type("click " + titles + " UserChenHao.cancelCh", "wait 0.5");
+            Assert.Equal("", AppGlobal.UM._selfChenHao);
+            Assert.Contains("currentChtext: 未使用称号", Game.Shown(titles));
         }
     }
 }
