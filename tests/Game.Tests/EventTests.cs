@@ -20,14 +20,14 @@ namespace Game.Tests
             Game.Type(lines);
         }
 
-        /// <summary>The login of the test player at food-chain level 10 and adventure level 18, from this area's data; the rest from the stand-in.</summary>
+        /// <summary>The login of the test player at food-chain level 20 and adventure level 18 with an achievement reward waiting, from this area's data; the rest from the stand-in.</summary>
         static void LoginAsVeteran()
         {
             Game.Start();
             Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
             string main = AppGlobal.SERVER_IP;
             AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "veteran"));
-            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait 1");
+            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait 2");
             AppGlobal.SERVER_IP = main;
         }
 
@@ -339,6 +339,49 @@ namespace Game.Tests
             Game.Type("click " + titles + " UserChenHao.cancelCh", "wait 0.5");
             Assert.Equal("", AppGlobal.UM._selfChenHao);
             Assert.Contains("currentChtext: 未使用称号", Game.Shown(titles));
+        }
+
+        [Fact]
+        public void DailyActivityClaimsATaskAChestTheEggAndIdleEarningsOnce()
+        {
+            LoginAsVeteran();
+            string huoYue = "Window/dialog/huoyue";
+            Game.Type("click " + huoYue + " HuoYue.CloseBox", "wait 0.5", "click " + huoYue + "/itemParent/item(Clone)/bt", "wait 0.5");
+            Assert.Equal("5200", AppGlobal.UM.jinBi.text);
+            Assert.Equal("5", AppGlobal.UM.mingWang);
+            Game.Type("click " + huoYue + " HuoYue.openBox 1", "click " + huoYue + "/bg/BoxRewardShow/bg/close", "wait 0.5");
+            Assert.Equal(3, Count("5002"));
+            Game.Type("click " + huoYue + " HuoYue.openBox 2", "click " + huoYue + "/bg/BoxRewardShow/bg/close");
+            Assert.Contains("你的活跃度不足", Game.Shown("Window/messageRect"));
+            Game.Type("click " + huoYue + " HuoYue.fuHuaEggClick", "wait 0.5");
+            Assert.Equal("福利绿角兽", UserInfoJH.userMonsters["1004"].name);
+
+            string guaJi = huoYue + "/guaJi";
+            Game.Type("click " + guaJi + " MZG_GuaJi.IsInvoking", "wait 0.5");
+            Assert.Contains("距离上次挂机你一共累计2小时10分钟收益", Game.Shown(guaJi));
+            Game.Type("click " + guaJi + " MZG_GuaJi.GetReward 0", "wait 0.5");
+            Assert.Equal("5460", AppGlobal.UM.jinBi.text);
+            Assert.Equal("50", UserInfoJH.userMonsters["1001"].exp.ToString());
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "guaji"));
+            Game.Type("click " + guaJi + " MZG_GuaJi.Close", "click " + guaJi + " MZG_GuaJi.IsInvoking", "wait 0.5", "click " + guaJi + " MZG_GuaJi.GetReward 0");
+            Assert.Contains("你已领取本次挂机奖励", Game.Shown("Window/messageRect"));
+
+            HuoYue panel = GameObject.Find(huoYue).GetComponent<HuoYue>();
+            Game.Type("click " + huoYue + "/itemParent/item(Clone)/bt", "wait 0.5");
+            Assert.Contains("not shown", Game.Shown("Window/dialog/riChang"));
+            Assert.True(panel.daTiGm.activeSelf);
+        }
+
+        [Fact]
+        public void DailyHubOpensOnlyWhatTheFoodChainLevelAllows()
+        {
+            LoginAsVeteran();
+            Game.Type("click Window/dialog/riChang RiChang.opeMinGame dialog/minGame");
+            Assert.Contains("需要食物链达到21段", Game.Shown("Window/messageRect"));
+            Assert.True(GameObject.Find("Window/dialog/riChang").GetComponent<RiChang>().NoReachPanel[6].activeSelf);
+            Game.Type("click Window/dialog/riChang RiChang.opeTongLing dialog/tongling");
+            Assert.Contains("not shown", Game.Shown("Window/dialog/riChang"));
+            Assert.NotNull(GameObject.Find("tongling(Clone)"));
         }
     }
 }
