@@ -383,5 +383,31 @@ namespace Game.Tests
             Assert.Contains("not shown", Game.Shown("Window/dialog/riChang"));
             Assert.NotNull(GameObject.Find("tongling(Clone)"));
         }
+
+        [Fact]
+        public void ShortcutsOpenTheirPanelsAndTheOpenCloseHelpersToggleThem()
+        {
+            Game.Login();
+            string tools = "Window/ScenceWinowMain/tools";
+            Game.Type("click " + tools + " OpenTools.openPaiHang");
+            Assert.Contains("冒险等级到18级，才可以查看排行数据", Game.Shown("Window/messageRect"));
+            OpenTools shortcuts = GameObject.Find(tools).GetComponent<OpenTools>();
+
+            // a button wired in the Inspector passes the panel itself, which a typed line cannot: called as that button does
+            JhGmData buttons = GameObject.Find(tools).AddComponent<JhGmData>();
+            buttons.closeGm(shortcuts.zhuZhaoGm);
+            Game.Type("wait 0.5");
+            Assert.False(shortcuts.zhuZhaoGm.activeSelf);
+            Game.Type("click " + tools + " OpenTools.openZhuZao");
+            Assert.True(shortcuts.zhuZhaoGm.activeSelf);
+            buttons.closeGm(shortcuts.zhuZhaoGm);
+            Game.Type("wait 0.5");
+            buttons.showGm(shortcuts.zhuZhaoGm);
+            Assert.True(shortcuts.zhuZhaoGm.activeSelf && AppGlobal.UM.animPingBi.activeSelf);
+            Game.Type("wait 0.5");
+            Assert.True(shortcuts.zhuZhaoGm.activeSelf && !AppGlobal.UM.animPingBi.activeSelf);
+            AppGlobal.UM.closeGmScritp.closeGmNotAnim(shortcuts.zhuZhaoGm);
+            Assert.False(shortcuts.zhuZhaoGm.activeSelf);
+        }
     }
 }
