@@ -14,6 +14,7 @@ public static class Scenes
             GameObject window = Engine.CreateSceneObject("Window");
             window.AddComponent<UIUtilManager>();
             window.AddComponent<AssetManager>();
+            Engine.CreateSceneObject("newPlayerGuide", window.transform).AddComponent<NewPlayerGuide>();
             GameObject dialog = Engine.CreateSceneObject("dialog", window.transform);
             Engine.CreateSceneObject("getMsg", dialog.transform).AddComponent<HttpGetMsg>();
             GameObject main = Engine.CreateSceneObject("ScenceWinowMain", window.transform);
@@ -28,5 +29,6 @@ public static class Scenes
             login.transform.Find("register").gameObject.AddComponent<Register>();
         });
         Engine.RegisterPrefab("dialog/mainTask", task => task.AddComponent<MainTask>());
+        Engine.RegisterPrefab("dialog/firstAnim", anim => anim.AddComponent<MZG_FirstAnim>());
     }
 }

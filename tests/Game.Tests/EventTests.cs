@@ -20,15 +20,21 @@ namespace Game.Tests
             Game.Type(lines);
         }
 
-        /// <summary>The login of the test player at food-chain level 20 and adventure level 18 with an achievement reward waiting, from this area's data; the rest from the stand-in.</summary>
-        static void LoginAsVeteran()
+        /// <summary>The start, then the login answered from this area's data folder; the rest from the stand-in.</summary>
+        static void LoginFrom(string folder, float wait)
         {
             Game.Start();
             Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
             string main = AppGlobal.SERVER_IP;
-            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "veteran"));
-            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait 2");
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", folder));
+            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait " + wait);
             AppGlobal.SERVER_IP = main;
+        }
+
+        /// <summary>The login of the test player at food-chain level 20 and adventure level 18 with an achievement reward waiting, from this area's data; the rest from the stand-in.</summary>
+        static void LoginAsVeteran()
+        {
+            LoginFrom("veteran", 2);
         }
 
         static void WaitFor(string path, string text)
@@ -408,6 +414,36 @@ namespace Game.Tests
             Assert.True(shortcuts.zhuZhaoGm.activeSelf && !AppGlobal.UM.animPingBi.activeSelf);
             AppGlobal.UM.closeGmScritp.closeGmNotAnim(shortcuts.zhuZhaoGm);
             Assert.False(shortcuts.zhuZhaoGm.activeSelf);
+        }
+
+        [Fact]
+        public void FirstLoginPlaysTheOpeningCutSceneStepByStepAndSkipsToTheMonsterChoice()
+        {
+            LoginFrom("newplayer", 0.5f);
+            string anim = "Window/login/firstAnim(Clone)";
+            Game.Type("click " + anim + "/diaLogBt", "wait 5");
+            Assert.Contains("Walk: 在古老的澄海遗迹,有一片神秘群岛....", Game.Shown(anim));
+            Game.Type("click " + anim + "/diaLogBt", "wait 5");
+            Assert.Contains("Walk: 岛屿中生存着各种不可思议的生物。", Game.Shown(anim));
+            Game.Type("click " + anim + "/skipBtn", "wait 1");
+            Assert.Contains("not shown", Game.Shown(anim));
+            Assert.True(GameObject.Find("Window/login/selectMonsterNew").activeSelf);
+        }
+
+        [Fact]
+        public void TutorialTalksThenSpotlightsTheCellLabOnlyForANewPlayer()
+        {
+            Game.Login();
+            Assert.Contains("not shown", Game.Shown("Window/TK"));
+
+            LoginFrom("tutorial", 2);
+            Assert.Contains("content: 初次见面，请多指教！我叫洛怡。", Game.Shown("Window/TK"));
+            Game.Type("click Window/TK Talk.nextTk", "wait 0.5", "click Window/TK Talk.nextTk", "wait 1");
+            Assert.Contains("not shown", Game.Shown("Window/TK"));
+            Game.Type("click Window/newPlayerView/createMonster(Clone)", "wait 1");
+            Assert.True(AppGlobal.UM.newPlayerGuide.isFirstToYanJiu);
+            Game.Type("click Window/newPlayerView/yanjiu", "wait 1");
+            Assert.Contains("not shown", Game.Shown("Window/newPlayerView"));
         }
     }
 }
