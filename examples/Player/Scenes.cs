@@ -14,6 +14,8 @@ public static class Scenes
         {
             GameObject window = Engine.CreateSceneObject("Window");
             window.AddComponent<UIUtilManager>();
+            window.AddComponent<AssetManager>();
+            Engine.CreateSceneObject("newPlayerGuide", window.transform).AddComponent<NewPlayerGuide>();
             GameObject dialog = Engine.CreateSceneObject("dialog", window.transform);
             Engine.CreateSceneObject("getMsg", dialog.transform).AddComponent<HttpGetMsg>();
             GameObject shops = Engine.CreateSceneObject("shops", dialog.transform);
@@ -116,6 +118,8 @@ public static class Scenes
             jar.isCans = jar.isObstacle = jar.stayTrigger = true;
             jar._keyCount = "0";
         });
+        Engine.RegisterPrefab("dialog/mainTask", task => task.AddComponent<MainTask>());
+        Engine.RegisterPrefab("dialog/firstAnim", anim => anim.AddComponent<MZG_FirstAnim>());
     }
 
     /// <summary>A container that the prefab fills with a fixed number of slots, which its script counts.</summary>

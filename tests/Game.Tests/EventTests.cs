@@ -1,0 +1,449 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EventTests
+    {
+        const string Fuli = "Window/ScenceWinowMain/LeftPanel/fuLi", Panel = Fuli + "/dialog/HuoDongPanel(Clone)";
+
+        static void OpenWelfare()
+        {
+            Game.Login();
+            Game.Type("click " + Fuli + " ShowFuli.showFuliPanel 0", "wait 1");
+        }
+
+        static void Tab(string type, params string[] lines)
+        {
+            Game.Type("click " + Panel + " HuoDongCtrl.doClick " + type, "wait 0.5");
+            Game.Type(lines);
+        }
+
+        /// <summary>The start, then the login answered from this area's data folder; the rest from the stand-in.</summary>
+        static void LoginFrom(string folder, float wait)
+        {
+            Game.Start();
+            Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", folder));
+            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait " + wait);
+            AppGlobal.SERVER_IP = main;
+        }
+
+        /// <summary>The login of the test player at food-chain level 20 and adventure level 18 with an achievement reward waiting, from this area's data; the rest from the stand-in.</summary>
+        static void LoginAsVeteran()
+        {
+            LoginFrom("veteran", 2);
+        }
+
+        static void WaitFor(string path, string text)
+        {
+            for (int i = 0; i < 20 && !Game.Shown(path).Contains(text); i++) Game.Type("wait 1");
+        }
+
+        static int Count(string userWpId)
+        {
+            return UserInfoJH.userWupinList.ContainsKey(userWpId) ? UserInfoJH.userWupinList[userWpId].count : 0;
+        }
+
+        [Fact]
+        public void WelfareWindowListsOpenEventsAndServesTheFreeMeal()
+        {
+            OpenWelfare();
+            string tabs = Game.Shown(Panel + "/leftParent");
+            Assert.Contains("免费大餐", tabs);
+            Assert.Contains("限购礼盒", tabs);
+            Assert.DoesNotContain("冒险奖励", tabs);
+
+            Game.Type("click " + Panel + "/rightLunchUI/GetLunch", "wait 0.5");
+            Assert.Equal("90", AppGlobal.UM.TiLi);
+            Assert.Contains("已经领取", Game.Shown(Panel + "/rightLunchUI"));
+            Assert.Contains("饱餐一顿，体力+30", Game.Shown("Window/dialogisOK"));
+            Game.Type("click Window/dialogisOK DialogisOK.noClick");
+            Assert.Contains("not shown", Game.Shown("Window/dialogisOK"));
+        }
+
+        [Fact]
+        public void WishRefusesAnUnfinishedWishAndRefreshesOnlyAfterTheConfirm()
+        {
+            OpenWelfare();
+            string wish = Panel + "/rightMask/rightWishUI/GetWishUI";
+            Tab("2", "click " + wish + "/GetWishButton");
+            Assert.Contains("愿望还未实现", Game.Shown("Window/messageRect"));
+
+            Game.Type("click " + wish + "/WishButton", "wait 0.5", "click Window/dialogisOK DialogisOK.noClick");
+            Assert.Equal("100", AppGlobal.UM.zuanShi.text);
+            Game.Type("click " + wish + "/WishButton", "wait 0.5", "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
+            Assert.Equal("80", AppGlobal.UM.zuanShi.text);
+            Assert.Contains("WishButton: 刷新许愿", Game.Shown(wish));
+        }
+
+        [Fact]
+        public void RechargeRewardsStayLockedForAnUnpaidPlayer()
+        {
+            OpenWelfare();
+            Tab("14");
+            Assert.Contains("活动还剩:7天12小时0分钟", Game.Shown(Panel + "/xianShiChonZhiUI"));
+            Tab("6", "click " + Panel + "/danBiUI/GameObject/content/hd_DanBiCZItem(Clone)/Button");
+            Assert.Contains("充值该笔订单才能领取奖励!", Game.Shown("Window/messageRect"));
+
+            OpenWelfare();
+            Tab("3");
+            Assert.Contains("当前充值:0元", Game.Shown(Panel + "/rightChargeUI"));
+            Game.Type("click " + Panel + "/rightChargeUI/scrollRect/content/hd_rightChargeItem(Clone)/Button");
+            Assert.True(GameObject.Find(Fuli).GetComponent<ShowFuli>().CZJM.activeSelf);
+            Assert.Contains("not shown", Game.Shown(Panel));
+        }
+
+        [Fact]
+        public void ShopSpendRewardsAndPacksTradeDiamondsForItems()
+        {
+            OpenWelfare();
+            Tab("4", "click " + Panel + "/rightExchangeUI/Item1/Button", "wait 0.5");
+            Assert.Equal("91", AppGlobal.UM.zuanShi.text);
+            Assert.Equal(6, Count("5001"));
+
+            Tab("7", "click " + Panel + "/LJXHUI/GameObject/content/hd_LJXHItem(Clone)/Button", "wait 0.5");
+            string spend = Game.Shown(Panel + "/LJXHUI");
+            Assert.Contains("Button: 已领取", spend);
+            Assert.Contains("Button: 未满足", spend);
+
+            Tab("18", "click " + Panel + "/xianGouLiHeUI/scrollRect/content/liHeItem(Clone)/buyBtn", "wait 0.5");
+            Assert.Equal("71", AppGlobal.UM.zuanShi.text);
+            string packs = Game.Shown(Panel + "/xianGouLiHeUI");
+            Assert.Contains("剩余购买次数:1", packs);
+            Assert.Contains("剩余购买次数:0", packs);
+        }
+
+        [Fact]
+        public void MaterialExchangeAndCreatingAnAlienRespectTheirLimits()
+        {
+            OpenWelfare();
+            Tab("13", "click " + Panel + "/duiHuanPanel/GameObject/content/hd_DuiHuanItem(Clone)/Button", "wait 0.5");
+            Assert.Equal(5, Count("5001"));
+            Game.Type("click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
+            Assert.Equal(2, Count("5001"));
+            Assert.Equal(3, Count("5002"));
+
+            Tab("16", "click " + Panel + "/rightMask/CreateMonster/GameObject/content/hd_CreateMonItem(Clone)/Button");
+            Assert.Contains("该种族，今天没有创造次数了!", Game.Shown("Window/messageRect"));
+            Game.Type("click " + Panel + " HuoDongCtrl.create_monster 2", "wait 0.5");
+            Assert.Equal("异形岩石怪", UserInfoJH.userMonsters["1003"].name);
+            Assert.Equal("20", AppGlobal.UM.zuanShi.text);
+        }
+
+        [Fact]
+        public void SignInsOpenAtLevel18AndClaimTheDay()
+        {
+            OpenWelfare();
+            Tab("11");
+            Assert.Contains("冒险等级达到18级后开启连续签到！", Game.Shown("Window/messageRect"));
+
+            LoginAsVeteran();
+            Game.Type("click " + Fuli + " ShowFuli.showFuliPanel 0", "wait 1");
+            Tab("11", "wait 0.5");
+            SignSystem sign = GameObject.Find("Window/dialog/SignSystem(Clone)").GetComponent<SignSystem>();
+            Assert.Equal("×10", sign.signItemLists[2].signedText.text);
+            Assert.True(sign.signItemLists[1].maskImg.gameObject.activeSelf);
+            Game.Type("click Window/dialog/SignSystem(Clone) SignSystem.sign", "wait 1");
+            Assert.Equal(15, Count("5001"));
+
+            string kaiFu = "Window/dialog/KaiFuSignSystem(Clone)";
+            Tab("12", "wait 0.5");
+            string days = Game.Shown(kaiFu);
+            Assert.Contains("signs0/signs00: 已领取", days);
+            Assert.Contains("signs1/signs10: 补签", days);
+            Assert.Contains("signs2/signs20: 可领取", days);
+            Game.Type("click " + kaiFu + "/signs5");
+            Assert.Contains("签到还没有到第6天!", Game.Shown("Window/messageRect"));
+            Game.Type("click " + kaiFu + "/signs1", "click Window/dialogisOK DialogisOK.okClick", "wait 1");
+            Assert.Equal("80", AppGlobal.UM.zuanShi.text);
+            Assert.Equal(3, Count("5002"));
+        }
+
+        [Fact]
+        public void FestivalExchangeTradesOnceADay()
+        {
+            OpenWelfare();
+            string row = "Window/dialog/FestivalExchange(Clone)/GameObject/content/fesExchangeItem(Clone)";
+            Tab("17", "wait 0.5");
+            Assert.Contains("春节兑换", Game.Shown("Window/dialog/FestivalExchange(Clone)"));
+            Game.Type("click " + row + "/Button", "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
+            Assert.Equal(3, Count("5002"));
+            Assert.Contains("jindu/Text: 1/1", Game.Shown(row));
+            Game.Type("click " + row + "/Button");
+            Assert.Contains("今天兑换次数已经用完!", Game.Shown("Window/messageRect"));
+        }
+
+        [Fact]
+        public void AnnualCardAndFirstRechargeGiftStayLockedForAnUnpaidPlayer()
+        {
+            Game.Login();
+            Game.Type("click Window/dialog/JiJinPanel JiJinPanel.lingQuYueKa", "wait 0.5");
+            Assert.Contains("你不是年卡会员", Game.Shown("Window/dialog/JiJinPanel"));
+            Assert.Contains("你还不是年卡会员", Game.Shown("Window/messageRect"));
+            Assert.Equal("100", AppGlobal.UM.zuanShi.text);
+
+            Game.Type("click Window/dialog/ShouChongGm ShouChongGm.drawLibao", "wait 0.5");
+            Assert.Contains("还需充值:<color=#FFCE00FF>6元</color>", Game.Shown("Window/dialog/ShouChongGm"));
+            Assert.Contains("请先充值任意金额后再回来领取大礼包吧！", Game.Shown("Window/messageRect"));
+            Assert.True(GameObject.Find("Window/dialog/chongzhi").activeSelf);
+        }
+
+        [Fact]
+        public void AchievementsListRowsClaimARewardAndToastTheNewOne()
+        {
+            Game.Login();
+            Game.Type("click Window/dialog/ChengJiu ChengJiu.init liCheng", "wait 0.5", "click Window/dialog/ChengJiu ChengJiu.init shengWu", "wait 0.5");
+            string rows = Game.Shown("Window/dialog/ChengJiu/itemParent");
+            Assert.Contains("name: 初出茅庐", rows);
+            Assert.Contains("name: 冒险家", rows);
+            int claimable = 0;
+            foreach (Transform row in GameObject.Find("Window/dialog/ChengJiu/itemParent").transform) if (row.Find("bt").gameObject.activeSelf) claimable++;
+            Assert.Equal(1, claimable);
+
+            Game.Type("click Window/dialog/ChengJiu/itemParent/item(Clone)/bt", "wait 0.5");
+            Assert.Contains("领取成功", Game.Shown("Window/messageRect"));
+            Assert.Equal(10, Count("5001"));
+            Assert.Contains("nameTxt: 成就达人", Game.Shown("Window/chengJiuDg"));
+            Game.Type("wait 3");
+            Assert.Contains("not shown", Game.Shown("Window/chengJiuDg"));
+        }
+
+        [Fact]
+        public void MainQuestClaimsItsRewardThenExplainsTheNextOne()
+        {
+            Game.Login();
+            Game.Type("click Window UIUtilManager.instenceGm dialog/mainTask", "wait 0.5");
+            Assert.Contains("sumbit0: 可领取", Game.Shown("mainTask(Clone)"));
+            Game.Type("click mainTask(Clone)/bg/sumbit", "wait 0.5");
+            Assert.Equal(10, Count("5001"));
+            string task = Game.Shown("mainTask(Clone)");
+            Assert.Contains("title: 培养怪物", task);
+            Assert.Contains("jindu: 进度:3/5", task);
+            Game.Type("click mainTask(Clone)/bg/sumbit", "wait 0.5");
+            Assert.Contains("titleTxt: 将一只怪物升到5级", Game.Shown("Window/dialogisOK"));
+            Assert.Equal(10, Count("5001"));
+        }
+
+        [Fact]
+        public void ToastLoadingBlockerAndTheAndroidCallbackShowAndHide()
+        {
+            Game.Login();
+            Game.Type("click Window JHAndroidCallBack.showMeg 支付已取消");
+            Assert.Contains("txt: 支付已取消", Game.Shown("Window/messageRect"));
+            Game.Type("wait 2");
+            Assert.Contains("not shown", Game.Shown("Window/messageRect"));
+
+            LodingUtil loding = AppGlobal.UM.loding;
+            Game.Type("click Window/loding LodingUtil.showLoding");
+            Assert.True(loding.ldBg.activeSelf);
+            Assert.False(loding.ldAn.activeSelf);
+            Game.Type("wait 0.5");
+            Assert.True(loding.ldAn.activeSelf);
+            Game.Type("click Window/loding LodingUtil.closeLoding");
+            Assert.False(loding.ldBg.activeSelf || loding.ldAn.activeSelf);
+        }
+
+        [Fact]
+        public void PrefabComponentsSlideCountRevealSortTintAndDestroy()
+        {
+            Game.Login();
+            Game.Type("click Window/dialog/side AnimationPlayer.OnPlayAnimClick true", "wait 0.5");
+            AnimationPlayer side = GameObject.Find("Window/dialog/side").GetComponent<AnimationPlayer>();
+            Assert.Equal(520f, side.rightRT.anchoredPosition.x);
+            Game.Type("click Window/dialog/side/closeBtn", "wait 0.5");
+            Assert.Equal(845f, side.rightRT.anchoredPosition.x);
+            Assert.False(side.closeBtn.gameObject.activeSelf);
+
+            Game.Type("click Window/dialog/fire EventAnim.Play", "click Window/dialog/fire EventAnim.playAudio 1");
+            EventAnim anim = GameObject.Find("Window/dialog/fire").GetComponent<EventAnim>();
+            Assert.True(anim.fire.isPlaying);
+            Assert.Same(anim.audios[1], AppGlobal.UM.bgAudioSource.clip);
+
+            Game.Type("click Window/dialog/fps FPSshow.IsInvoking", "click Window/dialog/boom AutoDes.IsInvoking",
+                "click Window/dialog/top UIDepth.IsInvoking", "wait 1");
+            Assert.Contains("m_Text: 30 FPS", Game.Shown("Window/dialog/fps"));
+            Assert.True(GameObject.Find("Window/dialog/top").GetComponent<Canvas>().overrideSorting);
+            Game.Type("wait 1");
+            Assert.Contains("not shown", Game.Shown("Window/dialog/boom"));
+
+            Game.Type("click Window/dialog/debug TestHttp.click");
+            Assert.Equal(1, AppGlobal.UM.maoxianLevel);
+
+            OnDownScript hold = GameObject.Find("Window/dialog/hold").AddComponent<OnDownScript>();
+            hold.OnPointerDown(null);
+            Assert.True(hold.needGm.activeSelf);
+            hold.OnPointerUp(null);
+            Assert.False(hold.needGm.activeSelf);
+
+            TextJianBian tint = GameObject.Find("Window/dialog/title").AddComponent<TextJianBian>();
+            UnityEngine.UI.VertexHelper mesh = new UnityEngine.UI.VertexHelper();
+            mesh.AddVert(new UIVertex { position = new Vector3(0, 0) });
+            mesh.AddVert(new UIVertex { position = new Vector3(0, 10) });
+            tint.ModifyMesh(mesh);
+            UIVertex top = new UIVertex();
+            mesh.PopulateUIVertex(ref top, 1);
+            Assert.Equal(tint.topColor, top.color);
+        }
+
+        [Fact]
+        public void RedEnvelopeIsSentAndOnlyAPlayerAboveLevel8GrabsOneFromTheBanner()
+        {
+            Game.Login();
+            Game.Type("click Window/dialog/sendHongBao SendHongBao.hbClice 1", "wait 0.5");
+            Assert.Contains("红包已发出", Game.Shown("Window/messageRect"));
+            Assert.Equal("50", AppGlobal.UM.zuanShi.text);
+
+            string main = AppGlobal.SERVER_IP, banner = "Window/dialog/getMsg/JF";
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "hongbao"));
+            WaitFor(banner, "大富翁发了一个钻石红包");
+            Assert.Contains("大富翁发了一个钻石红包", Game.Shown(banner));
+            Assert.False(GameObject.Find(banner).GetComponent<JHnotify>().hongBaoBt.gameObject.activeSelf);
+
+            LoginAsVeteran();
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "hongbao"));
+            WaitFor(banner, "大富翁发了一个钻石红包");
+            AppGlobal.SERVER_IP = main;
+            Game.Type("click " + banner + "/hongBaoBt", "wait 0.5");
+            Assert.Contains("zuanShiTxt: ×5", Game.Shown("Window/hongBao(Clone)"));
+        }
+
+        [Fact]
+        public void FeedbackRefusesAnEmptySuggestionReadsTheReplyAndSubmits()
+        {
+            Game.Login();
+            string advice = "Window/dialog/advice";
+            Game.Type("click " + advice + " AdvicePanel.submitClick", "wait 0.5");
+            Assert.Contains("意见不能为空!", Game.Shown("Window/messageRect"));
+            Assert.Contains("redPointImg: 1", Game.Shown(advice + "/redPointImg"));
+
+            Game.Type("click " + advice + "/msgLooktn", "click " + advice + "/content/content0/Button", "wait 0.5");
+            Assert.Contains("replyText: 感谢建议，新怪物正在制作中", Game.Shown(advice));
+            Assert.Contains("not shown", Game.Shown(advice + "/redPointImg"));
+
+            Game.Type("type " + advice + "/adviceInput 希望增加更多怪物", "click " + advice + "/submitBtn", "wait 0.5");
+            Assert.Contains("提交成功", Game.Shown("Window/messageRect"));
+            Assert.Contains("not shown", Game.Shown(advice));
+        }
+
+        [Fact]
+        public void TitlesAreWornOnceChosenAndTakenOff()
+        {
+            Game.Login();
+            string titles = "Window/dialog/chenHao";
+            Game.Type("click " + titles + " UserChenHao.useCh", "wait 0.5");
+            Assert.Contains("请先选择要使用的称号!", Game.Shown("Window/messageRect"));
+            Assert.Contains("currentChtext: 初出茅庐", Game.Shown(titles));
+            Assert.Contains("冒险王(未获得)", Game.Shown(titles));
+
+            Game.Type("click " + titles + " UserChenHao.useCh", "wait 0.5");
+            Assert.Equal("收藏家", AppGlobal.UM._selfChenHao);
+            Game.Type("click " + titles + " UserChenHao.useCh");
+            Assert.Contains("你正在使用该称号!", Game.Shown("Window/messageRect"));
+            Game.Type("click " + titles + " UserChenHao.cancelCh", "wait 0.5");
+            Assert.Equal("", AppGlobal.UM._selfChenHao);
+            Assert.Contains("currentChtext: 未使用称号", Game.Shown(titles));
+        }
+
+        [Fact]
+        public void DailyActivityClaimsATaskAChestTheEggAndIdleEarningsOnce()
+        {
+            LoginAsVeteran();
+            string huoYue = "Window/dialog/huoyue";
+            Game.Type("click " + huoYue + " HuoYue.CloseBox", "wait 0.5", "click " + huoYue + "/itemParent/item(Clone)/bt", "wait 0.5");
+            Assert.Equal("5200", AppGlobal.UM.jinBi.text);
+            Assert.Equal("5", AppGlobal.UM.mingWang);
+            Game.Type("click " + huoYue + " HuoYue.openBox 1", "click " + huoYue + "/bg/BoxRewardShow/bg/close", "wait 0.5");
+            Assert.Equal(3, Count("5002"));
+            Game.Type("click " + huoYue + " HuoYue.openBox 2", "click " + huoYue + "/bg/BoxRewardShow/bg/close");
+            Assert.Contains("你的活跃度不足", Game.Shown("Window/messageRect"));
+            Game.Type("click " + huoYue + " HuoYue.fuHuaEggClick", "wait 0.5");
+            Assert.Equal("福利绿角兽", UserInfoJH.userMonsters["1004"].name);
+
+            string guaJi = huoYue + "/guaJi";
+            Game.Type("click " + guaJi + " MZG_GuaJi.IsInvoking", "wait 0.5");
+            Assert.Contains("距离上次挂机你一共累计2小时10分钟收益", Game.Shown(guaJi));
+            Game.Type("click " + guaJi + " MZG_GuaJi.GetReward 0", "wait 0.5");
+            Assert.Equal("5460", AppGlobal.UM.jinBi.text);
+            Assert.Equal("50", UserInfoJH.userMonsters["1001"].exp.ToString());
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "guaji"));
+            Game.Type("click " + guaJi + " MZG_GuaJi.Close", "click " + guaJi + " MZG_GuaJi.IsInvoking", "wait 0.5", "click " + guaJi + " MZG_GuaJi.GetReward 0");
+            Assert.Contains("你已领取本次挂机奖励", Game.Shown("Window/messageRect"));
+
+            HuoYue panel = GameObject.Find(huoYue).GetComponent<HuoYue>();
+            Game.Type("click " + huoYue + "/itemParent/item(Clone)/bt", "wait 0.5");
+            Assert.Contains("not shown", Game.Shown("Window/dialog/riChang"));
+            Assert.True(panel.daTiGm.activeSelf);
+        }
+
+        [Fact]
+        public void DailyHubOpensOnlyWhatTheFoodChainLevelAllows()
+        {
+            LoginAsVeteran();
+            Game.Type("click Window/dialog/riChang RiChang.opeMinGame dialog/minGame");
+            Assert.Contains("需要食物链达到21段", Game.Shown("Window/messageRect"));
+            Assert.True(GameObject.Find("Window/dialog/riChang").GetComponent<RiChang>().NoReachPanel[6].activeSelf);
+            Game.Type("click Window/dialog/riChang RiChang.opeTongLing dialog/tongling");
+            Assert.Contains("not shown", Game.Shown("Window/dialog/riChang"));
+            Assert.NotNull(GameObject.Find("tongling(Clone)"));
+        }
+
+        [Fact]
+        public void ShortcutsOpenTheirPanelsAndTheOpenCloseHelpersToggleThem()
+        {
+            Game.Login();
+            string tools = "Window/ScenceWinowMain/tools";
+            Game.Type("click " + tools + " OpenTools.openPaiHang");
+            Assert.Contains("冒险等级到18级，才可以查看排行数据", Game.Shown("Window/messageRect"));
+            OpenTools shortcuts = GameObject.Find(tools).GetComponent<OpenTools>();
+
+            // a button wired in the Inspector passes the panel itself, which a typed line cannot: called as that button does
+            JhGmData buttons = GameObject.Find(tools).AddComponent<JhGmData>();
+            buttons.closeGm(shortcuts.zhuZhaoGm);
+            Game.Type("wait 0.5");
+            Assert.False(shortcuts.zhuZhaoGm.activeSelf);
+            Game.Type("click " + tools + " OpenTools.openZhuZao");
+            Assert.True(shortcuts.zhuZhaoGm.activeSelf);
+            buttons.closeGm(shortcuts.zhuZhaoGm);
+            Game.Type("wait 0.5");
+            buttons.showGm(shortcuts.zhuZhaoGm);
+            Assert.True(shortcuts.zhuZhaoGm.activeSelf && AppGlobal.UM.animPingBi.activeSelf);
+            Game.Type("wait 0.5");
+            Assert.True(shortcuts.zhuZhaoGm.activeSelf && !AppGlobal.UM.animPingBi.activeSelf);
+            AppGlobal.UM.closeGmScritp.closeGmNotAnim(shortcuts.zhuZhaoGm);
+            Assert.False(shortcuts.zhuZhaoGm.activeSelf);
+        }
+
+        [Fact]
+        public void FirstLoginPlaysTheOpeningCutSceneStepByStepAndSkipsToTheMonsterChoice()
+        {
+            LoginFrom("newplayer", 0.5f);
+            string anim = "Window/login/firstAnim(Clone)";
+            Game.Type("click " + anim + "/diaLogBt", "wait 5");
+            Assert.Contains("Walk: 在古老的澄海遗迹,有一片神秘群岛....", Game.Shown(anim));
+            Game.Type("click " + anim + "/diaLogBt", "wait 5");
+            Assert.Contains("Walk: 岛屿中生存着各种不可思议的生物。", Game.Shown(anim));
+            Game.Type("click " + anim + "/skipBtn", "wait 1");
+            Assert.Contains("not shown", Game.Shown(anim));
+            Assert.True(GameObject.Find("Window/login/selectMonsterNew").activeSelf);
+        }
+
+        [Fact]
+        public void TutorialTalksThenSpotlightsTheCellLabOnlyForANewPlayer()
+        {
+            Game.Login();
+            Assert.Contains("not shown", Game.Shown("Window/TK"));
+
+            LoginFrom("tutorial", 2);
+            Assert.Contains("content: 初次见面，请多指教！我叫洛怡。", Game.Shown("Window/TK"));
+            Game.Type("click Window/TK Talk.nextTk", "wait 0.5", "click Window/TK Talk.nextTk", "wait 1");
+            Assert.Contains("not shown", Game.Shown("Window/TK"));
+            Game.Type("click Window/newPlayerView/createMonster(Clone)", "wait 1");
+            Assert.True(AppGlobal.UM.newPlayerGuide.isFirstToYanJiu);
+            Game.Type("click Window/newPlayerView/yanjiu", "wait 1");
+            Assert.Contains("not shown", Game.Shown("Window/newPlayerView"));
+        }
+    }
+}
