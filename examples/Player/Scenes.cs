@@ -1,5 +1,6 @@
 // The game's scenes and the prefabs that carry scripts, as the Unity project holds them: which script sits on which object.
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Scenes
 {
@@ -19,6 +20,17 @@ public static class Scenes
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();
             window.AddComponent<InitJhData>();
+            GameObject monsters = Engine.CreateSceneObject("Monsters", dialog.transform);
+            monsters.SetActive(false);
+            Transform monsterBg = Engine.CreateSceneObject("bg", monsters.transform).transform;
+            MonsterSelect monsterSelect = Engine.CreateSceneObject("monsterSelect", Engine.CreateSceneObject("MonsterOption", monsterBg).transform).AddComponent<MonsterSelect>();
+            GameObject bag = Engine.CreateSceneObject("rightZhuangBei", monsterBg);
+            bag.SetActive(false);
+            bag.AddComponent<WupinSelect>();
+            Transform bagCells = Engine.CreateSceneObject("wupinParent", bag.transform).transform;
+            for (int i = 0; i < 12; i++) Engine.CreateSceneObject(i.ToString(), bagCells);
+            Engine.CreateSceneObject("Monster", Engine.CreateSceneObject("Tools", Engine.CreateSceneObject("NamalTools", window.transform).transform).transform)
+                .AddComponent<Button>().onClick.AddListener(() => monsterSelect.initMonsterGB(monsters));
         });
         Engine.RegisterPrefab("dialog/login", login =>
         {

@@ -172,7 +172,9 @@ namespace UnityEngine.UI
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
+        Graphic target;
+        /// <summary>On a prefab or scene button, the Image on its object (Unity sets it so when the button is made).</summary>
+        public Graphic targetGraphic { get { if (target == null && gameObject.placeholder) target = gameObject.GetComponent<Image>(); return target; } set { target = value; } }
         public Transition transition { get; set; }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public virtual void Select() { }
