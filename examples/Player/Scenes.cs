@@ -24,14 +24,25 @@ public static class Scenes
             monsters.SetActive(false);
             Transform monsterBg = Engine.CreateSceneObject("bg", monsters.transform).transform;
             MonsterSelect monsterSelect = Engine.CreateSceneObject("monsterSelect", Engine.CreateSceneObject("MonsterOption", monsterBg).transform).AddComponent<MonsterSelect>();
+            GameObject recolour = Engine.CreateSceneObject("bianSe", monsterSelect.transform.parent);
+            recolour.AddComponent<Button>().onClick.AddListener(() => monsterSelect.OpenBianSe(recolour.transform));
             GameObject bag = Engine.CreateSceneObject("rightZhuangBei", monsterBg);
             bag.SetActive(false);
             bag.AddComponent<WupinSelect>();
             Transform bagCells = Engine.CreateSceneObject("wupinParent", bag.transform).transform;
             for (int i = 0; i < 12; i++) Engine.CreateSceneObject(i.ToString(), bagCells);
-            Engine.CreateSceneObject("Monster", Engine.CreateSceneObject("Tools", Engine.CreateSceneObject("NamalTools", window.transform).transform).transform)
-                .AddComponent<Button>().onClick.AddListener(() => monsterSelect.initMonsterGB(monsters));
+            GameObject create = Engine.CreateSceneObject("createMoester", dialog.transform);
+            create.SetActive(false);
+            CreateMoester creator = create.AddComponent<CreateMoester>();
+            creator.txtCount = new Text[7];
+            GameObject fusion = Engine.CreateSceneObject("rongHe", create.transform);
+            fusion.AddComponent<FanZhi>();
+            creator.rongHePanel = fusion;
+            Transform tools = Engine.CreateSceneObject("Tools", Engine.CreateSceneObject("NamalTools", window.transform).transform).transform;
+            Engine.CreateSceneObject("Monster", tools).AddComponent<Button>().onClick.AddListener(() => monsterSelect.initMonsterGB(monsters));
+            Engine.CreateSceneObject("createMoester", tools).AddComponent<Button>().onClick.AddListener(() => AppGlobal.UM.showGmScritp.showGM(create));
         });
+        Engine.RegisterPrefab("dialog/BianSe", prefab => prefab.AddComponent<BianSe>().bianSeSlider.maxValue = 360);
         Engine.RegisterPrefab("dialog/login", login =>
         {
             login.AddComponent<LoginInit>();

@@ -535,8 +535,16 @@ namespace UnityEngine
             if (depth > 12) return;
             foreach (FieldInfo f in Fields(c.GetType()))
             {
-                if (f.GetValue(c) != null) continue;
                 Type ft = f.FieldType;
+                if (f.GetValue(c) != null)
+                {
+                    // an array or list that the script sizes itself: the prefab holds its elements
+                    Type held = Element(ft);
+                    IList items = f.GetValue(c) as IList;
+                    if (held != null && typeof(Object).IsAssignableFrom(held) && !f.IsDefined(typeof(HideInInspector), true))
+                        for (int i = 0; i < items.Count; i++) if (items[i] == null) items[i] = Blank(c, held, f.Name + i);
+                    continue;
+                }
                 if (ft == typeof(string)) { f.SetValue(c, ""); continue; }
                 if (f.IsDefined(typeof(HideInInspector), true)) continue;
                 if (typeof(Object).IsAssignableFrom(ft))

@@ -113,5 +113,50 @@ namespace Game.Tests
             Assert.Contains("学会了岩石护甲", Message());
             Assert.Equal("|101|102", UserInfoJH.userMonsters["1001"].Skills);
         }
+
+        const string C = "Window/dialog/createMoester";
+
+        static void Create()
+        {
+            Game.Type("click Window/NamalTools/Tools/createMoester", "click " + C + " CreateMoester.initRestart", "click " + C + " CreateMoester.addYs 0",
+                "click " + C + " CreateMoester.addYs 0", "click " + C + " CreateMoester.addYs 0", "click " + C + " CreateMoester.submit", "wait 8");
+        }
+
+        [Fact]
+        public void CreationTakesThreeCellsAndShowsTheNewMutant()
+        {
+            Open(false);
+            Game.Type("click Window/NamalTools/Tools/createMoester", "click " + C + " CreateMoester.submit");
+            Assert.Contains("请先添加3个细胞", Message());
+            Game.Type("click " + C + " CreateMoester.addYs 0");
+            Assert.Contains("材料不足", Message());
+            Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5");
+            Create();
+            string result = Game.Shown(C + "/CreateResult(Clone)");
+            Assert.Contains("resultTitle: 幻影狐", result);
+            Assert.Contains("异形", result);
+            Assert.True(UserInfoJH.userMonsters.ContainsKey("1003"));
+            Assert.False(UserInfoJH.userWupinList.ContainsKey("5010"));
+        }
+
+        [Fact]
+        public void OnlyAMutantIsRecolouredAndASacrificeLeavesTheRoster()
+        {
+            Open();
+            Create();
+            Game.Type("click Window/NamalTools/Tools/Monster", "click Window/dialog/Monsters/bg/MonsterOption/bianSe");
+            Assert.Contains("该生物不是异形不能变色", Message());
+            const string BS = "Window/dialog/Monsters/bg/MonsterOption/BianSe";
+            Game.Type("click " + M + " MonsterSelect.moSelect 1003", "click Window/dialog/Monsters/bg/MonsterOption/bianSe",
+                "click " + BS + "/bianSeSlider Slider.set_value 200", "click " + BS + "/sumbitBt", Ok, "wait 1");
+            Assert.Contains("变色成功", Message());
+            Assert.Equal("200", UserInfoJH.userMonsters["1003"].byColor);
+
+            Game.Type("click " + M + " MonsterSelect.moSelect 1002", "click " + M + " MonsterSelect.xianjiMos", "click Window/dialogisOK DialogisOK.noClick");
+            Assert.True(UserInfoJH.userMonsters.ContainsKey("1002"));
+            Game.Type("click " + M + " MonsterSelect.xianjiMos", Ok, "wait 0.5");
+            Assert.Contains("献祭成功", Message());
+            Assert.DoesNotContain("岩石怪", Game.Shown(M + "/monsItemParent"));
+        }
     }
 }
