@@ -38,11 +38,18 @@ public static class Scenes
             GameObject fusion = Engine.CreateSceneObject("rongHe", create.transform);
             fusion.AddComponent<FanZhi>();
             creator.rongHePanel = fusion;
+            Transform infoSkills = Engine.CreateSceneObject("sksParent", Engine.CreateSceneObject("canMonsterInfo", window.transform).transform).transform;
+            for (int i = 0; i < 10; i++) Engine.CreateSceneObject("0", Engine.CreateSceneObject(i.ToString(), infoSkills).transform);
+            infoSkills.parent.gameObject.AddComponent<CanMonsterInfo>();
+            GameObject talents = Engine.CreateSceneObject("TalentSystem", dialog.transform);
+            talents.SetActive(false);
+            talents.AddComponent<TalentSystem>();
             Transform tools = Engine.CreateSceneObject("Tools", Engine.CreateSceneObject("NamalTools", window.transform).transform).transform;
             Engine.CreateSceneObject("Monster", tools).AddComponent<Button>().onClick.AddListener(() => monsterSelect.initMonsterGB(monsters));
             Engine.CreateSceneObject("createMoester", tools).AddComponent<Button>().onClick.AddListener(() => AppGlobal.UM.showGmScritp.showGM(create));
         });
         Engine.RegisterPrefab("dialog/BianSe", prefab => prefab.AddComponent<BianSe>().bianSeSlider.maxValue = 360);
+        Engine.RegisterPrefab("dialog/huishou", prefab => prefab.AddComponent<HuiShou>());
         Engine.RegisterPrefab("dialog/login", login =>
         {
             login.AddComponent<LoginInit>();

@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -157,6 +158,95 @@ namespace Game.Tests
             Game.Type("click " + M + " MonsterSelect.xianjiMos", Ok, "wait 0.5");
             Assert.Contains("献祭成功", Message());
             Assert.DoesNotContain("岩石怪", Game.Shown(M + "/monsItemParent"));
+        }
+
+        [Fact]
+        public void RefiningRaisesATrackAndSpendsStones()
+        {
+            Open();
+            const string R = "Window/dialog/Monsters/bg/refining(Clone)";
+            Game.Type("click " + M + " MonsterSelect.reFineClick", "wait 0.5");
+            Assert.Contains("i1/s: 30/60", Game.Shown(R));
+            Game.Type("click " + R + " Refining.upReFine 1", "wait 0.5");
+            Assert.Contains("精炼成功", Message());
+            string shown = Game.Shown(R);
+            Assert.Contains("i1/lv: Lv:1", shown);
+            Assert.Contains("yinziCount/ct: ×7", shown);
+        }
+
+        [Fact]
+        public void AdvanceAndFateWaitForLevelFifty()
+        {
+            Open(false);
+            Game.Type("click " + M + " MonsterSelect.jinJieClick");
+            Assert.Contains("生物达到50级，可开启进阶功能", Message());
+            Game.Type("click " + M + " MonsterSelect.reloadYuanFenClick");
+            Assert.Contains("怪物等级达到50级解锁缘分", Message());
+            Assert.Contains("not shown", Game.Shown("Window/dialog/Monsters/bg/jinJie(Clone)"));
+        }
+
+        [Fact]
+        public void AMonstersSheetAndTooltipsShowItsSkillAndPersonality()
+        {
+            Open(false);
+            Game.Type("click Window/canMonsterInfo CanMonsterInfo.getMonsterInfo 1002", "wait 0.5");
+            string sheet = Game.Shown("Window/canMonsterInfo");
+            Assert.Contains("nameJh: 岩石怪", sheet);
+            Assert.Contains("性格:    坚韧", sheet);
+            Game.Type("click Window/canMonsterInfo/sksParent/0 PKCanMoInfoDown.skillClick");
+            Assert.Equal("受到攻击时护甲提高20%", GameObject.Find("Window/canMonsterInfo").transform.Find("sksParent/0").GetComponent<PKCanMoInfoDown>().Des.text);
+            Game.Type("click " + M + "/monCanXingGe MonCanXingGe.skillClick");
+            Assert.StartsWith("【勇敢】", GameObject.Find("Window/dialog/Monsters").transform.Find("bg/MonsterOption/monsterSelect/monCanXingGe").GetComponent<MonCanXingGe>().descriptionGm.text);
+        }
+
+        [Fact]
+        public void TalentsFusionAndTrainingAreLockedForALowLevelPlayer()
+        {
+            Open(false);
+            Game.Type("click Window/dialog/TalentSystem TalentSystem.OpenTalentSystem");
+            Assert.Contains("开启天赋功能需要达到冒险等级9", Message());
+            Game.Type("click Window/NamalTools/Tools/createMoester", "click " + C + " CreateMoester.ClickAnim 1");
+            Assert.Contains("开启融合功能，需食物链到达21级！", Message());
+            Game.Type("click " + C + " CreateMoester.ClickAnim 2");
+            Assert.Contains("开启训练功能，需要冒险等级到达22级！", Message());
+        }
+
+        [Fact]
+        public void TheHeadPictureIsChosenFromTheRoster()
+        {
+            Open(false);
+            Game.Type("click Window/dialog/changeHead ChangeHead.submit");
+            Assert.Contains("请选择要更换的头像", Message());
+            Game.Type("click Window/dialog/changeHead/headList/headItem(Clone)", "click Window/dialog/changeHead ChangeHead.submit", "wait 0.5");
+            Assert.Contains("头像更换成功", Message());
+            Assert.Equal("1", AppGlobal.UM.HeadId);
+        }
+
+        [Fact]
+        public void SwappingRaceProficiencyNeedsTwoRacesAndDiamonds()
+        {
+            Open(false);
+            const string U = "Window/dialog/userInfo";
+            Game.Type("click " + U + " UserScript.openJiaoHuanGm", "click " + U + " UserScript.clickJiaoHuanZz 1", "click " + U + " UserScript.clickJiaoHuanZz 1");
+            Assert.Contains("交换的2个种族不能相同", Message());
+            Game.Type("click " + U + " UserScript.clickJiaoHuanZz 3", Ok, "wait 0.5");
+            Assert.Contains("钻石不足", Message());
+            Assert.Equal("100", AppGlobal.UM.zuanShi.text);
+        }
+
+        [Fact]
+        public void RecyclingHandsInTheMonsterChosenInThePicker()
+        {
+            Open(false);
+            const string H = C + "/SetParent/huishou(Clone)", S = "Window/dialog/selectMo(Clone)";
+            Game.Type("click Window/NamalTools/Tools/createMoester", "click " + C + " CreateMoester.ClickAnim 3", "wait 0.5");
+            Assert.Contains("绿角兽", Game.Shown(H));
+            Game.Type("click " + H + " HuiShou.lqHuiShou", "click " + S + " CoMonSelectUI.okClick");
+            Assert.Contains("请先选择一只生物！", Message());
+            Assert.Contains("1/1", Game.Shown(S + "/showPageTxt"));
+            Game.Type("click " + S + "/seleParent/seleItem(Clone)/modelButtn", "click " + S + " CoMonSelectUI.okClick", "wait 0.5");
+            Assert.Contains("回收成功", Message());
+            Assert.False(UserInfoJH.userMonsters.ContainsKey("1001"));
         }
     }
 }
