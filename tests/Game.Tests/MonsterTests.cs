@@ -248,5 +248,28 @@ namespace Game.Tests
             Assert.Contains("回收成功", Message());
             Assert.False(UserInfoJH.userMonsters.ContainsKey("1001"));
         }
+
+        [Fact]
+        public void TheHandbookShowsAMonsterItsGuidesAndComments()
+        {
+            Open(false);
+            const string HB = "Window/dialog/handbook", G = "Window/dialog/MoGongLv(Clone)";
+            Game.Type("click " + HB + " HandBook.getCurrentMonId", "wait 0.5");
+            string book = Game.Shown(HB);
+            Assert.Contains("骷髅兵", book);
+            Assert.Contains("幽灵", book);
+            Assert.Contains("总收集数量:2", book);
+            Game.Type("click " + HB + "/monParent/monItem(Clone)", "wait 1");
+            Assert.Contains("还未收集该生物", Game.Shown(HB + "/MonsterProperty"));
+            string comments = Game.Shown(HB + "/barrageS");
+            Assert.Contains("先手撕咬，护甲保命", comments);
+            Assert.Contains("岩石护甲很好用", comments);
+            Game.Type("click " + HB + " HandBook.ShowMonRecommend", "wait 0.5");
+            Assert.Contains("currentTxt: 先手撕咬，护甲保命", Game.Shown(G));
+            Game.Type("click " + G + " MonGongLve.editGongLv");
+            Assert.Contains("食物链达到24并拥有该生物才能写攻略", Message());
+            Game.Type("click " + G + " MonGongLve.doGood", "wait 0.5");
+            Assert.Contains("点赞成功", Message());
+        }
     }
 }
