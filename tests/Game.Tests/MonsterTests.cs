@@ -271,5 +271,13 @@ namespace Game.Tests
             Game.Type("click " + G + " MonGongLve.doGood", "wait 0.5");
             Assert.Contains("点赞成功", Message());
         }
+
+        [Fact]
+        public void HatchingRevealsTheNewMonster()
+        {
+            Open(false);
+            Game.Type("click Window/dialog/petEgg PetEggControl.initEggPanelAnim 2 岩石怪", "wait 1.5");
+            Assert.Contains("成功孵化一只[<color=#D900D7FF>岩石怪</color>]", Game.Shown("Window/dialog/petEgg"));
+        }
     }
 }
