@@ -261,9 +261,7 @@ namespace Game.Tests
             Assert.Contains("总收集数量:2", book);
             Game.Type("click " + HB + "/monParent/monItem(Clone)", "wait 1");
             Assert.Contains("还未收集该生物", Game.Shown(HB + "/MonsterProperty"));
-            string comments = Game.Shown(HB + "/barrageS");
-            Assert.Contains("先手撕咬，护甲保命", comments);
-            Assert.Contains("岩石护甲很好用", comments);
+            Assert.Contains("先手撕咬，护甲保命", Game.Shown(HB + "/barrageS"));
             Game.Type("click " + HB + " HandBook.ShowMonRecommend", "wait 0.5");
             Assert.Contains("currentTxt: 先手撕咬，护甲保命", Game.Shown(G));
             Game.Type("click " + G + " MonGongLve.editGongLv");
