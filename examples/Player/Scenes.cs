@@ -76,6 +76,33 @@ public static class Scenes
             GameObject pk = Engine.CreateSceneObject("PkEvent", window.transform);
             pk.AddComponent<PKControl>();
             Engine.CreateSceneObject("MC", pk.transform).AddComponent<MoveControl>();
+            GameObject monsters = Engine.CreateSceneObject("Monsters", dialog.transform);
+            monsters.SetActive(false);
+            Transform monsterBg = Engine.CreateSceneObject("bg", monsters.transform).transform;
+            MonsterSelect monsterSelect = Engine.CreateSceneObject("monsterSelect", Engine.CreateSceneObject("MonsterOption", monsterBg).transform).AddComponent<MonsterSelect>();
+            GameObject recolour = Engine.CreateSceneObject("bianSe", monsterSelect.transform.parent);
+            recolour.AddComponent<Button>().onClick.AddPersistentListener(() => monsterSelect.OpenBianSe(recolour.transform));
+            GameObject bag = Engine.CreateSceneObject("rightZhuangBei", monsterBg);
+            bag.SetActive(false);
+            bag.AddComponent<WupinSelect>();
+            Transform bagCells = Engine.CreateSceneObject("wupinParent", bag.transform).transform;
+            for (int i = 0; i < 12; i++) Engine.CreateSceneObject(i.ToString(), bagCells);
+            GameObject create = Engine.CreateSceneObject("createMoester", dialog.transform);
+            create.SetActive(false);
+            CreateMoester creator = create.AddComponent<CreateMoester>();
+            creator.txtCount = new Text[7];
+            GameObject fusion = Engine.CreateSceneObject("rongHe", create.transform);
+            fusion.AddComponent<FanZhi>();
+            creator.rongHePanel = fusion;
+            Transform infoSkills = Engine.CreateSceneObject("sksParent", Engine.CreateSceneObject("canMonsterInfo", window.transform).transform).transform;
+            for (int i = 0; i < 10; i++) Engine.CreateSceneObject("0", Engine.CreateSceneObject(i.ToString(), infoSkills).transform);
+            infoSkills.parent.gameObject.AddComponent<CanMonsterInfo>();
+            GameObject talents = Engine.CreateSceneObject("TalentSystem", dialog.transform);
+            talents.SetActive(false);
+            talents.AddComponent<TalentSystem>();
+            Transform tools = Engine.CreateSceneObject("Tools", Engine.CreateSceneObject("NamalTools", window.transform).transform).transform;
+            Engine.CreateSceneObject("Monster", tools).AddComponent<Button>().onClick.AddPersistentListener(() => monsterSelect.initMonsterGB(monsters));
+            main.transform.Find("itemScroll/createMonster").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(create));
         });
         Engine.RegisterPrefab("dialog/chatSelectMos", select => select.AddComponent<ChatSelectMos>().skParent.GetChild(9));
         Engine.RegisterPrefab("dialog/buluo", buluo =>
@@ -98,6 +125,9 @@ public static class Scenes
             for (int i = 0; i < 3; i++) ranking.Find("pai" + i).gameObject.AddComponent<Text>();
         });
         Engine.RegisterPrefab("dialog/banpaiFight", war => war.AddComponent<FightOfFaction>());
+        Engine.RegisterPrefab("dialog/BianSe", prefab => prefab.AddComponent<BianSe>().bianSeSlider.maxValue = 360);
+        Engine.RegisterPrefab("dialog/huishou", prefab => prefab.AddComponent<HuiShou>());
+        Engine.RegisterPrefab("dialog/MoGongLv", prefab => prefab.AddComponent<MonGongLve>());
         Engine.RegisterPrefab("dialog/login", login =>
         {
             login.AddComponent<LoginInit>();

@@ -634,7 +634,8 @@ namespace UnityEngine
             {
                 for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType) && !f.IsInitOnly) f.SetValue(to, Map(f.GetValue(from), map));
+                        if (f.GetValue(from) is Events.UnityEventBase) ((Events.UnityEventBase)f.GetValue(to)).TakePersistent((Events.UnityEventBase)f.GetValue(from));
+                        else if (!f.IsInitOnly) f.SetValue(to, Map(f.GetValue(from), map));
                 if (from is Behaviour) ((Behaviour)to).isEnabled = ((Behaviour)from).isEnabled;
                 return;
             }

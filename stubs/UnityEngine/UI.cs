@@ -16,16 +16,22 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         public abstract int listenerCount { get; }
-        public int GetPersistentEventCount() { return 0; }
+        public virtual int GetPersistentEventCount() { return 0; }
+        internal virtual void TakePersistent(UnityEventBase from) { }
     }
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
+        List<UnityAction> persistent = new List<UnityAction>();
         public override int listenerCount { get { return calls.Count; } }
         public void AddListener(UnityAction call) { calls.Add(call); }
         public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
+        public void Invoke() { foreach (UnityAction c in persistent.Concat(calls).ToArray()) c(); }
+        /// <summary>For the host: a call that the scene or prefab wires in the inspector (Unity's persistent listener); copies keep it.</summary>
+        public void AddPersistentListener(UnityAction call) { persistent.Add(call); }
+        public override int GetPersistentEventCount() { return persistent.Count; }
+        internal override void TakePersistent(UnityEventBase from) { persistent = new List<UnityAction>(((UnityEvent)from).persistent); }
     }
     public class UnityEvent<T0> : UnityEventBase
     {

@@ -1,0 +1,281 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MonsterTests
+    {
+        const string M = "Window/dialog/Monsters/bg/MonsterOption/monsterSelect";
+        const string W = "Window/dialog/Monsters/bg/rightZhuangBei";
+        const string Ok = "click Window/dialogisOK DialogisOK.okClick";
+
+        /// <summary>Logged in, the roster open, and (if asked) the gift code's items taken.</summary>
+        static void Open(bool gift = true)
+        {
+            Game.Login();
+            Game.Type("click Window/NamalTools/Tools/Monster");
+            if (gift) Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5");
+        }
+
+        static string Message() { return Game.Shown("Window/messageRect"); }
+
+        [Fact]
+        public void TheRosterListsBothMonstersAndShowsTheChosenOne()
+        {
+            Open(false);
+            string list = Game.Shown(M + "/monsItemParent");
+            Assert.Contains("绿角兽", list);
+            Assert.Contains("岩石怪", list);
+            Assert.Contains("(2/20)", Game.Shown(M + "/shengWuTxt"));
+            Assert.Contains("勇敢", Game.Shown(M + "/xingGe"));
+            Game.Type("click " + M + " MonsterSelect.moSelect 1002");
+            Assert.Contains("nameJh: 岩石怪", Game.Shown(M + "/nameJh"));
+            Assert.Contains("巨岩", Game.Shown(M + "/zhongzu"));
+            Assert.Contains("坚韧", Game.Shown(M + "/xingGe"));
+        }
+
+        [Fact]
+        public void RenameNeedsTheStoneAndRefusesABadName()
+        {
+            Open(false);
+            Game.Type("click " + M + " MonsterSelect.gaiMingClick");
+            Assert.Contains("生物改名需要生物忘情石", Message());
+            Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5",
+                "click " + M + " MonsterSelect.gaiMingClick", "type " + M + "/MGM/newNickName 管理员", "click " + M + "/MGM MonGaiMing.submit");
+            Assert.Contains("不能包含敏感词：管理员", Message());
+            Game.Type("type " + M + "/MGM/newNickName 小绿", "click " + M + "/MGM MonGaiMing.submit", "wait 0.5");
+            Assert.Contains("改名成功", Message());
+            Assert.Contains("小绿", Game.Shown(M + "/monsItemParent"));
+            Assert.Equal(1, UserInfoJH.userWupinList["5004"].count);
+        }
+
+        [Fact]
+        public void PersonalityRebirthAndGrowthUseTheirItemsAndRefreshTheMonster()
+        {
+            Open(false);
+            Game.Type("click " + M + " MonsterSelect.zhuanSheng");
+            Assert.Contains("转生需要【转生罗盘】", Message());
+            Open();
+            Game.Type("click " + M + " MonsterSelect.xingGeConvet", Ok, "wait 0.5");
+            Assert.Contains("成功转换为：【坚韧】性格", Message());
+            Game.Type("click " + M + " MonsterSelect.zhuanSheng", Ok, "wait 0.5");
+            Assert.Contains("转生成功", Message());
+            Assert.Contains("levelTxt: 1", Game.Shown(M + "/monsItemParent"));
+            Game.Type("click " + M + " MonsterSelect.reloadAttClick", Ok, "wait 0.5");
+            Assert.Contains("strengthChange: <color=#FFFFFFFF>1.5</color>", Game.Shown(M + "/sureRefreshObj"));
+            Game.Type("click " + M + " MonsterSelect.doNewAtt", Ok, "wait 0.5");
+            Assert.Contains("成长已更新", Message());
+            Assert.Contains("+1.5", Game.Shown(M + "/liliang"));
+            Assert.False(UserInfoJH.userWupinList.ContainsKey("5006") || UserInfoJH.userWupinList.ContainsKey("5007"));
+        }
+
+        [Fact]
+        public void BindingASkillSpendsTheBindingStone()
+        {
+            Open(false);
+            Game.Type("click " + M + " MonsterSelect.bangDingSKillClick", "click " + M + " MonsterSelect.BindingPanelSkillClick 0", "click " + M + "/Binding_Btn", Ok);
+            Assert.Contains("绑定技能需要【技能绑定石】", Message());
+            Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5", "click " + M + "/Binding_Btn", Ok, "wait 0.5");
+            Assert.Contains("绑定成功", Message());
+            Assert.False(UserInfoJH.userWupinList.ContainsKey("5008"));
+        }
+
+        [Fact]
+        public void ASporeMustBeChosenBeforeItIsImplanted()
+        {
+            Open();
+            const string B = "Window/dialog/Monsters/bg/BaoZi";
+            Game.Type("click " + B + " BaoZi.showBaoZi", "wait 0.3", "click " + B + " BaoZi.baoziClick 1", "click " + B + " BaoZi.selectBaoZiEnter");
+            Assert.Contains("请选择需要移植的孢子！", Message());
+            Game.Type("click " + B + " BaoZi.selectBaoZi 3000", "click " + B + " BaoZi.selectBaoZiEnter", Ok, "wait 0.5");
+            Assert.Contains("孢子植入成功", Message());
+            Assert.Contains("攻击孢子", Game.Shown(B));
+            Assert.Equal(1, UserInfoJH.userWupinList["5011"].count);
+        }
+
+        [Fact]
+        public void EquipmentGenesAndSkillStonesGoOnAndOff()
+        {
+            Open();
+            Game.Type("click " + W + " WupinSelect.OpenZhuangbeiPanel 0");
+            string bag = Game.Shown(W + "/wupinParent");
+            Assert.Contains("0/name: 铁爪", bag);
+            Assert.Contains("1/name: 皮甲", bag);
+            Game.Type("click " + W + " WupinSelect.zhuangBeiClickItem 0", "click " + W + " WupinSelect.zhuangbeiZb", "wait 0.5");
+            Assert.Contains("装备成功", Message());
+            Assert.Equal("1001", UserInfoJH.userWupinList["5013"].guaiWuId);
+            Game.Type("click " + W + " WupinSelect.zhuangbeiUP 0", "click " + W + " WupinSelect.zhuangbeiZb", "wait 0.5");
+            Assert.Contains("操作成功", Message());
+            Assert.Equal("0", UserInfoJH.userWupinList["5013"].guaiWuId);
+            Game.Type("click " + W + " WupinSelect.OpenZhuangbeiPanel 1");
+            Assert.Contains("绿角兽基因", Game.Shown(W + "/wupinParent"));
+            Game.Type("click " + W + " WupinSelect.OpenPanGuShi", "click " + W + " WupinSelect.zhuangBeiClickItem 0", "click " + W + " WupinSelect.zhuangbeiZb", "wait 0.5");
+            Assert.Contains("学会了岩石护甲", Message());
+            Assert.Equal("|101|102", UserInfoJH.userMonsters["1001"].Skills);
+        }
+
+        const string C = "Window/dialog/createMoester";
+
+        static void Create()
+        {
+            Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster", "click " + C + " CreateMoester.initRestart", "click " + C + " CreateMoester.addYs 0",
+                "click " + C + " CreateMoester.addYs 0", "click " + C + " CreateMoester.addYs 0", "click " + C + " CreateMoester.submit", "wait 8");
+        }
+
+        [Fact]
+        public void CreationTakesThreeCellsAndShowsTheNewMutant()
+        {
+            Open(false);
+            Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster", "click " + C + " CreateMoester.submit");
+            Assert.Contains("请先添加3个细胞", Message());
+            Game.Type("click " + C + " CreateMoester.addYs 0");
+            Assert.Contains("材料不足", Message());
+            Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5");
+            Create();
+            string result = Game.Shown(C + "/CreateResult(Clone)");
+            Assert.Contains("resultTitle: 幻影狐", result);
+            Assert.Contains("异形", result);
+            Assert.True(UserInfoJH.userMonsters.ContainsKey("1003"));
+            Assert.False(UserInfoJH.userWupinList.ContainsKey("5010"));
+        }
+
+        [Fact]
+        public void OnlyAMutantIsRecolouredAndASacrificeLeavesTheRoster()
+        {
+            Open();
+            Create();
+            Game.Type("click Window/NamalTools/Tools/Monster", "click Window/dialog/Monsters/bg/MonsterOption/bianSe");
+            Assert.Contains("该生物不是异形不能变色", Message());
+            const string BS = "Window/dialog/Monsters/bg/MonsterOption/BianSe";
+            Game.Type("click " + M + " MonsterSelect.moSelect 1003", "click Window/dialog/Monsters/bg/MonsterOption/bianSe",
+                "click " + BS + "/bianSeSlider Slider.set_value 200", "click " + BS + "/sumbitBt", Ok, "wait 1");
+            Assert.Contains("变色成功", Message());
+            Assert.Equal("200", UserInfoJH.userMonsters["1003"].byColor);
+
+            Game.Type("click " + M + " MonsterSelect.moSelect 1002", "click " + M + " MonsterSelect.xianjiMos", "click Window/dialogisOK DialogisOK.noClick");
+            Assert.True(UserInfoJH.userMonsters.ContainsKey("1002"));
+            Game.Type("click " + M + " MonsterSelect.xianjiMos", Ok, "wait 0.5");
+            Assert.Contains("献祭成功", Message());
+            Assert.DoesNotContain("岩石怪", Game.Shown(M + "/monsItemParent"));
+        }
+
+        [Fact]
+        public void RefiningRaisesATrackAndSpendsStones()
+        {
+            Open();
+            const string R = "Window/dialog/Monsters/bg/refining(Clone)";
+            Game.Type("click " + M + " MonsterSelect.reFineClick", "wait 0.5");
+            Assert.Contains("i1/s: 30/60", Game.Shown(R));
+            Game.Type("click " + R + " Refining.upReFine 1", "wait 0.5");
+            Assert.Contains("精炼成功", Message());
+            string shown = Game.Shown(R);
+            Assert.Contains("i1/lv: Lv:1", shown);
+            Assert.Contains("yinziCount/ct: ×7", shown);
+        }
+
+        [Fact]
+        public void AdvanceAndFateWaitForLevelFifty()
+        {
+            Open(false);
+            Game.Type("click " + M + " MonsterSelect.jinJieClick");
+            Assert.Contains("生物达到50级，可开启进阶功能", Message());
+            Game.Type("click " + M + " MonsterSelect.reloadYuanFenClick");
+            Assert.Contains("怪物等级达到50级解锁缘分", Message());
+            Assert.Contains("not shown", Game.Shown("Window/dialog/Monsters/bg/jinJie(Clone)"));
+        }
+
+        [Fact]
+        public void AMonstersSheetAndTooltipsShowItsSkillAndPersonality()
+        {
+            Open(false);
+            Game.Type("click Window/canMonsterInfo CanMonsterInfo.getMonsterInfo 1002", "wait 0.5");
+            string sheet = Game.Shown("Window/canMonsterInfo");
+            Assert.Contains("nameJh: 岩石怪", sheet);
+            Assert.Contains("性格:    坚韧", sheet);
+            Game.Type("click Window/canMonsterInfo/sksParent/0 PKCanMoInfoDown.skillClick");
+            Assert.Equal("受到攻击时护甲提高20%", GameObject.Find("Window/canMonsterInfo").transform.Find("sksParent/0").GetComponent<PKCanMoInfoDown>().Des.text);
+            Game.Type("click " + M + "/monCanXingGe MonCanXingGe.skillClick");
+            Assert.StartsWith("【勇敢】", GameObject.Find("Window/dialog/Monsters").transform.Find("bg/MonsterOption/monsterSelect/monCanXingGe").GetComponent<MonCanXingGe>().descriptionGm.text);
+        }
+
+        [Fact]
+        public void TalentsFusionAndTrainingAreLockedForALowLevelPlayer()
+        {
+            Open(false);
+            Game.Type("click Window/dialog/TalentSystem TalentSystem.OpenTalentSystem");
+            Assert.Contains("开启天赋功能需要达到冒险等级9", Message());
+            Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster", "click " + C + " CreateMoester.ClickAnim 1");
+            Assert.Contains("开启融合功能，需食物链到达21级！", Message());
+            Game.Type("click " + C + " CreateMoester.ClickAnim 2");
+            Assert.Contains("开启训练功能，需要冒险等级到达22级！", Message());
+        }
+
+        [Fact]
+        public void TheHeadPictureIsChosenFromTheRoster()
+        {
+            Open(false);
+            Game.Type("click Window/dialog/changeHead ChangeHead.submit");
+            Assert.Contains("请选择要更换的头像", Message());
+            Game.Type("click Window/dialog/changeHead/headList/headItem(Clone)", "click Window/dialog/changeHead ChangeHead.submit", "wait 0.5");
+            Assert.Contains("头像更换成功", Message());
+            Assert.Equal("1", AppGlobal.UM.HeadId);
+        }
+
+        [Fact]
+        public void SwappingRaceProficiencyNeedsTwoRacesAndDiamonds()
+        {
+            Open(false);
+            const string U = "Window/dialog/userInfo";
+            Game.Type("click " + U + " UserScript.openJiaoHuanGm", "click " + U + " UserScript.clickJiaoHuanZz 1", "click " + U + " UserScript.clickJiaoHuanZz 1");
+            Assert.Contains("交换的2个种族不能相同", Message());
+            Game.Type("click " + U + " UserScript.clickJiaoHuanZz 3", Ok, "wait 0.5");
+            Assert.Contains("钻石不足", Message());
+            Assert.Equal("100", AppGlobal.UM.zuanShi.text);
+        }
+
+        [Fact]
+        public void RecyclingHandsInTheMonsterChosenInThePicker()
+        {
+            Open(false);
+            const string H = C + "/SetParent/huishou(Clone)", S = "Window/dialog/selectMo(Clone)";
+            Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster", "click " + C + " CreateMoester.ClickAnim 3", "wait 0.5");
+            Assert.Contains("绿角兽", Game.Shown(H));
+            Game.Type("click " + H + " HuiShou.lqHuiShou", "click " + S + " CoMonSelectUI.okClick");
+            Assert.Contains("请先选择一只生物！", Message());
+            Assert.Contains("1/1", Game.Shown(S + "/showPageTxt"));
+            Game.Type("click " + S + "/seleParent/seleItem(Clone)/modelButtn", "click " + S + " CoMonSelectUI.okClick", "wait 0.5");
+            Assert.Contains("回收成功", Message());
+            Assert.False(UserInfoJH.userMonsters.ContainsKey("1001"));
+        }
+
+        [Fact]
+        public void TheHandbookShowsAMonsterItsGuidesAndComments()
+        {
+            Open(false);
+            const string HB = "Window/dialog/handbook", G = "Window/dialog/MoGongLv(Clone)";
+            Game.Type("click " + HB + " HandBook.getCurrentMonId", "wait 0.5");
+            string book = Game.Shown(HB);
+            Assert.Contains("骷髅兵", book);
+            Assert.Contains("幽灵", book);
+            Assert.Contains("总收集数量:2", book);
+            Game.Type("click " + HB + "/monParent/monItem(Clone)", "wait 1");
+            Assert.Contains("还未收集该生物", Game.Shown(HB + "/MonsterProperty"));
+            Assert.Contains("先手撕咬，护甲保命", Game.Shown(HB + "/barrageS"));
+            Game.Type("click " + HB + " HandBook.ShowMonRecommend", "wait 0.5");
+            Assert.Contains("currentTxt: 先手撕咬，护甲保命", Game.Shown(G));
+            Game.Type("click " + G + " MonGongLve.editGongLv");
+            Assert.Contains("食物链达到24并拥有该生物才能写攻略", Message());
+            Game.Type("click " + G + " MonGongLve.doGood", "wait 0.5");
+            Assert.Contains("点赞成功", Message());
+        }
+
+        [Fact]
+        public void HatchingRevealsTheNewMonster()
+        {
+            Open(false);
+            Game.Type("click Window/dialog/petEgg PetEggControl.initEggPanelAnim 2 岩石怪", "wait 1.5");
+            Assert.Contains("成功孵化一只[<color=#D900D7FF>岩石怪</color>]", Game.Shown("Window/dialog/petEgg"));
+        }
+    }
+}
