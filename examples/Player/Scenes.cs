@@ -18,6 +18,9 @@ public static class Scenes
             GameObject main = Engine.CreateSceneObject("ScenceWinowMain", window.transform);
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();
+            GameObject pk = Engine.CreateSceneObject("PK", window.transform);
+            pk.AddComponent<PKControl>();
+            pk.AddComponent<MoveControl>();
             window.AddComponent<InitJhData>();
         });
         Engine.RegisterPrefab("dialog/login", login =>
