@@ -172,7 +172,9 @@ namespace UnityEngine.UI
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
+        Graphic target;
+        // a prefab or scene Selectable targets the Graphic on its own object, as Unity's editor sets it
+        public Graphic targetGraphic { get { if (target == null && gameObject.placeholder) target = GetComponent<Image>(); return target; } set { target = value; } }
         public Transition transition { get; set; }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public virtual void Select() { }
