@@ -304,7 +304,8 @@ namespace UnityEngine
             }
             if (found == null && roots.Any(r => r.placeholder))
             {
-                GameObject root = roots.FirstOrDefault(r => r.name == parts[0]) ?? CreateSceneObject(parts[0]);
+                GameObject root = roots.FirstOrDefault(r => r.name == parts[0]);
+                if (root == null) (root = CreateSceneObject(parts[0])).unbuiltRoot = true;
                 if (!root.placeholder) return null;
                 found = parts.Length == 1 ? root : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1))?.gameObject;
             }
@@ -511,7 +512,7 @@ namespace UnityEngine
     /// <summary>Which fields Unity serializes; placeholders for them; their copies on Instantiate.</summary>
     internal static class Serialization
     {
-        const int ListPlaceholders = 10;
+        const int ListPlaceholders = 12;
         static readonly Assembly engine = typeof(Object).Assembly;
 
         static IEnumerable<FieldInfo> Fields(Type type)

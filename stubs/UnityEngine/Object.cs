@@ -128,6 +128,8 @@ namespace UnityEngine
         /// <summary>true for prefab and scene objects: their missing serialized fields, children and components are blank placeholders</summary>
         internal bool placeholder;
         internal bool isAsset;
+        /// <summary>a scene root that src finds by name and the start does not build: a game script asked of it is the scene's one</summary>
+        internal bool unbuiltRoot;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -188,6 +190,8 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             Component c = FindComponent(type);
+            if (c == null && unbuiltRoot && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != typeof(Object).Assembly)
+                c = Engine.Roots.Where(r => !r.unbuiltRoot).SelectMany(r => r.SelfAndDescendants()).Select(g => g.FindComponent(type)).FirstOrDefault(x => x != null);
             if (c == null && placeholder && !isAsset && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface) c = AddComponent(type);
             return c;
         }
