@@ -512,7 +512,7 @@ namespace UnityEngine
     /// <summary>Which fields Unity serializes; placeholders for them; their copies on Instantiate.</summary>
     internal static class Serialization
     {
-        const int ListPlaceholders = 12;
+        internal const int ListPlaceholders = 12;
         static readonly Assembly engine = typeof(Object).Assembly;
 
         static IEnumerable<FieldInfo> Fields(Type type)
@@ -568,7 +568,12 @@ namespace UnityEngine
         {
             if (type.IsAbstract || type.IsInterface) return null;
             if (type == typeof(GameObject)) return Child(owner, name).gameObject;
-            if (typeof(Transform).IsAssignableFrom(type)) return Child(owner, name);
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                Transform holder = Child(owner, name);
+                holder.gameObject.rowHolder = true;
+                return holder;
+            }
             if (typeof(Component).IsAssignableFrom(type))
             {
                 for (Transform t = owner.transform; t != null; t = t.parentTr)

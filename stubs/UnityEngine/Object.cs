@@ -130,6 +130,8 @@ namespace UnityEngine
         internal bool isAsset;
         /// <summary>a scene root that src finds by name and the start does not build: a game script asked of it is the scene's one</summary>
         internal bool unbuiltRoot;
+        /// <summary>a prefab or scene object held by a Transform field: the rows a script reads from it are there</summary>
+        internal bool rowHolder;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -226,6 +228,8 @@ namespace UnityEngine
                 if (!includeInactive && !g.activeInHierarchy && g != this) continue;
                 foreach (Component c in g.components) if (c is T && !c.destroyed) list.Add((T)(object)c);
             }
+            if (list.Count == 0 && rowHolder && tr.children.Count == 0 && typeof(Component).IsAssignableFrom(typeof(T)))
+                for (int i = 0; i < Serialization.ListPlaceholders; i++) list.Add((T)(object)Engine.CreatePlaceholder(name + i, tr).GetComponent(typeof(T)));
             return list.ToArray();
         }
         public T GetComponentInParent<T>()
@@ -263,6 +267,7 @@ namespace UnityEngine
             copy.tag = tag;
             copy.layer = layer;
             copy.placeholder = placeholder;
+            copy.rowHolder = rowHolder;
             map[this] = copy;
             map[tr] = copy.tr;
             copy.tr.CopyLayout(tr);
