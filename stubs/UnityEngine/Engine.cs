@@ -512,7 +512,7 @@ namespace UnityEngine
     /// <summary>Which fields Unity serializes; placeholders for them; their copies on Instantiate.</summary>
     internal static class Serialization
     {
-        internal const int ListPlaceholders = 10;
+        internal const int ListPlaceholders = 12;
         static readonly Assembly engine = typeof(Object).Assembly;
 
         static IEnumerable<FieldInfo> Fields(Type type)
@@ -576,7 +576,12 @@ namespace UnityEngine
         {
             if (type.IsAbstract || type.IsInterface) return null;
             if (type == typeof(GameObject)) return Child(owner, name).gameObject;
-            if (typeof(Transform).IsAssignableFrom(type)) return Child(owner, name);
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                Transform holder = Child(owner, name);
+                holder.gameObject.rowHolder = true;
+                return holder;
+            }
             if (typeof(Component).IsAssignableFrom(type))
             {
                 // each element of a list is an object of its own

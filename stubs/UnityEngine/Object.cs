@@ -133,6 +133,8 @@ namespace UnityEngine
         internal bool heldInactive;
         /// <summary>a root that the game found by a name the scene was not built with: it stands for the scene object holding the game's managers</summary>
         internal bool standsIn;
+        /// <summary>a prefab or scene object held by a Transform field: the rows a script reads from it are there</summary>
+        internal bool rowHolder;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -236,6 +238,8 @@ namespace UnityEngine
                 if (!includeInactive && !g.activeInHierarchy && g != this) continue;
                 foreach (Component c in g.components) if (c is T && !c.destroyed) list.Add((T)(object)c);
             }
+            if (list.Count == 0 && rowHolder && tr.children.Count == 0 && typeof(Component).IsAssignableFrom(typeof(T)))
+                for (int i = 0; i < Serialization.ListPlaceholders; i++) list.Add((T)(object)Engine.CreatePlaceholder(name + i, tr).GetComponent(typeof(T)));
             return list.ToArray();
         }
         public T GetComponentInParent<T>()
@@ -274,6 +278,7 @@ namespace UnityEngine
             copy.tag = tag;
             copy.layer = layer;
             copy.placeholder = placeholder;
+            copy.rowHolder = rowHolder;
             map[this] = copy;
             map[tr] = copy.tr;
             copy.tr.CopyLayout(tr);
