@@ -125,6 +125,11 @@ public static class Scenes
             for (int i = 0; i < 3; i++) ranking.Find("pai" + i).gameObject.AddComponent<Text>();
         });
         Engine.RegisterPrefab("dialog/banpaiFight", war => war.AddComponent<FightOfFaction>());
+        Engine.RegisterPrefab("dialog/kuaFuZhan", board =>
+        {
+            Slots(board.transform, "itemParent", 5);
+            board.AddComponent<KuaFuZhan>();
+        });
         Engine.RegisterPrefab("dialog/BianSe", prefab => prefab.AddComponent<BianSe>().bianSeSlider.maxValue = 360);
         Engine.RegisterPrefab("dialog/huishou", prefab => prefab.AddComponent<HuiShou>());
         Engine.RegisterPrefab("dialog/MoGongLv", prefab => prefab.AddComponent<MonGongLve>());

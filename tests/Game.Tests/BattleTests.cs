@@ -9,6 +9,17 @@ namespace Game.Tests
     {
         const string Gl = "Window/PkEvent/pkView/maoXianGongLv(Clone)";
 
+        /// <summary>The login of the test player from a folder of this area's data (tests/Game.Tests/data/AREA/FOLDER); the rest from the stand-in.</summary>
+        internal static void LoginFrom(string area, string folder)
+        {
+            Game.Start();
+            Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", area, folder));
+            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait 1");
+            AppGlobal.SERVER_IP = main;
+        }
+
         static PKControl Fight(int level)
         {
             Game.Login();
@@ -60,6 +71,18 @@ namespace Game.Tests
             Game.Type("click Window/PkEvent PKControl.tiaoGuo", "wait 2");
             Assert.True(pc.PkResultDialog.activeSelf && pc.shengjiGm.activeSelf);
             Assert.NotEqual(0f, pc.MC.rightXueTiaos[0].value);
+            Assert.Contains("经验+30", Game.Shown("Window/PkEvent/JL"));
+        }
+
+        [Fact]
+        public void TheLevelsTalkPlaysBeforeItsFight()
+        {
+            LoginFrom("battle", "talk");
+            Game.Type("click Window/Adventure Adventure.openLevel 1", "wait 1", "click Window/Adventure/lv0/4", "wait 1");
+            Assert.Contains("content: 在冒险的道路上，可能会获得许多有趣的道具和装备噢！", Game.Shown("Window/TK"));
+            Assert.False(AppGlobal.UM.PC.isPking);
+            Game.Type("click Window/TK Talk.nextTk", "wait 12");
+            Assert.Contains("not shown", Game.Shown("Window/TK"));
             Assert.Contains("经验+30", Game.Shown("Window/PkEvent/JL"));
         }
 

@@ -45,14 +45,13 @@ namespace Game.Tests
         [Fact]
         public void ArenaOpensAfterAdventure25AndAChallengeGivesExpAndPoints()
         {
+            string open = "click Window/dialog/jingjichang JinJiChang.jingJiClick Window/dialog/jingjichang";
             Game.Login();
-            JinJiChang arena = GameObject.Find("Window/dialog/jingjichang").GetComponent<JinJiChang>();
-            arena.jingJiClick(arena.gameObject);
+            Game.Type(open);
             Assert.Contains("冒险通过25关后开启竞技场", Message());
 
-            AppGlobal.UM.maoxianLevel = 25;
-            arena.jingJiClick(arena.gameObject);
-            Game.Type("wait 0.5");
+            BattleTests.LoginFrom("modes", "veteran");
+            Game.Type(open, "wait 0.5");
             Assert.Contains("岩石王", Game.Shown("Window/dialog/jingjichang/tiaoZhanParent"));
             Game.Type("click Window/dialog/jingjichang/tiaoZhanParent/tiaoZhanParent4/headBt", "wait 12");
             Assert.Contains("经验+30", Won());
@@ -115,19 +114,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FairFightIsLockedByRankThenSavesSkillsAndMatchesAFight()
+        public void FairFightIsLockedByRankThenRefusesASixthSkillSwapsOneAndMatchesAFight()
         {
             Game.Login();
             Game.Type("click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 0");
             Assert.Contains("食物链到达26后开启蘑菇公平战", Message());
 
-            Game.Type("click Window/dialog/moguzhan MoGuZhan.ZhongZuName 兽族", "wait 0.5", "click Window/dialog/moguzhan MoGuZhan.changeSkill",
-                "click Window/dialog/moguzhan MoGuZhan.saveSkill", "wait 0.3");
+            const string mg = "Window/dialog/moguzhan";
+            Game.Type("click " + mg + " MoGuZhan.ZhongZuName 兽族", "wait 0.5", "click " + mg + " MoGuZhan.changeSkill",
+                "click " + mg + " MoGuZhan.onClick " + mg + "/skillChooseParent/mgzItem(Clone)");
+            Assert.Contains("你已经选满了5个技能", Message());
+            Game.Type("click " + mg + " MoGuZhan.removeClick " + mg + "/tempSkillList4",
+                "click " + mg + " MoGuZhan.onClick " + mg + "/skillChooseParent/mgzItem(Clone)", "click " + mg + " MoGuZhan.saveSkill", "wait 0.3");
+            Assert.Equal(106, GameObject.Find(mg).GetComponent<MoGuZhan>().tempSkillList[4].skillId);
             Assert.Contains("技能已保存", Message());
-            Game.Type("click Window/dialog/moguzhan MoGuZhan.goMatch", "wait 12", "click Window/dialog/moguzhan MoGuZhan.goMatch");
+            Game.Type("click " + mg + " MoGuZhan.goMatch", "wait 12", "click " + mg + " MoGuZhan.goMatch");
             Assert.Contains("战斗中无法匹配!", Message());
             Assert.Contains("魔票+10", Won());
-            Assert.Contains("2. 小谷主  4", Game.Shown("Window/dialog/moguzhan"));
+            Assert.Contains("2. 小谷主  4", Game.Shown(mg));
         }
 
         [Fact]
@@ -183,20 +187,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CrossServerArenaShowsTriesAndNeedsRank45ToChallenge()
+        public void CrossServerArenaNeedsRank45ThenShowsItsTop5AndAChallengeTakesATry()
         {
+            const string kf = "Window/dialog/jingjichang/kuaFuZhan(Clone)";
             Game.Login();
             Game.Type("click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1");
             Assert.Contains("食物链到达45后开启跨服战", Message());
 
-            Game.Type("click Window/dialog/kuaFuZhan KuaFuZhan.worldPk 1", "wait 0.5");
-            Assert.Contains("食物链45才可以参加荣耀的跨服战", Message());
-            Assert.Contains("剩余挑战次数:3", Game.Shown("Window/dialog/kuaFuZhan"));
-
-            AppGlobal.UM.level.text = "45";
-            Game.Type("click Window/dialog/kuaFuZhan KuaFuZhan.worldPk 1", "wait 12");
+            BattleTests.LoginFrom("modes", "veteran");
+            Game.Type("click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1", "wait 0.5");
+            string board = Game.Shown(kf);
+            Assert.Contains("itemParent1/shengdian: 胜点:60", board);
+            Assert.Contains("剩余挑战次数:3", board);
+            Game.Type("click " + kf + " KuaFuZhan.worldPk 1", "wait 12");
             Won();
-            Assert.Contains("剩余挑战次数:2", Game.Shown("Window/dialog/kuaFuZhan"));
+            Assert.Contains("剩余挑战次数:2", Game.Shown(kf));
         }
 
         [Fact]
