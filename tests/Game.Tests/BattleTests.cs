@@ -52,7 +52,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SkipEndsTheFightSpeedIsRefusedBelowAdventureNineThenCyclesAndAFighterShowsItsCard()
+        public void SkipEndsTheFightSpeedIsRefusedBelowAdventureNineAndAFighterShowsItsCard()
         {
             PKControl pc = Fight(2);
             Game.Type("click Window/PkEvent PKControl.canMonInfoClick 9");
@@ -61,12 +61,6 @@ namespace Game.Tests
 
             Game.Type("click Window/PkEvent PKControl.jiaSu");
             Assert.Contains("通过冒险9开启更高加速功能", Game.Shown("Window/messageRect"));
-            AppGlobal.UM.maoxianLevel = 9;
-            PlayerPrefs.SetFloat("jiasdu", 1.5f);
-            Game.Type("click Window/PkEvent PKControl.jiaSu", "click Window/PkEvent PKControl.jiaSu");
-            Assert.Equal("×4", pc.jiaSuTxt.text);
-            Game.Type("click Window/PkEvent PKControl.jiaSu");
-            Assert.Equal(("×1", 1f), (pc.jiaSuTxt.text, PlayerPrefs.GetFloat("jiasdu")));
 
             Game.Type("click Window/PkEvent PKControl.tiaoGuo", "wait 2");
             Assert.True(pc.PkResultDialog.activeSelf && pc.shengjiGm.activeSelf);
@@ -75,13 +69,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLevelsTalkPlaysBeforeItsFight()
+        public void TheLevelsTalkPlaysBeforeItsFightAndPastAdventureNineSpeedCycles()
         {
-            LoginFrom("battle", "talk");
-            Game.Type("click Window/Adventure Adventure.openLevel 1", "wait 1", "click Window/Adventure/lv0/4", "wait 1");
-            Assert.Contains("content: 在冒险的道路上，可能会获得许多有趣的道具和装备噢！", Game.Shown("Window/TK"));
-            Assert.False(AppGlobal.UM.PC.isPking);
-            Game.Type("click Window/TK Talk.nextTk", "wait 12");
+            LoginFrom("battle", "adventure9");
+            Game.Type("click Window/Adventure Adventure.openLevel 1", "wait 1", "click Window/Adventure/lv0/9", "wait 1");
+            Assert.Contains("content: 其实，智慧比蛮力更重要哦！", Game.Shown("Window/TK"));
+            PKControl pc = AppGlobal.UM.PC;
+            Assert.False(pc.isPking);
+
+            PlayerPrefs.SetFloat("jiasdu", 1.5f);
+            Game.Type("click Window/TK Talk.nextTk", "wait 1", "click Window/PkEvent PKControl.jiaSu", "click Window/PkEvent PKControl.jiaSu");
+            Assert.Equal("×4", pc.jiaSuTxt.text);
+            Game.Type("click Window/PkEvent PKControl.jiaSu");
+            Assert.Equal(("×1", 1f), (pc.jiaSuTxt.text, PlayerPrefs.GetFloat("jiasdu")));
+            Game.Type("wait 12");
             Assert.Contains("not shown", Game.Shown("Window/TK"));
             Assert.Contains("经验+30", Game.Shown("Window/PkEvent/JL"));
         }
@@ -101,7 +102,7 @@ namespace Game.Tests
             Game.Type("click Window/Adventure Adventure.openLevel 2");
             Assert.Contains("通关诺森德后开启", Game.Shown("Window/messageRect"));
 
-            for (int i = 2; i <= 10; i++) UserInfoJH.userStarInfo[i.ToString()] = 1;
+            LoginFrom("battle", "adventure9");
             Game.Type("click Window/Adventure Adventure.openLevel 1", "click Window/Adventure/levelDifficulty/RightBt");
             string file = VersionUpdate.DataPath + "1/10001/LevelDifficulty/levelDifficulty.txt";
             Assert.StartsWith("1/0/", File.ReadAllText(file));
