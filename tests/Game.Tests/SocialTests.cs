@@ -165,10 +165,21 @@ namespace Game.Tests
             string boss = Game.Shown("buluo(Clone)/bg/inbuluo/buluoboss(Clone)");
             Assert.Contains("pai0: 1. 狂野部落<size=25><color=#FB4848FF> 1200</color></size>", boss);
             Assert.Contains("shengMing: 当前生命值:8000\nbuluoboss(Clone)/coldText: 可挑战次数：1", boss);
-            Game.Type("click buluo(Clone)/bg/inbuluo/buluoboss(Clone) TribalPeriphery.tzBoss");
-            Assert.Equal("资源+20", AppGlobal.UM.PC.JL.expTxt.text);
-            Assert.Equal("对首领造成了60点伤害", AppGlobal.UM.PC.JL.msgTxt.text);
+            Game.Type("click buluo(Clone)/bg/inbuluo/buluoboss(Clone) TribalPeriphery.tzBoss", "wait 12");
+            Assert.Contains("JL/msgTxt: 对首领造成了60点伤害\nJL/expTxt: 资源+20\nJL/jinbiTxt: 贡献+10", Played());
         }
+        /// <summary>The fight played its log to the result; its reward panel, then closed.</summary>
+        static string Played()
+        {
+            PKControl pc = AppGlobal.UM.PC;
+            Assert.Equal(("第 3 回合", 0f), (pc.huiheTxt.text, pc.MC.rightXueTiaos[0].value));
+            Assert.True(pc.PkResultDialog.activeSelf);
+            string shown = Game.Shown("Window/PkEvent/JL");
+            Game.Type("click Window/PkEvent PKControl.ClosePk True");
+            Assert.False(pc.pkView.activeSelf);
+            return shown;
+        }
+
         [Fact]
         public void TheTribeWarMapLetsTheLeaderAttackAndOpensTheTeamChannel()
         {
@@ -200,6 +211,20 @@ namespace Game.Tests
             Assert.Equal("oldLegion/bg/jtMap/mapContent/monBtn(Clone): 雪狼王<color=yellow>(2星)</color>\n", Game.Shown("Window/dialog/oldLegion"));
             Game.Type("click Window/dialog/oldLegion/bg/jtMap/mapContent/monBtn(Clone)");
             Assert.Equal("oldLegion/zheZhaoGm: 队长选定目标,即将开始战斗!\n", Game.Shown("Window/dialog/oldLegion"));
+        }
+
+        [Fact]
+        public void TheSpiritTempleRoomPicksItsTeamFormation()
+        {
+            Game.Login();
+            const string room = "Window/dialog/tongLing";
+            Game.Type(LevelUp, "click Window/dialog/richang RiChang.opeTongLing dialog/tongLing", "wait 0.5",
+                "click " + room + "/seleltRoomParent/seletRoomTtem(Clone)", "wait 0.5", "click " + room + " TongLing.openComZfUI", "wait 0.5");
+            Assert.Contains("zfItem(Clone)/des: 1号位:速度+10%\n2号位:无加成", Game.Shown(room + "/zhenfaChoose(Clone)"));
+            Game.Type("click " + room + "/zhenfaChoose(Clone)/zfParent/zfItem(Clone)", "wait 0.5");
+            Assert.Contains("阵法已更换", Game.Shown("Window/messageRect"));
+            Assert.Contains("zfText: 雁行阵", Game.Shown(room));
+            Assert.Contains("not shown", Game.Shown(room + "/zhenfaChoose(Clone)"));
         }
 
         [Fact]
