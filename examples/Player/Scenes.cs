@@ -102,6 +102,7 @@ public static class Scenes
             talents.AddComponent<TalentSystem>();
             Transform tools = Engine.CreateSceneObject("Tools", Engine.CreateSceneObject("NamalTools", window.transform).transform).transform;
             Engine.CreateSceneObject("Monster", tools).AddComponent<Button>().onClick.AddPersistentListener(() => monsterSelect.initMonsterGB(monsters));
+            main.transform.Find("itemScroll/buluo").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.instenceGm("dialog/buluo"));
             main.transform.Find("itemScroll/createMonster").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(create));
         });
         Engine.RegisterPrefab("dialog/chatSelectMos", select => select.AddComponent<ChatSelectMos>().skParent.GetChild(9));

@@ -467,7 +467,7 @@ public class FirendsControls : MonoBehaviour
             AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
             return;
         }
-        string[] myPkInfo = new string[] { AppGlobal.UM.nickName.text, "食物链Lv" + AppGlobal.UM.level.text };
+        string[] myPkInfo = new string[] { AppGlobal.UM.nickName.text, currentNickName };
         AppGlobal.UM.PC.currentMaoXianLv = -1;
         AppGlobal.UM.PC.startPK(jd, myPkInfo, null, -1, 0, null);
     }

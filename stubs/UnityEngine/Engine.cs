@@ -301,6 +301,11 @@ namespace UnityEngine
                     Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
                     found = t == null ? null : t.gameObject;
                 }
+                if (found == null && !path.StartsWith("/"))
+                {
+                    found = roots.ToArray().SelectMany(r => r.SelfAndDescendants()).Where(g => g.name == parts[0] && g.activeInHierarchy)
+                        .Select(g => g.transform.Find(string.Join("/", parts, 1, parts.Length - 1))).FirstOrDefault(t => t != null)?.gameObject;
+                }
             }
             if (found == null && roots.Any(r => r.placeholder))
             {

@@ -89,6 +89,25 @@ namespace Game.Tests
             Assert.Contains("content/chatItemMe(Clone)/content: 你好呀", Game.Shown("Window/firents/content"));
             Assert.Contains("你好呀", File.ReadAllText(Path.Combine(Application.persistentDataPath, "1", "10001", "firendMsg", "10002")));
         }
+        [Fact]
+        public void FriendsSystemMessageGivesItsItemsAndAFriendIsChallenged()
+        {
+            Game.Login();
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "social", "sysmsg"));
+            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/firents", "wait 10");
+            AppGlobal.SERVER_IP = main;
+            Assert.Contains("sysItem(Clone)/msg: 部落首领战奖励已发放", Game.Shown("Window/firents/content"));
+            Game.Type("click Window/firents/content/sysItem(Clone)/lq", "wait 0.5");
+            Assert.Contains("name: 野果\nwuPinJLDig/wpParent/wpGmItem(Clone)/nm: ×2", Game.Shown("Window/wuPinJLDig"));
+            Assert.Equal(7, UserInfoJH.userWupinList["5001"].count);
+
+            Game.Type(LevelUp, "type Window/firents/bg/selectFirendWindow/nickNameInput 路人甲", "click Window/firents/bg/selectFirendWindow/addBtn",
+                "click Window/firents/firendParent/firendItem(Clone)", "click Window/firents/item/content/pk", "wait 12");
+            Assert.Contains("nameTxts1/left: 路人甲", Game.Shown("Window/PkEvent"));
+            Played();
+        }
+
         static void OpenTribe()
         {
             Game.Login();
@@ -214,7 +233,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSpiritTempleRoomPicksItsTeamFormation()
+        public void TheSpiritTempleRoomPicksItsTeamFormationAndBarsFriendChallenges()
         {
             Game.Login();
             const string room = "Window/dialog/tongLing";
@@ -225,6 +244,27 @@ namespace Game.Tests
             Assert.Contains("阵法已更换", Game.Shown("Window/messageRect"));
             Assert.Contains("zfText: 雁行阵", Game.Shown(room));
             Assert.Contains("not shown", Game.Shown(room + "/zhenfaChoose(Clone)"));
+            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/firents", "type Window/firents/bg/selectFirendWindow/nickNameInput 路人甲",
+                "click Window/firents/bg/selectFirendWindow/addBtn", "click Window/firents/firendParent/firendItem(Clone)", "click Window/firents/item/content/pk");
+            Assert.Contains("组队中无法挑战好友噢！", Game.Shown("Window/messageRect"));
+        }
+
+        [Fact]
+        public void TheTribeGuideTalksAfterFoodChain8AndOnTheTribeList()
+        {
+            Game.Login();
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "social", "guide"));
+            Game.Type("click Window/level Text.set_text 7", "click Window/dialog/shiWuLian ShiWuLian.tiaoZhan", "wait 12");
+            AppGlobal.SERVER_IP = main;
+            Played();
+            Game.Type("wait 2", "click Window/newPlayerView/close", "wait 0.3");
+            Assert.Contains("rightModel/content: 现在可以加入部落", Game.Shown("Window/TK"));
+            Game.Type("click Window/TK Talk.nextTk", "wait 0.3", "click Window/TK Talk.nextTk", "wait 0.3");
+            Assert.Contains("not shown", Game.Shown("Window/TK"));
+            Game.Type("click Window/newPlayerView/buluo(Clone)", "wait 1");
+            Assert.Contains("val1: 狂野部落", Game.Shown("buluo(Clone)/notBuluo"));
+            Assert.Contains("rightModel/content: <color=yellow>点击申请</color>就可以申请进入该部落了", Game.Shown("Window/TK"));
         }
 
         [Fact]
