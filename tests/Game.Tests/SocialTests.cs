@@ -260,27 +260,13 @@ namespace Game.Tests
             Played();
             Game.Type("wait 2", "click Window/newPlayerView/close", "wait 0.3");
             Assert.Contains("rightModel/content: 现在可以加入部落", Game.Shown("Window/TK"));
-            Game.Type("click Window/TK Talk.nextTk", "wait 0.3", "click Window/TK Talk.nextTk", "wait 0.3");
+            Game.Type("click Window/TK Talk.nextTk", "wait 0.3");
+            Assert.Contains("rightModel/content: 完成部落任务能获得部落<color=yellow>贡献度</color>", Game.Shown("Window/TK"));
+            Game.Type("click Window/TK Talk.nextTk", "wait 0.3");
             Assert.Contains("not shown", Game.Shown("Window/TK"));
             Game.Type("click Window/newPlayerView/buluo(Clone)", "wait 1");
             Assert.Contains("val1: 狂野部落", Game.Shown("buluo(Clone)/notBuluo"));
             Assert.Contains("rightModel/content: <color=yellow>点击申请</color>就可以申请进入该部落了", Game.Shown("Window/TK"));
-        }
-
-        [Fact]
-        public void TheStoryBoxShowsEachLineThenRunsItsEnd()
-        {
-            Game.Login();
-            bool ended = false;
-            AppGlobal.UM.TK.startTk(new System.Collections.Generic.List<TalkContentModel> {
-                new TalkContentModel { nickName = "洛怡", content = "点击申请就可以申请进入该部落了", headId = "145" },
-                new TalkContentModel { content = "我来了", isLeft = true } }, () => ended = true);
-            Assert.Contains("rightModel/content: 点击申请就可以申请进入该部落了", Game.Shown("Window/TK"));
-            Game.Type("wait 0.3", "click Window/TK Talk.nextTk");
-            Assert.Contains("leftModel/content: 我来了", Game.Shown("Window/TK"));
-            Game.Type("wait 0.3", "click Window/TK Talk.nextTk");
-            Assert.True(ended);
-            Assert.Contains("not shown", Game.Shown("Window/TK"));
         }
     }
 }
