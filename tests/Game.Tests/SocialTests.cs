@@ -89,6 +89,25 @@ namespace Game.Tests
             Assert.Contains("content/chatItemMe(Clone)/content: 你好呀", Game.Shown("Window/firents/content"));
             Assert.Contains("你好呀", File.ReadAllText(Path.Combine(Application.persistentDataPath, "1", "10001", "firendMsg", "10002")));
         }
+        [Fact]
+        public void FriendsSystemMessageGivesItsItemsAndAFriendIsChallenged()
+        {
+            Game.Login();
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "social", "sysmsg"));
+            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/firents", "wait 10");
+            AppGlobal.SERVER_IP = main;
+            Assert.Contains("sysItem(Clone)/msg: 部落首领战奖励已发放", Game.Shown("Window/firents/content"));
+            Game.Type("click Window/firents/content/sysItem(Clone)/lq", "wait 0.5");
+            Assert.Contains("name: 野果\nwuPinJLDig/wpParent/wpGmItem(Clone)/nm: ×2", Game.Shown("Window/wuPinJLDig"));
+            Assert.Equal(7, UserInfoJH.userWupinList["5001"].count);
+
+            Game.Type(LevelUp, "type Window/firents/bg/selectFirendWindow/nickNameInput 路人甲", "click Window/firents/bg/selectFirendWindow/addBtn",
+                "click Window/firents/firendParent/firendItem(Clone)", "click Window/firents/item/content/pk", "wait 12");
+            Assert.Contains("nameTxts1/left: 路人甲", Game.Shown("Window/PkEvent"));
+            Played();
+        }
+
         static void OpenTribe()
         {
             Game.Login();
@@ -165,10 +184,21 @@ namespace Game.Tests
             string boss = Game.Shown("buluo(Clone)/bg/inbuluo/buluoboss(Clone)");
             Assert.Contains("pai0: 1. 狂野部落<size=25><color=#FB4848FF> 1200</color></size>", boss);
             Assert.Contains("shengMing: 当前生命值:8000\nbuluoboss(Clone)/coldText: 可挑战次数：1", boss);
-            Game.Type("click buluo(Clone)/bg/inbuluo/buluoboss(Clone) TribalPeriphery.tzBoss");
-            Assert.Equal("资源+20", AppGlobal.UM.PC.JL.expTxt.text);
-            Assert.Equal("对首领造成了60点伤害", AppGlobal.UM.PC.JL.msgTxt.text);
+            Game.Type("click buluo(Clone)/bg/inbuluo/buluoboss(Clone) TribalPeriphery.tzBoss", "wait 12");
+            Assert.Contains("JL/msgTxt: 对首领造成了60点伤害\nJL/expTxt: 资源+20\nJL/jinbiTxt: 贡献+10", Played());
         }
+        /// <summary>The fight played its log to the result; its reward panel, then closed.</summary>
+        static string Played()
+        {
+            PKControl pc = AppGlobal.UM.PC;
+            Assert.Equal(("第 3 回合", 0f), (pc.huiheTxt.text, pc.MC.rightXueTiaos[0].value));
+            Assert.True(pc.PkResultDialog.activeSelf);
+            string shown = Game.Shown("Window/PkEvent/JL");
+            Game.Type("click Window/PkEvent PKControl.ClosePk True");
+            Assert.False(pc.pkView.activeSelf);
+            return shown;
+        }
+
         [Fact]
         public void TheTribeWarMapLetsTheLeaderAttackAndOpensTheTeamChannel()
         {
@@ -203,19 +233,40 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheStoryBoxShowsEachLineThenRunsItsEnd()
+        public void TheSpiritTempleRoomPicksItsTeamFormationAndBarsFriendChallenges()
         {
             Game.Login();
-            bool ended = false;
-            AppGlobal.UM.TK.startTk(new System.Collections.Generic.List<TalkContentModel> {
-                new TalkContentModel { nickName = "洛怡", content = "点击申请就可以申请进入该部落了", headId = "145" },
-                new TalkContentModel { content = "我来了", isLeft = true } }, () => ended = true);
-            Assert.Contains("rightModel/content: 点击申请就可以申请进入该部落了", Game.Shown("Window/TK"));
-            Game.Type("wait 0.3", "click Window/TK Talk.nextTk");
-            Assert.Contains("leftModel/content: 我来了", Game.Shown("Window/TK"));
-            Game.Type("wait 0.3", "click Window/TK Talk.nextTk");
-            Assert.True(ended);
+            const string room = "Window/dialog/tongLing";
+            Game.Type(LevelUp, "click Window/dialog/richang RiChang.opeTongLing dialog/tongLing", "wait 0.5",
+                "click " + room + "/seleltRoomParent/seletRoomTtem(Clone)", "wait 0.5", "click " + room + " TongLing.openComZfUI", "wait 0.5");
+            Assert.Contains("zfItem(Clone)/des: 1号位:速度+10%\n2号位:无加成", Game.Shown(room + "/zhenfaChoose(Clone)"));
+            Game.Type("click " + room + "/zhenfaChoose(Clone)/zfParent/zfItem(Clone)", "wait 0.5");
+            Assert.Contains("阵法已更换", Game.Shown("Window/messageRect"));
+            Assert.Contains("zfText: 雁行阵", Game.Shown(room));
+            Assert.Contains("not shown", Game.Shown(room + "/zhenfaChoose(Clone)"));
+            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/firents", "type Window/firents/bg/selectFirendWindow/nickNameInput 路人甲",
+                "click Window/firents/bg/selectFirendWindow/addBtn", "click Window/firents/firendParent/firendItem(Clone)", "click Window/firents/item/content/pk");
+            Assert.Contains("组队中无法挑战好友噢！", Game.Shown("Window/messageRect"));
+        }
+
+        [Fact]
+        public void TheTribeGuideTalksAfterFoodChain8AndOnTheTribeList()
+        {
+            Game.Login();
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "social", "guide"));
+            Game.Type("click Window/level Text.set_text 7", "click Window/dialog/shiWuLian ShiWuLian.tiaoZhan", "wait 12");
+            AppGlobal.SERVER_IP = main;
+            Played();
+            Game.Type("wait 2", "click Window/newPlayerView/close", "wait 0.3");
+            Assert.Contains("rightModel/content: 现在可以加入部落", Game.Shown("Window/TK"));
+            Game.Type("click Window/TK Talk.nextTk", "wait 0.3");
+            Assert.Contains("rightModel/content: 完成部落任务能获得部落<color=yellow>贡献度</color>", Game.Shown("Window/TK"));
+            Game.Type("click Window/TK Talk.nextTk", "wait 0.3");
             Assert.Contains("not shown", Game.Shown("Window/TK"));
+            Game.Type("click Window/newPlayerView/buluo(Clone)", "wait 1");
+            Assert.Contains("val1: 狂野部落", Game.Shown("buluo(Clone)/notBuluo"));
+            Assert.Contains("rightModel/content: <color=yellow>点击申请</color>就可以申请进入该部落了", Game.Shown("Window/TK"));
         }
     }
 }
