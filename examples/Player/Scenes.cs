@@ -150,6 +150,9 @@ public static class Scenes
         });
         Engine.RegisterPrefab("dialog/mainTask", task => task.AddComponent<MainTask>());
         Engine.RegisterPrefab("dialog/firstAnim", anim => anim.AddComponent<MZG_FirstAnim>());
+        Engine.RegisterPrefab("dialog/FriendInvitation", invite => invite.AddComponent<FriendInvitation>().boxParent.GetChild(4));
+        Engine.RegisterPrefab("dialog/HuoDongPanel", panel => panel.AddComponent<HuoDongCtrl>().hd_DuiHuanItem.transform.Find("DemandObject").GetChild(3));
+        Engine.RegisterPrefab("dialog/FestivalExchange", fes => fes.AddComponent<FestivalExchange>().fesExchangeItem.transform.Find("DemandObject").GetChild(3));
     }
 
     /// <summary>A container that the prefab fills with a fixed number of slots, which its script counts.</summary>

@@ -1,5 +1,7 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -120,11 +122,17 @@ namespace Game.Tests
         public void MaterialExchangeAndCreatingAnAlienRespectTheirLimits()
         {
             OpenWelfare();
-            Tab("13", "click " + Panel + "/duiHuanPanel/GameObject/content/hd_DuiHuanItem(Clone)/Button", "wait 0.5");
+            Tab("13");
+            string rows = Game.Shown(Panel + "/duiHuanPanel");
+            Assert.Contains("DemandObject1/num: <color=#F0FF00FF>x5</color>", rows);
+            Assert.Contains("Button: <color=yellow>兑换</color>", rows);
+            Assert.Contains("Button: 材料不足", rows);
+            Game.Type("click " + Panel + "/duiHuanPanel/GameObject/content/hd_DuiHuanItem(Clone)/Button", "wait 0.5");
             Assert.Equal(5, Count("5001"));
             Game.Type("click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
             Assert.Equal(2, Count("5001"));
             Assert.Equal(3, Count("5002"));
+            Assert.DoesNotContain("兑换", Game.Shown(Panel + "/duiHuanPanel"));
 
             Tab("16", "click " + Panel + "/rightMask/CreateMonster/GameObject/content/hd_CreateMonItem(Clone)/Button");
             Assert.Contains("该种族，今天没有创造次数了!", Game.Shown("Window/messageRect"));
@@ -168,8 +176,12 @@ namespace Game.Tests
             OpenWelfare();
             string row = "Window/dialog/FestivalExchange(Clone)/GameObject/content/fesExchangeItem(Clone)";
             Tab("17", "wait 0.5");
-            Assert.Contains("春节兑换", Game.Shown("Window/dialog/FestivalExchange(Clone)"));
+            string rows = Game.Shown("Window/dialog/FestivalExchange(Clone)");
+            Assert.Contains("春节兑换", rows);
+            Assert.Contains("DemandObject0/num: x5", rows);
+            Assert.Contains("Button: 材料不足", rows);
             Game.Type("click " + row + "/Button", "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
+            Assert.Equal(3, Count("5001"));
             Assert.Equal(3, Count("5002"));
             Assert.Contains("jindu/Text: 1/1", Game.Shown(row));
             Game.Type("click " + row + "/Button");
@@ -184,11 +196,46 @@ namespace Game.Tests
             Assert.Contains("你不是年卡会员", Game.Shown("Window/dialog/JiJinPanel"));
             Assert.Contains("你还不是年卡会员", Game.Shown("Window/messageRect"));
             Assert.Equal("100", AppGlobal.UM.zuanShi.text);
+            Transform rows = GameObject.Find("Window/dialog/JiJinPanel/content").transform;
+            Assert.Equal("30", string.Concat(rows.GetChild(1).Find("Num").GetComponentsInChildren<Image>().Select(d => d.sprite.name)));
+            Assert.Contains("targetIcon/num: 300", Game.Shown("Window/dialog/JiJinPanel/content"));
+            Game.Type("click Window/dialog/JiJinPanel/content/item_pre(Clone)/Button");
+            Assert.Contains("你不是年卡会员或者已经到期!", Game.Shown("Window/messageRect"));
 
             Game.Type("click Window/dialog/ShouChongGm ShouChongGm.drawLibao", "wait 0.5");
             Assert.Contains("还需充值:<color=#FFCE00FF>6元</color>", Game.Shown("Window/dialog/ShouChongGm"));
             Assert.Contains("请先充值任意金额后再回来领取大礼包吧！", Game.Shown("Window/messageRect"));
             Assert.True(GameObject.Find("Window/dialog/chongzhi").activeSelf);
+
+            string skills = "Window/dialog/ShouChongGm/yanLongShow/monsterInofo/sks";
+            Game.Type("click Window/dialog/ShouChongGm ShouChongGm.showYanLong");
+            Assert.Contains("infoName: 炎龙", Game.Shown("Window/dialog/ShouChongGm"));
+            Assert.Equal("65", GameObject.Find(skills + "/sks4").GetComponent<PKCanMoInfoDown>().skid);
+            GameObject.Find(skills + "/sks0").GetComponent<PKCanMoInfoDown>().OnPointerDown(null);
+            Assert.Contains("Name: 龙息", Game.Shown(skills + "/sks0"));
+        }
+
+        [Fact]
+        public void InviteFriendsShowsTheCodeAndTakesOnlyAnExistingCodeFromLevel25()
+        {
+            string invite = "FriendInvitation(Clone)", code = "type " + invite + "/DownBlack/EnterNum ", enter = "click " + invite + "/DownBlack/OK";
+            Game.Login();
+            Game.Type("click Window UIUtilManager.instenceGm dialog/FriendInvitation", "wait 0.5");
+            Assert.Contains("Placeholder: MZG10001", Game.Shown(invite));
+            Assert.Contains("boxParent4/bt/Text: 未满足", Game.Shown(invite));
+            Game.Type(code + "MZG10002", enter);
+            Assert.Contains("你未达到食物链25级，不能填写邀请码", Game.Shown("Window/messageRect"));
+
+            LoginFrom("inviter", 1);
+            Game.Type("click Window UIUtilManager.instenceGm dialog/FriendInvitation", "wait 0.5");
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "inviter"));
+            Game.Type(code + "MZG99999", enter, "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
+            AppGlobal.SERVER_IP = main;
+            Assert.Contains("邀请码不存在", Game.Shown("Window/messageRect"));
+            Game.Type(code + "MZG10002", enter, "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
+            Assert.Contains("填写成功", Game.Shown("Window/messageRect"));
+            Assert.Contains("OK/Text: 填写完成", Game.Shown(invite));
         }
 
         [Fact]
