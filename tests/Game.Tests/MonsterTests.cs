@@ -20,6 +20,29 @@ namespace Game.Tests
 
         static string Message() { return Game.Shown("Window/messageRect"); }
 
+        static string Data(string folder) { return Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "monsters", folder)); }
+
+        /// <summary>Logged in with this area's login answer (a food-chain and adventure 30 player with 5000 diamonds, monsters of level 50 and 55 sharing three skills), the roster open.</summary>
+        static void OpenStrong()
+        {
+            Game.Start();
+            Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Data("strong");
+            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait 1");
+            AppGlobal.SERVER_IP = main;
+            Game.Type("click Window/NamalTools/Tools/Monster");
+        }
+
+        /// <summary>Typed lines whose requests the stand-in answers from a folder of this area's test data.</summary>
+        static void Answered(string folder, params string[] lines)
+        {
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Data(folder);
+            Game.Type(lines);
+            AppGlobal.SERVER_IP = main;
+        }
+
         [Fact]
         public void TheRosterListsBothMonstersAndShowsTheChosenOne()
         {
@@ -276,6 +299,38 @@ namespace Game.Tests
             Open(false);
             Game.Type("click Window/dialog/petEgg PetEggControl.initEggPanelAnim 2 岩石怪", "wait 1.5");
             Assert.Contains("成功孵化一只[<color=#D900D7FF>岩石怪</color>]", Game.Shown("Window/dialog/petEgg"));
+        }
+
+        [Fact]
+        public void AdvanceTakesAMaterialSharingThreeSkillsAndPlaysTheEvolution()
+        {
+            OpenStrong();
+            const string J = "Window/dialog/Monsters/bg/jinJie(Clone)", E = "Window/dialog/EnhancedAnim(Clone)";
+            Game.Type("click " + M + " MonsterSelect.moSelect 1001", "click " + M + " MonsterSelect.jinJieClick", "wait 0.5", "click " + J + " JinJie.jinJieIsOk");
+            Assert.Contains("请选择进阶材料！", Message());
+            Assert.Contains("进阶+3三围增加171,速度+10", Game.Shown(J + "/bg/bg2"));
+            Game.Type("click " + J + " JinJie.showSelectJiPin", "click " + J + "/selectMo(Clone)/seleParent/seleItem(Clone)/modelButtn",
+                "click " + J + "/selectMo(Clone) CoMonSelectUI.okClick", "click " + J + " JinJie.jinJieIsOk", "wait 6");
+            Assert.Contains("resultTxt: 进阶成功，三围+110", Game.Shown(E));
+            Assert.True(GameObject.Find(E + "/Close").activeSelf);
+            Assert.Contains("进阶:1阶", Game.Shown(M + "/attParent"));
+            Assert.False(UserInfoJH.userMonsters.ContainsKey("1002"));
+            Assert.Equal(1, UserInfoJH.userWupinList["5042"].count);
+            Game.Type("click " + E + "/Close");
+            Assert.Contains("not shown", Game.Shown(E));
+        }
+
+        [Fact]
+        public void ResettingAffinitySpendsTheKnotAndShowsTheNewBonds()
+        {
+            OpenStrong();
+            Game.Type("click " + M + " MonsterSelect.reloadYuanFenClick", Ok, "wait 0.5");
+            Assert.Contains("缘分已重置", Message());
+            string bonds = Game.Shown(M + "/yuanFenGm");
+            Assert.Contains("att: 力量+5%", bonds);
+            Assert.Contains("des: 装备铁爪", bonds);
+            Game.Type("click " + M + " MonsterSelect.reloadYuanFenClick");
+            Assert.Contains("重置缘分需要【缘分结】", Message());
         }
     }
 }
