@@ -127,6 +127,7 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/banpaiFight", war => war.AddComponent<FightOfFaction>());
         Engine.RegisterPrefab("dialog/BianSe", prefab => prefab.AddComponent<BianSe>().bianSeSlider.maxValue = 360);
         Engine.RegisterPrefab("dialog/huishou", prefab => prefab.AddComponent<HuiShou>());
+        Engine.RegisterPrefab("dialog/jiaoPei", prefab => prefab.AddComponent<JiaoPei>());
         Engine.RegisterPrefab("dialog/MoGongLv", prefab => prefab.AddComponent<MonGongLve>());
         Engine.RegisterPrefab("dialog/login", login =>
         {

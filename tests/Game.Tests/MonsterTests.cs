@@ -34,6 +34,12 @@ namespace Game.Tests
             Game.Type("click Window/NamalTools/Tools/Monster");
         }
 
+        /// <summary>A press on the row of that index under a list (the typed path reaches only the first of rows with one name).</summary>
+        static void Tap(string list, int index)
+        {
+            GameObject.Find(list).transform.GetChild(index).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        }
+
         /// <summary>Typed lines whose requests the stand-in answers from a folder of this area's test data.</summary>
         static void Answered(string folder, params string[] lines)
         {
@@ -331,6 +337,43 @@ namespace Game.Tests
             Assert.Contains("des: 装备铁爪", bonds);
             Game.Type("click " + M + " MonsterSelect.reloadYuanFenClick");
             Assert.Contains("重置缘分需要【缘分结】", Message());
+        }
+
+        [Fact]
+        public void TrainingPostsAMonsterInvitesAnotherAndReturnsItWithNewGrowth()
+        {
+            OpenStrong();
+            const string P = C + "/SetParent/jiaoPei(Clone)";
+            Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster", "click " + C + " CreateMoester.ClickAnim 2", "wait 1", "click " + P + " JiaoPei.lQSW");
+            Assert.Contains("没有发布生物,无法领取生物!", Message());
+            Assert.Contains("moName: 阿花", Game.Shown(P + "/contentParent"));
+            Game.Type(Ok, "click " + P + "/selectMo(Clone)/seleParent/seleItem(Clone)/modelButtn", "click " + P + "/selectMo(Clone) CoMonSelectUI.okClick", "wait 0.5");
+            Assert.Contains("title: 等待训练", Game.Shown(P + "/bg"));
+            Assert.False(UserInfoJH.userMonsters.ContainsKey("1002"));
+            Game.Type("click " + P + "/contentParent/jiaoPeiItem(Clone)/ok", Ok, "wait 0.5");
+            Assert.Contains("title: 训练中", Game.Shown(P + "/bg"));
+            Game.Type("click " + P + " JiaoPei.lQSW", "wait 0.5");
+            Assert.Contains("领取成功", Message());
+            Assert.Contains("strengthChange: <color=#FFFFFFFF>1.2</color>", Game.Shown(P + "/SureRefresh"));
+            Assert.Equal(1.2f, UserInfoJH.userMonsters["1002"].liliangAdd);
+        }
+
+        [Fact]
+        public void FusionRefusesAFighterAndNeedsTheRingThenMakesOneOfTwo()
+        {
+            OpenStrong();
+            const string R = C + "/rongHe", L = R + "/monParent";
+            Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster", "click " + C + " CreateMoester.ClickAnim 1", "wait 0.5");
+            Tap(L, 1);
+            Assert.Contains("参战的生物不能进行融合", Message());
+            Tap(L, 0);
+            Tap(L, 2);
+            Game.Type("click " + R + " FanZhi.fsubmit", Ok);
+            Assert.Contains("融合需要【上古魔环】", Message());
+            Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5", "click " + R + " FanZhi.fsubmit", Ok, "wait 8");
+            Assert.Contains("resultTitle: 林间狐", Game.Shown(C + "/CreateResult(Clone)"));
+            Assert.False(UserInfoJH.userMonsters.ContainsKey("1011") || UserInfoJH.userWupinList.ContainsKey("5009"));
+            Assert.Equal(2, GameObject.Find(L).transform.childCount);
         }
     }
 }
