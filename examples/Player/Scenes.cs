@@ -99,7 +99,15 @@ public static class Scenes
             infoSkills.parent.gameObject.AddComponent<CanMonsterInfo>();
             GameObject talents = Engine.CreateSceneObject("TalentSystem", dialog.transform);
             talents.SetActive(false);
-            talents.AddComponent<TalentSystem>();
+            TalentSystem talentSystem = talents.AddComponent<TalentSystem>();
+            talentSystem.itemParent = talents.transform.Find("bg/Viewport/Talent_Btn");
+            string[] talentRows = { "GongJi", "gongji", "攻击", "ShengMing", "shengming", "生命" };
+            for (int i = 0; i < talentRows.Length; i += 3)
+            {
+                ItemModel row = Engine.CreateSceneObject(talentRows[i], talentSystem.itemParent).AddComponent<ItemModel>();
+                row.itemFd = talentRows[i + 1];
+                row.itemName = talentRows[i + 2];
+            }
             Transform tools = Engine.CreateSceneObject("Tools", Engine.CreateSceneObject("NamalTools", window.transform).transform).transform;
             Engine.CreateSceneObject("Monster", tools).AddComponent<Button>().onClick.AddPersistentListener(() => monsterSelect.initMonsterGB(monsters));
             main.transform.Find("itemScroll/createMonster").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(create));

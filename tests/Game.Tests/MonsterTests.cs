@@ -375,5 +375,21 @@ namespace Game.Tests
             Assert.False(UserInfoJH.userMonsters.ContainsKey("1011") || UserInfoJH.userWupinList.ContainsKey("5009"));
             Assert.Equal(2, GameObject.Find(L).transform.childCount);
         }
+
+        [Fact]
+        public void ATalentIsChosenThenRaisedForGold()
+        {
+            OpenStrong();
+            const string T = "Window/dialog/TalentSystem";
+            Game.Type("click " + T + " TalentSystem.OpenTalentSystem", "wait 0.5", "click " + T + " TalentSystem.upLv", "wait 0.5");
+            Assert.Equal("5000", AppGlobal.UM.jinBi.text);
+            string rows = Game.Shown(T + "/bg");
+            Assert.Contains("GongJi/desTxt: 攻击+15", rows);
+            Assert.Contains("ShengMing/desTxt: 生命+20", rows);
+            Game.Type("click " + T + " TalentSystem.TalentOnClick 0", "click " + T + " TalentSystem.upLv", "wait 0.5");
+            Assert.Contains("天赋升级成功", Message());
+            Assert.Contains("GongJi/desTxt: 攻击+20", Game.Shown(T + "/bg"));
+            Assert.Equal("4932", AppGlobal.UM.jinBi.text);
+        }
     }
 }
