@@ -29,9 +29,9 @@ namespace Game.Tests
             Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
             string main = AppGlobal.SERVER_IP;
             AppGlobal.SERVER_IP = Data("strong");
-            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait 1");
+            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo");
             AppGlobal.SERVER_IP = main;
-            Game.Type("click Window/NamalTools/Tools/Monster");
+            Game.Type("wait 1", "click Window/NamalTools/Tools/Monster");
         }
 
         /// <summary>A press on the row of that index under a list (the typed path reaches only the first of rows with one name).</summary>
@@ -390,6 +390,17 @@ namespace Game.Tests
             Assert.Contains("天赋升级成功", Message());
             Assert.Contains("GongJi/desTxt: 攻击+20", Game.Shown(T + "/bg"));
             Assert.Equal("4932", AppGlobal.UM.jinBi.text);
+        }
+
+        [Fact]
+        public void ARichPlayerSwapsTwoRacesProficiency()
+        {
+            OpenStrong();
+            const string U = "Window/dialog/userInfo";
+            Answered("strong", "click " + U + " UserScript.openJiaoHuanGm", "click " + U + " UserScript.clickJiaoHuanZz 1", "click " + U + " UserScript.clickJiaoHuanZz 3", Ok, "wait 0.5");
+            Assert.Contains("交换成功", Message());
+            Assert.Equal("2000", AppGlobal.UM.zuanShi.text);
+            Assert.Equal(("10", "20"), (UserInfoJH.ShuLianDus["shouzu"].ToString(), UserInfoJH.ShuLianDus["juyan"].ToString()));
         }
     }
 }
