@@ -402,5 +402,22 @@ namespace Game.Tests
             Assert.Equal("2000", AppGlobal.UM.zuanShi.text);
             Assert.Equal(("10", "20"), (UserInfoJH.ShuLianDus["shouzu"].ToString(), UserInfoJH.ShuLianDus["juyan"].ToString()));
         }
+
+        [Fact]
+        public void AfterAFightTheFoeIsCapturedWithAChain()
+        {
+            Game.Login();
+            const string B = "Window/PkEvent/pkView/buzhuaDG(Clone)";
+            Game.Type("click Window/Adventure Adventure.openLevel 1", "wait 1");
+            Answered("strong", "click Window/Adventure/lv0/2");
+            Game.Type("wait 10", "click " + B + " BuZhuo.closeClick", "click Window/dialogisOK DialogisOK.noClick");
+            Assert.Contains("剩余锁链：2", Game.Shown(B));
+            Game.Type("click " + B + " BuZhuo.buzhuo", Ok, "wait 5");
+            Assert.Contains("捕捉成功，获得林间狐", Message());
+            Assert.Equal("林间狐", UserInfoJH.userMonsters["1003"].name);
+            Assert.Equal(1, UserInfoJH.userWupinList["5002"].count);
+            Game.Type(Ok, "wait 1");
+            Assert.Contains("not shown", Game.Shown(B));
+        }
     }
 }
