@@ -419,5 +419,18 @@ namespace Game.Tests
             Game.Type(Ok, "wait 1");
             Assert.Contains("not shown", Game.Shown(B));
         }
+
+        [Fact]
+        public void AStoredMonsterIsPreviewedFromTheWarehouse()
+        {
+            Game.Login();
+            const string S = "Window/dialog/storeHouse";
+            Game.Type("click " + S + " StoreHouse.clickMon", "wait 0.5", "click " + S + "/cangKuParent_sw/model(Clone)/modelButtn");
+            string info = Game.Shown(S + "/monsInfo");
+            Assert.Contains("infoName: 林间狐", info);
+            Assert.Contains("infoLevel: 等级:4", info);
+            Assert.Contains("敏捷：20", info);
+            Assert.Equal("101", GameObject.Find(S + "/monsInfo").GetComponent<StoreMonsInfo>().skPrentGm.GetChild(0).GetComponent<PKCanMoInfoDown>().skid);
+        }
     }
 }
