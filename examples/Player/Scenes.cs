@@ -136,6 +136,14 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/BianSe", prefab => prefab.AddComponent<BianSe>().bianSeSlider.maxValue = 360);
         Engine.RegisterPrefab("dialog/huishou", prefab => prefab.AddComponent<HuiShou>());
         Engine.RegisterPrefab("dialog/jiaoPei", prefab => prefab.AddComponent<JiaoPei>());
+        Engine.RegisterPrefab("dialog/xiBaoResearch", prefab =>
+        {
+            ResearchXiBao research = prefab.AddComponent<ResearchXiBao>();
+            research.xibaoParent = prefab.transform.Find("bg/xibaoPanel");
+            for (int i = 1; i <= 7; i++) research.xibaoParent.Find(i.ToString());
+            research.beakers = new Transform[3];
+            for (int i = 0; i < 3; i++) research.beakers[i] = prefab.transform.Find("bg/beakers/" + i);
+        });
         Engine.RegisterPrefab("dialog/MoGongLv", prefab => prefab.AddComponent<MonGongLve>());
         Engine.RegisterPrefab("dialog/login", login =>
         {

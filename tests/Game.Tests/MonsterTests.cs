@@ -432,5 +432,29 @@ namespace Game.Tests
             Assert.Contains("敏捷：20", info);
             Assert.Equal("101", GameObject.Find(S + "/monsInfo").GetComponent<StoreMonsInfo>().skPrentGm.GetChild(0).GetComponent<PKCanMoInfoDown>().skid);
         }
+
+        /// <summary>The path of a research beaker that holds the cell (or, if not, one that does not), as the eye follows it.</summary>
+        static string Beaker(bool holding)
+        {
+            const string X = "Window/dialog/xiBaoResearch(Clone)/bg/beakers/";
+            for (int i = 0; ; i++)
+                if ((GameObject.Find(X + i).transform.Find("xiBao").GetComponent<UnityEngine.UI.Image>().overrideSprite != null) == holding) return X + i;
+        }
+
+        [Fact]
+        public void CellResearchFindsTheBeakerWithTheCellAfterAMiss()
+        {
+            Game.Login();
+            const string X = "Window/dialog/xiBaoResearch(Clone)";
+            Answered("strong", "click Window/dialog/huoyue HuoYue.CloseBox");
+            Game.Type("wait 0.5", "click Window/dialog/huoyue/itemParent/item(Clone)/bt", "wait 0.5", "click " + X + "/bg/xibaoPanel/2", "wait 8");
+            Game.Type("click " + Beaker(false));
+            Assert.Contains("选择错误，请重新选取试验瓶", Game.Shown(X));
+            Game.Type("wait 8");
+            Game.Type("click " + Beaker(true), "wait 3");
+            Assert.Contains("恭喜你研究出了【兽族细胞】×2", Game.Shown(X));
+            Assert.Equal(2, UserInfoJH.userWupinList["5043"].count);
+            Assert.Equal("25", UserInfoJH.ShuLianDus["shouzu"].ToString());
+        }
     }
 }
