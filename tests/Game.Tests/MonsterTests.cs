@@ -456,5 +456,29 @@ namespace Game.Tests
             Assert.Equal(2, UserInfoJH.userWupinList["5043"].count);
             Assert.Equal("25", UserInfoJH.ShuLianDus["shouzu"].ToString());
         }
+
+        [Fact]
+        public void RacePickersAddProficiencyAndConvertALegendaryMonster()
+        {
+            OpenStrong();
+            const string K = "Window/dialog/backpacks", Z = K + "/selectZhonZu(Clone)";
+            Game.Type("click " + K + " Backpacks.OpenDaoju", "click " + K + "/backPackParent/wupinItemGm(Clone)", "click " + K + " Backpacks.dialogOkClick");
+            Assert.Contains("选择你需要增加熟练度的种族", Game.Shown(K + "/selectShuLianGm"));
+            Answered("strong", "click " + K + "/selectShuLianGm SelectShuLianDu.click 1");
+            Game.Type("wait 0.5");
+            Assert.Contains("兽族熟练度+100", Message());
+            Assert.Equal(("120", 1), (UserInfoJH.ShuLianDus["shouzu"].ToString(), UserInfoJH.userWupinList["5044"].count));
+            Tap(K + "/backPackParent", 1);
+            Game.Type("click " + K + " Backpacks.dialogOkClick", "click " + K + "/selectMo(Clone)/seleParent/seleItem(Clone)/modelButtn",
+                "click " + K + "/selectMo(Clone) CoMonSelectUI.okClick", "click " + Z + " SelectZhongZu.click 6");
+            Assert.Contains("目标种族:龙族", Game.Shown("Window/dialogisOK"));
+            Game.Type("click Window/dialogisOK DialogisOK.noClick", "click " + Z + " SelectZhongZu.click 6");
+            Answered("legend", Ok);
+            Game.Type("wait 0.5");
+            Assert.Contains("转换成功", Message());
+            Assert.Equal("龙族", UserInfoJH.userMonsters["1002"].zhongzu);
+            Assert.False(UserInfoJH.userWupinList.ContainsKey("5045"));
+            Assert.Contains("not shown", Game.Shown(Z));
+        }
     }
 }
