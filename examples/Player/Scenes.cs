@@ -91,6 +91,17 @@ public static class Scenes
             create.SetActive(false);
             CreateMoester creator = create.AddComponent<CreateMoester>();
             creator.txtCount = new Text[7];
+            Image cellTip = Engine.CreateSceneObject("cellTip", create.transform).AddComponent<Image>();
+            cellTip.gameObject.SetActive(false);
+            for (int i = 0; i < 7; i++)
+            {
+                creator.sourceImgs[i] = Engine.CreateSceneObject("sourceImgs" + i, create.transform).AddComponent<Image>();
+                CreateItemDown cell = creator.sourceImgs[i].gameObject.AddComponent<CreateItemDown>();
+                cell.index = i;
+                cell.dialog = cellTip;
+                cell.titleImg = cellTip.transform.Find("titleImg").GetComponent<Image>();
+                cell.txt = cellTip.transform.Find("txt").GetComponent<Text>();
+            }
             GameObject fusion = Engine.CreateSceneObject("rongHe", create.transform);
             fusion.AddComponent<FanZhi>();
             creator.rongHePanel = fusion;

@@ -480,5 +480,27 @@ namespace Game.Tests
             Assert.False(UserInfoJH.userWupinList.ContainsKey("5045"));
             Assert.Contains("not shown", Game.Shown(Z));
         }
+
+        [Fact]
+        public void HoldingACellShowsItsNameButATapDoesNot()
+        {
+            Open(false);
+            Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster");
+            CreateItemDown beast = GameObject.Find(C + "/sourceImgs1").GetComponent<CreateItemDown>(), rock = GameObject.Find(C + "/sourceImgs4").GetComponent<CreateItemDown>();
+            var press = new UnityEngine.EventSystems.PointerEventData(null);
+            beast.OnPointerDown(press);
+            Game.Type("wait 0.2");
+            beast.OnPointerUp(press);
+            Game.Type("wait 1");
+            Assert.Contains("not shown", Game.Shown(C + "/cellTip"));
+            beast.OnPointerDown(press);
+            Game.Type("wait 1");
+            Assert.Contains("txt: 兽族细胞\n兽族的细胞", Game.Shown(C + "/cellTip"));
+            beast.OnPointerUp(press);
+            Assert.Contains("not shown", Game.Shown(C + "/cellTip"));
+            rock.OnPointerDown(press);
+            Game.Type("wait 1");
+            Assert.Contains("txt: 巨岩细胞\n巨岩的细胞", Game.Shown(C + "/cellTip"));
+        }
     }
 }
