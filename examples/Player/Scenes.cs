@@ -102,6 +102,9 @@ public static class Scenes
                 cell.titleImg = cellTip.transform.Find("titleImg").GetComponent<Image>();
                 cell.txt = cellTip.transform.Find("txt").GetComponent<Text>();
             }
+            GameObject oldResult = Engine.CreateSceneObject("createMoResult", create.transform);
+            oldResult.SetActive(false);
+            oldResult.AddComponent<CreateMoResult>();
             GameObject fusion = Engine.CreateSceneObject("rongHe", create.transform);
             fusion.AddComponent<FanZhi>();
             creator.rongHePanel = fusion;

@@ -167,6 +167,13 @@ namespace Game.Tests
             Assert.Contains("异形", result);
             Assert.True(UserInfoJH.userMonsters.ContainsKey("1003"));
             Assert.False(UserInfoJH.userWupinList.ContainsKey("5010"));
+            Assert.Equal("1003", CreateMoResult.currentUserMosId);
+            GameObject old = GameObject.Find(C).transform.Find("createMoResult").gameObject;
+            AppGlobal.UM.audioSource.clip = old.GetComponent<CreateMoResult>().createAudio;
+            AppGlobal.UM.audioSource.Play();
+            old.SetActive(true);
+            old.SetActive(false);
+            Assert.False(AppGlobal.UM.audioSource.isPlaying);
         }
 
         [Fact]
@@ -373,6 +380,7 @@ namespace Game.Tests
             Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5", "click " + R + " FanZhi.fsubmit", Ok, "wait 8");
             Assert.Contains("resultTitle: 林间狐", Game.Shown(C + "/CreateResult(Clone)"));
             Assert.False(UserInfoJH.userMonsters.ContainsKey("1011") || UserInfoJH.userWupinList.ContainsKey("5009"));
+            Assert.Equal("1002", CreateMoResult.currentUserMosId);
             Assert.Equal(2, GameObject.Find(L).transform.childCount);
         }
 
