@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -22,7 +23,7 @@ namespace Game.Tests
 
         static string Data(string folder) { return Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "monsters", folder)); }
 
-        /// <summary>Logged in with this area's login answer (a food-chain and adventure 30 player with 5000 diamonds, monsters of level 50 and 55 sharing three skills), the roster open.</summary>
+        /// <summary>Logged in with this area's login answer (food chain and adventure 30, 5000 diamonds; monsters of level 50 and 55 sharing three skills, a third of level 10; a proficiency draught, a legendary stone, advance stones and an affinity knot), the roster open.</summary>
         static void OpenStrong()
         {
             Game.Start();
@@ -37,7 +38,7 @@ namespace Game.Tests
         /// <summary>A press on the row of that index under a list (the typed path reaches only the first of rows with one name).</summary>
         static void Tap(string list, int index)
         {
-            GameObject.Find(list).transform.GetChild(index).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            GameObject.Find(list).transform.GetChild(index).GetComponent<Button>().onClick.Invoke();
         }
 
         /// <summary>Typed lines whose requests the stand-in answers from a folder of this area's test data.</summary>
@@ -446,7 +447,7 @@ namespace Game.Tests
         {
             const string X = "Window/dialog/xiBaoResearch(Clone)/bg/beakers/";
             for (int i = 0; ; i++)
-                if ((GameObject.Find(X + i).transform.Find("xiBao").GetComponent<UnityEngine.UI.Image>().overrideSprite != null) == holding) return X + i;
+                if ((GameObject.Find(X + i).transform.Find("xiBao").GetComponent<Image>().overrideSprite != null) == holding) return X + i;
         }
 
         [Fact]
