@@ -91,6 +91,20 @@ public static class Scenes
             create.SetActive(false);
             CreateMoester creator = create.AddComponent<CreateMoester>();
             creator.txtCount = new Text[7];
+            Image cellTip = Engine.CreateSceneObject("cellTip", create.transform).AddComponent<Image>();
+            cellTip.gameObject.SetActive(false);
+            for (int i = 0; i < 7; i++)
+            {
+                creator.sourceImgs[i] = Engine.CreateSceneObject("sourceImgs" + i, create.transform).AddComponent<Image>();
+                CreateItemDown cell = creator.sourceImgs[i].gameObject.AddComponent<CreateItemDown>();
+                cell.index = i;
+                cell.dialog = cellTip;
+                cell.titleImg = cellTip.transform.Find("titleImg").GetComponent<Image>();
+                cell.txt = cellTip.transform.Find("txt").GetComponent<Text>();
+            }
+            GameObject oldResult = Engine.CreateSceneObject("createMoResult", create.transform);
+            oldResult.SetActive(false);
+            oldResult.AddComponent<CreateMoResult>();
             GameObject fusion = Engine.CreateSceneObject("rongHe", create.transform);
             fusion.AddComponent<FanZhi>();
             creator.rongHePanel = fusion;
@@ -99,7 +113,15 @@ public static class Scenes
             infoSkills.parent.gameObject.AddComponent<CanMonsterInfo>();
             GameObject talents = Engine.CreateSceneObject("TalentSystem", dialog.transform);
             talents.SetActive(false);
-            talents.AddComponent<TalentSystem>();
+            TalentSystem talentSystem = talents.AddComponent<TalentSystem>();
+            talentSystem.itemParent = talents.transform.Find("bg/Viewport/Talent_Btn");
+            string[] talentRows = { "GongJi", "gongji", "攻击", "ShengMing", "shengming", "生命" };
+            for (int i = 0; i < talentRows.Length; i += 3)
+            {
+                ItemModel row = Engine.CreateSceneObject(talentRows[i], talentSystem.itemParent).AddComponent<ItemModel>();
+                row.itemFd = talentRows[i + 1];
+                row.itemName = talentRows[i + 2];
+            }
             Transform tools = Engine.CreateSceneObject("Tools", Engine.CreateSceneObject("NamalTools", window.transform).transform).transform;
             Engine.CreateSceneObject("Monster", tools).AddComponent<Button>().onClick.AddPersistentListener(() => monsterSelect.initMonsterGB(monsters));
             main.transform.Find("itemScroll/buluo").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.instenceGm("dialog/buluo"));
@@ -133,6 +155,15 @@ public static class Scenes
         });
         Engine.RegisterPrefab("dialog/BianSe", prefab => prefab.AddComponent<BianSe>().bianSeSlider.maxValue = 360);
         Engine.RegisterPrefab("dialog/huishou", prefab => prefab.AddComponent<HuiShou>());
+        Engine.RegisterPrefab("dialog/jiaoPei", prefab => prefab.AddComponent<JiaoPei>());
+        Engine.RegisterPrefab("dialog/xiBaoResearch", prefab =>
+        {
+            ResearchXiBao research = prefab.AddComponent<ResearchXiBao>();
+            research.xibaoParent = prefab.transform.Find("bg/xibaoPanel");
+            for (int i = 1; i <= 7; i++) research.xibaoParent.Find(i.ToString());
+            research.beakers = new Transform[3];
+            for (int i = 0; i < 3; i++) research.beakers[i] = prefab.transform.Find("bg/beakers/" + i);
+        });
         Engine.RegisterPrefab("dialog/MoGongLv", prefab => prefab.AddComponent<MonGongLve>());
         Engine.RegisterPrefab("dialog/login", login =>
         {

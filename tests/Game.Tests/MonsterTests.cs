@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -19,6 +20,35 @@ namespace Game.Tests
         }
 
         static string Message() { return Game.Shown("Window/messageRect"); }
+
+        static string Data(string folder) { return Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "monsters", folder)); }
+
+        /// <summary>Logged in with this area's login answer (food chain and adventure 30, 5000 diamonds; monsters of level 50 and 55 sharing three skills, a third of level 10; a proficiency draught, a legendary stone, advance stones and an affinity knot), the roster open.</summary>
+        static void OpenStrong()
+        {
+            Game.Start();
+            Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Data("strong");
+            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo");
+            AppGlobal.SERVER_IP = main;
+            Game.Type("wait 1", "click Window/NamalTools/Tools/Monster");
+        }
+
+        /// <summary>A press on the row of that index under a list (the typed path reaches only the first of rows with one name).</summary>
+        static void Tap(string list, int index)
+        {
+            GameObject.Find(list).transform.GetChild(index).GetComponent<Button>().onClick.Invoke();
+        }
+
+        /// <summary>Typed lines whose requests the stand-in answers from a folder of this area's test data.</summary>
+        static void Answered(string folder, params string[] lines)
+        {
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Data(folder);
+            Game.Type(lines);
+            AppGlobal.SERVER_IP = main;
+        }
 
         [Fact]
         public void TheRosterListsBothMonstersAndShowsTheChosenOne()
@@ -138,6 +168,13 @@ namespace Game.Tests
             Assert.Contains("异形", result);
             Assert.True(UserInfoJH.userMonsters.ContainsKey("1003"));
             Assert.False(UserInfoJH.userWupinList.ContainsKey("5010"));
+            Assert.Equal("1003", CreateMoResult.currentUserMosId);
+            GameObject old = GameObject.Find(C).transform.Find("createMoResult").gameObject;
+            AppGlobal.UM.audioSource.clip = old.GetComponent<CreateMoResult>().createAudio;
+            AppGlobal.UM.audioSource.Play();
+            old.SetActive(true);
+            old.SetActive(false);
+            Assert.False(AppGlobal.UM.audioSource.isPlaying);
         }
 
         [Fact]
@@ -276,6 +313,203 @@ namespace Game.Tests
             Open(false);
             Game.Type("click Window/dialog/petEgg PetEggControl.initEggPanelAnim 2 岩石怪", "wait 1.5");
             Assert.Contains("成功孵化一只[<color=#D900D7FF>岩石怪</color>]", Game.Shown("Window/dialog/petEgg"));
+        }
+
+        [Fact]
+        public void AdvanceTakesAMaterialSharingThreeSkillsAndPlaysTheEvolution()
+        {
+            OpenStrong();
+            const string J = "Window/dialog/Monsters/bg/jinJie(Clone)", E = "Window/dialog/EnhancedAnim(Clone)";
+            Game.Type("click " + M + " MonsterSelect.moSelect 1001", "click " + M + " MonsterSelect.jinJieClick", "wait 0.5", "click " + J + " JinJie.jinJieIsOk");
+            Assert.Contains("请选择进阶材料！", Message());
+            Assert.Contains("进阶+3三围增加171,速度+10", Game.Shown(J + "/bg/bg2"));
+            Game.Type("click " + J + " JinJie.showSelectJiPin", "click " + J + "/selectMo(Clone)/seleParent/seleItem(Clone)/modelButtn",
+                "click " + J + "/selectMo(Clone) CoMonSelectUI.okClick", "click " + J + " JinJie.jinJieIsOk", "wait 6");
+            Assert.Contains("resultTxt: 进阶成功，三围+110", Game.Shown(E));
+            Assert.True(GameObject.Find(E + "/Close").activeSelf);
+            Assert.Contains("进阶:1阶", Game.Shown(M + "/attParent"));
+            Assert.False(UserInfoJH.userMonsters.ContainsKey("1002"));
+            Assert.Equal(1, UserInfoJH.userWupinList["5042"].count);
+            Game.Type("click " + E + "/Close");
+            Assert.Contains("not shown", Game.Shown(E));
+        }
+
+        [Fact]
+        public void ResettingAffinitySpendsTheKnotAndShowsTheNewBonds()
+        {
+            OpenStrong();
+            Game.Type("click " + M + " MonsterSelect.reloadYuanFenClick", Ok, "wait 0.5");
+            Assert.Contains("缘分已重置", Message());
+            string bonds = Game.Shown(M + "/yuanFenGm");
+            Assert.Contains("att: 力量+5%", bonds);
+            Assert.Contains("des: 装备铁爪", bonds);
+            Game.Type("click " + M + " MonsterSelect.reloadYuanFenClick");
+            Assert.Contains("重置缘分需要【缘分结】", Message());
+        }
+
+        [Fact]
+        public void TrainingPostsAMonsterInvitesAnotherAndReturnsItWithNewGrowth()
+        {
+            OpenStrong();
+            const string P = C + "/SetParent/jiaoPei(Clone)";
+            Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster", "click " + C + " CreateMoester.ClickAnim 2", "wait 1", "click " + P + " JiaoPei.lQSW");
+            Assert.Contains("没有发布生物,无法领取生物!", Message());
+            Assert.Contains("moName: 阿花", Game.Shown(P + "/contentParent"));
+            Game.Type(Ok, "click " + P + "/selectMo(Clone)/seleParent/seleItem(Clone)/modelButtn", "click " + P + "/selectMo(Clone) CoMonSelectUI.okClick", "wait 0.5");
+            Assert.Contains("title: 等待训练", Game.Shown(P + "/bg"));
+            Assert.False(UserInfoJH.userMonsters.ContainsKey("1002"));
+            Game.Type("click " + P + "/contentParent/jiaoPeiItem(Clone)/ok", Ok, "wait 0.5");
+            Assert.Contains("title: 训练中", Game.Shown(P + "/bg"));
+            Game.Type("click " + P + " JiaoPei.lQSW", "wait 0.5");
+            Assert.Contains("领取成功", Message());
+            Assert.Contains("strengthChange: <color=#FFFFFFFF>1.2</color>", Game.Shown(P + "/SureRefresh"));
+            Assert.Equal(1.2f, UserInfoJH.userMonsters["1002"].liliangAdd);
+        }
+
+        [Fact]
+        public void FusionRefusesAFighterAndNeedsTheRingThenMakesOneOfTwo()
+        {
+            OpenStrong();
+            const string R = C + "/rongHe", L = R + "/monParent";
+            Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster", "click " + C + " CreateMoester.ClickAnim 1", "wait 0.5");
+            Tap(L, 1);
+            Assert.Contains("参战的生物不能进行融合", Message());
+            Tap(L, 0);
+            Tap(L, 2);
+            Game.Type("click " + R + " FanZhi.fsubmit", Ok);
+            Assert.Contains("融合需要【上古魔环】", Message());
+            Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5", "click " + R + " FanZhi.fsubmit", Ok, "wait 8");
+            Assert.Contains("resultTitle: 林间狐", Game.Shown(C + "/CreateResult(Clone)"));
+            Assert.False(UserInfoJH.userMonsters.ContainsKey("1011") || UserInfoJH.userWupinList.ContainsKey("5009"));
+            Assert.Equal("1002", CreateMoResult.currentUserMosId);
+            Assert.Equal(2, GameObject.Find(L).transform.childCount);
+        }
+
+        [Fact]
+        public void ATalentIsChosenThenRaisedForGold()
+        {
+            OpenStrong();
+            const string T = "Window/dialog/TalentSystem";
+            Game.Type("click " + T + " TalentSystem.OpenTalentSystem", "wait 0.5", "click " + T + " TalentSystem.upLv", "wait 0.5");
+            Assert.Equal("5000", AppGlobal.UM.jinBi.text);
+            string rows = Game.Shown(T + "/bg");
+            Assert.Contains("GongJi/desTxt: 攻击+15", rows);
+            Assert.Contains("ShengMing/desTxt: 生命+20", rows);
+            Game.Type("click " + T + " TalentSystem.TalentOnClick 0", "click " + T + " TalentSystem.upLv", "wait 0.5");
+            Assert.Contains("天赋升级成功", Message());
+            Assert.Contains("GongJi/desTxt: 攻击+20", Game.Shown(T + "/bg"));
+            Assert.Equal("4932", AppGlobal.UM.jinBi.text);
+        }
+
+        [Fact]
+        public void ARichPlayerSwapsTwoRacesProficiency()
+        {
+            OpenStrong();
+            const string U = "Window/dialog/userInfo";
+            Answered("strong", "click " + U + " UserScript.openJiaoHuanGm", "click " + U + " UserScript.clickJiaoHuanZz 1", "click " + U + " UserScript.clickJiaoHuanZz 3", Ok, "wait 0.5");
+            Assert.Contains("交换成功", Message());
+            Assert.Equal("2000", AppGlobal.UM.zuanShi.text);
+            Assert.Equal(("10", "20"), (UserInfoJH.ShuLianDus["shouzu"].ToString(), UserInfoJH.ShuLianDus["juyan"].ToString()));
+        }
+
+        [Fact]
+        public void AfterAFightTheFoeIsCapturedWithAChain()
+        {
+            Game.Login();
+            const string B = "Window/PkEvent/pkView/buzhuaDG(Clone)";
+            Game.Type("click Window/Adventure Adventure.openLevel 1", "wait 1");
+            Answered("strong", "click Window/Adventure/lv0/2");
+            Game.Type("wait 10", "click " + B + " BuZhuo.closeClick", "click Window/dialogisOK DialogisOK.noClick");
+            Assert.Contains("剩余锁链：2", Game.Shown(B));
+            Game.Type("click " + B + " BuZhuo.buzhuo", Ok, "wait 5");
+            Assert.Contains("捕捉成功，获得林间狐", Message());
+            Assert.Equal("林间狐", UserInfoJH.userMonsters["1003"].name);
+            Assert.Equal(1, UserInfoJH.userWupinList["5002"].count);
+            Game.Type(Ok, "wait 1");
+            Assert.Contains("not shown", Game.Shown(B));
+        }
+
+        [Fact]
+        public void AStoredMonsterIsPreviewedFromTheWarehouse()
+        {
+            Game.Login();
+            const string S = "Window/dialog/storeHouse";
+            Game.Type("click " + S + " StoreHouse.clickMon", "wait 0.5", "click " + S + "/cangKuParent_sw/model(Clone)/modelButtn");
+            string info = Game.Shown(S + "/monsInfo");
+            Assert.Contains("infoName: 林间狐", info);
+            Assert.Contains("infoLevel: 等级:4", info);
+            Assert.Contains("敏捷：20", info);
+            Assert.Equal("101", GameObject.Find(S + "/monsInfo").GetComponent<StoreMonsInfo>().skPrentGm.GetChild(0).GetComponent<PKCanMoInfoDown>().skid);
+        }
+
+        /// <summary>The path of a research beaker that holds the cell (or, if not, one that does not), as the eye follows it.</summary>
+        static string Beaker(bool holding)
+        {
+            const string X = "Window/dialog/xiBaoResearch(Clone)/bg/beakers/";
+            for (int i = 0; ; i++)
+                if ((GameObject.Find(X + i).transform.Find("xiBao").GetComponent<Image>().overrideSprite != null) == holding) return X + i;
+        }
+
+        [Fact]
+        public void CellResearchFindsTheBeakerWithTheCellAfterAMiss()
+        {
+            Game.Login();
+            const string X = "Window/dialog/xiBaoResearch(Clone)";
+            Answered("strong", "click Window/dialog/huoyue HuoYue.CloseBox");
+            Game.Type("wait 0.5", "click Window/dialog/huoyue/itemParent/item(Clone)/bt", "wait 0.5", "click " + X + "/bg/xibaoPanel/2", "wait 8");
+            Game.Type("click " + Beaker(false));
+            Assert.Contains("选择错误，请重新选取试验瓶", Game.Shown(X));
+            Game.Type("wait 8");
+            Game.Type("click " + Beaker(true), "wait 3");
+            Assert.Contains("恭喜你研究出了【兽族细胞】×2", Game.Shown(X));
+            Assert.Equal(2, UserInfoJH.userWupinList["5043"].count);
+            Assert.Equal("25", UserInfoJH.ShuLianDus["shouzu"].ToString());
+        }
+
+        [Fact]
+        public void RacePickersAddProficiencyAndConvertALegendaryMonster()
+        {
+            OpenStrong();
+            const string K = "Window/dialog/backpacks", Z = K + "/selectZhonZu(Clone)";
+            Game.Type("click " + K + " Backpacks.OpenDaoju", "click " + K + "/backPackParent/wupinItemGm(Clone)", "click " + K + " Backpacks.dialogOkClick");
+            Assert.Contains("选择你需要增加熟练度的种族", Game.Shown(K + "/selectShuLianGm"));
+            Answered("strong", "click " + K + "/selectShuLianGm SelectShuLianDu.click 1");
+            Game.Type("wait 0.5");
+            Assert.Contains("兽族熟练度+100", Message());
+            Assert.Equal(("120", 1), (UserInfoJH.ShuLianDus["shouzu"].ToString(), UserInfoJH.userWupinList["5044"].count));
+            Tap(K + "/backPackParent", 1);
+            Game.Type("click " + K + " Backpacks.dialogOkClick", "click " + K + "/selectMo(Clone)/seleParent/seleItem(Clone)/modelButtn",
+                "click " + K + "/selectMo(Clone) CoMonSelectUI.okClick", "click " + Z + " SelectZhongZu.click 6");
+            Assert.Contains("目标种族:龙族", Game.Shown("Window/dialogisOK"));
+            Game.Type("click Window/dialogisOK DialogisOK.noClick", "click " + Z + " SelectZhongZu.click 6");
+            Answered("legend", Ok);
+            Game.Type("wait 0.5");
+            Assert.Contains("转换成功", Message());
+            Assert.Equal("龙族", UserInfoJH.userMonsters["1002"].zhongzu);
+            Assert.False(UserInfoJH.userWupinList.ContainsKey("5045"));
+            Assert.Contains("not shown", Game.Shown(Z));
+        }
+
+        [Fact]
+        public void HoldingACellShowsItsNameButATapDoesNot()
+        {
+            Open(false);
+            Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster");
+            CreateItemDown beast = GameObject.Find(C + "/sourceImgs1").GetComponent<CreateItemDown>(), rock = GameObject.Find(C + "/sourceImgs4").GetComponent<CreateItemDown>();
+            var press = new UnityEngine.EventSystems.PointerEventData(null);
+            beast.OnPointerDown(press);
+            Game.Type("wait 0.2");
+            beast.OnPointerUp(press);
+            Game.Type("wait 1");
+            Assert.Contains("not shown", Game.Shown(C + "/cellTip"));
+            beast.OnPointerDown(press);
+            Game.Type("wait 1");
+            Assert.Contains("txt: 兽族细胞\n兽族的细胞", Game.Shown(C + "/cellTip"));
+            beast.OnPointerUp(press);
+            Assert.Contains("not shown", Game.Shown(C + "/cellTip"));
+            rock.OnPointerDown(press);
+            Game.Type("wait 1");
+            Assert.Contains("txt: 巨岩细胞\n巨岩的细胞", Game.Shown(C + "/cellTip"));
         }
     }
 }
