@@ -547,7 +547,7 @@ namespace UnityEngine
                     // an array that the script sizes itself: the prefab's entries take its slots
                     Array slots = (Array)have;
                     for (int i = 0; i < slots.Length; i++)
-                        if (slots.GetValue(i) == null) slots.SetValue(Blank(c, Element(f.FieldType), f.Name + i), i);
+                        if (slots.GetValue(i) == null) slots.SetValue(Blank(c, Element(f.FieldType), f.Name + i, false), i);
                 }
                 if (have != null) continue;
                 Type ft = f.FieldType;
