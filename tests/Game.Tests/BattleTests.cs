@@ -9,17 +9,6 @@ namespace Game.Tests
     {
         const string Gl = "Window/PkEvent/pkView/maoXianGongLv(Clone)";
 
-        /// <summary>The login of the test player from a folder of this area's data (tests/Game.Tests/data/AREA/FOLDER); the rest from the stand-in.</summary>
-        internal static void LoginFrom(string area, string folder)
-        {
-            Game.Start();
-            Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
-            string main = AppGlobal.SERVER_IP;
-            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", area, folder));
-            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait 1");
-            AppGlobal.SERVER_IP = main;
-        }
-
         static PKControl Fight(int level)
         {
             Game.Login();
@@ -71,7 +60,7 @@ namespace Game.Tests
         [Fact]
         public void TheLevelsTalkPlaysBeforeItsFightAndPastAdventureNineSpeedCycles()
         {
-            LoginFrom("battle", "adventure9");
+            Game.LoginFrom("battle", "adventure9");
             Game.Type("click Window/Adventure Adventure.openLevel 1", "wait 1", "click Window/Adventure/lv0/9", "wait 1");
             Assert.Contains("content: 其实，智慧比蛮力更重要哦！", Game.Shown("Window/TK"));
             PKControl pc = AppGlobal.UM.PC;
@@ -102,7 +91,7 @@ namespace Game.Tests
             Game.Type("click Window/Adventure Adventure.openLevel 2");
             Assert.Contains("通关诺森德后开启", Game.Shown("Window/messageRect"));
 
-            LoginFrom("battle", "adventure9");
+            Game.LoginFrom("battle", "adventure9");
             Game.Type("click Window/Adventure Adventure.openLevel 1", "click Window/Adventure/levelDifficulty/RightBt");
             string file = VersionUpdate.DataPath + "1/10001/LevelDifficulty/levelDifficulty.txt";
             Assert.StartsWith("1/0/", File.ReadAllText(file));

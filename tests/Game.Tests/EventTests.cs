@@ -22,21 +22,10 @@ namespace Game.Tests
             Game.Type(lines);
         }
 
-        /// <summary>The start, then the login answered from this area's data folder; the rest from the stand-in.</summary>
-        static void LoginFrom(string folder, float wait)
-        {
-            Game.Start();
-            Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
-            string main = AppGlobal.SERVER_IP;
-            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", folder));
-            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait " + wait);
-            AppGlobal.SERVER_IP = main;
-        }
-
         /// <summary>The login of the test player at food-chain level 20 and adventure level 18 with an achievement reward waiting, from this area's data; the rest from the stand-in.</summary>
         static void LoginAsVeteran()
         {
-            LoginFrom("veteran", 2);
+            Game.LoginFrom("events", "veteran", 2);
         }
 
         static void WaitFor(string path, string text)
@@ -226,12 +215,9 @@ namespace Game.Tests
             Game.Type(code + "MZG10002", enter);
             Assert.Contains("你未达到食物链25级，不能填写邀请码", Game.Shown("Window/messageRect"));
 
-            LoginFrom("inviter", 1);
+            Game.LoginFrom("events", "inviter", 1);
             Game.Type("click Window UIUtilManager.instenceGm dialog/FriendInvitation", "wait 0.5");
-            string main = AppGlobal.SERVER_IP;
-            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "inviter"));
-            Game.Type(code + "MZG99999", enter, "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
-            AppGlobal.SERVER_IP = main;
+            Game.Answered("events", "inviter", code + "MZG99999", enter, "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
             Assert.Contains("邀请码不存在", Game.Shown("Window/messageRect"));
             Game.Type(code + "MZG10002", enter, "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
             Assert.Contains("填写成功", Game.Shown("Window/messageRect"));
@@ -466,7 +452,7 @@ namespace Game.Tests
         [Fact]
         public void FirstLoginPlaysTheOpeningCutSceneStepByStepAndSkipsToTheMonsterChoice()
         {
-            LoginFrom("newplayer", 0.5f);
+            Game.LoginFrom("events", "newplayer", 0.5f);
             string anim = "Window/login/firstAnim(Clone)";
             Game.Type("click " + anim + "/diaLogBt", "wait 5");
             Assert.Contains("Walk: 在古老的澄海遗迹,有一片神秘群岛....", Game.Shown(anim));
@@ -483,7 +469,7 @@ namespace Game.Tests
             Game.Login();
             Assert.Contains("not shown", Game.Shown("Window/TK"));
 
-            LoginFrom("tutorial", 2);
+            Game.LoginFrom("events", "tutorial", 2);
             Assert.Contains("content: 初次见面，请多指教！我叫洛怡。", Game.Shown("Window/TK"));
             Game.Type("click Window/TK Talk.nextTk", "wait 0.5", "click Window/TK Talk.nextTk", "wait 1");
             Assert.Contains("not shown", Game.Shown("Window/TK"));

@@ -63,6 +63,23 @@ namespace Game.Tests
                 "click Window/login Login.LoginGo", "wait 1");
         }
 
+        /// <summary>Typed lines whose requests the stand-in answers from the test data folder tests/Game.Tests/data/AREA/FOLDER.</summary>
+        public static void Answered(string area, string folder, params string[] lines)
+        {
+            string main = AppGlobal.SERVER_IP;
+            AppGlobal.SERVER_IP = Serve(Path.Combine(Root(), "tests", "Game.Tests", "data", area, folder));
+            Type(lines);
+            AppGlobal.SERVER_IP = main;
+        }
+
+        /// <summary>The start, the notice closed, and the test player logged in from the login answer in tests/Game.Tests/data/AREA/FOLDER.</summary>
+        public static void LoginFrom(string area, string folder, float wait = 1)
+        {
+            Start();
+            Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
+            Answered(area, folder, "type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait " + wait);
+        }
+
         public static string Root()
         {
             DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);

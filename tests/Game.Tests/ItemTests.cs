@@ -10,15 +10,6 @@ namespace Game.Tests
     {
         static string Message() { return Game.Shown("Window/messageRect"); }
         static bool InBag(string usWpId) { return UserInfoJH.userWupinList.ContainsKey(usWpId); }
-        /// <summary>Typed lines whose requests the stand-in answers from a folder of this area's test data.</summary>
-        static void Answered(string folder, params string[] lines)
-        {
-            string main = AppGlobal.SERVER_IP;
-            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "items", folder));
-            Game.Type(lines);
-            AppGlobal.SERVER_IP = main;
-        }
-
         [Fact]
         public void BackpackShowsItemsUsesSomeAndSellsOne()
         {
@@ -89,11 +80,11 @@ namespace Game.Tests
             Game.Type("click Window/dialog/storeHouse StoreHouse.clickMon", "wait 0.5");
             Assert.Contains("moName: 林间狐", Game.Shown("Window/dialog/storeHouse/cangKuParent_sw"));
 
-            Answered("monstore", "click Window/dialog/storeHouse StoreHouse.showChoose", "click Window/dialog/storeHouse StoreHouse.ConfrimMos 1002");
+            Game.Answered("items", "monstore", "click Window/dialog/storeHouse StoreHouse.showChoose", "click Window/dialog/storeHouse StoreHouse.ConfrimMos 1002");
             Assert.Contains("存入成功", Message());
             Assert.False(UserInfoJH.userMonsters.ContainsKey("1002"));
 
-            Answered("monstore", "click Window/dialog/storeHouse/cangKuParent_sw/model(Clone)/modelButtn", "click Window/dialog/storeHouse/monsInfo StoreMonsInfo.Get");
+            Game.Answered("items", "monstore", "click Window/dialog/storeHouse/cangKuParent_sw/model(Clone)/modelButtn", "click Window/dialog/storeHouse/monsInfo StoreMonsInfo.Get");
             Assert.Contains("取出成功", Message());
             Assert.Equal("林间狐", UserInfoJH.userMonsters["1004"].name);
         }
@@ -239,9 +230,9 @@ namespace Game.Tests
             Assert.Equal("林间狐", UserInfoJH.userMonsters["1003"].name);
             Assert.Equal("50", AppGlobal.UM.zuanShi.text);
 
-            Answered("bid", "click Window/dialog/shops/itemContent/shopItem(Clone)/bt");
+            Game.Answered("items", "bid", "click Window/dialog/shops/itemContent/shopItem(Clone)/bt");
             Assert.Contains("剩余时间:2小时", Game.Shown("Window/dialog/shops/SMI/lostTimeTxt"));
-            Answered("bid", "click Window/dialog/shops ShopManager.goumaiMon", "click Window/dialogisOK DialogisOK.okClick");
+            Game.Answered("items", "bid", "click Window/dialog/shops ShopManager.goumaiMon", "click Window/dialogisOK DialogisOK.okClick");
             Assert.Contains("已有人出价更高", Game.Shown("Window/dialogisOK"));
             Assert.Equal("166", AppGlobal.UM.GetComponentInChildren<ShopMonsterInfo>(true).currentPriceTxt.text);
         }
@@ -284,7 +275,7 @@ namespace Game.Tests
             UserInfoJH.userWupinList.Remove("5033");
             Game.Type("click Window/zhuangBeiDes ZhuangBeiDes.close", "click Window/wuPinJLDig/wpParent/wpGmItem(Clone)", "wait 1");
             Assert.Contains("wpName: 撕咬古书", Game.Shown("Window/zhuangBeiDes"));
-            Answered("nopoints", "click Window/dialog/jiFenShop(Clone)/exchangeBt");
+            Game.Answered("items", "nopoints", "click Window/dialog/jiFenShop(Clone)/exchangeBt");
             Assert.Contains("魔票不足", Message());
             Assert.False(InBag("5033"));
         }

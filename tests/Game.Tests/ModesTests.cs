@@ -50,7 +50,7 @@ namespace Game.Tests
             Game.Type(open);
             Assert.Contains("冒险通过25关后开启竞技场", Message());
 
-            BattleTests.LoginFrom("modes", "veteran");
+            Game.LoginFrom("modes", "veteran");
             Game.Type(open, "wait 0.5");
             Assert.Contains("岩石王", Game.Shown("Window/dialog/jingjichang/tiaoZhanParent"));
             Game.Type("click Window/dialog/jingjichang/tiaoZhanParent/tiaoZhanParent4/headBt", "wait 12");
@@ -194,7 +194,7 @@ namespace Game.Tests
             Game.Type("click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1");
             Assert.Contains("食物链到达45后开启跨服战", Message());
 
-            BattleTests.LoginFrom("modes", "veteran");
+            Game.LoginFrom("modes", "veteran");
             Game.Type("click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1", "wait 0.5");
             string board = Game.Shown(kf);
             Assert.Contains("itemParent1/shengdian: 胜点:60", board);

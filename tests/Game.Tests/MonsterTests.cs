@@ -21,17 +21,12 @@ namespace Game.Tests
 
         static string Message() { return Game.Shown("Window/messageRect"); }
 
-        static string Data(string folder) { return Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "monsters", folder)); }
-
         /// <summary>Logged in with this area's login answer (food chain and adventure 30, 5000 diamonds; monsters of level 50 and 55 sharing three skills, a third of level 10; a proficiency draught, a legendary stone, advance stones and an affinity knot), the roster open.</summary>
         static void OpenStrong()
         {
             Game.Start();
             Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
-            string main = AppGlobal.SERVER_IP;
-            AppGlobal.SERVER_IP = Data("strong");
-            Game.Type("type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo");
-            AppGlobal.SERVER_IP = main;
+            Game.Answered("monsters", "strong", "type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo");
             Game.Type("wait 1", "click Window/NamalTools/Tools/Monster");
         }
 
@@ -39,15 +34,6 @@ namespace Game.Tests
         static void Tap(string list, int index)
         {
             GameObject.Find(list).transform.GetChild(index).GetComponent<Button>().onClick.Invoke();
-        }
-
-        /// <summary>Typed lines whose requests the stand-in answers from a folder of this area's test data.</summary>
-        static void Answered(string folder, params string[] lines)
-        {
-            string main = AppGlobal.SERVER_IP;
-            AppGlobal.SERVER_IP = Data(folder);
-            Game.Type(lines);
-            AppGlobal.SERVER_IP = main;
         }
 
         [Fact]
@@ -406,7 +392,7 @@ namespace Game.Tests
         {
             OpenStrong();
             const string U = "Window/dialog/userInfo";
-            Answered("strong", "click " + U + " UserScript.openJiaoHuanGm", "click " + U + " UserScript.clickJiaoHuanZz 1", "click " + U + " UserScript.clickJiaoHuanZz 3", Ok, "wait 0.5");
+            Game.Answered("monsters", "strong", "click " + U + " UserScript.openJiaoHuanGm", "click " + U + " UserScript.clickJiaoHuanZz 1", "click " + U + " UserScript.clickJiaoHuanZz 3", Ok, "wait 0.5");
             Assert.Contains("交换成功", Message());
             Assert.Equal("2000", AppGlobal.UM.zuanShi.text);
             Assert.Equal(("10", "20"), (UserInfoJH.ShuLianDus["shouzu"].ToString(), UserInfoJH.ShuLianDus["juyan"].ToString()));
@@ -418,7 +404,7 @@ namespace Game.Tests
             Game.Login();
             const string B = "Window/PkEvent/pkView/buzhuaDG(Clone)";
             Game.Type("click Window/Adventure Adventure.openLevel 1", "wait 1");
-            Answered("strong", "click Window/Adventure/lv0/2");
+            Game.Answered("monsters", "strong", "click Window/Adventure/lv0/2");
             Game.Type("wait 10", "click " + B + " BuZhuo.closeClick", "click Window/dialogisOK DialogisOK.noClick");
             Assert.Contains("剩余锁链：2", Game.Shown(B));
             Game.Type("click " + B + " BuZhuo.buzhuo", Ok, "wait 5");
@@ -455,7 +441,7 @@ namespace Game.Tests
         {
             Game.Login();
             const string X = "Window/dialog/xiBaoResearch(Clone)";
-            Answered("strong", "click Window/dialog/huoyue HuoYue.CloseBox");
+            Game.Answered("monsters", "strong", "click Window/dialog/huoyue HuoYue.CloseBox");
             Game.Type("wait 0.5", "click Window/dialog/huoyue/itemParent/item(Clone)/bt", "wait 0.5", "click " + X + "/bg/xibaoPanel/2", "wait 8");
             Game.Type("click " + Beaker(false));
             Assert.Contains("选择错误，请重新选取试验瓶", Game.Shown(X));
@@ -473,7 +459,7 @@ namespace Game.Tests
             const string K = "Window/dialog/backpacks", Z = K + "/selectZhonZu(Clone)";
             Game.Type("click " + K + " Backpacks.OpenDaoju", "click " + K + "/backPackParent/wupinItemGm(Clone)", "click " + K + " Backpacks.dialogOkClick");
             Assert.Contains("选择你需要增加熟练度的种族", Game.Shown(K + "/selectShuLianGm"));
-            Answered("strong", "click " + K + "/selectShuLianGm SelectShuLianDu.click 1");
+            Game.Answered("monsters", "strong", "click " + K + "/selectShuLianGm SelectShuLianDu.click 1");
             Game.Type("wait 0.5");
             Assert.Contains("兽族熟练度+100", Message());
             Assert.Equal(("120", 1), (UserInfoJH.ShuLianDus["shouzu"].ToString(), UserInfoJH.userWupinList["5044"].count));
@@ -482,7 +468,7 @@ namespace Game.Tests
                 "click " + K + "/selectMo(Clone) CoMonSelectUI.okClick", "click " + Z + " SelectZhongZu.click 6");
             Assert.Contains("目标种族:龙族", Game.Shown("Window/dialogisOK"));
             Game.Type("click Window/dialogisOK DialogisOK.noClick", "click " + Z + " SelectZhongZu.click 6");
-            Answered("legend", Ok);
+            Game.Answered("monsters", "legend", Ok);
             Game.Type("wait 0.5");
             Assert.Contains("转换成功", Message());
             Assert.Equal("龙族", UserInfoJH.userMonsters["1002"].zhongzu);

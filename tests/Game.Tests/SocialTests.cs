@@ -93,10 +93,7 @@ namespace Game.Tests
         public void FriendsSystemMessageGivesItsItemsAndAFriendIsChallenged()
         {
             Game.Login();
-            string main = AppGlobal.SERVER_IP;
-            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "social", "sysmsg"));
-            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/firents", "wait 10");
-            AppGlobal.SERVER_IP = main;
+            Game.Answered("social", "sysmsg", "click Window/showGmScritp ShowGameObject.showGM Window/firents", "wait 10");
             Assert.Contains("sysItem(Clone)/msg: 部落首领战奖励已发放", Game.Shown("Window/firents/content"));
             Game.Type("click Window/firents/content/sysItem(Clone)/lq", "wait 0.5");
             Assert.Contains("name: 野果\nwuPinJLDig/wpParent/wpGmItem(Clone)/nm: ×2", Game.Shown("Window/wuPinJLDig"));
@@ -253,10 +250,7 @@ namespace Game.Tests
         public void TheTribeGuideTalksAfterFoodChain8AndOnTheTribeList()
         {
             Game.Login();
-            string main = AppGlobal.SERVER_IP;
-            AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "social", "guide"));
-            Game.Type("click Window/level Text.set_text 7", "click Window/dialog/shiWuLian ShiWuLian.tiaoZhan", "wait 12");
-            AppGlobal.SERVER_IP = main;
+            Game.Answered("social", "guide", "click Window/level Text.set_text 7", "click Window/dialog/shiWuLian ShiWuLian.tiaoZhan", "wait 12");
             Played();
             Game.Type("wait 2", "click Window/newPlayerView/close", "wait 0.3");
             Assert.Contains("rightModel/content: 现在可以加入部落", Game.Shown("Window/TK"));
