@@ -39,6 +39,19 @@ namespace Game.Tests
             return item == null ? "0" : item.count;
         }
 
+        static void Use(int item, int dir)
+        {
+            Game.Type("click " + Ui + "/UIPropCtrl/propMask/PropLine/gird/item" + item + "/PropItem PropItem.itemClick", Yes, "click " + Ui + "/atkFwCtrlPre(Clone)/t/t" + dir, "wait 1");
+        }
+
+        static void Assassin()
+        {
+            Tap(43, 3);
+            Game.Type(Yes, "wait 3");
+            Tap(7);
+            Talk(1);
+        }
+
         static bool Stands(int index, string name)
         {
             return Explore.Instance.mapInfo.getTiles(index).Any(t => t.name == name);
@@ -166,6 +179,8 @@ namespace Game.Tests
         public void AStonePushedOntoThePlateBringsDownTheWall()
         {
             Enter();
+            Tap(66, 58);
+            Assert.True(Stands(58, "stone"));
             Tap(59, 58);
             Assert.Contains("远处传来石墙倒塌的声音", Game.Shown(Ui + "/dialogBox"));
             Talk(1);
@@ -282,6 +297,63 @@ namespace Game.Tests
             Game.Type("click Window/dialogisOK DialogisOK.okClick", "wait 2");
             Assert.Equal("2", Item("1"));
             Assert.Equal(72, playerMzgMove.instance.getIndex());
+        }
+
+        [Fact]
+        public void TheRockNeedsAToolAndTheHoeBreaksItOnlyWhereItStands()
+        {
+            Enter();
+            Tap(50);
+            Talk(1);
+            Game.Type("wait 15", "click Window/PkEvent PKControl.ClosePk True", "wait 2");
+            Tap(63);
+            Talk(1);
+            Tap(43, 21, 20);
+            Assert.Contains("这岩石似乎可以用某种工具砸碎", Game.Shown(Ui + "/dialogBox"));
+            Talk(1);
+            Use(1, 0);
+            Assert.Contains("附近没有可以砸碎的岩石", Game.Shown(Ui + "/message"));
+            Use(1, 3);
+            Assert.False(Stands(20, "desStone"));
+            Assert.Equal("0", Item("7"));
+        }
+
+        [Fact]
+        public void TheDaggerKillsTheDogAndTheAssassinOnlyTaunts()
+        {
+            Enter();
+            Tap(64, 51);
+            Use(0, 3);
+            Assert.False(Stands(50, "mon"));
+            Assert.Equal(1, Explore.Instance.getCurrentTaskCount("1"));
+            Assassin();
+            Assert.Contains("看我匕首是不是特别帅", Game.Shown(Ui + "/dialogBox"));
+            Assert.Contains("hpText: 100%", Game.Shown(Ui));
+        }
+
+        [Fact]
+        public void TheAssassinTakesTheDaggerAndHalfTheHp()
+        {
+            Enter();
+            Tap(64);
+            Assassin();
+            Assert.Contains("幻影刺客偷袭了你", Game.Shown(Ui + "/message"));
+            Assert.Contains("hpText: 50%", Game.Shown(Ui));
+            Assert.Equal("0", Item("3"));
+        }
+
+        [Fact]
+        public void TheCrackedWallChapterHoldsThePlayerUntilTheGuideIsTapped()
+        {
+            Enter();
+            Tap(94);
+            Assert.Contains("这面墙有裂缝", Game.Shown(Ui + "/dialogBox"));
+            Talk(1);
+            Tap(60);
+            Assert.Equal(94, playerMzgMove.instance.getIndex());
+            Game.Type("click " + Ui + "/Plot(Clone)/GuidePanel/GuideBt", "wait 1");
+            Tap(68);
+            Assert.False(Stands(68, "crackWall"));
         }
     }
 }
