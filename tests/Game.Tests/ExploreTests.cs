@@ -44,12 +44,14 @@ namespace Game.Tests
             Game.Type("click " + Ui + "/UIPropCtrl/propMask/PropLine/gird/item" + item + "/PropItem PropItem.itemClick", Yes, "click " + Ui + "/atkFwCtrlPre(Clone)/t/t" + dir, "wait 1");
         }
 
-        static void Assassin()
+        static int Assassin()
         {
             Tap(43, 3);
             Game.Type(Yes, "wait 3");
+            int hp = playerMzgInfo.getValueByStr(Explore.Instance.playerInfo.Hp);
             Tap(7);
             Talk(1);
+            return playerMzgInfo.getValueByStr(Explore.Instance.playerInfo.Hp) - hp;
         }
 
         static bool Stands(int index, string name)
@@ -326,9 +328,8 @@ namespace Game.Tests
             Use(0, 3);
             Assert.False(Stands(50, "mon"));
             Assert.Equal(1, Explore.Instance.getCurrentTaskCount("1"));
-            Assassin();
+            Assert.Equal(0, Assassin());
             Assert.Contains("看我匕首是不是特别帅", Game.Shown(Ui + "/dialogBox"));
-            Assert.Contains("hpText: 100%", Game.Shown(Ui));
         }
 
         [Fact]
@@ -336,9 +337,8 @@ namespace Game.Tests
         {
             Enter();
             Tap(64);
-            Assassin();
+            Assert.Equal(-50, Assassin());
             Assert.Contains("幻影刺客偷袭了你", Game.Shown(Ui + "/message"));
-            Assert.Contains("hpText: 50%", Game.Shown(Ui));
             Assert.Equal("0", Item("3"));
         }
 
