@@ -138,12 +138,10 @@ namespace Game.Tests
             Game.Login();
             Game.Type("click Window/dialog/zhuzao ZhuZao.reLoad");
             Assert.Contains("提取功能需要食物链达到17级", Message());
-            GameObject forge = GameObject.Find("Window/dialog").transform.Find("zhuzao").gameObject;
-            Assert.False(forge.activeSelf);
+            Assert.False(GameObject.Find("Window/dialog").transform.Find("zhuzao").gameObject.activeSelf);
 
-            AppGlobal.UM.level.text = "17";
-            AppGlobal.UM.showGmScritp.showGM(forge);
-            Game.Type("wait 0.5", "click Window/dialog/zhuzao ZhuZao.Open10Extract false", "click Window/dialogisOK DialogisOK.okClick", "wait 5");
+            Game.LoginFrom("items", "level21");
+            Game.Type("click Window/dialog/zhuzao ZhuZao.reLoad", "wait 0.5", "click Window/dialog/zhuzao ZhuZao.Open10Extract false", "click Window/dialogisOK DialogisOK.okClick", "wait 5");
             Assert.Contains("再提取8次至少获得S级装备", Game.Shown("Window/dialog/zhuzao/zbCt"));
             Assert.Equal(10, Game.Shown("Window/dialog/zhuzao/itemGroup").Split("zname: 铁剑").Length - 1);
             Game.Type("click Window/dialog/zhuzao/TenExtractOkBtn", "wait 0.5");
@@ -163,6 +161,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GeneFusionNeedsTwoGenesThenFusesThem()
+        {
+            Game.LoginFrom("items", "level21");
+            string forge = "Window/dialog/zhuzao", gene = "click Window/dialog/zhuzao/jiYinParent/wpItem(Clone)/wpBt";
+            Game.Type("click " + forge + " ZhuZao.reLoad", "wait 0.5", "click " + forge + "/TipTitleBG/fuseBt", "click " + forge + " ZhuZao.OpenSelectPanel",
+                gene, "click " + forge + " ZhuZao.enterClick", "click " + forge + " ZhuZao.goHeCheng");
+            Assert.Contains("请添加2相同基因", Message());
+
+            Game.Type(gene, "click " + forge + " ZhuZao.enterClick", "click " + forge + " ZhuZao.goHeCheng", "wait 4");
+            Assert.Contains("兽族基因", Game.Shown(forge + "/showFinishNameJY"));
+            Assert.True(InBag("5053"));
+            Assert.False(InBag("5051") || InBag("5052"));
+            Assert.Equal("10000", AppGlobal.UM.jinBi.text);
+        }
+
+        [Fact]
         public void CatalogueListsAGradeAndOpensAnItemNotInTheBag()
         {
             Game.Login();
@@ -177,7 +191,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ArchaeologyIgnoresDigsBeforeTheBoardAndOnOpenCellsThenDigsAndReloads()
+        public void ArchaeologyIgnoresDigsBeforeTheBoardAndOnOpenCellsThenDigsReloadsAndOffersMapsWhenOut()
         {
             Game.Login();
             Game.Type("click Window/dialog/kaoGu KaoGu.openDaoMu 0", "wait 2", "click Window/dialog/kaoGu KaoGu.openDaoMu 3", "wait 1");
@@ -191,6 +205,10 @@ namespace Game.Tests
 
             Game.Type("click Window/dialog/kaoGu/bao Bao.hideWp", "click Window/dialog/kaoGu KaoGu.reloadDaomu", "wait 2");
             Assert.Contains("墓地已刷新", Game.Shown("Window/dialog/kaoGu/daomuMsgTxt"));
+
+            Game.Answered("items", "nomaps", "click Window/dialog/kaoGu KaoGu.openDaoMu 1", "wait 0.5");
+            Assert.Contains("藏宝图不足", Message());
+            Assert.Contains("exchangeImgName: 藏宝图", Game.Shown("Window/diamondExchangeUICtrl"));
         }
 
         [Fact]
@@ -247,7 +265,8 @@ namespace Game.Tests
             Game.Type(sell);
             Assert.Contains("食物链达到21才可以出售生物", Message());
 
-            AppGlobal.UM.level.text = "21";
+            Game.LoginFrom("items", "level21");
+            Game.Type("click Window/dialog/shops ShopManager.showShop false", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou");
             GameObject.Find("Window/dialog/shops/chushouDG(Clone)/monParent").transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
             Game.Type("type Window/dialog/shops/chushouDG(Clone)/priceValueTxt 5", sell);
             Assert.Contains("价格至少为10钻石", Message());
@@ -287,7 +306,7 @@ namespace Game.Tests
             Game.Type("click Window/dialog/pumpingCard PumpingCard.Begin");
             Assert.Contains("开服大礼包抽奖需要食物链到达20级", Message());
 
-            AppGlobal.UM.level.text = "20";
+            Game.LoginFrom("items", "level21");
             Game.Type("click Window/dialog/pumpingCard PumpingCard.Begin", "wait 4", "click Window/dialog/pumpingCard/cards2/back", "wait 3");
             Assert.Equal("霜剑", UserInfoJH.userWupinList["5030"].name);
             Assert.Contains("恭喜你获得了S级装备【霜剑】", Game.Shown("Window/dialog/pumpingCard/clickText"));
