@@ -9,6 +9,8 @@ namespace Game.Tests
         const string Next = "click ExploreScence(Clone)/UILayer/dialogBox DialogMZGBox.nextTk";
         const string Yes = "click ExploreScence(Clone)/UILayer/dialogOkLayer(Clone)/ButtonGroup/btn1";
         const string Choose = "click ExploreChooseUI(Clone)/selectMo(Clone)";
+        const string Copy = Ui + "/Plot(Clone)/GuidePanel/";
+        const string Guide = "click " + Copy + "GuideBt";
 
         static void Open()
         {
@@ -354,6 +356,41 @@ namespace Game.Tests
             Game.Type("click " + Ui + "/Plot(Clone)/GuidePanel/GuideBt", "wait 1");
             Tap(68);
             Assert.False(Stands(68, "crackWall"));
+        }
+
+        [Fact]
+        public void TheJarAndStoneChaptersHoldThePlayerUntilTheGuideIsTapped()
+        {
+            Enter();
+            Tap(75, 105);
+            Assert.Contains("旁边的箱子里似乎有东西", Game.Shown(Ui + "/dialogBox"));
+            Talk(1);
+            Tap(113);
+            Assert.Equal(105, playerMzgMove.instance.getIndex());
+            Game.Type(Guide, "wait 1");
+            Tap(104);
+            Assert.Equal("1", Item("3"));
+            Enter();
+            Tap(93, 109);
+            Assert.Contains("石头可以推动", Game.Shown(Ui + "/dialogBox"));
+            Talk(1);
+            Game.Type(Guide, "wait 1");
+            Tap(110);
+            Assert.True(Stands(111, "stone"));
+        }
+
+        [Fact]
+        public void TheWoundChapterGuidesThroughTheBarToAPotion()
+        {
+            Enter();
+            Tap(72, 90, 98);
+            Assert.Contains("你受伤了", Game.Shown(Ui + "/dialogBox"));
+            Talk(1);
+            Game.Type("click " + Ui + "/UIPropCtrl UIMZGPropCtrl.SetPropLine", "click " + Copy + "bagBt(Clone)", "wait 1",
+                "click " + Copy + "PropItem(Clone) PropItem.itemClick", "click " + Copy + "PropItem(Clone)", "wait 1", Yes, "click " + Copy + "btn1(Clone)", "wait 1");
+            Assert.Contains("hpText: 100%", Game.Shown(Ui));
+            Assert.Equal("1", Item("1"));
+            Assert.False(Explore.Instance.mapInfo.getExtouchLayer.isPlot);
         }
     }
 }
