@@ -46,6 +46,13 @@ namespace Game.Tests
             Game.Type("click " + Ui + "/UIPropCtrl/propMask/PropLine/gird/item" + item + "/PropItem PropItem.itemClick", Yes, "click " + Ui + "/atkFwCtrlPre(Clone)/t/t" + dir, "wait 1");
         }
 
+        static void Guided(params string[] then)
+        {
+            Game.Type("click " + Ui + "/UIPropCtrl UIMZGPropCtrl.SetPropLine", "click " + Copy + "bagBt(Clone)", "wait 1",
+                "click " + Copy + "PropItem(Clone) PropItem.itemClick", "click " + Copy + "PropItem(Clone)", "wait 1", Yes, "click " + Copy + "btn1(Clone)", "wait 1");
+            Game.Type(then);
+        }
+
         static int Assassin()
         {
             Tap(43, 3);
@@ -386,10 +393,45 @@ namespace Game.Tests
             Tap(72, 90, 98);
             Assert.Contains("你受伤了", Game.Shown(Ui + "/dialogBox"));
             Talk(1);
-            Game.Type("click " + Ui + "/UIPropCtrl UIMZGPropCtrl.SetPropLine", "click " + Copy + "bagBt(Clone)", "wait 1",
-                "click " + Copy + "PropItem(Clone) PropItem.itemClick", "click " + Copy + "PropItem(Clone)", "wait 1", Yes, "click " + Copy + "btn1(Clone)", "wait 1");
+            Guided();
             Assert.Contains("hpText: 100%", Game.Shown(Ui));
             Assert.Equal("1", Item("1"));
+            Assert.False(Explore.Instance.mapInfo.getExtouchLayer.isPlot);
+        }
+
+        [Fact]
+        public void TheDaggerAndSlabChaptersGuideTheirUseThroughTheBar()
+        {
+            Enter();
+            Tap(75, 105);
+            Talk(1);
+            Game.Type(Guide, "wait 1");
+            Tap(104, 113);
+            Assert.Contains("用匕首可以刺杀身边的怪物", Game.Shown(Ui + "/dialogBox"));
+            Talk(1);
+            Guided("click " + Ui + "/atkFwCtrlPre(Clone)/t/t3", "click " + Copy + "right", "wait 1");
+            Assert.Equal("0", Item("3"));
+            Assert.False(Explore.Instance.mapInfo.getExtouchLayer.isPlot);
+            Enter();
+            Tap(79, 76, 93, 102);
+            Guided("click " + Ui + "/atkFwCtrlPre(Clone)/t/t0", "click " + Copy + "right", "wait 1");
+            Assert.Equal("0", Item("4"));
+            Assert.False(Explore.Instance.mapInfo.getExtouchLayer.isPlot);
+        }
+
+        [Fact]
+        public void TheHoeChapterGuidesItsUseThroughTheBar()
+        {
+            Enter();
+            Tap(50);
+            Talk(1);
+            Game.Type("wait 15", "click Window/PkEvent PKControl.ClosePk True", "wait 2");
+            Tap(63);
+            Talk(1);
+            Assert.Equal("1", Item("7"));
+            Tap(55);
+            Guided("click " + Ui + "/atkFwCtrlPre(Clone)/t/t0", "click " + Copy + "up", "wait 1");
+            Assert.Equal("0", Item("7"));
             Assert.False(Explore.Instance.mapInfo.getExtouchLayer.isPlot);
         }
     }
