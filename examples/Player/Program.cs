@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static class Player
 {
-    const string Help = "commands: click PATH [Component.method [args...]] | type PATH TEXT | wait SECONDS | show PATH | quit";
+    const string Help = "commands: click PATH [Component.method [args...]] | hold PATH SECONDS | type PATH TEXT | wait SECONDS | show PATH | quit";
 
     public static int Main(string[] args)
     {
@@ -44,7 +44,10 @@ public static class Player
                     Console.Write(Texts(parts[1]));
                     return true;
                 case "type":
-                    Find(parts[1]).GetComponent<InputField>().text = parts.Length > 2 ? parts[2] : "";
+                    Held<InputField>(Find(parts[1]), parts[1]).text = parts.Length > 2 ? parts[2] : "";
+                    break;
+                case "hold":
+                    Hold(parts[1], float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
                     break;
                 case "click":
                     Click(parts[1], parts.Length > 2 ? parts[2] : null);
@@ -62,59 +65,91 @@ public static class Player
         return true;
     }
 
-    /// <summary>The object at a scene path such as Window/dialog/getMsg (a scene object that is not there yet is a placeholder).</summary>
+    /// <summary>The object at a scene path such as Window/dialog/getMsg; NAME#N is the N-th of the siblings so named (nothing is made).</summary>
     static GameObject Find(string path)
     {
-        string[] parts = path.Split(new[] { '/' }, 2);
-        GameObject root = Engine.Roots.FirstOrDefault(r => r.name == parts[0]);
-        if (root == null) throw new ArgumentException("no object " + path);
-        Transform t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
-        if (t == null) throw new ArgumentException("no object " + path);
+        Transform t = null;
+        foreach (string part in path.Split('/'))
+        {
+            int hash = part.LastIndexOf('#'), n = 1;
+            string name = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) ? part.Substring(0, hash) : part;
+            if (hash <= 0) n = 1;
+            System.Collections.Generic.IEnumerable<Transform> under = t == null ? Engine.Roots.Select(r => r.transform) : t.Cast<Transform>();
+            t = under.Where(c => c.gameObject.name == name && c.gameObject != null).Skip(n - 1).FirstOrDefault();
+            if (t == null) throw new ArgumentException("no object " + path);
+        }
         return t.gameObject;
+    }
+
+    /// <summary>The component of that type that the object holds (nothing is added).</summary>
+    static Component Held(GameObject go, string path, Type type)
+    {
+        Component c = go.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType);
+        if (c == null) throw new ArgumentException("no " + type.Name + " at " + path);
+        return c;
+    }
+    static T Held<T>(GameObject go, string path) where T : Component { return (T)Held(go, path, typeof(T)); }
+
+    /// <summary>An object that the player can press: there and shown.</summary>
+    static GameObject Shown(string path)
+    {
+        GameObject go = Find(path);
+        if (!go.activeInHierarchy) throw new ArgumentException(path + " not shown");
+        return go;
     }
 
     static void Click(string path, string call)
     {
-        GameObject go = Find(path);
+        GameObject go = Shown(path);
         if (call == null)
         {
-            go.GetComponent<Button>().onClick.Invoke();
+            Held<Button>(go, path).onClick.Invoke();
             return;
         }
         string[] words = call.Split(new[] { ' ' }, 2);
         int dot = words[0].LastIndexOf('.');
         string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
         Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
-        Component c = go.GetComponent(type);
+        Component c = Held(go, path, type);
         string[] args = words.Length > 1 ? words[1].Split(' ') : new string[0];
         MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public).First(x => x.Name == method && x.GetParameters().Length == args.Length);
         object[] values = m.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
         m.Invoke(c, values);
     }
 
+    /// <summary>A press held for a span of time: pointer down on what the object holds, the game runs, pointer up.</summary>
+    static void Hold(string path, float seconds)
+    {
+        GameObject go = Shown(path);
+        UnityEngine.EventSystems.PointerEventData press = new UnityEngine.EventSystems.PointerEventData(null) { pointerPress = go };
+        foreach (UnityEngine.EventSystems.IPointerDownHandler h in go.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>()) h.OnPointerDown(press);
+        Engine.Step(seconds);
+        foreach (UnityEngine.EventSystems.IPointerUpHandler h in go.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>()) h.OnPointerUp(press);
+    }
+
     /// <summary>An argument as a Button's onClick holds it: a scene object or component by its path, or a value.</summary>
     static object Arg(string arg, Type type)
     {
         if (type == typeof(GameObject)) return Find(arg);
-        if (typeof(Component).IsAssignableFrom(type)) return Find(arg).GetComponent(type);
+        if (typeof(Component).IsAssignableFrom(type)) return Held(Find(arg), arg, type);
         return Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>The texts that the player sees under a path: each active Text with its path, one a line.</summary>
     public static string Texts(string path)
     {
-        string[] parts = path.Split(new[] { '/' }, 2);
-        GameObject root = Engine.Roots.FirstOrDefault(r => r.name == parts[0]);
-        Transform start = root == null ? null : parts.Length == 1 ? root.transform : Engine.FindExisting(root.transform, parts[1]);
-        if (start == null || !start.gameObject.activeInHierarchy) return path + ": not shown\n";
+        Transform start;
+        try { start = Find(path).transform; }
+        catch (ArgumentException) { return path + ": not shown\n"; }
+        if (!start.gameObject.activeInHierarchy) return path + ": not shown\n";
+        return Texts(start, start.name);
+    }
+
+    static string Texts(Transform t, string path)
+    {
         string shown = "";
-        foreach (Text t in start.GetComponentsInChildren<Text>())
-        {
-            if (t.text.Length == 0) continue;
-            string p = t.name;
-            for (Transform x = t.transform.parent; x != null && x != start.parent; x = x.parent) p = x.name + "/" + p;
-            shown += p + ": " + t.text + "\n";
-        }
+        foreach (Text text in t.GetComponents<Text>()) if (text.text.Length > 0) shown += path + ": " + text.text + "\n";
+        foreach (Transform c in t) if (c.gameObject.activeSelf) shown += Texts(c, path + "/" + c.name);
         return shown;
     }
 }

@@ -126,7 +126,21 @@ public static class Scenes
             Engine.CreateSceneObject("Monster", tools).AddComponent<Button>().onClick.AddPersistentListener(() => monsterSelect.initMonsterGB(monsters));
             main.transform.Find("itemScroll/buluo").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.instenceGm("dialog/buluo"));
             main.transform.Find("itemScroll/createMonster").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(create));
+            StartScene(window, dialog, main);
+            EventsScene(window, dialog, main);
+            ItemsScene(window, dialog, main);
+            ModesScene(window, dialog, main);
+            MonstersScene(window, dialog, main);
+            SocialScene(window, dialog, main);
+            GamesScene(window, dialog, main);
         });
+        StartPrefabs();
+        EventsPrefabs();
+        ItemsPrefabs();
+        ModesPrefabs();
+        MonstersPrefabs();
+        SocialPrefabs();
+        GamesPrefabs();
         Engine.RegisterPrefab("dialog/chatSelectMos", select => select.AddComponent<ChatSelectMos>().skParent.GetChild(9));
         Engine.RegisterPrefab("dialog/buluo", buluo =>
         {
@@ -168,8 +182,11 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/login", login =>
         {
             login.AddComponent<LoginInit>();
-            login.AddComponent<Login>();
-            login.transform.Find("register").gameObject.AddComponent<Register>();
+            Login form = login.AddComponent<Login>();
+            form.loginGm = form.loginUiGm = login;
+            Register register = login.transform.Find("register").gameObject.AddComponent<Register>();
+            register.loginGm = login;
+            register.RegGm = register.gameObject;
         });
         Engine.RegisterPrefab("ExploreChooseUI", ui => ui.AddComponent<ExploreChooseUI>().sumZhangJie = 1);
         Engine.RegisterPrefab("dialog/ExploreScence", explore =>
@@ -190,6 +207,88 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/FriendInvitation", invite => invite.AddComponent<FriendInvitation>().boxParent.GetChild(4));
         Engine.RegisterPrefab("dialog/HuoDongPanel", panel => panel.AddComponent<HuoDongCtrl>().hd_DuiHuanItem.transform.Find("DemandObject").GetChild(3));
         Engine.RegisterPrefab("dialog/FestivalExchange", fes => fes.AddComponent<FestivalExchange>().fesExchangeItem.transform.Find("DemandObject").GetChild(3));
+    }
+
+    /// <summary>The main scene's panels for the start: login, settings and the main screen's own panels.</summary>
+    static void StartScene(GameObject window, GameObject dialog, GameObject main)
+    {
+        window.AddComponent<JHAndroidCallBack>();
+        window.GetComponent<UIUtilManager>().setParent(window.transform);
+        GameObject settings = Engine.CreateSceneObject("settings", dialog.transform);
+        settings.SetActive(false);
+        settings.AddComponent<JhSetting>().cdInputTxt = Engine.CreateSceneObject("cdInputTxt", settings.transform).AddComponent<InputField>();
+        Engine.CreateSceneObject("sheZhi", main.transform).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(settings));
+        main.transform.Find("itemScroll/tanSuo").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.instenceGm("ExploreChooseUI"));
+        Engine.CreateSceneObject("shareEvent").AddComponent<CloseGameObject>().UM = window.GetComponent<UIUtilManager>();
+    }
+
+    /// <summary>The prefabs for the start: login, settings and the main screen's own panels.</summary>
+    static void StartPrefabs()
+    {
+    }
+
+    /// <summary>The main scene's panels for events, sign-ins, welfare and the daily hub.</summary>
+    static void EventsScene(GameObject window, GameObject dialog, GameObject main)
+    {
+        GameObject riChang = Engine.CreateSceneObject("riChang", dialog.transform);
+        riChang.SetActive(false);
+        riChang.AddComponent<RiChang>();
+        main.transform.Find("itemScroll/richang").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(riChang));
+    }
+
+    /// <summary>The prefabs for events, sign-ins, welfare and the daily hub.</summary>
+    static void EventsPrefabs()
+    {
+    }
+
+    /// <summary>The main scene's panels for items, shops, forge and warehouse.</summary>
+    static void ItemsScene(GameObject window, GameObject dialog, GameObject main)
+    {
+    }
+
+    /// <summary>The prefabs for items, shops, forge and warehouse.</summary>
+    static void ItemsPrefabs()
+    {
+    }
+
+    /// <summary>The main scene's panels for fight modes.</summary>
+    static void ModesScene(GameObject window, GameObject dialog, GameObject main)
+    {
+    }
+
+    /// <summary>The prefabs for fight modes.</summary>
+    static void ModesPrefabs()
+    {
+    }
+
+    /// <summary>The main scene's panels for monster screens.</summary>
+    static void MonstersScene(GameObject window, GameObject dialog, GameObject main)
+    {
+    }
+
+    /// <summary>The prefabs for monster screens.</summary>
+    static void MonstersPrefabs()
+    {
+    }
+
+    /// <summary>The main scene's panels for chat, friends and tribes.</summary>
+    static void SocialScene(GameObject window, GameObject dialog, GameObject main)
+    {
+    }
+
+    /// <summary>The prefabs for chat, friends and tribes.</summary>
+    static void SocialPrefabs()
+    {
+    }
+
+    /// <summary>The main scene's panels for the mini-games and the exploration map.</summary>
+    static void GamesScene(GameObject window, GameObject dialog, GameObject main)
+    {
+    }
+
+    /// <summary>The prefabs for the mini-games and the exploration map.</summary>
+    static void GamesPrefabs()
+    {
     }
 
     /// <summary>A container that the prefab fills with a fixed number of slots, which its script counts.</summary>

@@ -74,7 +74,7 @@ namespace UnityEngine
         public static GameObject CreateSceneObject(string name, Transform parent = null)
         {
             GameObject go = new GameObject(name, false);
-            go.placeholder = true;
+            go.placeholder = go.built = true;
             if (parent != null) { go.transform.parentTr = parent; parent.children.Add(go.transform); }
             else roots.Add(go);
             return go;
@@ -310,7 +310,7 @@ namespace UnityEngine
             if (found == null && roots.Any(r => r.placeholder))
             {
                 GameObject root = roots.FirstOrDefault(r => r.name == parts[0]);
-                if (root == null) { root = CreateSceneObject(parts[0]); root.standsIn = true; }
+                if (root == null) { root = CreateSceneObject(parts[0]); root.standsIn = true; root.built = false; }
                 if (!root.placeholder) return null;
                 found = parts.Length == 1 ? root : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1))?.gameObject;
             }
@@ -597,8 +597,8 @@ namespace UnityEngine
                 }
                 if (single && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != engine)
                 {
-                    // a panel of the game's own that the scene holds once: the one already there
-                    Component same = owner.transform.root.gameObject.SelfAndDescendants().Select(g => g.FindComponent(type)).FirstOrDefault(x => x != null);
+                    // a panel of the game's own that the scene holds once (built with it, not a blank): the inspector points at it
+                    Component same = owner.transform.root.gameObject.SelfAndDescendants().Where(g => g.built).Select(g => g.FindComponent(type)).FirstOrDefault(x => x != null);
                     if (same != null) return same;
                 }
                 Transform child = Child(owner, name);

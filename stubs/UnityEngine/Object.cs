@@ -135,6 +135,8 @@ namespace UnityEngine
         internal bool standsIn;
         /// <summary>a prefab or scene object held by a Transform field: the rows a script reads from it are there</summary>
         internal bool rowHolder;
+        /// <summary>built by a scene or prefab builder as the scene holds it (not a blank placeholder)</summary>
+        internal bool built;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -279,6 +281,7 @@ namespace UnityEngine
             copy.layer = layer;
             copy.placeholder = placeholder;
             copy.rowHolder = rowHolder;
+            copy.built = built;
             map[this] = copy;
             map[tr] = copy.tr;
             copy.tr.CopyLayout(tr);

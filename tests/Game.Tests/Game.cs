@@ -90,7 +90,17 @@ namespace Game.Tests
         /// <summary>Runs typed lines as the player takes them.</summary>
         public static void Type(params string[] lines)
         {
-            foreach (string line in lines) global::Player.Run(line);
+            foreach (string line in lines)
+            {
+                // a line that the player refuses (no such object or component, not shown) fails the test
+                TextWriter output = Console.Out;
+                StringWriter seen = new StringWriter();
+                Console.SetOut(seen);
+                try { global::Player.Run(line); }
+                finally { Console.SetOut(output); }
+                string refused = seen.ToString().Split('\n').FirstOrDefault(l => l.StartsWith("cannot "));
+                Assert.True(refused == null, line + ": " + refused);
+            }
         }
 
         /// <summary>The texts shown under a path, one "path: text" a line.</summary>

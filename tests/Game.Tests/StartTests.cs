@@ -63,7 +63,7 @@ namespace Game.Tests
         {
             Game.Login();
             int before = PlayerPrefs.GetInt("canAudio", 1);
-            Game.Type("click Window/dialog/settings JhSetting.BGMSetting");
+            Game.Type("click Window/ScenceWinowMain/sheZhi", "click Window/dialog/settings JhSetting.BGMSetting");
             Assert.NotEqual(before, PlayerPrefs.GetInt("canAudio", 1));
 
             Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5");
