@@ -170,14 +170,6 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/BianSe", prefab => prefab.AddComponent<BianSe>().bianSeSlider.maxValue = 360);
         Engine.RegisterPrefab("dialog/huishou", prefab => prefab.AddComponent<HuiShou>());
         Engine.RegisterPrefab("dialog/jiaoPei", prefab => prefab.AddComponent<JiaoPei>());
-        Engine.RegisterPrefab("dialog/xiBaoResearch", prefab =>
-        {
-            ResearchXiBao research = prefab.AddComponent<ResearchXiBao>();
-            research.xibaoParent = prefab.transform.Find("bg/xibaoPanel");
-            for (int i = 1; i <= 7; i++) research.xibaoParent.Find(i.ToString());
-            research.beakers = new Transform[3];
-            for (int i = 0; i < 3; i++) research.beakers[i] = prefab.transform.Find("bg/beakers/" + i);
-        });
         Engine.RegisterPrefab("dialog/MoGongLv", prefab => prefab.AddComponent<MonGongLve>());
         Engine.RegisterPrefab("dialog/login", login =>
         {
@@ -264,11 +256,71 @@ public static class Scenes
     /// <summary>The main scene's panels for monster screens.</summary>
     static void MonstersScene(GameObject window, GameObject dialog, GameObject main)
     {
+        Transform monsters = dialog.transform.Find("Monsters");
+        MonsterSelect monsterSelect = monsters.Find("bg/MonsterOption/monsterSelect").GetComponent<MonsterSelect>();
+        GameObject xingGeTip = Engine.CreateSceneObject("xingGeTip", monsterSelect.transform);
+        xingGeTip.SetActive(false);
+        monsterSelect.monCanXingGe = Engine.CreateSceneObject("monCanXingGe", monsterSelect.transform).AddComponent<MonCanXingGe>();
+        monsterSelect.monCanXingGe.descriptionGm = Engine.CreateSceneObject("descriptionGm", xingGeTip.transform).AddComponent<Text>();
+        WupinSelect bag = monsters.Find("bg/rightZhuangBei").GetComponent<WupinSelect>();
+        monsters.Find("bg/Below_Left_BG").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => bag.OpenZhuangbeiPanel(0));
+        monsters.Find("bg/Below_Middle_BG/jiyin").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => bag.OpenZhuangbeiPanel(1));
+        GameObject spores = Engine.CreateSceneObject("baozi", monsters);
+        spores.SetActive(false);
+        BaoZi baoZi = spores.AddComponent<BaoZi>();
+        baoZi.baoziImgArr = new Image[6];
+        baoZi.CellPropretyAdd = new Text[6];
+        Slots(spores.transform, "selectBaoZiParent", 9);
+        monsters.Find("item/Anim/baozi").gameObject.AddComponent<Button>().onClick.AddPersistentListener(baoZi.showBaoZi);
+        TalentSystem talents = dialog.transform.Find("TalentSystem").GetComponent<TalentSystem>();
+        main.transform.Find("info/head/tianfu").gameObject.AddComponent<Button>().onClick.AddPersistentListener(talents.OpenTalentSystem);
+        GameObject userInfo = Engine.CreateSceneObject("userInfo", dialog.transform);
+        userInfo.SetActive(false);
+        userInfo.AddComponent<UserScript>().Allzz = new Image[7];
+        Transform races = Engine.CreateSceneObject("shulianParent", userInfo.transform).transform;
+        foreach (string race in new[] { "wangling", "shouzu", "najia", "juyan", "putong", "jingling", "longzu" }) Engine.CreateSceneObject(race, races);
+        main.transform.Find("info/head").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(userInfo));
+        GameObject changeHead = Engine.CreateSceneObject("changeHead", dialog.transform);
+        changeHead.SetActive(false);
+        changeHead.AddComponent<ChangeHead>();
+        GameObject userHead = Engine.CreateSceneObject("headImg", userInfo.transform);
+        userHead.AddComponent<Image>();
+        userHead.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(changeHead));
+        GameObject handbook = Engine.CreateSceneObject("handbook", dialog.transform);
+        handbook.SetActive(false);
+        handbook.AddComponent<HandBook>();
+        main.transform.Find("RightPanel/tujian").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(handbook));
+        Transform tools = window.transform.Find("NamalTools/Tools");
+        GameObject huoyue = Engine.CreateSceneObject("huoyue", dialog.transform);
+        huoyue.SetActive(false);
+        huoyue.AddComponent<HuoYue>();
+        Engine.CreateSceneObject("huoyue", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(huoyue));
+        GameObject backpacks = Engine.CreateSceneObject("backpacks", dialog.transform);
+        backpacks.SetActive(false);
+        backpacks.AddComponent<Backpacks>();
+        Engine.CreateSceneObject("beiBao", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(backpacks));
+        GameObject storeHouse = Engine.CreateSceneObject("storeHouse", dialog.transform);
+        storeHouse.SetActive(false);
+        storeHouse.AddComponent<StoreHouse>();
+        Engine.CreateSceneObject("cangKu", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(storeHouse));
     }
 
     /// <summary>The prefabs for monster screens.</summary>
     static void MonstersPrefabs()
     {
+        Engine.RegisterPrefab("dialog/xiBaoResearch", prefab =>
+        {
+            ResearchXiBao research = prefab.AddComponent<ResearchXiBao>();
+            research.xibaoParent = prefab.transform.Find("bg/xibaoPanel");
+            for (int i = 1; i <= 7; i++) research.xibaoParent.Find(i.ToString()).gameObject.AddComponent<Button>();
+            research.beakers = new Transform[3];
+            for (int i = 0; i < 3; i++)
+            {
+                research.beakers[i] = prefab.transform.Find("bg/beakers/" + i);
+                research.beakers[i].gameObject.AddComponent<Button>();
+            }
+        });
+        Engine.RegisterPrefab("dialog/eggResult", egg => egg.AddComponent<PetEggControl>());
     }
 
     /// <summary>The main scene's panels for chat, friends and tribes.</summary>

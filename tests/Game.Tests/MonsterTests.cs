@@ -10,13 +10,14 @@ namespace Game.Tests
         const string M = "Window/dialog/Monsters/bg/MonsterOption/monsterSelect";
         const string W = "Window/dialog/Monsters/bg/rightZhuangBei";
         const string Ok = "click Window/dialogisOK DialogisOK.okClick";
+        static readonly string[] Gift = { "click Window/ScenceWinowMain/sheZhi", "type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5", "click Window/dialog/settings JhSetting.CloseSetting" };
 
         /// <summary>Logged in, the roster open, and (if asked) the gift code's items taken.</summary>
         static void Open(bool gift = true)
         {
             Game.Login();
             Game.Type("click Window/NamalTools/Tools/Monster");
-            if (gift) Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5");
+            if (gift) Game.Type(Gift);
         }
 
         static string Message() { return Game.Shown("Window/messageRect"); }
@@ -28,12 +29,6 @@ namespace Game.Tests
             Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
             Game.Answered("monsters", "strong", "type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo");
             Game.Type("wait 1", "click Window/NamalTools/Tools/Monster");
-        }
-
-        /// <summary>A press on the row of that index under a list (the typed path reaches only the first of rows with one name).</summary>
-        static void Tap(string list, int index)
-        {
-            GameObject.Find(list).transform.GetChild(index).GetComponent<Button>().onClick.Invoke();
         }
 
         [Fact]
@@ -57,8 +52,8 @@ namespace Game.Tests
             Open(false);
             Game.Type("click " + M + " MonsterSelect.gaiMingClick");
             Assert.Contains("生物改名需要生物忘情石", Message());
-            Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5",
-                "click " + M + " MonsterSelect.gaiMingClick", "type " + M + "/MGM/newNickName 管理员", "click " + M + "/MGM MonGaiMing.submit");
+            Game.Type(Gift);
+            Game.Type("click " + M + " MonsterSelect.gaiMingClick", "type " + M + "/MGM/newNickName 管理员", "click " + M + "/MGM MonGaiMing.submit");
             Assert.Contains("不能包含敏感词：管理员", Message());
             Game.Type("type " + M + "/MGM/newNickName 小绿", "click " + M + "/MGM MonGaiMing.submit", "wait 0.5");
             Assert.Contains("改名成功", Message());
@@ -92,7 +87,8 @@ namespace Game.Tests
             Open(false);
             Game.Type("click " + M + " MonsterSelect.bangDingSKillClick", "click " + M + " MonsterSelect.BindingPanelSkillClick 0", "click " + M + "/Binding_Btn", Ok);
             Assert.Contains("绑定技能需要【技能绑定石】", Message());
-            Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5", "click " + M + "/Binding_Btn", Ok, "wait 0.5");
+            Game.Type(Gift);
+            Game.Type("click " + M + "/Binding_Btn", Ok, "wait 0.5");
             Assert.Contains("绑定成功", Message());
             Assert.False(UserInfoJH.userWupinList.ContainsKey("5008"));
         }
@@ -101,8 +97,8 @@ namespace Game.Tests
         public void ASporeMustBeChosenBeforeItIsImplanted()
         {
             Open();
-            const string B = "Window/dialog/Monsters/bg/BaoZi";
-            Game.Type("click " + B + " BaoZi.showBaoZi", "wait 0.3", "click " + B + " BaoZi.baoziClick 1", "click " + B + " BaoZi.selectBaoZiEnter");
+            const string B = "Window/dialog/Monsters/baozi";
+            Game.Type("click Window/dialog/Monsters/item/Anim/baozi", "wait 0.3", "click " + B + " BaoZi.baoziClick 1", "click " + B + " BaoZi.selectBaoZiEnter");
             Assert.Contains("请选择需要移植的孢子！", Message());
             Game.Type("click " + B + " BaoZi.selectBaoZi 3000", "click " + B + " BaoZi.selectBaoZiEnter", Ok, "wait 0.5");
             Assert.Contains("孢子植入成功", Message());
@@ -114,7 +110,7 @@ namespace Game.Tests
         public void EquipmentGenesAndSkillStonesGoOnAndOff()
         {
             Open();
-            Game.Type("click " + W + " WupinSelect.OpenZhuangbeiPanel 0");
+            Game.Type("click Window/dialog/Monsters/bg/Below_Left_BG");
             string bag = Game.Shown(W + "/wupinParent");
             Assert.Contains("0/name: 铁爪", bag);
             Assert.Contains("1/name: 皮甲", bag);
@@ -124,7 +120,7 @@ namespace Game.Tests
             Game.Type("click " + W + " WupinSelect.zhuangbeiUP 0", "click " + W + " WupinSelect.zhuangbeiZb", "wait 0.5");
             Assert.Contains("操作成功", Message());
             Assert.Equal("0", UserInfoJH.userWupinList["5013"].guaiWuId);
-            Game.Type("click " + W + " WupinSelect.OpenZhuangbeiPanel 1");
+            Game.Type("click Window/dialog/Monsters/bg/Below_Middle_BG/jiyin");
             Assert.Contains("绿角兽基因", Game.Shown(W + "/wupinParent"));
             Game.Type("click " + W + " WupinSelect.OpenPanGuShi", "click " + W + " WupinSelect.zhuangBeiClickItem 0", "click " + W + " WupinSelect.zhuangbeiZb", "wait 0.5");
             Assert.Contains("学会了岩石护甲", Message());
@@ -147,7 +143,7 @@ namespace Game.Tests
             Assert.Contains("请先添加3个细胞", Message());
             Game.Type("click " + C + " CreateMoester.addYs 0");
             Assert.Contains("材料不足", Message());
-            Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5");
+            Game.Type(Gift);
             Create();
             string result = Game.Shown(C + "/CreateResult(Clone)");
             Assert.Contains("resultTitle: 幻影狐", result);
@@ -216,9 +212,9 @@ namespace Game.Tests
             string sheet = Game.Shown("Window/canMonsterInfo");
             Assert.Contains("nameJh: 岩石怪", sheet);
             Assert.Contains("性格:    坚韧", sheet);
-            Game.Type("click Window/canMonsterInfo/sksParent/0 PKCanMoInfoDown.skillClick");
+            Game.Type("hold Window/canMonsterInfo/sksParent/0 0.5");
             Assert.Equal("受到攻击时护甲提高20%", GameObject.Find("Window/canMonsterInfo").transform.Find("sksParent/0").GetComponent<PKCanMoInfoDown>().Des.text);
-            Game.Type("click " + M + "/monCanXingGe MonCanXingGe.skillClick");
+            Game.Type("hold " + M + "/monCanXingGe 0.5");
             Assert.StartsWith("【勇敢】", GameObject.Find("Window/dialog/Monsters").transform.Find("bg/MonsterOption/monsterSelect/monCanXingGe").GetComponent<MonCanXingGe>().descriptionGm.text);
         }
 
@@ -226,7 +222,7 @@ namespace Game.Tests
         public void TalentsFusionAndTrainingAreLockedForALowLevelPlayer()
         {
             Open(false);
-            Game.Type("click Window/dialog/TalentSystem TalentSystem.OpenTalentSystem");
+            Game.Type("click Window/ScenceWinowMain/info/head/tianfu");
             Assert.Contains("开启天赋功能需要达到冒险等级9", Message());
             Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster", "click " + C + " CreateMoester.ClickAnim 1");
             Assert.Contains("开启融合功能，需食物链到达21级！", Message());
@@ -238,7 +234,7 @@ namespace Game.Tests
         public void TheHeadPictureIsChosenFromTheRoster()
         {
             Open(false);
-            Game.Type("click Window/dialog/changeHead ChangeHead.submit");
+            Game.Type("click Window/ScenceWinowMain/info/head", "click Window/dialog/userInfo/headImg", "click Window/dialog/changeHead ChangeHead.submit");
             Assert.Contains("请选择要更换的头像", Message());
             Game.Type("click Window/dialog/changeHead/headList/headItem(Clone)", "click Window/dialog/changeHead ChangeHead.submit", "wait 0.5");
             Assert.Contains("头像更换成功", Message());
@@ -250,7 +246,7 @@ namespace Game.Tests
         {
             Open(false);
             const string U = "Window/dialog/userInfo";
-            Game.Type("click " + U + " UserScript.openJiaoHuanGm", "click " + U + " UserScript.clickJiaoHuanZz 1", "click " + U + " UserScript.clickJiaoHuanZz 1");
+            Game.Type("click Window/ScenceWinowMain/info/head", "click " + U + " UserScript.openJiaoHuanGm", "click " + U + " UserScript.clickJiaoHuanZz 1", "click " + U + " UserScript.clickJiaoHuanZz 1");
             Assert.Contains("交换的2个种族不能相同", Message());
             Game.Type("click " + U + " UserScript.clickJiaoHuanZz 3", Ok, "wait 0.5");
             Assert.Contains("钻石不足", Message());
@@ -277,7 +273,7 @@ namespace Game.Tests
         {
             Open(false);
             const string HB = "Window/dialog/handbook", G = "Window/dialog/MoGongLv(Clone)";
-            Game.Type("click " + HB + " HandBook.getCurrentMonId", "wait 0.5");
+            Game.Type("click Window/ScenceWinowMain/RightPanel/tujian", "wait 0.5");
             string book = Game.Shown(HB);
             Assert.Contains("骷髅兵", book);
             Assert.Contains("幽灵", book);
@@ -297,8 +293,8 @@ namespace Game.Tests
         public void HatchingRevealsTheNewMonster()
         {
             Open(false);
-            Game.Type("click Window/dialog/petEgg PetEggControl.initEggPanelAnim 2 岩石怪", "wait 1.5");
-            Assert.Contains("成功孵化一只[<color=#D900D7FF>岩石怪</color>]", Game.Shown("Window/dialog/petEgg"));
+            Game.Type("click Window/NamalTools/Tools/huoyue", "wait 0.5", "click Window/dialog/huoyue HuoYue.fuHuaEggClick", "wait 1.5");
+            Assert.Contains("成功孵化一只[<color=#D900D7FF>福利绿角兽</color>]", Game.Shown("Window/dialog/eggResult(Clone)"));
         }
 
         [Fact]
@@ -358,13 +354,13 @@ namespace Game.Tests
             OpenStrong();
             const string R = C + "/rongHe", L = R + "/monParent";
             Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster", "click " + C + " CreateMoester.ClickAnim 1", "wait 0.5");
-            Tap(L, 1);
+            Game.Type("click " + L + "/monItem(Clone)#2");
             Assert.Contains("参战的生物不能进行融合", Message());
-            Tap(L, 0);
-            Tap(L, 2);
+            Game.Type("click " + L + "/monItem(Clone)#1", "click " + L + "/monItem(Clone)#3");
             Game.Type("click " + R + " FanZhi.fsubmit", Ok);
             Assert.Contains("融合需要【上古魔环】", Message());
-            Game.Type("type Window/dialog/settings/cdInputTxt CODE2016", "click Window/dialog/settings JhSetting.exchangeCdKey", "wait 0.5", "click " + R + " FanZhi.fsubmit", Ok, "wait 8");
+            Game.Type(Gift);
+            Game.Type("click " + R + " FanZhi.fsubmit", Ok, "wait 8");
             Assert.Contains("resultTitle: 林间狐", Game.Shown(C + "/CreateResult(Clone)"));
             Assert.False(UserInfoJH.userMonsters.ContainsKey("1011") || UserInfoJH.userWupinList.ContainsKey("5009"));
             Assert.Equal("1002", CreateMoResult.currentUserMosId);
@@ -376,7 +372,7 @@ namespace Game.Tests
         {
             OpenStrong();
             const string T = "Window/dialog/TalentSystem";
-            Game.Type("click " + T + " TalentSystem.OpenTalentSystem", "wait 0.5", "click " + T + " TalentSystem.upLv", "wait 0.5");
+            Game.Type("click Window/ScenceWinowMain/info/head/tianfu", "wait 0.5", "click " + T + " TalentSystem.upLv", "wait 0.5");
             Assert.Equal("5000", AppGlobal.UM.jinBi.text);
             string rows = Game.Shown(T + "/bg");
             Assert.Contains("GongJi/desTxt: 攻击+15", rows);
@@ -392,7 +388,7 @@ namespace Game.Tests
         {
             OpenStrong();
             const string U = "Window/dialog/userInfo";
-            Game.Answered("monsters", "strong", "click " + U + " UserScript.openJiaoHuanGm", "click " + U + " UserScript.clickJiaoHuanZz 1", "click " + U + " UserScript.clickJiaoHuanZz 3", Ok, "wait 0.5");
+            Game.Answered("monsters", "strong", "click Window/ScenceWinowMain/info/head", "click " + U + " UserScript.openJiaoHuanGm", "click " + U + " UserScript.clickJiaoHuanZz 1", "click " + U + " UserScript.clickJiaoHuanZz 3", Ok, "wait 0.5");
             Assert.Contains("交换成功", Message());
             Assert.Equal("2000", AppGlobal.UM.zuanShi.text);
             Assert.Equal(("10", "20"), (UserInfoJH.ShuLianDus["shouzu"].ToString(), UserInfoJH.ShuLianDus["juyan"].ToString()));
@@ -420,7 +416,7 @@ namespace Game.Tests
         {
             Game.Login();
             const string S = "Window/dialog/storeHouse";
-            Game.Type("click " + S + " StoreHouse.clickMon", "wait 0.5", "click " + S + "/cangKuParent_sw/model(Clone)/modelButtn");
+            Game.Type("click Window/NamalTools/Tools/cangKu", "wait 0.5", "click " + S + " StoreHouse.clickMon", "wait 0.5", "click " + S + "/cangKuParent_sw/model(Clone)/modelButtn");
             string info = Game.Shown(S + "/monsInfo");
             Assert.Contains("infoName: 林间狐", info);
             Assert.Contains("infoLevel: 等级:4", info);
@@ -441,7 +437,7 @@ namespace Game.Tests
         {
             Game.Login();
             const string X = "Window/dialog/xiBaoResearch(Clone)";
-            Game.Answered("monsters", "strong", "click Window/dialog/huoyue HuoYue.CloseBox");
+            Game.Answered("monsters", "strong", "click Window/NamalTools/Tools/huoyue");
             Game.Type("wait 0.5", "click Window/dialog/huoyue/itemParent/item(Clone)/bt", "wait 0.5", "click " + X + "/bg/xibaoPanel/2", "wait 8");
             Game.Type("click " + Beaker(false));
             Assert.Contains("选择错误，请重新选取试验瓶", Game.Shown(X));
@@ -457,14 +453,13 @@ namespace Game.Tests
         {
             OpenStrong();
             const string K = "Window/dialog/backpacks", Z = K + "/selectZhonZu(Clone)";
-            Game.Type("click " + K + " Backpacks.OpenDaoju", "click " + K + "/backPackParent/wupinItemGm(Clone)", "click " + K + " Backpacks.dialogOkClick");
+            Game.Type("click Window/NamalTools/Tools/beiBao", "wait 0.5", "click " + K + " Backpacks.OpenDaoju", "click " + K + "/backPackParent/wupinItemGm(Clone)", "click " + K + " Backpacks.dialogOkClick");
             Assert.Contains("选择你需要增加熟练度的种族", Game.Shown(K + "/selectShuLianGm"));
             Game.Answered("monsters", "strong", "click " + K + "/selectShuLianGm SelectShuLianDu.click 1");
             Game.Type("wait 0.5");
             Assert.Contains("兽族熟练度+100", Message());
             Assert.Equal(("120", 1), (UserInfoJH.ShuLianDus["shouzu"].ToString(), UserInfoJH.userWupinList["5044"].count));
-            Tap(K + "/backPackParent", 1);
-            Game.Type("click " + K + " Backpacks.dialogOkClick", "click " + K + "/selectMo(Clone)/seleParent/seleItem(Clone)/modelButtn",
+            Game.Type("click " + K + "/backPackParent/wupinItemGm(Clone)#2", "click " + K + " Backpacks.dialogOkClick", "click " + K + "/selectMo(Clone)/seleParent/seleItem(Clone)/modelButtn",
                 "click " + K + "/selectMo(Clone) CoMonSelectUI.okClick", "click " + Z + " SelectZhongZu.click 6");
             Assert.Contains("目标种族:龙族", Game.Shown("Window/dialogisOK"));
             Game.Type("click Window/dialogisOK DialogisOK.noClick", "click " + Z + " SelectZhongZu.click 6");
@@ -481,21 +476,14 @@ namespace Game.Tests
         {
             Open(false);
             Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster");
-            CreateItemDown beast = GameObject.Find(C + "/sourceImgs1").GetComponent<CreateItemDown>(), rock = GameObject.Find(C + "/sourceImgs4").GetComponent<CreateItemDown>();
-            var press = new UnityEngine.EventSystems.PointerEventData(null);
-            beast.OnPointerDown(press);
-            Game.Type("wait 0.2");
-            beast.OnPointerUp(press);
-            Game.Type("wait 1");
+            Text tip = GameObject.Find(C).transform.Find("cellTip/txt").GetComponent<Text>();
+            Game.Type("hold " + C + "/sourceImgs1 0.2", "wait 1");
+            Assert.True(string.IsNullOrEmpty(tip.text));
+            Game.Type("hold " + C + "/sourceImgs1 1");
+            Assert.Equal("兽族细胞\n兽族的细胞", tip.text);
             Assert.Contains("not shown", Game.Shown(C + "/cellTip"));
-            beast.OnPointerDown(press);
-            Game.Type("wait 1");
-            Assert.Contains("txt: 兽族细胞\n兽族的细胞", Game.Shown(C + "/cellTip"));
-            beast.OnPointerUp(press);
-            Assert.Contains("not shown", Game.Shown(C + "/cellTip"));
-            rock.OnPointerDown(press);
-            Game.Type("wait 1");
-            Assert.Contains("txt: 巨岩细胞\n巨岩的细胞", Game.Shown(C + "/cellTip"));
+            Game.Type("hold " + C + "/sourceImgs4 1");
+            Assert.Equal("巨岩细胞\n巨岩的细胞", tip.text);
         }
     }
 }
