@@ -293,7 +293,7 @@ public static class Scenes
         Transform tools = window.transform.Find("NamalTools/Tools");
         GameObject huoyue = Engine.CreateSceneObject("huoyue", dialog.transform);
         huoyue.SetActive(false);
-        huoyue.AddComponent<HuoYue>();
+        huoyue.AddComponent<HuoYue>().rewardNum = Engine.CreateSceneObject("rewardNum", Engine.CreateSceneObject("rewardTip", huoyue.transform).transform).AddComponent<Text>();
         Engine.CreateSceneObject("huoyue", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(huoyue));
         GameObject backpacks = Engine.CreateSceneObject("backpacks", dialog.transform);
         backpacks.SetActive(false);
@@ -303,6 +303,9 @@ public static class Scenes
         storeHouse.SetActive(false);
         storeHouse.AddComponent<StoreHouse>();
         Engine.CreateSceneObject("cangKu", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(storeHouse));
+        Adventure adventure = window.transform.Find("Adventure").GetComponent<Adventure>();
+        main.transform.Find("itemScroll/maps").gameObject.AddComponent<Button>().onClick.AddPersistentListener(adventure.openMaps);
+        window.transform.Find("maps/luoSenDe/Finish/title").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => adventure.openLevel(1));
     }
 
     /// <summary>The prefabs for monster screens.</summary>

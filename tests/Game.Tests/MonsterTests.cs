@@ -399,7 +399,7 @@ namespace Game.Tests
         {
             Game.Login();
             const string B = "Window/PkEvent/pkView/buzhuaDG(Clone)";
-            Game.Type("click Window/Adventure Adventure.openLevel 1", "wait 1");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/maps", "wait 0.5", "click Window/maps/luoSenDe/Finish/title", "wait 1");
             Game.Answered("monsters", "strong", "click Window/Adventure/lv0/2");
             Game.Type("wait 10", "click " + B + " BuZhuo.closeClick", "click Window/dialogisOK DialogisOK.noClick");
             Assert.Contains("剩余锁链：2", Game.Shown(B));
