@@ -479,6 +479,7 @@ namespace Game.Tests
             Text tip = GameObject.Find(C).transform.Find("cellTip/txt").GetComponent<Text>();
             Game.Type("hold " + C + "/sourceImgs1 0.2", "wait 1");
             Assert.True(string.IsNullOrEmpty(tip.text));
+            Assert.Contains("not shown", Game.Shown(C + "/cellTip"));
             Game.Type("hold " + C + "/sourceImgs1 1");
             Assert.Equal("兽族细胞\n兽族的细胞", tip.text);
             Assert.Contains("not shown", Game.Shown(C + "/cellTip"));
