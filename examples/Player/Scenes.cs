@@ -141,16 +141,6 @@ public static class Scenes
         MonstersPrefabs();
         SocialPrefabs();
         GamesPrefabs();
-        Engine.RegisterPrefab("dialog/chatSelectMos", select => select.AddComponent<ChatSelectMos>().skParent.GetChild(9));
-        Engine.RegisterPrefab("dialog/buluo", buluo =>
-        {
-            BuLuo tribe = buluo.AddComponent<BuLuo>();
-            tribe.inbuluo = buluo.transform.Find("bg/inbuluo").gameObject;
-            tribe.notBuluo.SetActive(false);
-            tribe.notBuluo.AddComponent<NotBuluo>().inBuLuo = tribe.inbuluo;
-            tribe.inbuluo.SetActive(false);
-            tribe.inbuluo.AddComponent<InBuLuo>().buLuoInfoTxt = tribe.inbuluo.transform.Find("info/buLuoInfoTxt").gameObject.AddComponent<Text>();
-        });
         Engine.RegisterPrefab("dialog/blck", blck =>
         {
             Transform slots = blck.AddComponent<BlStore>().ckParent;
@@ -274,11 +264,35 @@ public static class Scenes
     /// <summary>The main scene's panels for chat, friends and tribes.</summary>
     static void SocialScene(GameObject window, GameObject dialog, GameObject main)
     {
+        ChatGetMessage chat = window.transform.Find("Chat").GetComponent<ChatGetMessage>();
+        window.transform.Find("NamalTools/chatBtn/chats/dialogBg").gameObject.AddComponent<Button>().onClick.AddPersistentListener(chat.open);
+        GameObject firents = window.transform.Find("firents").gameObject;
+        Engine.CreateSceneObject("firends", window.transform.Find("NamalTools/Tools")).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(firents));
+        Engine.CreateSceneObject("close", firents.transform).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.closeGmScritp.closeGmNotAnim(firents));
+        GameObject legion = dialog.transform.Find("oldLegion").gameObject;
+        main.transform.Find("itemScroll/junTuan").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(legion));
     }
 
     /// <summary>The prefabs for chat, friends and tribes.</summary>
     static void SocialPrefabs()
     {
+        Engine.RegisterPrefab("dialog/buluo", buluo =>
+        {
+            BuLuo tribe = buluo.AddComponent<BuLuo>();
+            tribe.inbuluo = buluo.transform.Find("bg/inbuluo").gameObject;
+            tribe.notBuluo.SetActive(false);
+            tribe.notBuluo.AddComponent<NotBuluo>().inBuLuo = tribe.inbuluo;
+            foreach (string zhongzu in new[] { "jingling", "juyan", "longzu", "putong", "shouzu", "wangling", "najia" }) tribe.notBuluo.transform.Find("zhongzu/" + zhongzu);
+            tribe.inbuluo.SetActive(false);
+            tribe.inbuluo.AddComponent<InBuLuo>().buLuoInfoTxt = tribe.inbuluo.transform.Find("info/buLuoInfoTxt").gameObject.AddComponent<Text>();
+            tribe.inbuluo.transform.Find("ck");
+        });
+        Engine.RegisterPrefab("dialog/chatSelectMos", prefab =>
+        {
+            ChatSelectMos select = prefab.AddComponent<ChatSelectMos>();
+            select.skParent.GetChild(9);
+            select.moitemParent = prefab.transform.Find("bg/MOleft/content");
+        });
     }
 
     /// <summary>The main scene's panels for the mini-games and the exploration map.</summary>

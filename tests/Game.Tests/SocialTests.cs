@@ -11,7 +11,7 @@ namespace Game.Tests
         static void OpenChat()
         {
             Game.Login();
-            Game.Type("wait 2", "click Window/Chat ChatGetMessage.open");
+            Game.Type("wait 2", "click Window/NamalTools/chatBtn/chats/dialogBg");
         }
 
         [Fact]
@@ -57,7 +57,7 @@ namespace Game.Tests
         public void ACardBlocksAPlayerInItsFileAndAddsAFriendFromLevel19()
         {
             OpenChat();
-            Game.Type("click Window/Chat/content/chatItemMe(Clone)/head");
+            Game.Type("click Window/Chat/content/chatItemOther(Clone)/head");
             Assert.Contains("SUI/nickNameTxt: 路人甲", Game.Shown("Window/SUI"));
             Assert.Contains("SUI/buluoTxt: 暂无", Game.Shown("Window/SUI"));
             Game.Type("click Window/SUI SeeUserInfo.pingBi", "click Window/dialogisOK DialogisOK.okClick");
@@ -78,12 +78,12 @@ namespace Game.Tests
         public void FriendsAddByNicknameAndKeepThePrivateChat()
         {
             Game.Login();
-            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/firents",
+            Game.Type("click Window/NamalTools/Tools/firends",
                 "type Window/firents/bg/selectFirendWindow/nickNameInput 小谷主", "click Window/firents/bg/selectFirendWindow/addBtn");
             Assert.Contains("不能添加自己为好友噢！", Game.Shown("Window/messageRect"));
             Game.Type("type Window/firents/bg/selectFirendWindow/nickNameInput 路人甲", "click Window/firents/bg/selectFirendWindow/addBtn",
                 "click Window/firents/firendParent/firendItem(Clone)", "type Window/firents/contxt 你好呀", "click Window/firents/sendBtn", "wait 0.5",
-                "click Window/closeGmScritp CloseGameObject.closeGmNotAnim Window/firents", "click Window/showGmScritp ShowGameObject.showGM Window/firents",
+                "click Window/firents/close", "click Window/NamalTools/Tools/firends",
                 "click Window/firents/firendParent/firendItem(Clone)");
             Assert.Contains("firendItem(Clone)/name: 路人甲", Game.Shown("Window/firents/firendParent"));
             Assert.Contains("content/chatItemMe(Clone)/content: 你好呀", Game.Shown("Window/firents/content"));
@@ -93,7 +93,7 @@ namespace Game.Tests
         public void FriendsSystemMessageGivesItsItemsAndAFriendIsChallenged()
         {
             Game.Login();
-            Game.Answered("social", "sysmsg", "click Window/showGmScritp ShowGameObject.showGM Window/firents", "wait 10");
+            Game.Answered("social", "sysmsg", "click Window/NamalTools/Tools/firends", "wait 10");
             Assert.Contains("sysItem(Clone)/msg: 部落首领战奖励已发放", Game.Shown("Window/firents/content"));
             Game.Type("click Window/firents/content/sysItem(Clone)/lq", "wait 0.5");
             Assert.Contains("name: 野果\nwuPinJLDig/wpParent/wpGmItem(Clone)/nm: ×2", Game.Shown("Window/wuPinJLDig"));
@@ -108,61 +108,61 @@ namespace Game.Tests
         static void OpenTribe()
         {
             Game.Login();
-            Game.Type(LevelUp, "click Window UIUtilManager.instenceGm dialog/buluo");
+            Game.Type(LevelUp, "click Window/ScenceWinowMain/itemScroll/buluo");
         }
 
         [Fact]
         public void TheTribeWindowOpensFromFoodChain8()
         {
             Game.Login();
-            Game.Type("click Window UIUtilManager.instenceGm dialog/buluo");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/buluo");
             Assert.Contains("食物链到达8段后开启部落！", Game.Shown("Window/messageRect"));
-            Assert.Contains("not shown", Game.Shown("buluo(Clone)"));
+            Assert.Contains("not shown", Game.Shown("Window/buluo(Clone)"));
         }
 
         [Fact]
         public void WithoutATribeTheListAppliesAndCreatesOne()
         {
             OpenTribe();
-            Assert.Contains("item(Clone)/mingci: 兽族\nbuluo(Clone)/notBuluo/itemParent/item(Clone)/val1: 狂野部落", Game.Shown("buluo(Clone)"));
-            Game.Type("click buluo(Clone)/notBuluo/itemParent/item(Clone)/val3");
+            Assert.Contains("item(Clone)/mingci: 兽族\nbuluo(Clone)/notBuluo/itemParent/item(Clone)/val1: 狂野部落", Game.Shown("Window/buluo(Clone)"));
+            Game.Type("click Window/buluo(Clone)/notBuluo/itemParent/item(Clone)/val3");
             Assert.Contains("申请已提交", Game.Shown("Window/messageRect"));
-            Game.Type("type buluo(Clone)/notBuluo/blNameTxt 谷主部落", "click buluo(Clone)/notBuluo NotBuluo.createBl");
+            Game.Type("type Window/buluo(Clone)/notBuluo/blNameTxt 谷主部落", "click Window/buluo(Clone)/notBuluo NotBuluo.createBl");
             Assert.Contains("请选择你部落的种族", Game.Shown("Window/messageRect"));
-            Game.Type("click buluo(Clone)/notBuluo NotBuluo.zhongzuClick buluo(Clone)/notBuluo/zhongzu/shouzu", "click buluo(Clone)/notBuluo NotBuluo.createBl", "click buluo(Clone)/bg/inbuluo InBuLuo.click 0");
+            Game.Type("click Window/buluo(Clone)/notBuluo NotBuluo.zhongzuClick Window/buluo(Clone)/notBuluo/zhongzu/shouzu", "click Window/buluo(Clone)/notBuluo NotBuluo.createBl", "click Window/buluo(Clone)/bg/inbuluo InBuLuo.click 0");
             Assert.Equal("9", AppGlobal.UM.blId);
-            Assert.Contains("部落：谷主部落\n\n等级:2(30/200)", Game.Shown("buluo(Clone)/bg/inbuluo/info"));
+            Assert.Contains("部落：谷主部落\n\n等级:2(30/200)", Game.Shown("Window/buluo(Clone)/bg/inbuluo/info"));
         }
 
         [Fact]
         public void InATribeMembersBuildingShopAndRequests()
         {
             JoinTribe();
-            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 1", "click buluo(Clone)/bg/inbuluo InBuLuo.sortCYByIndex 3");
-            Assert.StartsWith("itemParent/item(Clone)/mingci: 12\nitemParent/item(Clone)/val1: 路人甲\nitemParent/item(Clone)/val2: 村民", Game.Shown("buluo(Clone)/bg/inbuluo/itemParent"));
-            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 2", "click buluo(Clone)/bg/inbuluo InBuLuo.jianShe 1", "click buluo(Clone)/bg/inbuluo InBuLuo.goJianShe shouzu");
+            Game.Type("click Window/buluo(Clone)/bg/inbuluo InBuLuo.click 1", "click Window/buluo(Clone)/bg/inbuluo InBuLuo.sortCYByIndex 3");
+            Assert.StartsWith("itemParent/item(Clone)/mingci: 12\nitemParent/item(Clone)/val1: 路人甲\nitemParent/item(Clone)/val2: 村民", Game.Shown("Window/buluo(Clone)/bg/inbuluo/itemParent"));
+            Game.Type("click Window/buluo(Clone)/bg/inbuluo InBuLuo.click 2", "click Window/buluo(Clone)/bg/inbuluo InBuLuo.jianShe 1", "click Window/buluo(Clone)/bg/inbuluo InBuLuo.goJianShe shouzu");
             Assert.Equal("4000", AppGlobal.UM.jinBi.text);
-            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 3", "click buluo(Clone)/bg/inbuluo InBuLuo.buyGoods 1", "click Window/dialogisOK DialogisOK.okClick");
+            Game.Type("click Window/buluo(Clone)/bg/inbuluo InBuLuo.click 3", "click Window/buluo(Clone)/bg/inbuluo InBuLuo.buyGoods 1", "click Window/dialogisOK DialogisOK.okClick");
             Assert.Equal(6, UserInfoJH.userWupinList["5001"].count);
-            Assert.Contains("currentGongXianTxt: 30", Game.Shown("buluo(Clone)/bg/inbuluo/currentGongXianTxt"));
-            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 4", "click buluo(Clone)/bg/inbuluo InBuLuo.optShenQing 1");
+            Assert.Contains("currentGongXianTxt: 30", Game.Shown("Window/buluo(Clone)/bg/inbuluo/currentGongXianTxt"));
+            Game.Type("click Window/buluo(Clone)/bg/inbuluo InBuLuo.click 4", "click Window/buluo(Clone)/bg/inbuluo InBuLuo.optShenQing 1");
             Assert.Contains("你还未选择", Game.Shown("Window/messageRect"));
-            Game.Type("click buluo(Clone)/bg/inbuluo/addItemParent/shenQingItem(Clone)", "click buluo(Clone)/bg/inbuluo InBuLuo.optShenQing 1");
+            Game.Type("click Window/buluo(Clone)/bg/inbuluo/addItemParent/shenQingItem(Clone)", "click Window/buluo(Clone)/bg/inbuluo InBuLuo.optShenQing 1");
             Assert.Contains("已同意该玩家加入部落", Game.Shown("Window/messageRect"));
         }
         static void JoinTribe()
         {
             OpenTribe();
-            Game.Type("click buluo(Clone)/notBuluo NotBuluo.zhongzuClick buluo(Clone)/notBuluo/zhongzu/shouzu", "type buluo(Clone)/notBuluo/blNameTxt 谷主部落",
-                "click buluo(Clone)/notBuluo NotBuluo.createBl");
+            Game.Type("click Window/buluo(Clone)/notBuluo NotBuluo.zhongzuClick Window/buluo(Clone)/notBuluo/zhongzu/shouzu", "type Window/buluo(Clone)/notBuluo/blNameTxt 谷主部落",
+                "click Window/buluo(Clone)/notBuluo NotBuluo.createBl");
         }
 
         [Fact]
         public void TheWarehouseShowsGivesAndDestroysAnItem()
         {
             JoinTribe();
-            const string store = "buluo(Clone)/bg/inbuluo/ck/blck(Clone)";
-            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.showWZCK buluo(Clone)/bg/inbuluo/ck", "click " + store + " BlStore.destroy");
+            const string store = "Window/buluo(Clone)/bg/inbuluo/ck/blck(Clone)";
+            Game.Type("click Window/buluo(Clone)/bg/inbuluo InBuLuo.showWZCK Window/buluo(Clone)/bg/inbuluo/ck", "click " + store + " BlStore.destroy");
             Assert.Contains("请先选择要销毁的物品!", Game.Shown("Window/messageRect"));
             Game.Type("click " + store + "/ckParent/slot0/btn");
             Assert.Contains("bInfo/_name: 霜剑\nbInfo/pinZhi: S\nbInfo/type: 类型:装备", Game.Shown(store + "/bInfo"));
@@ -177,11 +177,11 @@ namespace Game.Tests
         public void TheTribeBossShowsItsRankingAndIsChallenged()
         {
             JoinTribe();
-            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 7");
-            string boss = Game.Shown("buluo(Clone)/bg/inbuluo/buluoboss(Clone)");
+            Game.Type("click Window/buluo(Clone)/bg/inbuluo InBuLuo.click 7");
+            string boss = Game.Shown("Window/buluo(Clone)/bg/inbuluo/buluoboss(Clone)");
             Assert.Contains("pai0: 1. 狂野部落<size=25><color=#FB4848FF> 1200</color></size>", boss);
             Assert.Contains("shengMing: 当前生命值:8000\nbuluoboss(Clone)/coldText: 可挑战次数：1", boss);
-            Game.Type("click buluo(Clone)/bg/inbuluo/buluoboss(Clone) TribalPeriphery.tzBoss", "wait 12");
+            Game.Type("click Window/buluo(Clone)/bg/inbuluo/buluoboss(Clone) TribalPeriphery.tzBoss", "wait 12");
             Assert.Contains("JL/msgTxt: 对首领造成了60点伤害\nJL/expTxt: 资源+20\nJL/jinbiTxt: 贡献+10", Played());
         }
         /// <summary>The fight played its log to the result; its reward panel, then closed.</summary>
@@ -200,11 +200,11 @@ namespace Game.Tests
         public void TheTribeWarMapLetsTheLeaderAttackAndOpensTheTeamChannel()
         {
             JoinTribe();
-            Game.Type("wait 2", "click Window/Chat ChatGetMessage.open", "click buluo(Clone)/bg/inbuluo InBuLuo.click 6");
+            Game.Type("wait 2", "click Window/NamalTools/chatBtn/chats/dialogBg", "click Window/buluo(Clone)/bg/inbuluo InBuLuo.click 6");
             string map = Game.Shown("Window/dialog/banpaiFight(Clone)");
             Assert.Contains("titleTxt: 谷主部落", map);
             Assert.Contains("facMonBtn(Clone): 狂野部落(勇者)\n<color=yellow>(2人队伍)</color>", map);
-            Assert.Contains("not shown", Game.Shown("buluo(Clone)"));
+            Assert.Contains("not shown", Game.Shown("Window/buluo(Clone)"));
             Game.Type("click Window/Chat ChatGetMessage.leftClick Window/Chat/btns/3", "click Window/dialog/banpaiFight(Clone)/map/mapContent/facMonBtn(Clone)");
             Assert.Equal("部争", AppGlobal.duiWuType);
             Assert.Contains("bgClose: 开战！等待对方队伍入场", Game.Shown("Window/dialog/banpaiFight(Clone)"));
@@ -215,7 +215,7 @@ namespace Game.Tests
         {
             JoinTribe();
             AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "social"));
-            Game.Type("click buluo(Clone)/bg/inbuluo InBuLuo.click 6", "click Window/dialog/banpaiFight(Clone)/map/mapContent/facMonBtn(Clone)");
+            Game.Type("click Window/buluo(Clone)/bg/inbuluo InBuLuo.click 6", "click Window/dialog/banpaiFight(Clone)/map/mapContent/facMonBtn(Clone)");
             Assert.Contains("你不是队长,无法进行该操作!", Game.Shown("Window/messageRect"));
         }
 
@@ -223,7 +223,7 @@ namespace Game.Tests
         public void TheLegionBossMapShowsLiveBossesAndTheLeaderPicksOne()
         {
             Game.Login();
-            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/dialog/oldLegion");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/junTuan");
             Assert.Equal("oldLegion/bg/jtMap/mapContent/monBtn(Clone): 雪狼王<color=yellow>(2星)</color>\n", Game.Shown("Window/dialog/oldLegion"));
             Game.Type("click Window/dialog/oldLegion/bg/jtMap/mapContent/monBtn(Clone)");
             Assert.Equal("oldLegion/zheZhaoGm: 队长选定目标,即将开始战斗!\n", Game.Shown("Window/dialog/oldLegion"));
@@ -241,7 +241,7 @@ namespace Game.Tests
             Assert.Contains("阵法已更换", Game.Shown("Window/messageRect"));
             Assert.Contains("zfText: 雁行阵", Game.Shown(room));
             Assert.Contains("not shown", Game.Shown(room + "/zhenfaChoose(Clone)"));
-            Game.Type("click Window/showGmScritp ShowGameObject.showGM Window/firents", "type Window/firents/bg/selectFirendWindow/nickNameInput 路人甲",
+            Game.Type("click Window/NamalTools/Tools/firends", "type Window/firents/bg/selectFirendWindow/nickNameInput 路人甲",
                 "click Window/firents/bg/selectFirendWindow/addBtn", "click Window/firents/firendParent/firendItem(Clone)", "click Window/firents/item/content/pk");
             Assert.Contains("组队中无法挑战好友噢！", Game.Shown("Window/messageRect"));
         }
@@ -259,7 +259,7 @@ namespace Game.Tests
             Game.Type("click Window/TK Talk.nextTk", "wait 0.3");
             Assert.Contains("not shown", Game.Shown("Window/TK"));
             Game.Type("click Window/newPlayerView/buluo(Clone)", "wait 1");
-            Assert.Contains("val1: 狂野部落", Game.Shown("buluo(Clone)/notBuluo"));
+            Assert.Contains("val1: 狂野部落", Game.Shown("Window/buluo(Clone)/notBuluo"));
             Assert.Contains("rightModel/content: <color=yellow>点击申请</color>就可以申请进入该部落了", Game.Shown("Window/TK"));
         }
     }
