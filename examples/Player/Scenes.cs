@@ -271,6 +271,10 @@ public static class Scenes
         Engine.CreateSceneObject("close", firents.transform).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.closeGmScritp.closeGmNotAnim(firents));
         GameObject legion = dialog.transform.Find("oldLegion").gameObject;
         main.transform.Find("itemScroll/junTuan").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(legion));
+        GameObject shiWuLian = Engine.CreateSceneObject("shiWuLian", dialog.transform);
+        shiWuLian.SetActive(false);
+        System.Array.Resize(ref shiWuLian.AddComponent<ShiWuLian>().getFameList, 3);
+        main.transform.Find("itemScroll/shiwulian").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(shiWuLian));
     }
 
     /// <summary>The prefabs for chat, friends and tribes.</summary>
@@ -286,6 +290,11 @@ public static class Scenes
             tribe.inbuluo.SetActive(false);
             tribe.inbuluo.AddComponent<InBuLuo>().buLuoInfoTxt = tribe.inbuluo.transform.Find("info/buLuoInfoTxt").gameObject.AddComponent<Text>();
             tribe.inbuluo.transform.Find("ck");
+        });
+        Engine.RegisterPrefab("dialog/tongLing", prefab =>
+        {
+            Transform seats = prefab.AddComponent<TongLing>().selectRoomParent;
+            for (int i = 1; i <= 5; i++) seats.Find(i.ToString());
         });
         Engine.RegisterPrefab("dialog/chatSelectMos", prefab =>
         {

@@ -100,7 +100,9 @@ namespace Game.Tests
             Assert.Equal(7, UserInfoJH.userWupinList["5001"].count);
 
             Game.Type(LevelUp, "type Window/firents/bg/selectFirendWindow/nickNameInput 路人甲", "click Window/firents/bg/selectFirendWindow/addBtn",
-                "click Window/firents/firendParent/firendItem(Clone)", "click Window/firents/item/content/pk", "wait 12");
+                "click Window/firents/firendParent/firendItem(Clone)");
+            Assert.Contains("content/chatItemOther(Clone)/content: 谷主，来切磋一下", Game.Shown("Window/firents/content"));
+            Game.Type("click Window/firents/item/content/pk", "wait 12");
             Assert.Contains("nameTxts1/left: 路人甲", Game.Shown("Window/PkEvent"));
             Played();
         }
@@ -233,8 +235,8 @@ namespace Game.Tests
         public void TheSpiritTempleRoomPicksItsTeamFormationAndBarsFriendChallenges()
         {
             Game.Login();
-            const string room = "Window/dialog/tongLing";
-            Game.Type(LevelUp, "click Window/dialog/richang RiChang.opeTongLing dialog/tongLing", "wait 0.5",
+            const string room = "Window/tongLing(Clone)";
+            Game.Type(LevelUp, "click Window/ScenceWinowMain/itemScroll/richang", "click Window/dialog/riChang RiChang.opeTongLing dialog/tongLing", "wait 0.5",
                 "click " + room + "/seleltRoomParent/seletRoomTtem(Clone)", "wait 0.5", "click " + room + " TongLing.openComZfUI", "wait 0.5");
             Assert.Contains("zfItem(Clone)/des: 1号位:速度+10%\n2号位:无加成", Game.Shown(room + "/zhenfaChoose(Clone)"));
             Game.Type("click " + room + "/zhenfaChoose(Clone)/zfParent/zfItem(Clone)", "wait 0.5");
@@ -250,7 +252,7 @@ namespace Game.Tests
         public void TheTribeGuideTalksAfterFoodChain8AndOnTheTribeList()
         {
             Game.Login();
-            Game.Answered("social", "guide", "click Window/level Text.set_text 7", "click Window/dialog/shiWuLian ShiWuLian.tiaoZhan", "wait 12");
+            Game.Answered("social", "guide", "click Window/level Text.set_text 7", "click Window/ScenceWinowMain/itemScroll/shiwulian", "click Window/dialog/shiWuLian ShiWuLian.tiaoZhan", "wait 12");
             Played();
             Game.Type("wait 2", "click Window/newPlayerView/close", "wait 0.3");
             Assert.Contains("rightModel/content: 现在可以加入部落", Game.Shown("Window/TK"));
