@@ -19,7 +19,7 @@ namespace Game.Tests
         {
             OpenChat();
             string chat = Game.Shown("Window/Chat/content");
-            Assert.Contains("nickName: 阿花<color=white>[世界]</color>", chat);
+            Assert.Contains("chatItemOther(Clone)/nickName: 阿花<color=white>[世界]</color>", chat);
             Assert.Contains("chengHaoText: 勇者", chat);
             Assert.Contains("content: <color=#272783FF><size=30>【绿角兽】</size></color>", chat);
             Assert.Contains("阿花</color>:大家好，有人一起打部落BO.", Game.Shown("Window/ScenceWinowMain/scrollDialog"));
