@@ -24,7 +24,6 @@ public static class Scenes
             GameObject smi = Engine.CreateSceneObject("SMI", shops.transform);
             smi.AddComponent<ShopMonsterInfo>();
             Slots(smi.transform, "sksParent", 10);
-            Slots(Engine.CreateSceneObject("zhuzao", dialog.transform).transform, "imageGroup", 10);
             GameObject chat = Engine.CreateSceneObject("Chat", window.transform);
             chat.SetActive(false);
             ChatGetMessage channels = chat.AddComponent<ChatGetMessage>();
@@ -244,11 +243,59 @@ public static class Scenes
     /// <summary>The main scene's panels for items, shops, forge and warehouse.</summary>
     static void ItemsScene(GameObject window, GameObject dialog, GameObject main)
     {
+        Transform tools = window.transform.Find("NamalTools/Tools");
+        GameObject zhuzao = Engine.CreateSceneObject("zhuzao", dialog.transform);
+        zhuzao.SetActive(false);
+        Slots(zhuzao.transform, "imageGroup", 10);
+        ZhuZao forge = zhuzao.AddComponent<ZhuZao>();
+        forge.addZBButtons = new Image[5];
+        for (int i = 0; i < 5; i++) forge.addZBButtons[i] = zhuzao.transform.Find("addZBButtons" + i).GetComponent<Image>();
+        forge.addJYButtons = new Image[2];
+        for (int i = 0; i < 2; i++) forge.addJYButtons[i] = zhuzao.transform.Find("addJYButtons" + i).GetComponent<Image>();
+        OpenTools openTools = tools.gameObject.AddComponent<OpenTools>();
+        openTools.zhuZhaoGm = zhuzao;
+        main.transform.Find("itemScroll/zuzao").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => openTools.openZhuZao());
+        GameObject kaoGu = Engine.CreateSceneObject("kaoGu", dialog.transform);
+        kaoGu.SetActive(false);
+        KaoGu dig = kaoGu.AddComponent<KaoGu>();
+        dig.muImgs = new Image[9];
+        for (int i = 0; i < 9; i++) dig.muImgs[i] = kaoGu.transform.Find("muImgs" + i).GetComponent<Image>();
+        Engine.CreateSceneObject("bao", kaoGu.transform).AddComponent<Bao>();
+        GameObject backpacks = Engine.CreateSceneObject("backpacks", dialog.transform);
+        backpacks.SetActive(false);
+        Backpacks bag = backpacks.AddComponent<Backpacks>();
+        bag.createMoester = dialog.transform.Find("createMoester").gameObject;
+        bag.monsterDG = dialog.transform.Find("Monsters").gameObject;
+        bag.daomuGM = kaoGu;
+        Engine.CreateSceneObject("beiBao", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(backpacks));
+        GameObject storeHouse = Engine.CreateSceneObject("storeHouse", dialog.transform);
+        storeHouse.SetActive(false);
+        StoreHouse store = storeHouse.AddComponent<StoreHouse>();
+        store.btnTrs = new Transform[2];
+        for (int i = 0; i < 2; i++) store.btnTrs[i] = storeHouse.transform.Find("btnTrs" + i);
+        store.cangKuBtImages = new Image[5];
+        for (int i = 0; i < 5; i++) store.cangKuBtImages[i] = storeHouse.transform.Find("cangKuBtImages" + i).GetComponent<Image>();
+        Engine.CreateSceneObject("cangKu", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(storeHouse));
+        ShopManager shops = dialog.transform.Find("shops").GetComponent<ShopManager>();
+        Engine.CreateSceneObject("jiaoyi", tools).AddComponent<Button>().onClick.AddPersistentListener(() => shops.showShop(false));
+        GameObject pumpingCard = Engine.CreateSceneObject("pumpingCard", dialog.transform);
+        pumpingCard.SetActive(false);
+        PumpingCard draw = pumpingCard.AddComponent<PumpingCard>();
+        draw.cards = new Transform[5];
+        for (int i = 0; i < 5; i++) draw.cards[i] = pumpingCard.transform.Find("cards" + i);
+        draw.shiwulian = new Image[2];
+        for (int i = 0; i < 2; i++) draw.shiwulian[i] = pumpingCard.transform.Find("shiwulian" + i).GetComponent<Image>();
+        main.transform.Find("cardLiBao").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(pumpingCard));
+        main.transform.Find("RightPanel/zbTuJian").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.instenceGm("dialog/handbookZb"));
     }
 
     /// <summary>The prefabs for items, shops, forge and warehouse.</summary>
     static void ItemsPrefabs()
     {
+        Engine.RegisterPrefab("dialog/zhuangBeiXiLian", prefab => prefab.AddComponent<XiLian>());
+        Engine.RegisterPrefab("dialog/handbookZb", prefab => prefab.AddComponent<EquipsHandBook>());
+        Engine.RegisterPrefab("dialog/jiFenShop", prefab => prefab.AddComponent<JiFenShop>());
+        Engine.RegisterPrefab("dialog/ScanJiangLi", prefab => prefab.AddComponent<ScanJiangLi>());
     }
 
     /// <summary>The main scene's panels for fight modes.</summary>

@@ -14,7 +14,7 @@ namespace Game.Tests
         public void BackpackShowsItemsUsesSomeAndSellsOne()
         {
             Game.Login();
-            Game.Type("click Window/dialog/backpacks Backpacks.OpenDaoju");
+            Game.Type("click Window/NamalTools/Tools/beiBao", "click Window/dialog/backpacks Backpacks.OpenDaoju");
             Assert.Contains("wpName: 野果", Game.Shown("Window/dialog/backpacks/backPackParent"));
             Assert.Contains("wpName: 灵魂锁链", Game.Shown("Window/dialog/backpacks/backPackParent"));
 
@@ -39,7 +39,7 @@ namespace Game.Tests
             Game.Login();
             for (int i = 0; i < 21; i++)
                 UserInfoJH.userWupinList.Add("x" + i, new WupinData { uWpId = "x" + i, wpId = "12", name = "野果" + i, type = "道具", guaiWuId = "0", count = 1 });
-            Game.Type("click Window/dialog/backpacks Backpacks.OpenDaoju", "click Window/dialog/backpacks Backpacks.NextPageOnClick",
+            Game.Type("click Window/NamalTools/Tools/beiBao", "click Window/dialog/backpacks Backpacks.OpenDaoju", "click Window/dialog/backpacks Backpacks.NextPageOnClick",
                 "click Window/dialog/backpacks Backpacks.NextPageOnClick");
             Assert.Equal("2/2", Game.Shown("Window/dialog/backpacks/showPage").Trim().Split(' ')[1]);
             Assert.Equal(3, GameObject.Find("Window/dialog/backpacks/backPackParent").transform.childCount);
@@ -49,7 +49,7 @@ namespace Game.Tests
         public void WarehouseRefusesZeroAndTooManyThenStoresTakesAndUnlocksAPage()
         {
             Game.Login();
-            Game.Type("click Window/dialog/storeHouse StoreHouse.clickWP", "wait 0.5");
+            Game.Type("click Window/NamalTools/Tools/cangKu", "wait 0.5");
             Assert.Contains("wpName: 地精的金币", Game.Shown("Window/dialog/storeHouse/cangKuParent_wp"));
 
             string cell = "click Window/dialog/storeHouse/backPackParent_wp/wupinItemGm(Clone)", ok = "click Window/dialog/storeHouse/sDialog StoreDialog.okClick";
@@ -77,7 +77,7 @@ namespace Game.Tests
         public void WarehouseStoresAndTakesMonsters()
         {
             Game.Login();
-            Game.Type("click Window/dialog/storeHouse StoreHouse.clickMon", "wait 0.5");
+            Game.Type("click Window/NamalTools/Tools/cangKu", "wait 0.5", "click Window/dialog/storeHouse StoreHouse.clickMon", "wait 0.5");
             Assert.Contains("moName: 林间狐", Game.Shown("Window/dialog/storeHouse/cangKuParent_sw"));
 
             Game.Answered("items", "monstore", "click Window/dialog/storeHouse StoreHouse.showChoose", "click Window/dialog/storeHouse StoreHouse.ConfrimMos 1002");
@@ -136,12 +136,12 @@ namespace Game.Tests
         public void ForgeIsLockedBelowLevel17ThenDrawsTenAndFusesFive()
         {
             Game.Login();
-            Game.Type("click Window/dialog/zhuzao ZhuZao.reLoad");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/zuzao");
             Assert.Contains("提取功能需要食物链达到17级", Message());
             Assert.False(GameObject.Find("Window/dialog").transform.Find("zhuzao").gameObject.activeSelf);
 
             Game.LoginFrom("items", "level21");
-            Game.Type("click Window/dialog/zhuzao ZhuZao.reLoad", "wait 0.5", "click Window/dialog/zhuzao ZhuZao.Open10Extract false", "click Window/dialogisOK DialogisOK.okClick", "wait 5");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/zuzao", "wait 0.5", "click Window/dialog/zhuzao ZhuZao.Open10Extract false", "click Window/dialogisOK DialogisOK.okClick", "wait 5");
             Assert.Contains("再提取8次至少获得S级装备", Game.Shown("Window/dialog/zhuzao/zbCt"));
             Assert.Equal(10, Game.Shown("Window/dialog/zhuzao/itemGroup").Split("zname: 铁剑").Length - 1);
             Game.Type("click Window/dialog/zhuzao/TenExtractOkBtn", "wait 0.5");
@@ -165,7 +165,7 @@ namespace Game.Tests
         {
             Game.LoginFrom("items", "level21");
             string forge = "Window/dialog/zhuzao", gene = "click Window/dialog/zhuzao/jiYinParent/wpItem(Clone)/wpBt";
-            Game.Type("click " + forge + " ZhuZao.reLoad", "wait 0.5", "click " + forge + "/TipTitleBG/fuseBt", "click " + forge + " ZhuZao.OpenSelectPanel",
+            Game.Type("click Window/ScenceWinowMain/itemScroll/zuzao", "wait 0.5", "click " + forge + "/TipTitleBG/fuseBt", "click " + forge + " ZhuZao.OpenSelectPanel",
                 gene, "click " + forge + " ZhuZao.enterClick", "click " + forge + " ZhuZao.goHeCheng");
             Assert.Contains("请添加2相同基因", Message());
 
@@ -180,13 +180,13 @@ namespace Game.Tests
         public void CatalogueListsAGradeAndOpensAnItemNotInTheBag()
         {
             Game.Login();
-            Game.Type("click Window/dialog/handbookZb EquipsHandBook.GetEquipsInfo 4", "wait 0.5");
-            string shown = Game.Shown("Window/dialog/handbookZb");
+            Game.Type("click Window/ScenceWinowMain/RightPanel/zbTuJian", "wait 0.5", "click Window/handbookZb(Clone) EquipsHandBook.GetEquipsInfo 4", "wait 0.5");
+            string shown = Game.Shown("Window/handbookZb(Clone)");
             Assert.Contains("PanelName: S 装备图鉴", shown);
             Assert.Contains("nameAndLevel: 铁剑", shown);
             Assert.Contains("nameAndLevel: 霜剑", shown);
 
-            Game.Type("click Window/dialog/handbookZb/Bg/scollView/content/equipItem(Clone)", "wait 0.5");
+            Game.Type("click Window/handbookZb(Clone)/Bg/scollView/content/equipItem(Clone)", "wait 0.5");
             Assert.Contains("wpDes: S级装备", Game.Shown("Window/zhuangBeiDes"));
         }
 
@@ -194,7 +194,8 @@ namespace Game.Tests
         public void ArchaeologyIgnoresDigsBeforeTheBoardAndOnOpenCellsThenDigsReloadsAndOffersMapsWhenOut()
         {
             Game.Login();
-            Game.Type("click Window/dialog/kaoGu KaoGu.openDaoMu 0", "wait 2", "click Window/dialog/kaoGu KaoGu.openDaoMu 3", "wait 1");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", "click Window/dialog/riChang RiChang.openDaoMu Window/dialog/kaoGu",
+                "click Window/dialog/kaoGu KaoGu.openDaoMu 0", "wait 2", "click Window/dialog/kaoGu KaoGu.openDaoMu 3", "wait 1");
             Assert.Contains("×3", Game.Shown("Window/dialog/kaoGu/baoTuTxt"));
             Assert.False(InBag("5032"));
 
@@ -215,7 +216,7 @@ namespace Game.Tests
         public void ShopListsGoodsInPagesRefusesABadCountAndBuys()
         {
             Game.Login();
-            Game.Type("click Window/dialog/shops ShopManager.showShop false", "wait 0.5");
+            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5");
             string goods = Game.Shown("Window/dialog/shops/itemContent");
             Assert.Contains("nameTxt: 绿角兽细胞", goods);
             Assert.Contains("nameTxt: 撕咬古书", goods);
@@ -240,7 +241,7 @@ namespace Game.Tests
         public void MarketBuysAMonsterNowAndBidsOnAnAuction()
         {
             Game.Login();
-            Game.Type("click Window/dialog/shops ShopManager.showShop false", "wait 0.5", "click Window/dialog/shops ShopManager.monsterItemClick", "wait 0.5");
+            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5", "click Window/dialog/shops ShopManager.monsterItemClick", "wait 0.5");
             Assert.Contains("nameTxt: 火焰鸟", Game.Shown("Window/dialog/shops/itemContent"));
             Game.Type("click Window/dialog/shops/itemContent/shopItem(Clone)/bt", "wait 0.5");
             Assert.Contains("lostTimeTxt: 可直接购买", Game.Shown("Window/dialog/shops/SMI"));
@@ -259,14 +260,14 @@ namespace Game.Tests
         public void SellingAMonsterNeedsLevel21AndAPriceOfAtLeast10()
         {
             Game.Login();
-            Game.Type("click Window/dialog/shops ShopManager.showShop false", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou");
+            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou");
             Assert.Contains("上阵的怪物不能出售", Message());
             string sell = "click Window/dialog/shops/chushouDG(Clone) ShopChuShouMon.submit";
             Game.Type(sell);
             Assert.Contains("食物链达到21才可以出售生物", Message());
 
             Game.LoginFrom("items", "level21");
-            Game.Type("click Window/dialog/shops ShopManager.showShop false", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou");
+            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou");
             GameObject.Find("Window/dialog/shops/chushouDG(Clone)/monParent").transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
             Game.Type("type Window/dialog/shops/chushouDG(Clone)/priceValueTxt 5", sell);
             Assert.Contains("价格至少为10钻石", Message());
@@ -280,7 +281,7 @@ namespace Game.Tests
         public void PointsShopExchangesAndRefusesWithTooFewPoints()
         {
             Game.Login();
-            Game.Type("click Window/dialog/shops ShopManager.openJFShop", "wait 0.5", "click Window/dialog/jiFenShop(Clone)/shopItemParent/shopItem(Clone)");
+            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5", "click Window/dialog/shops ShopManager.openJFShop", "wait 0.5", "click Window/dialog/jiFenShop(Clone)/shopItemParent/shopItem(Clone)");
             Assert.Contains("info: 30", Game.Shown("Window/dialog/jiFenShop(Clone)/shopItemParent"));
             Assert.Contains("【兽族】", Game.Shown("Window/dialog/jiFenShop(Clone)/wuPinDes"));
             Game.Type("click Window/dialog/jiFenShop(Clone)/exchangeBt", "wait 0.5");
