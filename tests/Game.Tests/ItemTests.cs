@@ -53,9 +53,9 @@ namespace Game.Tests
             Assert.Contains("wpName: 地精的金币", Game.Shown("Window/dialog/storeHouse/cangKuParent_wp"));
 
             string cell = "click Window/dialog/storeHouse/backPackParent_wp/wupinItemGm(Clone)", ok = "click Window/dialog/storeHouse/sDialog StoreDialog.okClick";
-            Game.Type(cell, "type Window/dialog/storeHouse/sDialog/inputNum 0", ok);
+            Game.Type(cell, "type Window/dialog/storeHouse/sDialog/inputNum 0", ok, "wait 0.5");
             Assert.Contains("存储数量必须大于0!", Message());
-            Game.Type(cell, "type Window/dialog/storeHouse/sDialog/inputNum 9", ok);
+            Game.Type(cell, "type Window/dialog/storeHouse/sDialog/inputNum 9", ok, "wait 0.5");
             Assert.Contains("存储数量不能大于拥有数量", Message());
             Assert.Equal(5, UserInfoJH.userWupinList["5001"].count);
 
@@ -193,7 +193,7 @@ namespace Game.Tests
         [Fact]
         public void ArchaeologyIgnoresDigsBeforeTheBoardAndOnOpenCellsThenDigsReloadsAndOffersMapsWhenOut()
         {
-            Game.Login();
+            Game.LoginFrom("items", "digger");
             Game.Type("click Window/ScenceWinowMain/itemScroll/richang", "click Window/dialog/riChang RiChang.openDaoMu Window/dialog/kaoGu",
                 "click Window/dialog/kaoGu KaoGu.openDaoMu 0", "wait 2", "click Window/dialog/kaoGu KaoGu.openDaoMu 3", "wait 1");
             Assert.Contains("×3", Game.Shown("Window/dialog/kaoGu/baoTuTxt"));
@@ -303,12 +303,12 @@ namespace Game.Tests
         [Fact]
         public void GiftDrawNeedsLevel20ThenGivesTheSword()
         {
-            Game.Login();
-            Game.Type("click Window/dialog/pumpingCard PumpingCard.Begin");
+            Game.LoginFrom("items", "gift", 4);
+            Game.Type("click Window/ScenceWinowMain/cardLiBao", "wait 1", "click Window/dialog/pumpingCard PumpingCard.Begin");
             Assert.Contains("开服大礼包抽奖需要食物链到达20级", Message());
 
-            Game.LoginFrom("items", "level21");
-            Game.Type("click Window/dialog/pumpingCard PumpingCard.Begin", "wait 4", "click Window/dialog/pumpingCard/cards2/back", "wait 3");
+            Game.LoginFrom("items", "level21", 4);
+            Game.Type("click Window/ScenceWinowMain/cardLiBao", "wait 1", "click Window/dialog/pumpingCard PumpingCard.Begin", "wait 4", "click Window/dialog/pumpingCard/cards2/back", "wait 3");
             Assert.Equal("霜剑", UserInfoJH.userWupinList["5030"].name);
             Assert.Contains("恭喜你获得了S级装备【霜剑】", Game.Shown("Window/dialog/pumpingCard/clickText"));
         }
