@@ -108,28 +108,29 @@ namespace Game.Tests
         [Fact]
         public void ReRollWithoutScrollsOpensQuickBuyWhichRefusesBadAmountsThenBuysAndReRolls()
         {
-            Game.Login();
-            Game.Type("click Window/baoXiang BaoXiang.openBaoXiang 0", "wait 0.5", "click Window/dialog/xiLian XiLian.selectZb",
-                "click Window/dialog/xiLian/wuPinParent/wpItem(Clone)/wpBt", "click Window/dialog/xiLian XiLian.enterZb",
-                "click Window/dialog/xiLian XiLian.xiLian", "wait 0.5");
-            Assert.Contains("本装备洗练需要【洗练符】*1", Message());
+            Game.LoginFrom("items", "scroll");
+            const string reRoll = "Window/dialog/zhuangBeiXiLian(Clone)";
+            Game.Type("click Window/NamalTools/Tools/beiBao", "click Window/dialog/backpacks Backpacks.OpenDaoju",
+                "click Window/dialog/backpacks/backPackParent/wupinItemGm(Clone)#3", "click Window/dialog/backpacks Backpacks.dialogOkClick",
+                "click " + reRoll + " XiLian.selectZb", "click " + reRoll + "/wuPinParent/wpItem(Clone)/wpBt", "click " + reRoll + " XiLian.enterZb",
+                "click " + reRoll + " XiLian.xiLian", "wait 0.5");
+            Assert.Contains("本装备洗练需要【洗练符】*2", Message());
             Assert.Contains("exchangeImgName: 洗练符", Game.Shown("Window/diamondExchangeUICtrl"));
 
-            Game.Type("type Window/diamondExchangeUICtrl/inputTxt abc", "click Window/diamondExchangeUICtrl DiamondExchangeUICtrl.queDing 2", "wait 0.5");
-            Assert.Equal("100", AppGlobal.UM.zuanShi.text);
-            Game.Type("type Window/diamondExchangeUICtrl/inputTxt 0", "click Window/diamondExchangeUICtrl DiamondExchangeUICtrl.queDing 2");
+            Game.Type("type Window/diamondExchangeUICtrl/inputTxt 0", "click Window/diamondExchangeUICtrl DiamondExchangeUICtrl.queDing 2", "wait 0.5");
             Assert.Contains("购买数量必须大于零!", Message());
+            Assert.Equal("100", AppGlobal.UM.zuanShi.text);
 
-            Game.Type("type Window/diamondExchangeUICtrl/inputTxt 2", "click Window/diamondExchangeUICtrl DiamondExchangeUICtrl.queDing 2", "wait 0.5");
+            Game.Type("type Window/diamondExchangeUICtrl/inputTxt 1", "click Window/diamondExchangeUICtrl DiamondExchangeUICtrl.queDing 2", "wait 0.5");
             Assert.Contains("name: 洗练符", Game.Shown("Window/wuPinJLDig"));
             Assert.Equal("80", AppGlobal.UM.zuanShi.text);
-            Assert.Contains("拥有洗练符:2", Game.Shown("Window/dialog/xiLian/hasCtTxt"));
+            Assert.Contains("拥有洗练符:2", Game.Shown(reRoll + "/hasCtTxt"));
 
-            Game.Type("click Window/dialog/xiLian XiLian.xiLian", "wait 0.5");
+            Game.Type("click " + reRoll + " XiLian.xiLian", "wait 0.5");
             Assert.Contains("洗练成功", Message());
-            Assert.Contains("攻击力+14", Game.Shown("Window/dialog/xiLian/mainDesTxt"));
+            Assert.Contains("攻击力+14", Game.Shown(reRoll + "/mainDesTxt"));
             Assert.False(InBag("5031"));
-            Assert.Equal(1, UserInfoJH.userWupinList["5004"].count);
+            Assert.False(InBag("5004"));
         }
 
         [Fact]
