@@ -317,14 +317,14 @@ namespace Game.Tests
         [Fact]
         public void RewardPreviewShowsCountsAndOpensDetails()
         {
+            const string welfare = "Window/dialog/HuoDongPanel(Clone)", preview = welfare + "/ScanJiangLi(Clone)";
             Game.Login();
-            Game.Type("click Window/scanJiangLi ScanJiangLi.showWuPin 54*1&1021*2 首充奖励");
-            string shown = Game.Shown("Window/scanJiangLi");
-            Assert.Contains("titleTxt: 首充奖励", shown);
-            Assert.Contains("nm: ×1", shown);
-            Assert.Contains("nm: ×2", shown);
-            Game.Type("click Window/scanJiangLi/wpParent/wpGmItem(Clone)", "wait 0.5");
-            Assert.Contains("wpName: 霜剑", Game.Shown("Window/zhuangBeiDes"));
+            Game.Type("click Window/ScenceWinowMain/LeftPanel/fuLi", "wait 1", "click " + welfare + " HuoDongCtrl.doClick 18", "wait 0.5",
+                "click " + welfare + "/xianGouLiHeUI/scrollRect/content/liHeItem(Clone)/previewBtn");
+            string shown = Game.Shown(preview);
+            Assert.Contains("nm: ×5", shown);
+            Game.Type("click " + preview + "/wpParent/wpGmItem(Clone)", "wait 0.5");
+            Assert.Contains("wpName: 野果", Game.Shown("Window/zhuangBeiDes"));
         }
     }
 }
