@@ -296,6 +296,7 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/handbookZb", prefab => prefab.AddComponent<EquipsHandBook>());
         Engine.RegisterPrefab("dialog/jiFenShop", prefab => prefab.AddComponent<JiFenShop>());
         Engine.RegisterPrefab("dialog/ScanJiangLi", prefab => prefab.AddComponent<ScanJiangLi>());
+        Engine.RegisterPrefab("dialog/chushouDG", prefab => prefab.AddComponent<ShopChuShouMon>());
     }
 
     /// <summary>The main scene's panels for fight modes.</summary>

@@ -273,8 +273,8 @@ namespace Game.Tests
             Assert.Contains("食物链达到21才可以出售生物", Message());
 
             Game.LoginFrom("items", "level21");
-            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou");
-            GameObject.Find("Window/dialog/shops/chushouDG(Clone)/monParent").transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
+            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou",
+                "click Window/dialog/shops/chushouDG(Clone)/monParent/monItem(Clone)#2");
             Game.Type("type Window/dialog/shops/chushouDG(Clone)/priceValueTxt 5", sell);
             Assert.Contains("价格至少为10钻石", Message());
             Game.Type("type Window/dialog/shops/chushouDG(Clone)/priceValueTxt 50", sell, "wait 0.5");
