@@ -24,6 +24,7 @@ public static class Scenes
             GameObject smi = Engine.CreateSceneObject("SMI", shops.transform);
             smi.AddComponent<ShopMonsterInfo>();
             Slots(smi.transform, "sksParent", 10);
+            Slots(Engine.CreateSceneObject("zhuzao", dialog.transform).transform, "imageGroup", 10);
             GameObject chat = Engine.CreateSceneObject("Chat", window.transform);
             chat.SetActive(false);
             ChatGetMessage channels = chat.AddComponent<ChatGetMessage>();
@@ -244,9 +245,8 @@ public static class Scenes
     static void ItemsScene(GameObject window, GameObject dialog, GameObject main)
     {
         Transform tools = window.transform.Find("NamalTools/Tools");
-        GameObject zhuzao = Engine.CreateSceneObject("zhuzao", dialog.transform);
+        GameObject zhuzao = dialog.transform.Find("zhuzao").gameObject;
         zhuzao.SetActive(false);
-        Slots(zhuzao.transform, "imageGroup", 10);
         ZhuZao forge = zhuzao.AddComponent<ZhuZao>();
         forge.addZBButtons = new Image[5];
         for (int i = 0; i < 5; i++) forge.addZBButtons[i] = zhuzao.transform.Find("addZBButtons" + i).GetComponent<Image>();
