@@ -97,7 +97,7 @@ namespace Game.Tests
             Game.Type("click Window/ScenceWinowMain/itemScroll/richang", "click Window/dialog/riChang RiChang.opeTongLing dialog/tongLing", "wait 0.5",
                 "click " + room + "/seleltRoomParent/seletRoomTtem(Clone)", "wait 0.5", "click " + room + " TongLing.battle 2", "click " + room + " TongLing.showChoose",
                 "click " + room + " TongLing.battleEnter 1002", "click " + room + " TongLing.ready", "wait 0.3", "click " + room + " TongLing.gotlPk", "wait 0.3");
-            Game.Answered("modes", "", "wait 15");
+            Game.Answered("items", "temple", "wait 15");
             Game.Type("click Window/PkEvent PKControl.ClosePk True", "wait 0.5", "click Window/baoXiang BaoXiang.openBaoXiang 1", "wait 0.5");
             Assert.Equal("铁剑", UserInfoJH.userWupinList["5031"].name);
 
