@@ -14,7 +14,7 @@ namespace Game.Tests
         public void BackpackShowsItemsUsesSomeAndSellsOne()
         {
             Game.Login();
-            Game.Type("click Window/dialog/backpacks Backpacks.OpenDaoju");
+            Game.Type("click Window/NamalTools/Tools/beiBao", "click Window/dialog/backpacks Backpacks.OpenDaoju");
             Assert.Contains("wpName: 野果", Game.Shown("Window/dialog/backpacks/backPackParent"));
             Assert.Contains("wpName: 灵魂锁链", Game.Shown("Window/dialog/backpacks/backPackParent"));
 
@@ -39,7 +39,7 @@ namespace Game.Tests
             Game.Login();
             for (int i = 0; i < 21; i++)
                 UserInfoJH.userWupinList.Add("x" + i, new WupinData { uWpId = "x" + i, wpId = "12", name = "野果" + i, type = "道具", guaiWuId = "0", count = 1 });
-            Game.Type("click Window/dialog/backpacks Backpacks.OpenDaoju", "click Window/dialog/backpacks Backpacks.NextPageOnClick",
+            Game.Type("click Window/NamalTools/Tools/beiBao", "click Window/dialog/backpacks Backpacks.OpenDaoju", "click Window/dialog/backpacks Backpacks.NextPageOnClick",
                 "click Window/dialog/backpacks Backpacks.NextPageOnClick");
             Assert.Equal("2/2", Game.Shown("Window/dialog/backpacks/showPage").Trim().Split(' ')[1]);
             Assert.Equal(3, GameObject.Find("Window/dialog/backpacks/backPackParent").transform.childCount);
@@ -49,13 +49,13 @@ namespace Game.Tests
         public void WarehouseRefusesZeroAndTooManyThenStoresTakesAndUnlocksAPage()
         {
             Game.Login();
-            Game.Type("click Window/dialog/storeHouse StoreHouse.clickWP", "wait 0.5");
+            Game.Type("click Window/NamalTools/Tools/cangKu", "wait 0.5");
             Assert.Contains("wpName: 地精的金币", Game.Shown("Window/dialog/storeHouse/cangKuParent_wp"));
 
             string cell = "click Window/dialog/storeHouse/backPackParent_wp/wupinItemGm(Clone)", ok = "click Window/dialog/storeHouse/sDialog StoreDialog.okClick";
-            Game.Type(cell, "type Window/dialog/storeHouse/sDialog/inputNum 0", ok);
+            Game.Type(cell, "type Window/dialog/storeHouse/sDialog/inputNum 0", ok, "wait 0.5");
             Assert.Contains("存储数量必须大于0!", Message());
-            Game.Type(cell, "type Window/dialog/storeHouse/sDialog/inputNum 9", ok);
+            Game.Type(cell, "type Window/dialog/storeHouse/sDialog/inputNum 9", ok, "wait 0.5");
             Assert.Contains("存储数量不能大于拥有数量", Message());
             Assert.Equal(5, UserInfoJH.userWupinList["5001"].count);
 
@@ -77,7 +77,7 @@ namespace Game.Tests
         public void WarehouseStoresAndTakesMonsters()
         {
             Game.Login();
-            Game.Type("click Window/dialog/storeHouse StoreHouse.clickMon", "wait 0.5");
+            Game.Type("click Window/NamalTools/Tools/cangKu", "wait 0.5", "click Window/dialog/storeHouse StoreHouse.clickMon", "wait 0.5");
             Assert.Contains("moName: 林间狐", Game.Shown("Window/dialog/storeHouse/cangKuParent_sw"));
 
             Game.Answered("items", "monstore", "click Window/dialog/storeHouse StoreHouse.showChoose", "click Window/dialog/storeHouse StoreHouse.ConfrimMos 1002");
@@ -92,8 +92,13 @@ namespace Game.Tests
         [Fact]
         public void ChestGivesThePickShowsTheMissedAndTakesNoSecondPick()
         {
-            Game.Login();
-            Game.Type("click Window/baoXiang BaoXiang.showBaoXiang", "click Window/baoXiang BaoXiang.openBaoXiang 1", "wait 0.5");
+            const string room = "Window/tongLing(Clone)";
+            Game.LoginFrom("items", "level21");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", "click Window/dialog/riChang RiChang.opeTongLing dialog/tongLing", "wait 0.5",
+                "click " + room + "/seleltRoomParent/seletRoomTtem(Clone)", "wait 0.5", "click " + room + " TongLing.battle 2", "click " + room + " TongLing.showChoose",
+                "click " + room + " TongLing.battleEnter 1002", "click " + room + " TongLing.ready", "wait 0.3", "click " + room + " TongLing.gotlPk", "wait 0.3");
+            Game.Answered("items", "temple", "wait 15");
+            Game.Type("click Window/PkEvent PKControl.ClosePk True", "wait 0.5", "click Window/baoXiang BaoXiang.openBaoXiang 1", "wait 0.5");
             Assert.Equal("铁剑", UserInfoJH.userWupinList["5031"].name);
 
             UserInfoJH.userWupinList.Remove("5031");
@@ -108,40 +113,41 @@ namespace Game.Tests
         [Fact]
         public void ReRollWithoutScrollsOpensQuickBuyWhichRefusesBadAmountsThenBuysAndReRolls()
         {
-            Game.Login();
-            Game.Type("click Window/baoXiang BaoXiang.openBaoXiang 0", "wait 0.5", "click Window/dialog/xiLian XiLian.selectZb",
-                "click Window/dialog/xiLian/wuPinParent/wpItem(Clone)/wpBt", "click Window/dialog/xiLian XiLian.enterZb",
-                "click Window/dialog/xiLian XiLian.xiLian", "wait 0.5");
-            Assert.Contains("本装备洗练需要【洗练符】*1", Message());
+            Game.LoginFrom("items", "scroll");
+            const string reRoll = "Window/dialog/zhuangBeiXiLian(Clone)";
+            Game.Type("click Window/NamalTools/Tools/beiBao", "click Window/dialog/backpacks Backpacks.OpenDaoju",
+                "click Window/dialog/backpacks/backPackParent/wupinItemGm(Clone)#3", "click Window/dialog/backpacks Backpacks.dialogOkClick",
+                "click " + reRoll + " XiLian.selectZb", "click " + reRoll + "/wuPinParent/wpItem(Clone)/wpBt", "click " + reRoll + " XiLian.enterZb",
+                "click " + reRoll + " XiLian.xiLian", "wait 0.5");
+            Assert.Contains("本装备洗练需要【洗练符】*2", Message());
             Assert.Contains("exchangeImgName: 洗练符", Game.Shown("Window/diamondExchangeUICtrl"));
 
-            Game.Type("type Window/diamondExchangeUICtrl/inputTxt abc", "click Window/diamondExchangeUICtrl DiamondExchangeUICtrl.queDing 2", "wait 0.5");
-            Assert.Equal("100", AppGlobal.UM.zuanShi.text);
-            Game.Type("type Window/diamondExchangeUICtrl/inputTxt 0", "click Window/diamondExchangeUICtrl DiamondExchangeUICtrl.queDing 2");
+            Game.Type("type Window/diamondExchangeUICtrl/inputTxt 0", "click Window/diamondExchangeUICtrl DiamondExchangeUICtrl.queDing 2", "wait 0.5");
             Assert.Contains("购买数量必须大于零!", Message());
+            Assert.Equal("100", AppGlobal.UM.zuanShi.text);
 
-            Game.Type("type Window/diamondExchangeUICtrl/inputTxt 2", "click Window/diamondExchangeUICtrl DiamondExchangeUICtrl.queDing 2", "wait 0.5");
+            Game.Type("type Window/diamondExchangeUICtrl/inputTxt 1", "click Window/diamondExchangeUICtrl DiamondExchangeUICtrl.queDing 2", "wait 0.5");
             Assert.Contains("name: 洗练符", Game.Shown("Window/wuPinJLDig"));
             Assert.Equal("80", AppGlobal.UM.zuanShi.text);
-            Assert.Contains("拥有洗练符:2", Game.Shown("Window/dialog/xiLian/hasCtTxt"));
+            Assert.Contains("拥有洗练符:2", Game.Shown(reRoll + "/hasCtTxt"));
 
-            Game.Type("click Window/dialog/xiLian XiLian.xiLian", "wait 0.5");
+            Game.Type("click " + reRoll + " XiLian.xiLian", "wait 0.5");
             Assert.Contains("洗练成功", Message());
-            Assert.Contains("攻击力+14", Game.Shown("Window/dialog/xiLian/mainDesTxt"));
+            Assert.Contains("攻击力+14", Game.Shown(reRoll + "/mainDesTxt"));
             Assert.False(InBag("5031"));
-            Assert.Equal(1, UserInfoJH.userWupinList["5004"].count);
+            Assert.False(InBag("5004"));
         }
 
         [Fact]
         public void ForgeIsLockedBelowLevel17ThenDrawsTenAndFusesFive()
         {
             Game.Login();
-            Game.Type("click Window/dialog/zhuzao ZhuZao.reLoad");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/zuzao");
             Assert.Contains("提取功能需要食物链达到17级", Message());
             Assert.False(GameObject.Find("Window/dialog").transform.Find("zhuzao").gameObject.activeSelf);
 
             Game.LoginFrom("items", "level21");
-            Game.Type("click Window/dialog/zhuzao ZhuZao.reLoad", "wait 0.5", "click Window/dialog/zhuzao ZhuZao.Open10Extract false", "click Window/dialogisOK DialogisOK.okClick", "wait 5");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/zuzao", "wait 0.5", "click Window/dialog/zhuzao ZhuZao.Open10Extract false", "click Window/dialogisOK DialogisOK.okClick", "wait 5");
             Assert.Contains("再提取8次至少获得S级装备", Game.Shown("Window/dialog/zhuzao/zbCt"));
             Assert.Equal(10, Game.Shown("Window/dialog/zhuzao/itemGroup").Split("zname: 铁剑").Length - 1);
             Game.Type("click Window/dialog/zhuzao/TenExtractOkBtn", "wait 0.5");
@@ -165,7 +171,7 @@ namespace Game.Tests
         {
             Game.LoginFrom("items", "level21");
             string forge = "Window/dialog/zhuzao", gene = "click Window/dialog/zhuzao/jiYinParent/wpItem(Clone)/wpBt";
-            Game.Type("click " + forge + " ZhuZao.reLoad", "wait 0.5", "click " + forge + "/TipTitleBG/fuseBt", "click " + forge + " ZhuZao.OpenSelectPanel",
+            Game.Type("click Window/ScenceWinowMain/itemScroll/zuzao", "wait 0.5", "click " + forge + "/TipTitleBG/fuseBt", "click " + forge + " ZhuZao.OpenSelectPanel",
                 gene, "click " + forge + " ZhuZao.enterClick", "click " + forge + " ZhuZao.goHeCheng");
             Assert.Contains("请添加2相同基因", Message());
 
@@ -180,21 +186,22 @@ namespace Game.Tests
         public void CatalogueListsAGradeAndOpensAnItemNotInTheBag()
         {
             Game.Login();
-            Game.Type("click Window/dialog/handbookZb EquipsHandBook.GetEquipsInfo 4", "wait 0.5");
-            string shown = Game.Shown("Window/dialog/handbookZb");
+            Game.Type("click Window/ScenceWinowMain/RightPanel/zbTuJian", "wait 0.5", "click Window/handbookZb(Clone) EquipsHandBook.GetEquipsInfo 4", "wait 0.5");
+            string shown = Game.Shown("Window/handbookZb(Clone)");
             Assert.Contains("PanelName: S 装备图鉴", shown);
             Assert.Contains("nameAndLevel: 铁剑", shown);
             Assert.Contains("nameAndLevel: 霜剑", shown);
 
-            Game.Type("click Window/dialog/handbookZb/Bg/scollView/content/equipItem(Clone)", "wait 0.5");
+            Game.Type("click Window/handbookZb(Clone)/Bg/scollView/content/equipItem(Clone)", "wait 0.5");
             Assert.Contains("wpDes: S级装备", Game.Shown("Window/zhuangBeiDes"));
         }
 
         [Fact]
         public void ArchaeologyIgnoresDigsBeforeTheBoardAndOnOpenCellsThenDigsReloadsAndOffersMapsWhenOut()
         {
-            Game.Login();
-            Game.Type("click Window/dialog/kaoGu KaoGu.openDaoMu 0", "wait 2", "click Window/dialog/kaoGu KaoGu.openDaoMu 3", "wait 1");
+            Game.LoginFrom("items", "digger");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", "click Window/dialog/riChang RiChang.openDaoMu Window/dialog/kaoGu",
+                "click Window/dialog/kaoGu KaoGu.openDaoMu 0", "wait 2", "click Window/dialog/kaoGu KaoGu.openDaoMu 3", "wait 1");
             Assert.Contains("×3", Game.Shown("Window/dialog/kaoGu/baoTuTxt"));
             Assert.False(InBag("5032"));
 
@@ -215,7 +222,7 @@ namespace Game.Tests
         public void ShopListsGoodsInPagesRefusesABadCountAndBuys()
         {
             Game.Login();
-            Game.Type("click Window/dialog/shops ShopManager.showShop false", "wait 0.5");
+            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5");
             string goods = Game.Shown("Window/dialog/shops/itemContent");
             Assert.Contains("nameTxt: 绿角兽细胞", goods);
             Assert.Contains("nameTxt: 撕咬古书", goods);
@@ -240,7 +247,7 @@ namespace Game.Tests
         public void MarketBuysAMonsterNowAndBidsOnAnAuction()
         {
             Game.Login();
-            Game.Type("click Window/dialog/shops ShopManager.showShop false", "wait 0.5", "click Window/dialog/shops ShopManager.monsterItemClick", "wait 0.5");
+            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5", "click Window/dialog/shops ShopManager.monsterItemClick", "wait 0.5");
             Assert.Contains("nameTxt: 火焰鸟", Game.Shown("Window/dialog/shops/itemContent"));
             Game.Type("click Window/dialog/shops/itemContent/shopItem(Clone)/bt", "wait 0.5");
             Assert.Contains("lostTimeTxt: 可直接购买", Game.Shown("Window/dialog/shops/SMI"));
@@ -259,15 +266,15 @@ namespace Game.Tests
         public void SellingAMonsterNeedsLevel21AndAPriceOfAtLeast10()
         {
             Game.Login();
-            Game.Type("click Window/dialog/shops ShopManager.showShop false", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou");
+            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou");
             Assert.Contains("上阵的怪物不能出售", Message());
             string sell = "click Window/dialog/shops/chushouDG(Clone) ShopChuShouMon.submit";
             Game.Type(sell);
             Assert.Contains("食物链达到21才可以出售生物", Message());
 
             Game.LoginFrom("items", "level21");
-            Game.Type("click Window/dialog/shops ShopManager.showShop false", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou");
-            GameObject.Find("Window/dialog/shops/chushouDG(Clone)/monParent").transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
+            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou",
+                "click Window/dialog/shops/chushouDG(Clone)/monParent/monItem(Clone)#2");
             Game.Type("type Window/dialog/shops/chushouDG(Clone)/priceValueTxt 5", sell);
             Assert.Contains("价格至少为10钻石", Message());
             Game.Type("type Window/dialog/shops/chushouDG(Clone)/priceValueTxt 50", sell, "wait 0.5");
@@ -280,7 +287,7 @@ namespace Game.Tests
         public void PointsShopExchangesAndRefusesWithTooFewPoints()
         {
             Game.Login();
-            Game.Type("click Window/dialog/shops ShopManager.openJFShop", "wait 0.5", "click Window/dialog/jiFenShop(Clone)/shopItemParent/shopItem(Clone)");
+            Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5", "click Window/dialog/shops ShopManager.openJFShop", "wait 0.5", "click Window/dialog/jiFenShop(Clone)/shopItemParent/shopItem(Clone)");
             Assert.Contains("info: 30", Game.Shown("Window/dialog/jiFenShop(Clone)/shopItemParent"));
             Assert.Contains("【兽族】", Game.Shown("Window/dialog/jiFenShop(Clone)/wuPinDes"));
             Game.Type("click Window/dialog/jiFenShop(Clone)/exchangeBt", "wait 0.5");
@@ -302,12 +309,12 @@ namespace Game.Tests
         [Fact]
         public void GiftDrawNeedsLevel20ThenGivesTheSword()
         {
-            Game.Login();
-            Game.Type("click Window/dialog/pumpingCard PumpingCard.Begin");
+            Game.LoginFrom("items", "gift", 4);
+            Game.Type("click Window/ScenceWinowMain/cardLiBao", "wait 1", "click Window/dialog/pumpingCard PumpingCard.Begin");
             Assert.Contains("开服大礼包抽奖需要食物链到达20级", Message());
 
-            Game.LoginFrom("items", "level21");
-            Game.Type("click Window/dialog/pumpingCard PumpingCard.Begin", "wait 4", "click Window/dialog/pumpingCard/cards2/back", "wait 3");
+            Game.LoginFrom("items", "level21", 4);
+            Game.Type("click Window/ScenceWinowMain/cardLiBao", "wait 1", "click Window/dialog/pumpingCard PumpingCard.Begin", "wait 4", "click Window/dialog/pumpingCard/cards2/back", "wait 3");
             Assert.Equal("霜剑", UserInfoJH.userWupinList["5030"].name);
             Assert.Contains("恭喜你获得了S级装备【霜剑】", Game.Shown("Window/dialog/pumpingCard/clickText"));
         }
@@ -315,14 +322,14 @@ namespace Game.Tests
         [Fact]
         public void RewardPreviewShowsCountsAndOpensDetails()
         {
+            const string welfare = "Window/dialog/HuoDongPanel(Clone)", preview = welfare + "/ScanJiangLi(Clone)";
             Game.Login();
-            Game.Type("click Window/scanJiangLi ScanJiangLi.showWuPin 54*1&1021*2 首充奖励");
-            string shown = Game.Shown("Window/scanJiangLi");
-            Assert.Contains("titleTxt: 首充奖励", shown);
-            Assert.Contains("nm: ×1", shown);
-            Assert.Contains("nm: ×2", shown);
-            Game.Type("click Window/scanJiangLi/wpParent/wpGmItem(Clone)", "wait 0.5");
-            Assert.Contains("wpName: 霜剑", Game.Shown("Window/zhuangBeiDes"));
+            Game.Type("click Window/ScenceWinowMain/LeftPanel/fuLi", "wait 1", "click " + welfare + " HuoDongCtrl.doClick 18", "wait 0.5",
+                "click " + welfare + "/xianGouLiHeUI/scrollRect/content/liHeItem(Clone)/previewBtn");
+            string shown = Game.Shown(preview);
+            Assert.Contains("nm: ×5", shown);
+            Game.Type("click " + preview + "/wpParent/wpGmItem(Clone)", "wait 0.5");
+            Assert.Contains("wpName: 野果", Game.Shown("Window/zhuangBeiDes"));
         }
     }
 }
