@@ -333,14 +333,6 @@ public static class Scenes
         huoyue.SetActive(false);
         huoyue.AddComponent<HuoYue>().rewardNum = Engine.CreateSceneObject("rewardNum", Engine.CreateSceneObject("rewardTip", huoyue.transform).transform).AddComponent<Text>();
         Engine.CreateSceneObject("huoyue", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(huoyue));
-        GameObject backpacks = Engine.CreateSceneObject("backpacks", dialog.transform);
-        backpacks.SetActive(false);
-        backpacks.AddComponent<Backpacks>();
-        Engine.CreateSceneObject("beiBao", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(backpacks));
-        GameObject storeHouse = Engine.CreateSceneObject("storeHouse", dialog.transform);
-        storeHouse.SetActive(false);
-        storeHouse.AddComponent<StoreHouse>();
-        Engine.CreateSceneObject("cangKu", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(storeHouse));
         Adventure adventure = window.transform.Find("Adventure").GetComponent<Adventure>();
         main.transform.Find("itemScroll/maps").gameObject.AddComponent<Button>().onClick.AddPersistentListener(adventure.openMaps);
         window.transform.Find("maps/luoSenDe/Finish/title").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => adventure.openLevel(1));
