@@ -234,6 +234,10 @@ public static class Scenes
         riChang.SetActive(false);
         riChang.AddComponent<RiChang>();
         main.transform.Find("itemScroll/richang").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(riChang));
+        ShowFuli fuLi = Engine.CreateSceneObject("fuLi", main.transform.Find("LeftPanel")).AddComponent<ShowFuli>();
+        fuLi.dialog = dialog.transform;
+        fuLi.CZJM = dialog.transform.Find("chongzhi").gameObject;
+        fuLi.gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => fuLi.showFuliPanel(0));
     }
 
     /// <summary>The prefabs for events, sign-ins, welfare and the daily hub.</summary>

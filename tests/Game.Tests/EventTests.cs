@@ -8,12 +8,12 @@ namespace Game.Tests
 {
     public class EventTests
     {
-        const string Fuli = "Window/ScenceWinowMain/LeftPanel/fuLi", Panel = Fuli + "/dialog/HuoDongPanel(Clone)";
+        const string Fuli = "Window/ScenceWinowMain/LeftPanel/fuLi", Panel = "Window/dialog/HuoDongPanel(Clone)";
 
         static void OpenWelfare()
         {
             Game.Login();
-            Game.Type("click " + Fuli + " ShowFuli.showFuliPanel 0", "wait 1");
+            Game.Type("click " + Fuli, "wait 1");
         }
 
         static void Tab(string type, params string[] lines)
@@ -138,7 +138,7 @@ namespace Game.Tests
             Assert.Contains("冒险等级达到18级后开启连续签到！", Game.Shown("Window/messageRect"));
 
             LoginAsVeteran();
-            Game.Type("click " + Fuli + " ShowFuli.showFuliPanel 0", "wait 1");
+            Game.Type("click " + Fuli, "wait 1");
             Tab("11", "wait 0.5");
             SignSystem sign = GameObject.Find("Window/dialog/SignSystem(Clone)").GetComponent<SignSystem>();
             Assert.Equal("×10", sign.signItemLists[2].signedText.text);
