@@ -232,17 +232,63 @@ public static class Scenes
     {
         GameObject riChang = Engine.CreateSceneObject("riChang", dialog.transform);
         riChang.SetActive(false);
-        riChang.AddComponent<RiChang>();
+        RiChang hub = riChang.AddComponent<RiChang>();
+        hub.NoReachPanel = new GameObject[11];
         main.transform.Find("itemScroll/richang").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(riChang));
         ShowFuli fuLi = Engine.CreateSceneObject("fuLi", main.transform.Find("LeftPanel")).AddComponent<ShowFuli>();
         fuLi.dialog = dialog.transform;
         fuLi.CZJM = dialog.transform.Find("chongzhi").gameObject;
         fuLi.gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => fuLi.showFuliPanel(0));
+        GameObject chengJiu = Engine.CreateSceneObject("chengJiu", dialog.transform);
+        chengJiu.SetActive(false);
+        chengJiu.AddComponent<ChengJiu>();
+        Engine.CreateSceneObject("chengJiu", main.transform.Find("LeftPanel")).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(chengJiu));
+        GameObject huoYue = Engine.CreateSceneObject("huoyue", dialog.transform);
+        huoYue.SetActive(false);
+        huoYue.AddComponent<HuoYue>();
+        huoYue.transform.Find("bg/guaJiTips").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() =>
+        {
+            AppGlobal.UM.setParent(huoYue.transform);
+            AppGlobal.UM.instenceGm("dialog/guaJi");
+        });
+        Transform tools = window.transform.Find("NamalTools/Tools");
+        Engine.CreateSceneObject("huoyue", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(huoYue));
+        tools.gameObject.AddComponent<OpenTools>().zhuZhaoGm = dialog.transform.Find("zhuzao").gameObject;
+        Engine.CreateSceneObject("loding", window.transform).AddComponent<LodingUtil>();
+        Engine.CreateSceneObject("side", dialog.transform).AddComponent<AnimationPlayer>();
+        main.transform.Find("shouChong").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() =>
+        {
+            AppGlobal.UM.setParent(dialog.transform);
+            AppGlobal.UM.instenceGm("dialog/shouChong");
+        });
+        foreach (string panel in new[] { "chenHao", "JiJinPanel", "advice", "sendHongBao" })
+            Engine.CreateSceneObject(panel, main.transform).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.instenceGm("dialog/" + panel));
     }
 
     /// <summary>The prefabs for events, sign-ins, welfare and the daily hub.</summary>
     static void EventsPrefabs()
     {
+        Engine.RegisterPrefab("dialog/SignSystem", sign => Rows(sign.AddComponent<SignSystem>().signItemLists, 7));
+        Engine.RegisterPrefab("dialog/KaiFuSignSystem", sign =>
+        {
+            KaiFuSignSys days = sign.AddComponent<KaiFuSignSys>();
+            Rows(days.signItemLists, 10);
+            for (int i = 10; i < days.signs.Length; i++) Object.DestroyImmediate(days.signs[i].gameObject);
+            System.Array.Resize(ref days.signs, 10);
+        });
+        Engine.RegisterPrefab("dialog/shouChong", gift => gift.AddComponent<ShouChongGm>());
+        Engine.RegisterPrefab("dialog/guaJi", guaJi => guaJi.AddComponent<MZG_GuaJi>());
+        Engine.RegisterPrefab("dialog/chenHao", titles => titles.AddComponent<UserChenHao>());
+        Engine.RegisterPrefab("dialog/JiJinPanel", card => card.AddComponent<JiJinPanel>());
+        Engine.RegisterPrefab("dialog/advice", advice => advice.AddComponent<AdvicePanel>());
+        Engine.RegisterPrefab("dialog/sendHongBao", hongBao => hongBao.AddComponent<SendHongBao>());
+    }
+
+    /// <summary>A prefab's list of day rows cut to the days that the code counts.</summary>
+    static void Rows(System.Collections.Generic.List<SignItem> rows, int count)
+    {
+        for (int i = count; i < rows.Count; i++) Object.DestroyImmediate(rows[i].gameObject);
+        rows.RemoveRange(count, rows.Count - count);
     }
 
     /// <summary>The main scene's panels for items, shops, forge and warehouse.</summary>

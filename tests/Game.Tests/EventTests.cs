@@ -181,24 +181,25 @@ namespace Game.Tests
         public void AnnualCardAndFirstRechargeGiftStayLockedForAnUnpaidPlayer()
         {
             Game.Login();
-            Game.Type("click Window/dialog/JiJinPanel JiJinPanel.lingQuYueKa", "wait 0.5");
-            Assert.Contains("你不是年卡会员", Game.Shown("Window/dialog/JiJinPanel"));
+            string card = "Window/JiJinPanel(Clone)", gift = "Window/dialog/shouChong(Clone)";
+            Game.Type("click Window/ScenceWinowMain/JiJinPanel", "wait 0.5", "click " + card + " JiJinPanel.lingQuYueKa", "wait 0.5");
+            Assert.Contains("你不是年卡会员", Game.Shown(card));
             Assert.Contains("你还不是年卡会员", Game.Shown("Window/messageRect"));
             Assert.Equal("100", AppGlobal.UM.zuanShi.text);
-            Transform rows = GameObject.Find("Window/dialog/JiJinPanel/content").transform;
+            Transform rows = GameObject.Find(card + "/content").transform;
             Assert.Equal("30", string.Concat(rows.GetChild(1).Find("Num").GetComponentsInChildren<Image>().Select(d => d.sprite.name)));
-            Assert.Contains("targetIcon/num: 300", Game.Shown("Window/dialog/JiJinPanel/content"));
-            Game.Type("click Window/dialog/JiJinPanel/content/item_pre(Clone)/Button");
+            Assert.Contains("targetIcon/num: 300", Game.Shown(card + "/content"));
+            Game.Type("click " + card + "/content/item_pre(Clone)/Button");
             Assert.Contains("你不是年卡会员或者已经到期!", Game.Shown("Window/messageRect"));
 
-            Game.Type("click Window/dialog/ShouChongGm ShouChongGm.drawLibao", "wait 0.5");
-            Assert.Contains("还需充值:<color=#FFCE00FF>6元</color>", Game.Shown("Window/dialog/ShouChongGm"));
+            Game.Type("click Window/ScenceWinowMain/shouChong", "wait 0.5", "click " + gift + " ShouChongGm.drawLibao", "wait 0.5");
+            Assert.Contains("还需充值:<color=#FFCE00FF>6元</color>", Game.Shown(gift));
             Assert.Contains("请先充值任意金额后再回来领取大礼包吧！", Game.Shown("Window/messageRect"));
             Assert.True(GameObject.Find("Window/dialog/chongzhi").activeSelf);
 
-            string skills = "Window/dialog/ShouChongGm/yanLongShow/monsterInofo/sks";
-            Game.Type("click Window/dialog/ShouChongGm ShouChongGm.showYanLong");
-            Assert.Contains("infoName: 炎龙", Game.Shown("Window/dialog/ShouChongGm"));
+            string skills = gift + "/yanLongShow/monsterInofo/sks";
+            Game.Type("click " + gift + " ShouChongGm.showYanLong");
+            Assert.Contains("infoName: 炎龙", Game.Shown(gift));
             Assert.Equal("65", GameObject.Find(skills + "/sks4").GetComponent<PKCanMoInfoDown>().skid);
             GameObject.Find(skills + "/sks0").GetComponent<PKCanMoInfoDown>().OnPointerDown(null);
             Assert.Contains("Name: 龙息", Game.Shown(skills + "/sks0"));
@@ -207,7 +208,7 @@ namespace Game.Tests
         [Fact]
         public void InviteFriendsShowsTheCodeAndTakesOnlyAnExistingCodeFromLevel25()
         {
-            string invite = "FriendInvitation(Clone)", code = "type " + invite + "/DownBlack/EnterNum ", enter = "click " + invite + "/DownBlack/OK";
+            string invite = "Window/FriendInvitation(Clone)", code = "type " + invite + "/DownBlack/EnterNum ", enter = "click " + invite + "/DownBlack/OK";
             Game.Login();
             Game.Type("click Window UIUtilManager.instenceGm dialog/FriendInvitation", "wait 0.5");
             Assert.Contains("Placeholder: MZG10001", Game.Shown(invite));
@@ -228,15 +229,15 @@ namespace Game.Tests
         public void AchievementsListRowsClaimARewardAndToastTheNewOne()
         {
             Game.Login();
-            Game.Type("click Window/dialog/ChengJiu ChengJiu.init liCheng", "wait 0.5", "click Window/dialog/ChengJiu ChengJiu.init shengWu", "wait 0.5");
-            string rows = Game.Shown("Window/dialog/ChengJiu/itemParent");
+            Game.Type("click Window/ScenceWinowMain/LeftPanel/chengJiu", "wait 0.5", "click Window/dialog/chengJiu ChengJiu.init shengWu", "wait 0.5");
+            string rows = Game.Shown("Window/dialog/chengJiu/itemParent");
             Assert.Contains("name: 初出茅庐", rows);
             Assert.Contains("name: 冒险家", rows);
             int claimable = 0;
-            foreach (Transform row in GameObject.Find("Window/dialog/ChengJiu/itemParent").transform) if (row.Find("bt").gameObject.activeSelf) claimable++;
+            foreach (Transform row in GameObject.Find("Window/dialog/chengJiu/itemParent").transform) if (row.Find("bt").gameObject.activeSelf) claimable++;
             Assert.Equal(1, claimable);
 
-            Game.Type("click Window/dialog/ChengJiu/itemParent/item(Clone)/bt", "wait 0.5");
+            Game.Type("click Window/dialog/chengJiu/itemParent/item(Clone)/bt", "wait 0.5");
             Assert.Contains("领取成功", Game.Shown("Window/messageRect"));
             Assert.Equal(10, Count("5001"));
             Assert.Contains("nameTxt: 成就达人", Game.Shown("Window/chengJiuDg"));
@@ -249,13 +250,13 @@ namespace Game.Tests
         {
             Game.Login();
             Game.Type("click Window UIUtilManager.instenceGm dialog/mainTask", "wait 0.5");
-            Assert.Contains("sumbit0: 可领取", Game.Shown("mainTask(Clone)"));
-            Game.Type("click mainTask(Clone)/bg/sumbit", "wait 0.5");
+            Assert.Contains("sumbit0: 可领取", Game.Shown("Window/mainTask(Clone)"));
+            Game.Type("click Window/mainTask(Clone)/bg/sumbit", "wait 0.5");
             Assert.Equal(10, Count("5001"));
-            string task = Game.Shown("mainTask(Clone)");
+            string task = Game.Shown("Window/mainTask(Clone)");
             Assert.Contains("title: 培养怪物", task);
             Assert.Contains("jindu: 进度:3/5", task);
-            Game.Type("click mainTask(Clone)/bg/sumbit", "wait 0.5");
+            Game.Type("click Window/mainTask(Clone)/bg/sumbit", "wait 0.5");
             Assert.Contains("titleTxt: 将一只怪物升到5级", Game.Shown("Window/dialogisOK"));
             Assert.Equal(10, Count("5001"));
         }
@@ -325,7 +326,7 @@ namespace Game.Tests
         public void RedEnvelopeIsSentAndOnlyAPlayerAboveLevel8GrabsOneFromTheBanner()
         {
             Game.Login();
-            Game.Type("click Window/dialog/sendHongBao SendHongBao.hbClice 1", "wait 0.5");
+            Game.Type("click Window/ScenceWinowMain/sendHongBao", "wait 0.5", "click Window/sendHongBao(Clone) SendHongBao.hbClice 1", "wait 0.5");
             Assert.Contains("红包已发出", Game.Shown("Window/messageRect"));
             Assert.Equal("50", AppGlobal.UM.zuanShi.text);
 
@@ -347,8 +348,8 @@ namespace Game.Tests
         public void FeedbackRefusesAnEmptySuggestionReadsTheReplyAndSubmits()
         {
             Game.Login();
-            string advice = "Window/dialog/advice";
-            Game.Type("click " + advice + " AdvicePanel.submitClick", "wait 0.5");
+            string advice = "Window/advice(Clone)";
+            Game.Type("click Window/ScenceWinowMain/advice", "wait 0.5", "click " + advice + " AdvicePanel.submitClick", "wait 0.5");
             Assert.Contains("意见不能为空!", Game.Shown("Window/messageRect"));
             Assert.Contains("redPointImg: 1", Game.Shown(advice + "/redPointImg"));
 
@@ -365,8 +366,8 @@ namespace Game.Tests
         public void TitlesAreWornOnceChosenAndTakenOff()
         {
             Game.Login();
-            string titles = "Window/dialog/chenHao";
-            Game.Type("click " + titles + " UserChenHao.useCh", "wait 0.5");
+            string titles = "Window/chenHao(Clone)";
+            Game.Type("click Window/ScenceWinowMain/chenHao", "wait 0.5", "click " + titles + " UserChenHao.useCh", "wait 0.5");
             Assert.Contains("请先选择要使用的称号!", Game.Shown("Window/messageRect"));
             Assert.Contains("currentChtext: 初出茅庐", Game.Shown(titles));
             Assert.Contains("冒险王(未获得)", Game.Shown(titles));
@@ -385,7 +386,7 @@ namespace Game.Tests
         {
             LoginAsVeteran();
             string huoYue = "Window/dialog/huoyue";
-            Game.Type("click " + huoYue + " HuoYue.CloseBox", "wait 0.5", "click " + huoYue + "/itemParent/item(Clone)/bt", "wait 0.5");
+            Game.Type("click Window/NamalTools/Tools/huoyue", "wait 0.5", "click " + huoYue + "/itemParent/item(Clone)/bt", "wait 0.5");
             Assert.Equal("5200", AppGlobal.UM.jinBi.text);
             Assert.Equal("5", AppGlobal.UM.mingWang);
             Game.Type("click " + huoYue + " HuoYue.openBox 1", "click " + huoYue + "/bg/BoxRewardShow/bg/close", "wait 0.5");
@@ -395,14 +396,14 @@ namespace Game.Tests
             Game.Type("click " + huoYue + " HuoYue.fuHuaEggClick", "wait 0.5");
             Assert.Equal("福利绿角兽", UserInfoJH.userMonsters["1004"].name);
 
-            string guaJi = huoYue + "/guaJi";
-            Game.Type("click " + guaJi + " MZG_GuaJi.IsInvoking", "wait 0.5");
+            string guaJi = huoYue + "/guaJi(Clone)";
+            Game.Type("click " + huoYue + "/bg/guaJiTips", "wait 0.5");
             Assert.Contains("距离上次挂机你一共累计2小时10分钟收益", Game.Shown(guaJi));
             Game.Type("click " + guaJi + " MZG_GuaJi.GetReward 0", "wait 0.5");
             Assert.Equal("5460", AppGlobal.UM.jinBi.text);
             Assert.Equal("50", UserInfoJH.userMonsters["1001"].exp.ToString());
             AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "guaji"));
-            Game.Type("click " + guaJi + " MZG_GuaJi.Close", "click " + guaJi + " MZG_GuaJi.IsInvoking", "wait 0.5", "click " + guaJi + " MZG_GuaJi.GetReward 0");
+            Game.Type("click " + guaJi + " MZG_GuaJi.Close", "click " + huoYue + "/bg/guaJiTips", "wait 0.5", "click " + guaJi + " MZG_GuaJi.GetReward 0");
             Assert.Contains("你已领取本次挂机奖励", Game.Shown("Window/messageRect"));
 
             HuoYue panel = GameObject.Find(huoYue).GetComponent<HuoYue>();
@@ -415,19 +416,19 @@ namespace Game.Tests
         public void DailyHubOpensOnlyWhatTheFoodChainLevelAllows()
         {
             LoginAsVeteran();
-            Game.Type("click Window/dialog/riChang RiChang.opeMinGame dialog/minGame");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", "wait 0.5", "click Window/dialog/riChang RiChang.opeMinGame dialog/riskGame");
             Assert.Contains("需要食物链达到21段", Game.Shown("Window/messageRect"));
             Assert.True(GameObject.Find("Window/dialog/riChang").GetComponent<RiChang>().NoReachPanel[6].activeSelf);
-            Game.Type("click Window/dialog/riChang RiChang.opeTongLing dialog/tongling");
+            Game.Type("click Window/dialog/riChang RiChang.opeTongLing dialog/tongLing");
             Assert.Contains("not shown", Game.Shown("Window/dialog/riChang"));
-            Assert.NotNull(GameObject.Find("tongling(Clone)"));
+            Assert.NotNull(GameObject.Find("Window/tongLing(Clone)"));
         }
 
         [Fact]
         public void ShortcutsOpenTheirPanelsAndTheOpenCloseHelpersToggleThem()
         {
             Game.Login();
-            string tools = "Window/ScenceWinowMain/tools";
+            string tools = "Window/NamalTools/Tools";
             Game.Type("click " + tools + " OpenTools.openPaiHang");
             Assert.Contains("冒险等级到18级，才可以查看排行数据", Game.Shown("Window/messageRect"));
             OpenTools shortcuts = GameObject.Find(tools).GetComponent<OpenTools>();
