@@ -366,9 +366,11 @@ namespace Game.Tests
         public void TitlesAreWornOnceChosenAndTakenOff()
         {
             Game.Login();
-            string titles = "Window/chenHao(Clone)";
-            Game.Type("click Window/ScenceWinowMain/chenHao", "wait 0.5", "click " + titles + " UserChenHao.useCh", "wait 0.5");
+            string titles = "Window/chenHao(Clone)", open = "click Window/ScenceWinowMain/chenHao";
+            Game.Answered("events", "notitles", open, "wait 0.5");
+            Game.Type("click " + titles + " UserChenHao.useCh");
             Assert.Contains("请先选择要使用的称号!", Game.Shown("Window/messageRect"));
+            Game.Type("click " + titles + " UserChenHao.exit", "wait 0.5", open, "wait 0.5");
             Assert.Contains("currentChtext: 初出茅庐", Game.Shown(titles));
             Assert.Contains("冒险王(未获得)", Game.Shown(titles));
 
@@ -386,7 +388,7 @@ namespace Game.Tests
         {
             LoginAsVeteran();
             string huoYue = "Window/dialog/huoyue";
-            Game.Type("click Window/NamalTools/Tools/huoyue", "wait 0.5", "click " + huoYue + "/itemParent/item(Clone)/bt", "wait 0.5");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", "wait 0.5", "click Window/NamalTools/Tools/huoyue", "wait 0.5", "click " + huoYue + "/itemParent/item(Clone)/bt", "wait 0.5");
             Assert.Equal("5200", AppGlobal.UM.jinBi.text);
             Assert.Equal("5", AppGlobal.UM.mingWang);
             Game.Type("click " + huoYue + " HuoYue.openBox 1", "click " + huoYue + "/bg/BoxRewardShow/bg/close", "wait 0.5");
