@@ -291,28 +291,32 @@ namespace Game.Tests
             Assert.Equal(845f, side.rightRT.anchoredPosition.x);
             Assert.False(side.closeBtn.gameObject.activeSelf);
 
-            Game.Type("click Window/dialog/fire EventAnim.Play", "click Window/dialog/fire EventAnim.playAudio 1");
-            EventAnim anim = GameObject.Find("Window/dialog/fire").GetComponent<EventAnim>();
+            // the rest sit on effect and label prefabs that no screen of the game opens by name: each prefab as Resources gives it, driven by its own calls
+            EventAnim anim = Object.Instantiate(Resources.Load<EventAnim>("fire"));
+            anim.Play();
+            anim.playAudio(1);
             Assert.True(anim.fire.isPlaying);
             Assert.Same(anim.audios[1], AppGlobal.UM.bgAudioSource.clip);
 
-            Game.Type("click Window/dialog/fps FPSshow.IsInvoking", "click Window/dialog/boom AutoDes.IsInvoking",
-                "click Window/dialog/top UIDepth.IsInvoking", "wait 1");
-            Assert.Contains("m_Text: 30 FPS", Game.Shown("Window/dialog/fps"));
-            Assert.True(GameObject.Find("Window/dialog/top").GetComponent<Canvas>().overrideSorting);
+            Object.Instantiate(Resources.Load<FPSshow>("fps"));
+            Object.Instantiate(Resources.Load<AutoDes>("boom"));
+            UIDepth depth = Object.Instantiate(Resources.Load<UIDepth>("top"));
+            Game.Type("wait 1.2");
+            Assert.Contains("m_Text: 30 FPS", Game.Shown("fps(Clone)"));
+            Assert.True(depth.GetComponent<Canvas>().overrideSorting);
             Game.Type("wait 1");
-            Assert.Contains("not shown", Game.Shown("Window/dialog/boom"));
+            Assert.Contains("not shown", Game.Shown("boom(Clone)"));
 
-            Game.Type("click Window/dialog/debug TestHttp.click");
+            Object.Instantiate(Resources.Load<TestHttp>("debug")).click();
             Assert.Equal(1, AppGlobal.UM.maoxianLevel);
 
-            OnDownScript hold = GameObject.Find("Window/dialog/hold").AddComponent<OnDownScript>();
+            OnDownScript hold = Object.Instantiate(Resources.Load<OnDownScript>("hold"));
             hold.OnPointerDown(null);
             Assert.True(hold.needGm.activeSelf);
             hold.OnPointerUp(null);
             Assert.False(hold.needGm.activeSelf);
 
-            TextJianBian tint = GameObject.Find("Window/dialog/title").AddComponent<TextJianBian>();
+            TextJianBian tint = Object.Instantiate(Resources.Load<TextJianBian>("title"));
             UnityEngine.UI.VertexHelper mesh = new UnityEngine.UI.VertexHelper();
             mesh.AddVert(new UIVertex { position = new Vector3(0, 0) });
             mesh.AddVert(new UIVertex { position = new Vector3(0, 10) });
