@@ -183,7 +183,7 @@ public static class Scenes
         {
             login.AddComponent<LoginInit>();
             Login form = login.AddComponent<Login>();
-            form.loginGm = form.loginUiGm = login;
+            form.loginGm = login;
             Register register = login.transform.Find("register").gameObject.AddComponent<Register>();
             register.loginGm = login;
             register.RegGm = register.gameObject;
