@@ -245,11 +245,16 @@ public static class Scenes
         Engine.CreateSceneObject("chengJiu", main.transform.Find("LeftPanel")).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(chengJiu));
         GameObject huoYue = Engine.CreateSceneObject("huoyue", dialog.transform);
         huoYue.SetActive(false);
-        huoYue.AddComponent<HuoYue>();
+        huoYue.AddComponent<HuoYue>().rewardNum = huoYue.transform.Find("bg/rewardTips/rewardNum").gameObject.AddComponent<Text>();
         huoYue.transform.Find("bg/guaJiTips").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() =>
         {
             AppGlobal.UM.setParent(huoYue.transform);
             AppGlobal.UM.instenceGm("dialog/guaJi");
+        });
+        huoYue.transform.Find("bg/main").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() =>
+        {
+            AppGlobal.UM.setParent(dialog.transform);
+            AppGlobal.UM.instenceGm("dialog/mainTask");
         });
         Transform tools = window.transform.Find("NamalTools/Tools");
         Engine.CreateSceneObject("huoyue", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(huoYue));

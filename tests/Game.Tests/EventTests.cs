@@ -201,8 +201,9 @@ namespace Game.Tests
             Game.Type("click " + gift + " ShouChongGm.showYanLong");
             Assert.Contains("infoName: 炎龙", Game.Shown(gift));
             Assert.Equal("65", GameObject.Find(skills + "/sks4").GetComponent<PKCanMoInfoDown>().skid);
-            GameObject.Find(skills + "/sks0").GetComponent<PKCanMoInfoDown>().OnPointerDown(null);
-            Assert.Contains("Name: 龙息", Game.Shown(skills + "/sks0"));
+            PKCanMoInfoDown tip = GameObject.Find(skills + "/sks0").GetComponent<PKCanMoInfoDown>();
+            Game.Type("hold " + skills + "/sks0 0.5");
+            Assert.Contains("龙息", tip.Name.text);
         }
 
         [Fact]
@@ -249,14 +250,15 @@ namespace Game.Tests
         public void MainQuestClaimsItsRewardThenExplainsTheNextOne()
         {
             Game.Login();
-            Game.Type("click Window UIUtilManager.instenceGm dialog/mainTask", "wait 0.5");
-            Assert.Contains("sumbit0: 可领取", Game.Shown("Window/mainTask(Clone)"));
-            Game.Type("click Window/mainTask(Clone)/bg/sumbit", "wait 0.5");
+            string quest = "Window/dialog/mainTask(Clone)";
+            Game.Type("click Window/NamalTools/Tools/huoyue", "wait 0.5", "click Window/dialog/huoyue/bg/main", "wait 0.5");
+            Assert.Contains("sumbit0: 可领取", Game.Shown(quest));
+            Game.Type("click " + quest + "/bg/sumbit", "wait 0.5");
             Assert.Equal(10, Count("5001"));
-            string task = Game.Shown("Window/mainTask(Clone)");
+            string task = Game.Shown(quest);
             Assert.Contains("title: 培养怪物", task);
             Assert.Contains("jindu: 进度:3/5", task);
-            Game.Type("click Window/mainTask(Clone)/bg/sumbit", "wait 0.5");
+            Game.Type("click " + quest + "/bg/sumbit", "wait 0.5");
             Assert.Contains("titleTxt: 将一只怪物升到5级", Game.Shown("Window/dialogisOK"));
             Assert.Equal(10, Count("5001"));
         }
