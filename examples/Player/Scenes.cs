@@ -246,28 +246,26 @@ public static class Scenes
         GameObject huoYue = Engine.CreateSceneObject("huoyue", dialog.transform);
         huoYue.SetActive(false);
         huoYue.AddComponent<HuoYue>().rewardNum = huoYue.transform.Find("bg/rewardTips/rewardNum").gameObject.AddComponent<Text>();
-        huoYue.transform.Find("bg/guaJiTips").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() =>
-        {
-            AppGlobal.UM.setParent(huoYue.transform);
-            AppGlobal.UM.instenceGm("dialog/guaJi");
-        });
-        huoYue.transform.Find("bg/main").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() =>
-        {
-            AppGlobal.UM.setParent(dialog.transform);
-            AppGlobal.UM.instenceGm("dialog/mainTask");
-        });
+        Opener(huoYue.transform.Find("bg/guaJiTips"), huoYue.transform, "dialog/guaJi");
+        Opener(huoYue.transform.Find("bg/main"), dialog.transform, "dialog/mainTask");
         Transform tools = window.transform.Find("NamalTools/Tools");
         Engine.CreateSceneObject("huoyue", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(huoYue));
         tools.gameObject.AddComponent<OpenTools>().zhuZhaoGm = dialog.transform.Find("zhuzao").gameObject;
         Engine.CreateSceneObject("loding", window.transform).AddComponent<LodingUtil>();
         Engine.CreateSceneObject("side", dialog.transform).AddComponent<AnimationPlayer>();
-        main.transform.Find("shouChong").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() =>
+        Opener(main.transform.Find("shouChong"), dialog.transform, "dialog/shouChong");
+        foreach (string panel in new[] { "chenHao", "JiJinPanel", "advice", "sendHongBao" }) Opener(Engine.CreateSceneObject(panel, main.transform).transform, dialog.transform, "dialog/" + panel);
+    }
+
+    /// <summary>A button that opens a prefab under a panel, then leaves the clones' parent at Window as the scene starts it.</summary>
+    static void Opener(Transform button, Transform parent, string prefab)
+    {
+        button.gameObject.AddComponent<Button>().onClick.AddPersistentListener(() =>
         {
-            AppGlobal.UM.setParent(dialog.transform);
-            AppGlobal.UM.instenceGm("dialog/shouChong");
+            AppGlobal.UM.setParent(parent);
+            AppGlobal.UM.instenceGm(prefab);
+            AppGlobal.UM.setParent(parent.root);
         });
-        foreach (string panel in new[] { "chenHao", "JiJinPanel", "advice", "sendHongBao" })
-            Engine.CreateSceneObject(panel, main.transform).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.instenceGm("dialog/" + panel));
     }
 
     /// <summary>The prefabs for events, sign-ins, welfare and the daily hub.</summary>
@@ -287,6 +285,7 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/JiJinPanel", card => card.AddComponent<JiJinPanel>());
         Engine.RegisterPrefab("dialog/advice", advice => advice.AddComponent<AdvicePanel>());
         Engine.RegisterPrefab("dialog/sendHongBao", hongBao => hongBao.AddComponent<SendHongBao>());
+        Engine.RegisterPrefab("dialog/hongBao", hongBao => hongBao.AddComponent<HongBaoJh>());
     }
 
     /// <summary>A prefab's list of day rows cut to the days that the code counts.</summary>

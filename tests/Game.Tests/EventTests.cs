@@ -181,7 +181,7 @@ namespace Game.Tests
         public void AnnualCardAndFirstRechargeGiftStayLockedForAnUnpaidPlayer()
         {
             Game.Login();
-            string card = "Window/JiJinPanel(Clone)", gift = "Window/dialog/shouChong(Clone)";
+            string card = "Window/dialog/JiJinPanel(Clone)", gift = "Window/dialog/shouChong(Clone)";
             Game.Type("click Window/ScenceWinowMain/JiJinPanel", "wait 0.5", "click " + card + " JiJinPanel.lingQuYueKa", "wait 0.5");
             Assert.Contains("你不是年卡会员", Game.Shown(card));
             Assert.Contains("你还不是年卡会员", Game.Shown("Window/messageRect"));
@@ -332,7 +332,7 @@ namespace Game.Tests
         public void RedEnvelopeIsSentAndOnlyAPlayerAboveLevel8GrabsOneFromTheBanner()
         {
             Game.Login();
-            Game.Type("click Window/ScenceWinowMain/sendHongBao", "wait 0.5", "click Window/sendHongBao(Clone) SendHongBao.hbClice 1", "wait 0.5");
+            Game.Type("click Window/ScenceWinowMain/sendHongBao", "wait 0.5", "click Window/dialog/sendHongBao(Clone) SendHongBao.hbClice 1", "wait 0.5");
             Assert.Contains("红包已发出", Game.Shown("Window/messageRect"));
             Assert.Equal("50", AppGlobal.UM.zuanShi.text);
 
@@ -354,7 +354,7 @@ namespace Game.Tests
         public void FeedbackRefusesAnEmptySuggestionReadsTheReplyAndSubmits()
         {
             Game.Login();
-            string advice = "Window/advice(Clone)";
+            string advice = "Window/dialog/advice(Clone)";
             Game.Type("click Window/ScenceWinowMain/advice", "wait 0.5", "click " + advice + " AdvicePanel.submitClick", "wait 0.5");
             Assert.Contains("意见不能为空!", Game.Shown("Window/messageRect"));
             Assert.Contains("redPointImg: 1", Game.Shown(advice + "/redPointImg"));
@@ -372,7 +372,7 @@ namespace Game.Tests
         public void TitlesAreWornOnceChosenAndTakenOff()
         {
             Game.Login();
-            string titles = "Window/chenHao(Clone)", open = "click Window/ScenceWinowMain/chenHao";
+            string titles = "Window/dialog/chenHao(Clone)", open = "click Window/ScenceWinowMain/chenHao";
             Game.Answered("events", "notitles", open, "wait 0.5");
             Game.Type("click " + titles + " UserChenHao.useCh");
             Assert.Contains("请先选择要使用的称号!", Game.Shown("Window/messageRect"));
