@@ -288,11 +288,13 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/hongBao", hongBao => hongBao.AddComponent<HongBaoJh>());
     }
 
-    /// <summary>A prefab's list of day rows cut to the days that the code counts.</summary>
+    /// <summary>A sign-in prefab's day rows, as many as the days that the code counts, shown.</summary>
     static void Rows(System.Collections.Generic.List<SignItem> rows, int count)
     {
-        for (int i = count; i < rows.Count; i++) Object.DestroyImmediate(rows[i].gameObject);
-        rows.RemoveRange(count, rows.Count - count);
+        Transform prefab = rows[0].transform.parent;
+        foreach (SignItem blank in rows) Object.DestroyImmediate(blank.gameObject);
+        rows.Clear();
+        for (int i = 0; i < count; i++) rows.Add(prefab.Find("signItem" + i).gameObject.AddComponent<SignItem>());
     }
 
     /// <summary>The main scene's panels for items, shops, forge and warehouse.</summary>

@@ -441,8 +441,8 @@ namespace Game.Tests
             Assert.Contains("冒险等级到18级，才可以查看排行数据", Game.Shown("Window/messageRect"));
             OpenTools shortcuts = GameObject.Find(tools).GetComponent<OpenTools>();
 
-            // a button wired in the Inspector passes the panel itself, which a typed line cannot: called as that button does
-            JhGmData buttons = GameObject.Find(tools).AddComponent<JhGmData>();
+            // the open/close helper sits on buttons wired in the Inspector, which pass the panel itself: called as such a button does
+            JhGmData buttons = new GameObject("buttons").AddComponent<JhGmData>();
             buttons.closeGm(shortcuts.zhuZhaoGm);
             Game.Type("wait 0.5");
             Assert.False(shortcuts.zhuZhaoGm.activeSelf);
