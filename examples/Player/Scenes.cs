@@ -255,17 +255,17 @@ public static class Scenes
         Engine.CreateSceneObject("side", dialog.transform).AddComponent<AnimationPlayer>();
         Opener(main.transform.Find("shouChong"), dialog.transform, "dialog/shouChong");
         foreach (string panel in new[] { "chenHao", "JiJinPanel", "advice", "sendHongBao" }) Opener(Engine.CreateSceneObject(panel, main.transform).transform, dialog.transform, "dialog/" + panel);
-    }
 
-    /// <summary>A button that opens a prefab under a panel, then leaves the clones' parent at Window as the scene starts it.</summary>
-    static void Opener(Transform button, Transform parent, string prefab)
-    {
-        button.gameObject.AddComponent<Button>().onClick.AddPersistentListener(() =>
+        // a button that opens a prefab under a panel, then leaves the clones' parent at Window as the scene starts it
+        void Opener(Transform button, Transform parent, string prefab)
         {
-            AppGlobal.UM.setParent(parent);
-            AppGlobal.UM.instenceGm(prefab);
-            AppGlobal.UM.setParent(parent.root);
-        });
+            button.gameObject.AddComponent<Button>().onClick.AddPersistentListener(() =>
+            {
+                AppGlobal.UM.setParent(parent);
+                AppGlobal.UM.instenceGm(prefab);
+                AppGlobal.UM.setParent(window.transform);
+            });
+        }
     }
 
     /// <summary>The prefabs for events, sign-ins, welfare and the daily hub.</summary>
@@ -286,15 +286,15 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/advice", advice => advice.AddComponent<AdvicePanel>());
         Engine.RegisterPrefab("dialog/sendHongBao", hongBao => hongBao.AddComponent<SendHongBao>());
         Engine.RegisterPrefab("dialog/hongBao", hongBao => hongBao.AddComponent<HongBaoJh>());
-    }
 
-    /// <summary>A sign-in prefab's day rows, as many as the days that the code counts, shown.</summary>
-    static void Rows(System.Collections.Generic.List<SignItem> rows, int count)
-    {
-        Transform prefab = rows[0].transform.parent;
-        foreach (SignItem blank in rows) Object.DestroyImmediate(blank.gameObject);
-        rows.Clear();
-        for (int i = 0; i < count; i++) rows.Add(prefab.Find("signItem" + i).gameObject.AddComponent<SignItem>());
+        // a sign-in prefab's day rows, as many as the days that the code counts, shown
+        void Rows(System.Collections.Generic.List<SignItem> rows, int count)
+        {
+            Transform prefab = rows[0].transform.parent;
+            foreach (SignItem blank in rows) Object.DestroyImmediate(blank.gameObject);
+            rows.Clear();
+            for (int i = 0; i < count; i++) rows.Add(prefab.Find("signItem" + i).gameObject.AddComponent<SignItem>());
+        }
     }
 
     /// <summary>The main scene's panels for items, shops, forge and warehouse.</summary>
