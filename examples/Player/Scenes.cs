@@ -165,7 +165,7 @@ public static class Scenes
         {
             login.AddComponent<LoginInit>();
             Login form = login.AddComponent<Login>();
-            form.loginGm = form.loginUiGm = login;
+            form.loginGm = login;
             Register register = login.transform.Find("register").gameObject.AddComponent<Register>();
             register.loginGm = login;
             register.RegGm = register.gameObject;
@@ -214,13 +214,69 @@ public static class Scenes
     {
         GameObject riChang = Engine.CreateSceneObject("riChang", dialog.transform);
         riChang.SetActive(false);
-        riChang.AddComponent<RiChang>();
+        RiChang hub = riChang.AddComponent<RiChang>();
+        hub.NoReachPanel = new GameObject[11];
         main.transform.Find("itemScroll/richang").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(riChang));
+        ShowFuli fuLi = Engine.CreateSceneObject("fuLi", main.transform.Find("LeftPanel")).AddComponent<ShowFuli>();
+        fuLi.dialog = dialog.transform;
+        fuLi.CZJM = dialog.transform.Find("chongzhi").gameObject;
+        fuLi.gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => fuLi.showFuliPanel(0));
+        GameObject chengJiu = Engine.CreateSceneObject("chengJiu", dialog.transform);
+        chengJiu.SetActive(false);
+        chengJiu.AddComponent<ChengJiu>();
+        Engine.CreateSceneObject("chengJiu", main.transform.Find("LeftPanel")).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(chengJiu));
+        GameObject huoYue = Engine.CreateSceneObject("huoyue", dialog.transform);
+        huoYue.SetActive(false);
+        huoYue.AddComponent<HuoYue>().rewardNum = huoYue.transform.Find("bg/rewardTips/rewardNum").gameObject.AddComponent<Text>();
+        Opener(huoYue.transform.Find("bg/guaJiTips"), huoYue.transform, "dialog/guaJi");
+        Opener(huoYue.transform.Find("bg/main"), dialog.transform, "dialog/mainTask");
+        Transform tools = window.transform.Find("NamalTools/Tools");
+        Engine.CreateSceneObject("huoyue", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(huoYue));
+        tools.gameObject.AddComponent<OpenTools>().zhuZhaoGm = dialog.transform.Find("zhuzao").gameObject;
+        Engine.CreateSceneObject("loding", window.transform).AddComponent<LodingUtil>();
+        Engine.CreateSceneObject("side", dialog.transform).AddComponent<AnimationPlayer>();
+        Opener(main.transform.Find("shouChong"), dialog.transform, "dialog/shouChong");
+        foreach (string panel in new[] { "chenHao", "JiJinPanel", "advice", "sendHongBao" }) Opener(Engine.CreateSceneObject(panel, main.transform).transform, dialog.transform, "dialog/" + panel);
+
+        // a button that opens a prefab under a panel, then leaves the clones' parent at Window as the scene starts it
+        void Opener(Transform button, Transform parent, string prefab)
+        {
+            button.gameObject.AddComponent<Button>().onClick.AddPersistentListener(() =>
+            {
+                AppGlobal.UM.setParent(parent);
+                AppGlobal.UM.instenceGm(prefab);
+                AppGlobal.UM.setParent(window.transform);
+            });
+        }
     }
 
     /// <summary>The prefabs for events, sign-ins, welfare and the daily hub.</summary>
     static void EventsPrefabs()
     {
+        Engine.RegisterPrefab("dialog/SignSystem", sign => Rows(sign.AddComponent<SignSystem>().signItemLists, 7));
+        Engine.RegisterPrefab("dialog/KaiFuSignSystem", sign =>
+        {
+            KaiFuSignSys days = sign.AddComponent<KaiFuSignSys>();
+            Rows(days.signItemLists, 10);
+            for (int i = 10; i < days.signs.Length; i++) Object.DestroyImmediate(days.signs[i].gameObject);
+            System.Array.Resize(ref days.signs, 10);
+        });
+        Engine.RegisterPrefab("dialog/shouChong", gift => gift.AddComponent<ShouChongGm>());
+        Engine.RegisterPrefab("dialog/guaJi", guaJi => guaJi.AddComponent<MZG_GuaJi>());
+        Engine.RegisterPrefab("dialog/chenHao", titles => titles.AddComponent<UserChenHao>());
+        Engine.RegisterPrefab("dialog/JiJinPanel", card => card.AddComponent<JiJinPanel>());
+        Engine.RegisterPrefab("dialog/advice", advice => advice.AddComponent<AdvicePanel>());
+        Engine.RegisterPrefab("dialog/sendHongBao", hongBao => hongBao.AddComponent<SendHongBao>());
+        Engine.RegisterPrefab("dialog/hongBao", hongBao => hongBao.AddComponent<HongBaoJh>());
+
+        // a sign-in prefab's day rows, as many as the days that the code counts, shown
+        void Rows(System.Collections.Generic.List<SignItem> rows, int count)
+        {
+            Transform prefab = rows[0].transform.parent;
+            foreach (SignItem blank in rows) Object.DestroyImmediate(blank.gameObject);
+            rows.Clear();
+            for (int i = 0; i < count; i++) rows.Add(prefab.Find("signItem" + i).gameObject.AddComponent<SignItem>());
+        }
     }
 
     /// <summary>The main scene's panels for items, shops, forge and warehouse.</summary>

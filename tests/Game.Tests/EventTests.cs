@@ -8,12 +8,12 @@ namespace Game.Tests
 {
     public class EventTests
     {
-        const string Fuli = "Window/ScenceWinowMain/LeftPanel/fuLi", Panel = Fuli + "/dialog/HuoDongPanel(Clone)";
+        const string Fuli = "Window/ScenceWinowMain/LeftPanel/fuLi", Panel = "Window/dialog/HuoDongPanel(Clone)";
 
         static void OpenWelfare()
         {
             Game.Login();
-            Game.Type("click " + Fuli + " ShowFuli.showFuliPanel 0", "wait 1");
+            Game.Type("click " + Fuli, "wait 1");
         }
 
         static void Tab(string type, params string[] lines)
@@ -138,7 +138,7 @@ namespace Game.Tests
             Assert.Contains("冒险等级达到18级后开启连续签到！", Game.Shown("Window/messageRect"));
 
             LoginAsVeteran();
-            Game.Type("click " + Fuli + " ShowFuli.showFuliPanel 0", "wait 1");
+            Game.Type("click " + Fuli, "wait 1");
             Tab("11", "wait 0.5");
             SignSystem sign = GameObject.Find("Window/dialog/SignSystem(Clone)").GetComponent<SignSystem>();
             Assert.Equal("×10", sign.signItemLists[2].signedText.text);
@@ -181,33 +181,35 @@ namespace Game.Tests
         public void AnnualCardAndFirstRechargeGiftStayLockedForAnUnpaidPlayer()
         {
             Game.Login();
-            Game.Type("click Window/dialog/JiJinPanel JiJinPanel.lingQuYueKa", "wait 0.5");
-            Assert.Contains("你不是年卡会员", Game.Shown("Window/dialog/JiJinPanel"));
+            string card = "Window/dialog/JiJinPanel(Clone)", gift = "Window/dialog/shouChong(Clone)";
+            Game.Type("click Window/ScenceWinowMain/JiJinPanel", "wait 0.5", "click " + card + " JiJinPanel.lingQuYueKa", "wait 0.5");
+            Assert.Contains("你不是年卡会员", Game.Shown(card));
             Assert.Contains("你还不是年卡会员", Game.Shown("Window/messageRect"));
             Assert.Equal("100", AppGlobal.UM.zuanShi.text);
-            Transform rows = GameObject.Find("Window/dialog/JiJinPanel/content").transform;
+            Transform rows = GameObject.Find(card + "/content").transform;
             Assert.Equal("30", string.Concat(rows.GetChild(1).Find("Num").GetComponentsInChildren<Image>().Select(d => d.sprite.name)));
-            Assert.Contains("targetIcon/num: 300", Game.Shown("Window/dialog/JiJinPanel/content"));
-            Game.Type("click Window/dialog/JiJinPanel/content/item_pre(Clone)/Button");
+            Assert.Contains("targetIcon/num: 300", Game.Shown(card + "/content"));
+            Game.Type("click " + card + "/content/item_pre(Clone)/Button");
             Assert.Contains("你不是年卡会员或者已经到期!", Game.Shown("Window/messageRect"));
 
-            Game.Type("click Window/dialog/ShouChongGm ShouChongGm.drawLibao", "wait 0.5");
-            Assert.Contains("还需充值:<color=#FFCE00FF>6元</color>", Game.Shown("Window/dialog/ShouChongGm"));
+            Game.Type("click Window/ScenceWinowMain/shouChong", "wait 0.5", "click " + gift + " ShouChongGm.drawLibao", "wait 0.5");
+            Assert.Contains("还需充值:<color=#FFCE00FF>6元</color>", Game.Shown(gift));
             Assert.Contains("请先充值任意金额后再回来领取大礼包吧！", Game.Shown("Window/messageRect"));
             Assert.True(GameObject.Find("Window/dialog/chongzhi").activeSelf);
 
-            string skills = "Window/dialog/ShouChongGm/yanLongShow/monsterInofo/sks";
-            Game.Type("click Window/dialog/ShouChongGm ShouChongGm.showYanLong");
-            Assert.Contains("infoName: 炎龙", Game.Shown("Window/dialog/ShouChongGm"));
+            string skills = gift + "/yanLongShow/monsterInofo/sks";
+            Game.Type("click " + gift + " ShouChongGm.showYanLong");
+            Assert.Contains("infoName: 炎龙", Game.Shown(gift));
             Assert.Equal("65", GameObject.Find(skills + "/sks4").GetComponent<PKCanMoInfoDown>().skid);
-            GameObject.Find(skills + "/sks0").GetComponent<PKCanMoInfoDown>().OnPointerDown(null);
-            Assert.Contains("Name: 龙息", Game.Shown(skills + "/sks0"));
+            PKCanMoInfoDown tip = GameObject.Find(skills + "/sks0").GetComponent<PKCanMoInfoDown>();
+            Game.Type("hold " + skills + "/sks0 0.5");
+            Assert.Contains("龙息", tip.Name.text);
         }
 
         [Fact]
         public void InviteFriendsShowsTheCodeAndTakesOnlyAnExistingCodeFromLevel25()
         {
-            string invite = "FriendInvitation(Clone)", code = "type " + invite + "/DownBlack/EnterNum ", enter = "click " + invite + "/DownBlack/OK";
+            string invite = "Window/FriendInvitation(Clone)", code = "type " + invite + "/DownBlack/EnterNum ", enter = "click " + invite + "/DownBlack/OK";
             Game.Login();
             Game.Type("click Window UIUtilManager.instenceGm dialog/FriendInvitation", "wait 0.5");
             Assert.Contains("Placeholder: MZG10001", Game.Shown(invite));
@@ -228,15 +230,15 @@ namespace Game.Tests
         public void AchievementsListRowsClaimARewardAndToastTheNewOne()
         {
             Game.Login();
-            Game.Type("click Window/dialog/ChengJiu ChengJiu.init liCheng", "wait 0.5", "click Window/dialog/ChengJiu ChengJiu.init shengWu", "wait 0.5");
-            string rows = Game.Shown("Window/dialog/ChengJiu/itemParent");
+            Game.Type("click Window/ScenceWinowMain/LeftPanel/chengJiu", "wait 0.5", "click Window/dialog/chengJiu ChengJiu.init shengWu", "wait 0.5");
+            string rows = Game.Shown("Window/dialog/chengJiu/itemParent");
             Assert.Contains("name: 初出茅庐", rows);
             Assert.Contains("name: 冒险家", rows);
             int claimable = 0;
-            foreach (Transform row in GameObject.Find("Window/dialog/ChengJiu/itemParent").transform) if (row.Find("bt").gameObject.activeSelf) claimable++;
+            foreach (Transform row in GameObject.Find("Window/dialog/chengJiu/itemParent").transform) if (row.Find("bt").gameObject.activeSelf) claimable++;
             Assert.Equal(1, claimable);
 
-            Game.Type("click Window/dialog/ChengJiu/itemParent/item(Clone)/bt", "wait 0.5");
+            Game.Type("click Window/dialog/chengJiu/itemParent/item(Clone)/bt", "wait 0.5");
             Assert.Contains("领取成功", Game.Shown("Window/messageRect"));
             Assert.Equal(10, Count("5001"));
             Assert.Contains("nameTxt: 成就达人", Game.Shown("Window/chengJiuDg"));
@@ -248,14 +250,15 @@ namespace Game.Tests
         public void MainQuestClaimsItsRewardThenExplainsTheNextOne()
         {
             Game.Login();
-            Game.Type("click Window UIUtilManager.instenceGm dialog/mainTask", "wait 0.5");
-            Assert.Contains("sumbit0: 可领取", Game.Shown("mainTask(Clone)"));
-            Game.Type("click mainTask(Clone)/bg/sumbit", "wait 0.5");
+            string quest = "Window/dialog/mainTask(Clone)";
+            Game.Type("click Window/NamalTools/Tools/huoyue", "wait 0.5", "click Window/dialog/huoyue/bg/main", "wait 0.5");
+            Assert.Contains("sumbit0: 可领取", Game.Shown(quest));
+            Game.Type("click " + quest + "/bg/sumbit", "wait 0.5");
             Assert.Equal(10, Count("5001"));
-            string task = Game.Shown("mainTask(Clone)");
+            string task = Game.Shown(quest);
             Assert.Contains("title: 培养怪物", task);
             Assert.Contains("jindu: 进度:3/5", task);
-            Game.Type("click mainTask(Clone)/bg/sumbit", "wait 0.5");
+            Game.Type("click " + quest + "/bg/sumbit", "wait 0.5");
             Assert.Contains("titleTxt: 将一只怪物升到5级", Game.Shown("Window/dialogisOK"));
             Assert.Equal(10, Count("5001"));
         }
@@ -290,28 +293,32 @@ namespace Game.Tests
             Assert.Equal(845f, side.rightRT.anchoredPosition.x);
             Assert.False(side.closeBtn.gameObject.activeSelf);
 
-            Game.Type("click Window/dialog/fire EventAnim.Play", "click Window/dialog/fire EventAnim.playAudio 1");
-            EventAnim anim = GameObject.Find("Window/dialog/fire").GetComponent<EventAnim>();
+            // the rest sit on effect and label prefabs that no screen of the game opens by name: each prefab as Resources gives it, driven by its own calls
+            EventAnim anim = Object.Instantiate(Resources.Load<EventAnim>("fire"));
+            anim.Play();
+            anim.playAudio(1);
             Assert.True(anim.fire.isPlaying);
             Assert.Same(anim.audios[1], AppGlobal.UM.bgAudioSource.clip);
 
-            Game.Type("click Window/dialog/fps FPSshow.IsInvoking", "click Window/dialog/boom AutoDes.IsInvoking",
-                "click Window/dialog/top UIDepth.IsInvoking", "wait 1");
-            Assert.Contains("m_Text: 30 FPS", Game.Shown("Window/dialog/fps"));
-            Assert.True(GameObject.Find("Window/dialog/top").GetComponent<Canvas>().overrideSorting);
+            Object.Instantiate(Resources.Load<FPSshow>("fps"));
+            Object.Instantiate(Resources.Load<AutoDes>("boom"));
+            UIDepth depth = Object.Instantiate(Resources.Load<UIDepth>("top"));
+            Game.Type("wait 1.2");
+            Assert.Contains("m_Text: 30 FPS", Game.Shown("fps(Clone)"));
+            Assert.True(depth.GetComponent<Canvas>().overrideSorting);
             Game.Type("wait 1");
-            Assert.Contains("not shown", Game.Shown("Window/dialog/boom"));
+            Assert.Contains("not shown", Game.Shown("boom(Clone)"));
 
-            Game.Type("click Window/dialog/debug TestHttp.click");
+            Object.Instantiate(Resources.Load<TestHttp>("debug")).click();
             Assert.Equal(1, AppGlobal.UM.maoxianLevel);
 
-            OnDownScript hold = GameObject.Find("Window/dialog/hold").AddComponent<OnDownScript>();
+            OnDownScript hold = Object.Instantiate(Resources.Load<OnDownScript>("hold"));
             hold.OnPointerDown(null);
             Assert.True(hold.needGm.activeSelf);
             hold.OnPointerUp(null);
             Assert.False(hold.needGm.activeSelf);
 
-            TextJianBian tint = GameObject.Find("Window/dialog/title").AddComponent<TextJianBian>();
+            TextJianBian tint = Object.Instantiate(Resources.Load<TextJianBian>("title"));
             UnityEngine.UI.VertexHelper mesh = new UnityEngine.UI.VertexHelper();
             mesh.AddVert(new UIVertex { position = new Vector3(0, 0) });
             mesh.AddVert(new UIVertex { position = new Vector3(0, 10) });
@@ -325,7 +332,7 @@ namespace Game.Tests
         public void RedEnvelopeIsSentAndOnlyAPlayerAboveLevel8GrabsOneFromTheBanner()
         {
             Game.Login();
-            Game.Type("click Window/dialog/sendHongBao SendHongBao.hbClice 1", "wait 0.5");
+            Game.Type("click Window/ScenceWinowMain/sendHongBao", "wait 0.5", "click Window/dialog/sendHongBao(Clone) SendHongBao.hbClice 1", "wait 0.5");
             Assert.Contains("红包已发出", Game.Shown("Window/messageRect"));
             Assert.Equal("50", AppGlobal.UM.zuanShi.text);
 
@@ -347,8 +354,8 @@ namespace Game.Tests
         public void FeedbackRefusesAnEmptySuggestionReadsTheReplyAndSubmits()
         {
             Game.Login();
-            string advice = "Window/dialog/advice";
-            Game.Type("click " + advice + " AdvicePanel.submitClick", "wait 0.5");
+            string advice = "Window/dialog/advice(Clone)";
+            Game.Type("click Window/ScenceWinowMain/advice", "wait 0.5", "click " + advice + " AdvicePanel.submitClick", "wait 0.5");
             Assert.Contains("意见不能为空!", Game.Shown("Window/messageRect"));
             Assert.Contains("redPointImg: 1", Game.Shown(advice + "/redPointImg"));
 
@@ -365,9 +372,11 @@ namespace Game.Tests
         public void TitlesAreWornOnceChosenAndTakenOff()
         {
             Game.Login();
-            string titles = "Window/dialog/chenHao";
-            Game.Type("click " + titles + " UserChenHao.useCh", "wait 0.5");
+            string titles = "Window/dialog/chenHao(Clone)", open = "click Window/ScenceWinowMain/chenHao";
+            Game.Answered("events", "notitles", open, "wait 0.5");
+            Game.Type("click " + titles + " UserChenHao.useCh");
             Assert.Contains("请先选择要使用的称号!", Game.Shown("Window/messageRect"));
+            Game.Type("click " + titles + " UserChenHao.exit", "wait 0.5", open, "wait 0.5");
             Assert.Contains("currentChtext: 初出茅庐", Game.Shown(titles));
             Assert.Contains("冒险王(未获得)", Game.Shown(titles));
 
@@ -385,7 +394,7 @@ namespace Game.Tests
         {
             LoginAsVeteran();
             string huoYue = "Window/dialog/huoyue";
-            Game.Type("click " + huoYue + " HuoYue.CloseBox", "wait 0.5", "click " + huoYue + "/itemParent/item(Clone)/bt", "wait 0.5");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", "wait 0.5", "click Window/NamalTools/Tools/huoyue", "wait 0.5", "click " + huoYue + "/itemParent/item(Clone)/bt", "wait 0.5");
             Assert.Equal("5200", AppGlobal.UM.jinBi.text);
             Assert.Equal("5", AppGlobal.UM.mingWang);
             Game.Type("click " + huoYue + " HuoYue.openBox 1", "click " + huoYue + "/bg/BoxRewardShow/bg/close", "wait 0.5");
@@ -395,14 +404,14 @@ namespace Game.Tests
             Game.Type("click " + huoYue + " HuoYue.fuHuaEggClick", "wait 0.5");
             Assert.Equal("福利绿角兽", UserInfoJH.userMonsters["1004"].name);
 
-            string guaJi = huoYue + "/guaJi";
-            Game.Type("click " + guaJi + " MZG_GuaJi.IsInvoking", "wait 0.5");
+            string guaJi = huoYue + "/guaJi(Clone)";
+            Game.Type("click " + huoYue + "/bg/guaJiTips", "wait 0.5");
             Assert.Contains("距离上次挂机你一共累计2小时10分钟收益", Game.Shown(guaJi));
             Game.Type("click " + guaJi + " MZG_GuaJi.GetReward 0", "wait 0.5");
             Assert.Equal("5460", AppGlobal.UM.jinBi.text);
             Assert.Equal("50", UserInfoJH.userMonsters["1001"].exp.ToString());
             AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "events", "guaji"));
-            Game.Type("click " + guaJi + " MZG_GuaJi.Close", "click " + guaJi + " MZG_GuaJi.IsInvoking", "wait 0.5", "click " + guaJi + " MZG_GuaJi.GetReward 0");
+            Game.Type("click " + guaJi + " MZG_GuaJi.Close", "click " + huoYue + "/bg/guaJiTips", "wait 0.5", "click " + guaJi + " MZG_GuaJi.GetReward 0");
             Assert.Contains("你已领取本次挂机奖励", Game.Shown("Window/messageRect"));
 
             HuoYue panel = GameObject.Find(huoYue).GetComponent<HuoYue>();
@@ -415,25 +424,25 @@ namespace Game.Tests
         public void DailyHubOpensOnlyWhatTheFoodChainLevelAllows()
         {
             LoginAsVeteran();
-            Game.Type("click Window/dialog/riChang RiChang.opeMinGame dialog/minGame");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", "wait 0.5", "click Window/dialog/riChang RiChang.opeMinGame dialog/riskGame");
             Assert.Contains("需要食物链达到21段", Game.Shown("Window/messageRect"));
             Assert.True(GameObject.Find("Window/dialog/riChang").GetComponent<RiChang>().NoReachPanel[6].activeSelf);
-            Game.Type("click Window/dialog/riChang RiChang.opeTongLing dialog/tongling");
+            Game.Type("click Window/dialog/riChang RiChang.opeTongLing dialog/tongLing");
             Assert.Contains("not shown", Game.Shown("Window/dialog/riChang"));
-            Assert.NotNull(GameObject.Find("tongling(Clone)"));
+            Assert.NotNull(GameObject.Find("Window/tongLing(Clone)"));
         }
 
         [Fact]
         public void ShortcutsOpenTheirPanelsAndTheOpenCloseHelpersToggleThem()
         {
             Game.Login();
-            string tools = "Window/ScenceWinowMain/tools";
+            string tools = "Window/NamalTools/Tools";
             Game.Type("click " + tools + " OpenTools.openPaiHang");
             Assert.Contains("冒险等级到18级，才可以查看排行数据", Game.Shown("Window/messageRect"));
             OpenTools shortcuts = GameObject.Find(tools).GetComponent<OpenTools>();
 
-            // a button wired in the Inspector passes the panel itself, which a typed line cannot: called as that button does
-            JhGmData buttons = GameObject.Find(tools).AddComponent<JhGmData>();
+            // the open/close helper sits on buttons wired in the Inspector, which pass the panel itself: called as such a button does
+            JhGmData buttons = new GameObject("buttons").AddComponent<JhGmData>();
             buttons.closeGm(shortcuts.zhuZhaoGm);
             Game.Type("wait 0.5");
             Assert.False(shortcuts.zhuZhaoGm.activeSelf);
