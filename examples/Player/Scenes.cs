@@ -232,7 +232,6 @@ public static class Scenes
         Opener(huoYue.transform.Find("bg/main"), dialog.transform, "dialog/mainTask");
         Transform tools = window.transform.Find("NamalTools/Tools");
         Engine.CreateSceneObject("huoyue", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(huoYue));
-        tools.gameObject.AddComponent<OpenTools>().zhuZhaoGm = dialog.transform.Find("zhuzao").gameObject;
         Engine.CreateSceneObject("loding", window.transform).AddComponent<LodingUtil>();
         Engine.CreateSceneObject("side", dialog.transform).AddComponent<AnimationPlayer>();
         Opener(main.transform.Find("shouChong"), dialog.transform, "dialog/shouChong");
@@ -384,11 +383,6 @@ public static class Scenes
         handbook.SetActive(false);
         handbook.AddComponent<HandBook>();
         main.transform.Find("RightPanel/tujian").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(handbook));
-        Transform tools = window.transform.Find("NamalTools/Tools");
-        GameObject huoyue = Engine.CreateSceneObject("huoyue", dialog.transform);
-        huoyue.SetActive(false);
-        huoyue.AddComponent<HuoYue>().rewardNum = Engine.CreateSceneObject("rewardNum", Engine.CreateSceneObject("rewardTip", huoyue.transform).transform).AddComponent<Text>();
-        Engine.CreateSceneObject("huoyue", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(huoyue));
         Adventure adventure = window.transform.Find("Adventure").GetComponent<Adventure>();
         main.transform.Find("itemScroll/maps").gameObject.AddComponent<Button>().onClick.AddPersistentListener(adventure.openMaps);
         window.transform.Find("maps/luoSenDe/Finish/title").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => adventure.openLevel(1));
