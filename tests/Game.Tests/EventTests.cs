@@ -435,7 +435,7 @@ namespace Game.Tests
         [Fact]
         public void ShortcutsOpenTheirPanelsAndTheOpenCloseHelpersToggleThem()
         {
-            Game.Login();
+            Game.LoginFrom("items", "level21");
             string tools = "Window/NamalTools/Tools";
             Game.Type("click " + tools + " OpenTools.openPaiHang");
             Assert.Contains("冒险等级到18级，才可以查看排行数据", Game.Shown("Window/messageRect"));
