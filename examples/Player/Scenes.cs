@@ -166,6 +166,10 @@ public static class Scenes
             login.AddComponent<LoginInit>();
             Login form = login.AddComponent<Login>();
             form.loginGm = login;
+            foreach (GameObject blank in new[] { form.uname.gameObject, form.pwd.gameObject, form.loginUiGm }) Object.DestroyImmediate(blank);
+            form.loginUiGm = login.transform.Find("loginUi").gameObject;
+            form.uname = form.loginUiGm.transform.Find("uname").gameObject.AddComponent<InputField>();
+            form.pwd = form.loginUiGm.transform.Find("pwd").gameObject.AddComponent<InputField>();
             Register register = login.transform.Find("register").gameObject.AddComponent<Register>();
             register.loginGm = login;
             register.RegGm = register.gameObject;

@@ -59,7 +59,7 @@ namespace Game.Tests
         {
             Start();
             Type("click Window/login/GongGao(Clone) GongGao.DestoryGm",
-                "type Window/login/uname tester", "type Window/login/pwd 123456",
+                "type Window/login/loginUi/uname tester", "type Window/login/loginUi/pwd 123456",
                 "click Window/login Login.LoginGo", "wait 1");
         }
 
@@ -77,7 +77,7 @@ namespace Game.Tests
         {
             Start();
             Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
-            Answered(area, folder, "type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait " + wait);
+            Answered(area, folder, "type Window/login/loginUi/uname tester", "type Window/login/loginUi/pwd 123456", "click Window/login Login.LoginGo", "wait " + wait);
         }
 
         public static string Root()

@@ -27,7 +27,7 @@ namespace Game.Tests
         {
             Game.Start();
             Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm");
-            Game.Answered("monsters", "strong", "type Window/login/uname tester", "type Window/login/pwd 123456", "click Window/login Login.LoginGo");
+            Game.Answered("monsters", "strong", "type Window/login/loginUi/uname tester", "type Window/login/loginUi/pwd 123456", "click Window/login Login.LoginGo");
             Game.Type("wait 1", "click Window/NamalTools/Tools/Monster");
         }
 

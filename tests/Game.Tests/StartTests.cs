@@ -44,11 +44,11 @@ namespace Game.Tests
         public void LoginRefusesAnEmptyPasswordThenFillsTheMainScreen()
         {
             Game.Start();
-            Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm", "type Window/login/uname tester",
-                "type Window/login/pwd  ", "click Window/login Login.LoginGo");
+            Game.Type("click Window/login/GongGao(Clone) GongGao.DestoryGm", "type Window/login/loginUi/uname tester",
+                "type Window/login/loginUi/pwd  ", "click Window/login Login.LoginGo");
             Assert.Contains("请输入账号密码", Game.Shown("Window/messageRect"));
 
-            Game.Type("type Window/login/pwd 123456", "click Window/login Login.LoginGo", "wait 1");
+            Game.Type("type Window/login/loginUi/pwd 123456", "click Window/login Login.LoginGo", "wait 1");
             Assert.Equal("小谷主", AppGlobal.UM.nickName.text);
             Assert.Equal("1", AppGlobal.UM.level.text);
             Assert.Equal("5000", AppGlobal.UM.jinBi.text);
