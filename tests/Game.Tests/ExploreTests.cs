@@ -8,7 +8,7 @@ namespace Game.Tests
         const string Ui = "ExploreScence(Clone)/UILayer";
         const string Next = "click ExploreScence(Clone)/UILayer/dialogBox DialogMZGBox.nextTk";
         const string Yes = "click ExploreScence(Clone)/UILayer/dialogOkLayer(Clone)/ButtonGroup/btn1";
-        const string Choose = "click ExploreChooseUI(Clone)/selectMo(Clone)";
+        const string Choose = "click Window/ExploreChooseUI(Clone)/selectMo(Clone)";
         const string Copy = Ui + "/Plot(Clone)/GuidePanel/";
         const string Guide = "click " + Copy + "GuideBt";
 
@@ -16,7 +16,7 @@ namespace Game.Tests
         {
             Game.Login();
             Explore.deleMapJson("1");
-            Game.Type("click Window UIUtilManager.instenceGm ExploreChooseUI", "wait 1", "click ExploreChooseUI(Clone)/parent/exploreOption/begin");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/tanSuo", "wait 1", "click Window/ExploreChooseUI(Clone)/parent/exploreOption/begin");
         }
 
         static void Enter()
@@ -72,11 +72,11 @@ namespace Game.Tests
         public void ChoosingAMapRefusesATooStrongCreatureThenBuildsTheMapWithFullHpAndMp()
         {
             Open();
-            Assert.Contains("ChapterName: 1.诺森德", Game.Shown("ExploreChooseUI(Clone)"));
+            Assert.Contains("ChapterName: 1.诺森德", Game.Shown("Window/ExploreChooseUI(Clone)"));
             Game.Type(Choose + "/seleParent/seleItem(Clone)/modelButtn", Choose + " CoMonSelectUI.okClick");
             Assert.Contains("你最多只能上阵2级的生物", Game.Shown("Window/messageRect"));
 
-            Game.Type("wait 1", "click ExploreChooseUI(Clone)/parent/exploreOption/begin", Choose + " CoMonSelectUI.refreshUI 2",
+            Game.Type("wait 1", "click Window/ExploreChooseUI(Clone)/parent/exploreOption/begin", Choose + " CoMonSelectUI.refreshUI 2",
                 Choose + "/seleParent/seleItem(Clone)/modelButtn", Choose + " CoMonSelectUI.okClick", "wait 2");
             string shown = Game.Shown(Ui);
             Assert.Contains("hpText: 100%", shown);
@@ -301,8 +301,8 @@ namespace Game.Tests
             Enter();
             Tap(72);
             Game.Type("click ExploreScence(Clone) Explore.ExitGameBt", Yes, "wait 2");
-            Assert.Contains("1.诺森德", Game.Shown("ExploreChooseUI(Clone)"));
-            Game.Type("click ExploreChooseUI(Clone)/parent/exploreOption/begin", Choose + " CoMonSelectUI.refreshUI 2",
+            Assert.Contains("1.诺森德", Game.Shown("Window/ExploreChooseUI(Clone)"));
+            Game.Type("click Window/ExploreChooseUI(Clone)/parent/exploreOption/begin", Choose + " CoMonSelectUI.refreshUI 2",
                 Choose + "/seleParent/seleItem(Clone)/modelButtn", Choose + " CoMonSelectUI.okClick");
             Assert.Contains("是否读取上次存档", Game.Shown("Window/dialogisOK"));
             Game.Type("click Window/dialogisOK DialogisOK.okClick", "wait 2");
