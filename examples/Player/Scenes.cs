@@ -284,11 +284,20 @@ public static class Scenes
     /// <summary>The main scene's panels for the mini-games and the exploration map.</summary>
     static void GamesScene(GameObject window, GameObject dialog, GameObject main)
     {
+        Engine.CreateSceneObject("joyStick", Engine.CreateSceneObject("UILayer", window.transform.Find("otherGameManager/bomGame")).transform).AddComponent<MEat_JoyStick>();
+        Resources.Load<GameObject>("dialog/riskGame").GetComponent<RiskGame>().managerBtn = window.transform.Find("otherGameManager").GetComponent<OtherGameManager>();
     }
 
     /// <summary>The prefabs for the mini-games and the exploration map.</summary>
     static void GamesPrefabs()
     {
+        Engine.RegisterPrefab("dialog/riskGame", prefab =>
+        {
+            RiskGame risk = prefab.AddComponent<RiskGame>();
+            risk.gameIcons = new Sprite[7];
+            risk.itemParent = prefab.transform.Find("itemParent");
+            for (int i = 0; i < 10; i++) risk.itemParent.Find("pai" + i).gameObject.AddComponent<Text>();
+        });
     }
 
     /// <summary>A container that the prefab fills with a fixed number of slots, which its script counts.</summary>

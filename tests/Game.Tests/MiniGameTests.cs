@@ -167,6 +167,38 @@ namespace Game.Tests
             Assert.Contains("GameOver/Score: 0", Game.Shown(Bom + "/UILayer"));
         }
 
+        [Fact]
+        public void MiniGameChallengeIsLockedByRankThenPlaysTodaysGameToItsEndPostsTheScoreAndStartsItAfresh()
+        {
+            const string Hub = "click Window/dialog/riChang RiChang.opeMinGame dialog/riskGame", Risk = "click Window/riskGame(Clone) RiskGame.risk";
+            Game.Login();
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", Hub);
+            Assert.Contains("需要食物链达到21段", Game.Shown("Window/messageRect"));
+
+            Game.LoginFrom("games", "level21");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", Hub, "click Window/riskGame(Clone) RiskGame.openShop", "wait 0.5");
+            Assert.Contains("1.岩石王</size><color=#31C3FFFF>9800", Game.Shown("Window/riskGame(Clone)/itemParent"));
+            Game.Answered("games", "tank", Risk, "wait 0.3");
+            Assert.True(GameObject.Find(Tank).activeSelf);
+            Assert.Equal(4, UserInfoJH.userWupinList["5001"].count);
+
+            Game.Type(Tanker + "PlayerInfo.hurt 10", "wait 0.5");
+            Assert.Contains("成绩已提交", Game.Shown("Window/messageRect"));
+            Assert.Contains("2.tester</size><color=#31C3FFFF>0", Game.Shown("Window/riskGame(Clone)/itemParent"));
+            Assert.Equal(3, UserInfoJH.userWupinList["5002"].count);
+            Assert.False(GameObject.Find(Games).transform.Find("shouHuGame").gameObject.activeSelf);
+
+            Game.Answered("games", "tank", Risk, "wait 0.3");
+            Assert.Equal(GameStates.Playing, TankGameCtrl.instance.gameStates);
+            Assert.Contains("Score/Text: 0", Game.Shown(Tank + "/UILayer"));
+            Assert.Contains("GameOver: not shown", Game.Shown(Tank + "/UILayer/GameOver"));
+
+            Game.Answered("games", "bomber", Risk, "wait 0.3");
+            Assert.True(GameObject.Find(Bom).activeSelf);
+            Game.Type("click " + Bom + "/gameLayer/player BombPlayerCtrl.isDeadByHurt 3", "wait 0.5");
+            Assert.False(GameObject.Find(Games).transform.Find("bomGame").gameObject.activeSelf);
+        }
+
         static string Hp() { return Bomber.player.slider.GetComponentInChildren<UnityEngine.UI.Text>().text; }
     }
 }

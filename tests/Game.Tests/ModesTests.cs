@@ -231,19 +231,5 @@ namespace Game.Tests
             Assert.Equal("5600", AppGlobal.UM.jinBi.text);
             Assert.Equal(8, Count("5001"));
         }
-
-        [Fact]
-        public void MiniGameChallengeIsLockedByRankThenShowsTodaysGameAndOpensIt()
-        {
-            Game.Login();
-            Game.Type("click Window/dialog/richang RiChang.opeMinGame dialog/riskGame");
-            Assert.Contains("需要食物链达到21段", Message());
-
-            Game.Type("click Window/dialog/riskGame RiskGame.openShop", "wait 0.5");
-            Assert.Contains("1.岩石王</size><color=#31C3FFFF>9800", Game.Shown("Window/dialog/riskGame/itemParent"));
-            Game.Type("click Window/dialog/riskGame RiskGame.risk", "wait 0.3");
-            Assert.True(GameObject.Find("Window/dialog/riskGame").GetComponent<RiskGame>().managerBtn.sanXiaoGame.activeSelf);
-            Assert.Equal(4, Count("5001"));
-        }
     }
 }

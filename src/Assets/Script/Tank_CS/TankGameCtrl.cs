@@ -152,5 +152,7 @@ public class TankGameCtrl : MonoBehaviour
         gameStates = GameStates.Stop;
         gameOverScoreText.text = scoreManager.getScore();
         gameOverPanel.SetActive(true);
+        RiskGame risk = FindObjectOfType<RiskGame>();
+        if (risk != null) risk.tjScore(scoreManager.getScore(), "1", () => gameObject.SetActive(false));
     }
 }

@@ -358,5 +358,7 @@ public class BombGameCtrl : MonoBehaviour
         CancelInvoke("BuildStage");
         gameOverScoreText.text = GetInt(score).ToString();
         gameOverPanel.SetActive(true);
+        RiskGame risk = FindObjectOfType<RiskGame>();
+        if (risk != null) risk.tjScore(GetScore(score), "7", () => gameObject.SetActive(false));
     }
 }
