@@ -137,6 +137,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APlayerWalksOffItsOwnBombPicksUpThePropsBeyondAndIsUnhurt()
+        {
+            OpenBomber();
+            Game.Type("click " + Bom + " BombGameCtrl.addProp 2 1", "click " + Bom + " BombGameCtrl.addProp 2 1");
+            BombNextToTheBlock();
+            Assert.Equal(new Vector2(2, 1), Bomber.player.getRowAndCol());
+            Assert.Empty(Bomber._props);
+            Assert.Equal(2, Bomber._bombs.Single().col);
+            Game.Type("wait 1");
+            Assert.Empty(Bomber._bombs);
+            Assert.Equal("3/3", Hp());
+        }
+
+        [Fact]
         public void AnEnemyCaughtInABlastDiesAndTheScoreRises()
         {
             OpenBomber();
