@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -85,6 +86,17 @@ namespace Game.Tests
             Assert.Contains("位置: 4,5", shown);
             Assert.Equal(76, playerMzgMove.instance.getIndex());
             Assert.Equal("1002", Explore.Instance.playerInfo.userMonId);
+        }
+
+        [Fact]
+        public void PastAdventureTwelveTheAdventureOptionShowsTheEnvoyOnItsLevel()
+        {
+            Game.LoginFrom("games", "adventure13");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/tanSuo", "wait 1", "click Window/ExploreChooseUI(Clone) ExploreChooseUI.OpenMaoXianPanel", "wait 1");
+            Assert.DoesNotContain("服务器连接失败", Game.Shown("Window/messageRect"));
+            Transform envoy = GameObject.Find("Window").transform.Find("maps").GetComponent<MapControl>().exoticImage;
+            Assert.True(envoy.gameObject.activeSelf);
+            Assert.Equal("3", envoy.parent.name);
         }
 
         [Fact]
