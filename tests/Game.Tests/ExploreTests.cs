@@ -91,7 +91,7 @@ namespace Game.Tests
         [Fact]
         public void PastAdventureTwelveTheAdventureOptionShowsTheEnvoyOnItsLevel()
         {
-            Game.LoginFrom("games", "adventure13");
+            Game.LoginFrom("games", "veteran");
             Game.Type("click Window/ScenceWinowMain/itemScroll/tanSuo", "wait 1", "click Window/ExploreChooseUI(Clone) ExploreChooseUI.OpenMaoXianPanel", "wait 1");
             Assert.DoesNotContain("服务器连接失败", Game.Shown("Window/messageRect"));
             Transform envoy = GameObject.Find("Window").transform.Find("maps").GetComponent<MapControl>().exoticImage;
@@ -102,7 +102,7 @@ namespace Game.Tests
         [Fact]
         public void PastAdventureTenTheWelfareWindowFromTheNoticeBuildsEveryTab()
         {
-            Game.LoginFrom("games", "adventure13", 0.5f);
+            Game.LoginFrom("games", "veteran", 0.5f);
             Game.Type("wait 3", "click Window/ScenceWinowMain InitScenceWindowMain.OpenOpenServiceActivities", "wait 1",
                 "click Window/dialog/GongGao(Clone)/temParent/gonggaoItem(Clone)#3", "wait 1");
             string tabs = Game.Shown("Window/ScenceWinowMain/LeftPanel/fuLi/dialog/HuoDongPanel(Clone)/leftParent");

@@ -189,7 +189,7 @@ namespace Game.Tests
             Game.Type("click Window/ScenceWinowMain/itemScroll/richang", Hub);
             Assert.Contains("需要食物链达到21段", Game.Shown("Window/messageRect"));
 
-            Game.LoginFrom("games", "level21");
+            Game.LoginFrom("games", "veteran");
             Game.Type("click Window/ScenceWinowMain/itemScroll/richang", Hub, "click Window/riskGame(Clone) RiskGame.openShop", "wait 0.5");
             Assert.Contains("1.岩石王</size><color=#31C3FFFF>9800", Game.Shown("Window/riskGame(Clone)/itemParent"));
             Game.Answered("games", "tank", Risk, "wait 0.3");
