@@ -196,7 +196,7 @@ namespace Game.Tests
             Assert.True(GameObject.Find(Tank).activeSelf);
             Assert.Equal(4, UserInfoJH.userWupinList["5001"].count);
 
-            Game.Type(Tanker + "PlayerInfo.hurt 10", "wait 0.5");
+            Game.Type("click " + Tank + " TankGameCtrl.EnemyKilled", Tanker + "PlayerInfo.hurt 10", "wait 0.5");
             Assert.Contains("成绩已提交", Game.Shown("Window/messageRect"));
             Assert.Contains("2.tester</size><color=#31C3FFFF>0", Game.Shown("Window/riskGame(Clone)/itemParent"));
             Assert.Equal(3, UserInfoJH.userWupinList["5002"].count);
