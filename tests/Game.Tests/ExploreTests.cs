@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -8,7 +9,7 @@ namespace Game.Tests
         const string Ui = "ExploreScence(Clone)/UILayer";
         const string Next = "click ExploreScence(Clone)/UILayer/dialogBox DialogMZGBox.nextTk";
         const string Yes = "click ExploreScence(Clone)/UILayer/dialogOkLayer(Clone)/ButtonGroup/btn1";
-        const string Choose = "click ExploreChooseUI(Clone)/selectMo(Clone)";
+        const string Choose = "click Window/ExploreChooseUI(Clone)/selectMo(Clone)";
         const string Copy = Ui + "/Plot(Clone)/GuidePanel/";
         const string Guide = "click " + Copy + "GuideBt";
 
@@ -16,7 +17,7 @@ namespace Game.Tests
         {
             Game.Login();
             Explore.deleMapJson("1");
-            Game.Type("click Window UIUtilManager.instenceGm ExploreChooseUI", "wait 1", "click ExploreChooseUI(Clone)/parent/exploreOption/begin");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/tanSuo", "wait 1", "click Window/ExploreChooseUI(Clone)/parent/exploreOption/begin");
         }
 
         static void Enter()
@@ -72,11 +73,11 @@ namespace Game.Tests
         public void ChoosingAMapRefusesATooStrongCreatureThenBuildsTheMapWithFullHpAndMp()
         {
             Open();
-            Assert.Contains("ChapterName: 1.诺森德", Game.Shown("ExploreChooseUI(Clone)"));
+            Assert.Contains("ChapterName: 1.诺森德", Game.Shown("Window/ExploreChooseUI(Clone)"));
             Game.Type(Choose + "/seleParent/seleItem(Clone)/modelButtn", Choose + " CoMonSelectUI.okClick");
             Assert.Contains("你最多只能上阵2级的生物", Game.Shown("Window/messageRect"));
 
-            Game.Type("wait 1", "click ExploreChooseUI(Clone)/parent/exploreOption/begin", Choose + " CoMonSelectUI.refreshUI 2",
+            Game.Type("wait 1", "click Window/ExploreChooseUI(Clone)/parent/exploreOption/begin", Choose + " CoMonSelectUI.refreshUI 2",
                 Choose + "/seleParent/seleItem(Clone)/modelButtn", Choose + " CoMonSelectUI.okClick", "wait 2");
             string shown = Game.Shown(Ui);
             Assert.Contains("hpText: 100%", shown);
@@ -85,6 +86,29 @@ namespace Game.Tests
             Assert.Contains("位置: 4,5", shown);
             Assert.Equal(76, playerMzgMove.instance.getIndex());
             Assert.Equal("1002", Explore.Instance.playerInfo.userMonId);
+        }
+
+        [Fact]
+        public void PastAdventureTwelveTheAdventureOptionShowsTheEnvoyOnItsLevel()
+        {
+            Game.LoginFrom("games", "veteran");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/tanSuo", "wait 1", "click Window/ExploreChooseUI(Clone) ExploreChooseUI.OpenMaoXianPanel", "wait 1");
+            Assert.DoesNotContain("服务器连接失败", Game.Shown("Window/messageRect"));
+            Transform envoy = GameObject.Find("Window").transform.Find("maps").GetComponent<MapControl>().exoticImage;
+            Assert.True(envoy.gameObject.activeSelf);
+            Assert.Equal("3", envoy.parent.name);
+        }
+
+        [Fact]
+        public void PastAdventureTenTheWelfareWindowFromTheNoticeBuildsEveryTab()
+        {
+            Game.LoginFrom("games", "veteran", 0.5f);
+            Game.Type("wait 3", "click Window/ScenceWinowMain InitScenceWindowMain.OpenOpenServiceActivities", "wait 1",
+                "click Window/dialog/GongGao(Clone)/temParent/gonggaoItem(Clone)#3", "wait 1");
+            string tabs = Game.Shown("Window/ScenceWinowMain/LeftPanel/fuLi/dialog/HuoDongPanel(Clone)/leftParent");
+            Assert.Contains("免费大餐", tabs);
+            Assert.Contains("限购礼盒", tabs);
+            Assert.True(GameObject.Find("Window/dialog/getMsg").GetComponent<HttpGetMsg>().getRedPointData["hDResult"].IsArray);
         }
 
         [Fact]
@@ -301,8 +325,8 @@ namespace Game.Tests
             Enter();
             Tap(72);
             Game.Type("click ExploreScence(Clone) Explore.ExitGameBt", Yes, "wait 2");
-            Assert.Contains("1.诺森德", Game.Shown("ExploreChooseUI(Clone)"));
-            Game.Type("click ExploreChooseUI(Clone)/parent/exploreOption/begin", Choose + " CoMonSelectUI.refreshUI 2",
+            Assert.Contains("1.诺森德", Game.Shown("Window/ExploreChooseUI(Clone)"));
+            Game.Type("click Window/ExploreChooseUI(Clone)/parent/exploreOption/begin", Choose + " CoMonSelectUI.refreshUI 2",
                 Choose + "/seleParent/seleItem(Clone)/modelButtn", Choose + " CoMonSelectUI.okClick");
             Assert.Contains("是否读取上次存档", Game.Shown("Window/dialogisOK"));
             Game.Type("click Window/dialogisOK DialogisOK.okClick", "wait 2");
