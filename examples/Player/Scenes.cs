@@ -201,7 +201,6 @@ public static class Scenes
         window.AddComponent<JHAndroidCallBack>();
         window.GetComponent<UIUtilManager>().setParent(window.transform);
         GameObject settings = Engine.CreateSceneObject("settings", dialog.transform);
-        settings.SetActive(false);
         settings.AddComponent<JhSetting>().cdInputTxt = Engine.CreateSceneObject("cdInputTxt", settings.transform).AddComponent<InputField>();
         Engine.CreateSceneObject("sheZhi", main.transform).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(settings));
         main.transform.Find("itemScroll/tanSuo").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.instenceGm("ExploreChooseUI"));
