@@ -71,7 +71,7 @@ public static class Scenes
             Engine.CreateSceneObject("player", Engine.CreateSceneObject("gameLayer", bom.transform).transform).AddComponent<BombPlayerCtrl>();
             GameObject adventure = Engine.CreateSceneObject("Adventure", window.transform);
             adventure.SetActive(false);
-            adventure.AddComponent<Adventure>().maps = window.transform.Find("maps").gameObject;
+            adventure.AddComponent<Adventure>().maps = Engine.CreateSceneObject("maps", window.transform);
             Engine.CreateSceneObject("levelDifficulty", adventure.transform).AddComponent<LevelDifficulty>();
             GameObject pk = Engine.CreateSceneObject("PkEvent", window.transform);
             pk.AddComponent<PKControl>();
@@ -254,11 +254,79 @@ public static class Scenes
     /// <summary>The main scene's panels for fight modes.</summary>
     static void ModesScene(GameObject window, GameObject dialog, GameObject main)
     {
+        GameObject arena = Engine.CreateSceneObject("jingjichang", dialog.transform);
+        arena.SetActive(false);
+        Slots(arena.transform, "tiaoZhanParent", 5);
+        foreach (Transform rival in arena.transform.Find("tiaoZhanParent")) rival.gameObject.AddComponent<JinjiModel>();
+        JinJiChang jinJiChang = arena.AddComponent<JinJiChang>();
+        main.transform.Find("itemScroll/jingjichang").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => jinJiChang.jingJiClick(arena));
+        GameObject foodChain = Engine.CreateSceneObject("shiWuLian", dialog.transform);
+        foodChain.SetActive(false);
+        foodChain.AddComponent<ShiWuLian>();
+        window.transform.Find("newPlayerGuide").GetComponent<NewPlayerGuide>().shiWuLianGo = foodChain;
+        main.transform.Find("itemScroll/shiwulian").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(foodChain));
+        GameObject kof = Engine.CreateSceneObject("kof", dialog.transform);
+        kof.SetActive(false);
+        kof.AddComponent<KofFifger>();
+        main.transform.Find("itemScroll/kof").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(kof));
+        GameObject board = Engine.CreateSceneObject("paihangbang", dialog.transform);
+        board.SetActive(false);
+        board.AddComponent<PaiHangBang>();
+        window.transform.Find("NamalTools/Tools").gameObject.AddComponent<OpenTools>().paihangGm = board;
+        GameObject tower = Engine.CreateSceneObject("qianCengTa", dialog.transform);
+        tower.SetActive(false);
+        tower.AddComponent<QianChengTa>();
+        GameObject territory = Engine.CreateSceneObject("lingDi", dialog.transform);
+        territory.SetActive(false);
+        territory.AddComponent<LingDi>();
+        GameObject boss = Engine.CreateSceneObject("ranShao", dialog.transform);
+        boss.SetActive(false);
+        Slots(boss.transform, "itemParent", 10);
+        foreach (Transform row in boss.transform.Find("itemParent")) row.gameObject.AddComponent<Text>();
+        boss.AddComponent<RanShaoJunTuan>();
+        GameObject rewards = Engine.CreateSceneObject("JL", window.transform.Find("PkEvent"));
+        rewards.SetActive(false);
+        rewards.AddComponent<JiangLi>();
+        GameObject ranked = Engine.CreateSceneObject("paiWei", dialog.transform);
+        ranked.SetActive(false);
+        ranked.AddComponent<PaiWei>();
+        Adventure adventure = window.transform.Find("Adventure").GetComponent<Adventure>();
+        Transform[] chapters = new Transform[Adventure.MAPS.Length];
+        adventure.levelList = new System.Collections.Generic.List<GameObject>();
+        for (int i = 0; i < chapters.Length; i++)
+        {
+            chapters[i] = Engine.CreateSceneObject("lv" + i, adventure.transform).transform;
+            chapters[i].gameObject.SetActive(false);
+            adventure.levelList.Add(chapters[i].gameObject);
+        }
+        adventure.gameObject.AddComponent<MaoXianControl>().lv = chapters;
+        adventure.gameObject.AddComponent<LevelControl>();
+        GameObject maps = adventure.maps;
+        maps.SetActive(false);
+        MapControl mapControl = maps.AddComponent<MapControl>();
+        string[] lands = { "luoSenDe", "daLaRan", "chaoXi", "bianYuan", "wenYi", "baiYangGu", "hanYu" };
+        mapControl.lands = new RectTransform[lands.Length];
+        mapControl.FinishBtn = new GameObject[lands.Length];
+        mapControl.noFinish = new GameObject[lands.Length];
+        for (int i = 0; i < lands.Length; i++)
+        {
+            int level = i + 1;
+            mapControl.lands[i] = (RectTransform)Engine.CreateSceneObject(lands[i], maps.transform).transform;
+            mapControl.FinishBtn[i] = Engine.CreateSceneObject("Finish", mapControl.lands[i]);
+            Engine.CreateSceneObject("title", mapControl.FinishBtn[i].transform).AddComponent<Button>().onClick.AddPersistentListener(() => adventure.openLevel(level));
+            mapControl.noFinish[i] = Engine.CreateSceneObject("noFinish", mapControl.lands[i]);
+            mapControl.noFinish[i].AddComponent<Button>().onClick.AddPersistentListener(() => adventure.openLevel(level));
+        }
+        main.transform.Find("itemScroll/maps").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(maps));
     }
 
     /// <summary>The prefabs for fight modes.</summary>
     static void ModesPrefabs()
     {
+        Engine.RegisterPrefab("dialog/tongLing", prefab => prefab.AddComponent<TongLing>());
+        Engine.RegisterPrefab("dialog/danTiao", prefab => prefab.AddComponent<DanTiao>());
+        Engine.RegisterPrefab("dialog/moguzhan", prefab => prefab.AddComponent<MoGuZhan>());
+        Engine.RegisterPrefab("dialog/defendUI", prefab => prefab.AddComponent<JjDefend>());
     }
 
     /// <summary>The main scene's panels for monster screens.</summary>

@@ -8,11 +8,13 @@ namespace Game.Tests
     public class BattleTests
     {
         const string Gl = "Window/PkEvent/pkView/maoXianGongLv(Clone)";
+        const string Chapter1 = "click Window/maps/luoSenDe/Finish/title";
+        const string Maps = "click Window/ScenceWinowMain/itemScroll/maps";
 
         static PKControl Fight(int level)
         {
             Game.Login();
-            Game.Type("click Window/Adventure Adventure.openLevel 1", "wait 1", "click Window/Adventure/lv0/" + level, "wait 3");
+            Game.Type(Maps, Chapter1, "wait 1", "click Window/Adventure/lv0/" + level, "wait 3");
             return AppGlobal.UM.PC;
         }
 
@@ -61,7 +63,7 @@ namespace Game.Tests
         public void TheLevelsTalkPlaysBeforeItsFightAndPastAdventureNineSpeedCycles()
         {
             Game.LoginFrom("battle", "adventure9");
-            Game.Type("click Window/Adventure Adventure.openLevel 1", "wait 1", "click Window/Adventure/lv0/9", "wait 1");
+            Game.Type(Maps, Chapter1, "wait 1", "click Window/Adventure/lv0/9", "wait 1");
             Assert.Contains("content: 其实，智慧比蛮力更重要哦！", Game.Shown("Window/TK"));
             PKControl pc = AppGlobal.UM.PC;
             Assert.False(pc.isPking);
@@ -80,7 +82,7 @@ namespace Game.Tests
         public void TheMapAndChapterRefuseLockedPlacesAndHardModeNeedsTenStars()
         {
             Game.Login();
-            Game.Type("click Window/Adventure Adventure.openLevel 1", "wait 1", "click Window/Adventure/lv0/3");
+            Game.Type(Maps, Chapter1, "wait 1", "click Window/Adventure/lv0/3");
             Assert.Contains("您前面关卡还未通过考验", Game.Shown("Window/messageRect"));
             Game.Type("click Window/Adventure/levelDifficulty/RightBt");
             Assert.Contains("普通难度通关后才能开启困难难度", Game.Shown("Window/messageRect"));
@@ -88,11 +90,11 @@ namespace Game.Tests
             Game.Type("click Window/Adventure Adventure.openMaps");
             MapControl map = GameObject.Find("Window/maps").GetComponent<MapControl>();
             Assert.True(map.FinishBtn[0].activeSelf && map.noFinish[1].activeSelf);
-            Game.Type("click Window/Adventure Adventure.openLevel 2");
+            Game.Type("click Window/maps/daLaRan/noFinish");
             Assert.Contains("通关诺森德后开启", Game.Shown("Window/messageRect"));
 
             Game.LoginFrom("battle", "adventure9");
-            Game.Type("click Window/Adventure Adventure.openLevel 1", "click Window/Adventure/levelDifficulty/RightBt");
+            Game.Type(Maps, Chapter1, "click Window/Adventure/levelDifficulty/RightBt");
             string file = VersionUpdate.DataPath + "1/10001/LevelDifficulty/levelDifficulty.txt";
             Assert.StartsWith("1/0/", File.ReadAllText(file));
         }

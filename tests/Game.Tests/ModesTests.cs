@@ -11,6 +11,12 @@ namespace Game.Tests
             return Game.Shown("Window/messageRect");
         }
 
+        /// <summary>The daily hub opened by its main-screen button, then one of its entries.</summary>
+        static void Hub(string entry)
+        {
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", "click Window/dialog/riChang RiChang." + entry);
+        }
+
         static int Count(string uWpId)
         {
             return UserInfoJH.userWupinList[uWpId].count;
@@ -31,13 +37,16 @@ namespace Game.Tests
         [Fact]
         public void OneOnOneIsLockedByRankThenChoosesAChampionAndWinsPointsAndItems()
         {
+            const string dt = "Window/danTiao(Clone)";
             Game.Login();
-            Game.Type("click Window/dialog/richang RiChang.opeDanTiao dialog/danTiao");
+            Hub("opeDanTiao dialog/danTiao");
             Assert.Contains("需要食物链达到48段", Message());
 
-            Game.Type("click Window/dialog/danTiao DanTiao.modelClick", "click Window/dialog/danTiao DanTiao.enterSelect 1002", "wait 0.5");
-            Assert.Contains("shengyuTxt: 今日剩余:5", Game.Shown("Window/dialog/danTiao"));
-            Game.Type("click Window/dialog/danTiao DanTiao.Fight", "wait 12");
+            Game.LoginFrom("modes", "veteran");
+            Hub("opeDanTiao dialog/danTiao");
+            Game.Type("click " + dt + " DanTiao.modelClick", "click " + dt + " DanTiao.enterSelect 1002", "wait 0.5");
+            Assert.Contains("shengyuTxt: 今日剩余:5", Game.Shown(dt));
+            Game.Type("click " + dt + " DanTiao.Fight", "wait 12");
             Assert.Contains("魔票+10", Won());
             Assert.Equal(7, Count("5001"));
         }
@@ -45,7 +54,7 @@ namespace Game.Tests
         [Fact]
         public void ArenaOpensAfterAdventure25AndAChallengeGivesExpAndPoints()
         {
-            string open = "click Window/dialog/jingjichang JinJiChang.jingJiClick Window/dialog/jingjichang";
+            const string open = "click Window/ScenceWinowMain/itemScroll/jingjichang";
             Game.Login();
             Game.Type(open);
             Assert.Contains("冒险通过25关后开启竞技场", Message());
@@ -61,30 +70,33 @@ namespace Game.Tests
         [Fact]
         public void DefenceLineUpTakesAMonsterAndAFormationAndRefusesAnEmptySlot()
         {
-            Game.Login();
-            Game.Type("click Window/dialog/defendUI JjDefend.closeSelectMons", "wait 0.5",
-                "click Window/dialog/defendUI JjDefend.battle 2", "click Window/dialog/defendUI JjDefend.showChoose",
-                "click Window/dialog/defendUI JjDefend.battleEnter 1002", "wait 0.5");
-            Assert.Equal("出阵数：2/5", GameObject.Find("Window/dialog/defendUI").GetComponent<JjDefend>().count.text);
+            const string d = "Window/dialog/defendUI(Clone)";
+            Game.LoginFrom("modes", "veteran");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/jingjichang", "wait 0.5", "click Window/dialog/jingjichang JinJiChang.showDefendUI Window/dialog");
+            Game.Type("click " + d + " JjDefend.closeSelectMons", "wait 0.5",
+                "click " + d + " JjDefend.battle 2", "click " + d + " JjDefend.showChoose",
+                "click " + d + " JjDefend.battleEnter 1002", "wait 0.5");
+            Assert.Equal("出阵数：2/5", GameObject.Find(d).GetComponent<JjDefend>().count.text);
 
-            Game.Type("click Window/dialog/defendUI JjDefend.openComZfUI", "wait 0.5",
-                "click Window/dialog/defendUI/zhenfaChoose(Clone)/zfParent/zfItem(Clone)", "wait 0.5");
-            string shown = Game.Shown("Window/dialog/defendUI");
+            Game.Type("click " + d + " JjDefend.openComZfUI", "wait 0.5",
+                "click " + d + "/zhenfaChoose(Clone)/zfParent/zfItem(Clone)", "wait 0.5");
+            string shown = Game.Shown(d);
             Assert.Contains("zfText: 锋矢阵", shown);
             Assert.Contains("(护甲+5%)", shown);
 
-            Game.Type("click Window/dialog/defendUI JjDefend.battle 3", "click Window/dialog/defendUI JjDefend.downBattleEnter");
+            Game.Type("click " + d + " JjDefend.battle 3", "click " + d + " JjDefend.downBattleEnter");
             Assert.Contains("该位置没有生物!", Message());
         }
 
         [Fact]
         public void LeaderboardAndRankedMatchChooseFightAndClaimDiamonds()
         {
-            Game.Login();
-            Game.Type("click Window/dialog/paihangbang PaiHangBang.init paiwei", "wait 0.5");
+            Game.LoginFrom("modes", "veteran");
+            Game.Type("click Window/NamalTools/Tools OpenTools.openPaiHang", "wait 0.5", "click Window/dialog/paihangbang PaiHangBang.init paiwei", "wait 0.5");
             string board = Game.Shown("Window/dialog/paihangbang/itemParent");
             Assert.Contains("val1: 黄金3", board);
             Assert.Contains("val2: 小谷主", board);
+            Hub("openPaiWei Window/dialog/paiWei");
 
             Game.Type("click Window/dialog/paiWei PaiWei.modelClick 2", "click Window/dialog/paiWei PaiWei.enterSelect -1");
             Assert.Contains("您还未选择出战生物！", Message());
@@ -102,7 +114,7 @@ namespace Game.Tests
         public void KofRefusesATooStrongMonsterThenPlacesOneAndFightsTheMatch()
         {
             Game.Login();
-            Game.Type("click Window/dialog/kof KofFifger.modelClick 1", "click Window/dialog/kof KofFifger.SelectMonOk 1001",
+            Game.Type("click Window/ScenceWinowMain/itemScroll/kof", "click Window/dialog/kof KofFifger.modelClick 1", "click Window/dialog/kof KofFifger.SelectMonOk 1001",
                 "click Window/dialogisOK DialogisOK.okClick");
             Assert.Contains("需要食物链等级：2", Message());
 
@@ -116,11 +128,14 @@ namespace Game.Tests
         [Fact]
         public void FairFightIsLockedByRankThenRefusesASixthSkillSwapsOneAndMatchesAFight()
         {
-            Game.Login();
-            Game.Type("click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 0");
+            const string open = "click Window/ScenceWinowMain/itemScroll/jingjichang";
+            Game.LoginFrom("modes", "arena");
+            Game.Type(open, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 0");
             Assert.Contains("食物链到达26后开启蘑菇公平战", Message());
 
-            const string mg = "Window/dialog/moguzhan";
+            Game.LoginFrom("modes", "veteran");
+            Game.Type(open, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 0");
+            const string mg = "Window/dialog/moguzhan(Clone)";
             Game.Type("click " + mg + " MoGuZhan.ZhongZuName 兽族", "wait 0.5", "click " + mg + " MoGuZhan.changeSkill",
                 "click " + mg + " MoGuZhan.onClick " + mg + "/skillChooseParent/mgzItem(Clone)");
             Assert.Contains("你已经选满了5个技能", Message());
@@ -137,7 +152,8 @@ namespace Game.Tests
         [Fact]
         public void TowerRefusesAutoClimbBelowRank30ThenFightsAFloorAndClaimsThePrize()
         {
-            Game.Login();
+            Game.LoginFrom("modes", "tower");
+            Hub("openQianCeng Window/dialog/qianCengTa");
             Game.Type("click Window/dialog/qianCengTa QianChengTa.AutomaticPk", "wait 0.5");
             Assert.Contains("需要食物链30级", Message());
             Assert.Contains("当前奖金:300", Game.Shown("Window/dialog/qianCengTa"));
@@ -152,37 +168,40 @@ namespace Game.Tests
         public void FoodChainWinRaisesTheRankThenAsksForTheNextAdventureLevel()
         {
             Game.Login();
-            Game.Type("click Window/dialog/shiwulian ShiWuLian.tiaoZhan", "wait 12");
-            Assert.Contains("当前食物链:1段", Game.Shown("Window/dialog/shiwulian"));
+            Game.Type("click Window/ScenceWinowMain/itemScroll/shiwulian", "click Window/dialog/shiWuLian ShiWuLian.tiaoZhan", "wait 12");
+            Assert.Contains("当前食物链:1段", Game.Shown("Window/dialog/shiWuLian"));
             Assert.Contains("经验+30", Won());
             Assert.Equal("2", AppGlobal.UM.level.text);
 
-            Game.Type("click Window/dialog/shiwulian ShiWuLian.tiaoZhan");
+            Game.Type("click Window/dialog/shiWuLian ShiWuLian.tiaoZhan");
             Assert.Contains("请先通过冒险关卡3", Message());
         }
 
         [Fact]
         public void SpiritTempleRoomSeatsReadiesFightsAndOpensTheChest()
         {
+            const string tl = "Window/tongLing(Clone)";
             Game.Login();
-            Game.Type("click Window/dialog/richang RiChang.opeTongLing dialog/tongLing");
+            Hub("opeTongLing dialog/tongLing");
             Assert.Contains("需要食物链达到19段", Message());
 
-            Game.Type("click Window/dialog/tongLing TongLing.closeSelectMons", "wait 0.5",
-                "click Window/dialog/tongLing/seleltRoomParent/seletRoomTtem(Clone)", "wait 0.5",
-                "click Window/dialog/tongLing TongLing.battle 2", "click Window/dialog/tongLing TongLing.showChoose",
-                "click Window/dialog/tongLing TongLing.battleEnter 1002", "click Window/dialog/tongLing TongLing.ready", "wait 0.3");
+            Game.LoginFrom("modes", "veteran");
+            Hub("opeTongLing dialog/tongLing");
+            Game.Type("click " + tl + " TongLing.closeSelectMons", "wait 0.5",
+                "click " + tl + "/seleltRoomParent/seletRoomTtem(Clone)", "wait 0.5",
+                "click " + tl + " TongLing.battle 2", "click " + tl + " TongLing.showChoose",
+                "click " + tl + " TongLing.battleEnter 1002", "click " + tl + " TongLing.ready", "wait 0.3");
             Assert.Equal("7002", TongLing.currentRoomId);
-            Assert.Contains("readyText: 已准备", Game.Shown("Window/dialog/tongLing"));
+            Assert.Contains("readyText: 已准备", Game.Shown(tl));
 
-            Game.Type("click Window/dialog/tongLing TongLing.gotlPk", "wait 0.3");
+            Game.Type("click " + tl + " TongLing.gotlPk", "wait 0.3");
             Assert.Contains("开始挑战", Message());
             string own = AppGlobal.SERVER_IP;
             AppGlobal.SERVER_IP = Game.Serve(Path.Combine(Game.Root(), "tests", "Game.Tests", "data", "modes"));
             Game.Type("wait 15");
             Assert.Contains("名望+10", Won());
             AppGlobal.SERVER_IP = own;
-            Game.Type("click Window/dialog/tongLing TongLing.openBaoXiang", "wait 0.3");
+            Game.Type("click " + tl + " TongLing.openBaoXiang", "wait 0.3");
             Assert.Contains("你打开终极宝箱获得:野果", Message());
         }
 
@@ -190,12 +209,13 @@ namespace Game.Tests
         public void CrossServerArenaNeedsRank45ThenShowsItsTop5AndAChallengeTakesATry()
         {
             const string kf = "Window/dialog/jingjichang/kuaFuZhan(Clone)";
-            Game.Login();
-            Game.Type("click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1");
+            const string open = "click Window/ScenceWinowMain/itemScroll/jingjichang";
+            Game.LoginFrom("modes", "arena");
+            Game.Type(open, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1");
             Assert.Contains("食物链到达45后开启跨服战", Message());
 
             Game.LoginFrom("modes", "veteran");
-            Game.Type("click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1", "wait 0.5");
+            Game.Type(open, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1", "wait 0.5");
             string board = Game.Shown(kf);
             Assert.Contains("itemParent1/shengdian: 胜点:60", board);
             Assert.Contains("剩余挑战次数:3", board);
@@ -207,7 +227,8 @@ namespace Game.Tests
         [Fact]
         public void WorldBossShowsItsBoardAndAFightGivesExpAndGold()
         {
-            Game.Login();
+            Game.LoginFrom("modes", "veteran");
+            Hub("opeRanShao Window/dialog/ranShao");
             Game.Type("click Window/dialog/ranShao RanShaoJunTuan.tzYanMo", "wait 12");
             Assert.Contains("造成伤害1200", Won());
             Assert.Equal(50, UserInfoJH.userMonsters["1001"].exp);
@@ -220,7 +241,8 @@ namespace Game.Tests
         [Fact]
         public void TerritoryListOccupyAndCollect()
         {
-            Game.Login();
+            Game.LoginFrom("modes", "veteran");
+            Hub("openLingDi Window/dialog/lingDi");
             Game.Type("click Window/dialog/lingDi LingDi.occupyLingDi 2", "wait 12");
             Assert.Contains("野果×2", Won());
             string shown = Game.Shown("Window/dialog/lingDi");
