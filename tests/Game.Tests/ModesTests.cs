@@ -106,7 +106,7 @@ namespace Game.Tests
             Game.Type("click Window/dialog/paiWei PaiWei.piPei", "wait 12");
             Assert.Contains("首次突破", Won());
             Assert.Equal(8, Count("5001"));
-            Game.Type("click Window/dialog/paiWei PaiWei.lingQuJLClick", "wait 0.5");
+            Game.Answered("modes", "ranked", "click Window/dialog/paiWei PaiWei.lingQuJLClick");
             Assert.Equal("150", AppGlobal.UM.zuanShi.text);
         }
 
