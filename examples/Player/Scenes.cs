@@ -327,6 +327,7 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/danTiao", prefab => prefab.AddComponent<DanTiao>());
         Engine.RegisterPrefab("dialog/moguzhan", prefab => prefab.AddComponent<MoGuZhan>());
         Engine.RegisterPrefab("dialog/defendUI", prefab => prefab.AddComponent<JjDefend>());
+        Engine.RegisterPrefab("dialog/buzhuaDG", prefab => prefab.AddComponent<BuZhuo>());
     }
 
     /// <summary>The main scene's panels for monster screens.</summary>
