@@ -262,16 +262,23 @@ public static class Scenes
         main.transform.Find("itemScroll/jingjichang").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => jinJiChang.jingJiClick(arena));
         GameObject foodChain = Engine.CreateSceneObject("shiWuLian", dialog.transform);
         foodChain.SetActive(false);
-        foodChain.AddComponent<ShiWuLian>();
+        foodChain.AddComponent<ShiWuLian>().getFameList = new Button[3];
         window.transform.Find("newPlayerGuide").GetComponent<NewPlayerGuide>().shiWuLianGo = foodChain;
         main.transform.Find("itemScroll/shiwulian").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(foodChain));
         GameObject kof = Engine.CreateSceneObject("kof", dialog.transform);
         kof.SetActive(false);
-        kof.AddComponent<KofFifger>();
+        KofFifger kofFighter = kof.AddComponent<KofFifger>();
+        kofFighter.leftImgs = new System.Collections.Generic.List<Image>();
+        kofFighter.rightImgs = new System.Collections.Generic.List<Image>();
+        for (int i = 0; i < 3; i++)
+        {
+            kofFighter.leftImgs.Add(Engine.CreateSceneObject("leftImgs" + i, kof.transform).AddComponent<Image>());
+            kofFighter.rightImgs.Add(Engine.CreateSceneObject("rightImgs" + i, kof.transform).AddComponent<Image>());
+        }
         main.transform.Find("itemScroll/kof").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(kof));
         GameObject board = Engine.CreateSceneObject("paihangbang", dialog.transform);
         board.SetActive(false);
-        board.AddComponent<PaiHangBang>();
+        board.AddComponent<PaiHangBang>().firstLeftBts = new Button[4];
         window.transform.Find("NamalTools/Tools").gameObject.AddComponent<OpenTools>().paihangGm = board;
         GameObject tower = Engine.CreateSceneObject("qianCengTa", dialog.transform);
         tower.SetActive(false);
@@ -289,10 +296,11 @@ public static class Scenes
         rewards.AddComponent<JiangLi>();
         GameObject ranked = Engine.CreateSceneObject("paiWei", dialog.transform);
         ranked.SetActive(false);
-        ranked.AddComponent<PaiWei>();
+        ranked.AddComponent<PaiWei>().showVectoryImg = new Image[2];
         Adventure adventure = window.transform.Find("Adventure").GetComponent<Adventure>();
         Transform[] chapters = new Transform[Adventure.MAPS.Length];
         adventure.levelList = new System.Collections.Generic.List<GameObject>();
+        adventure.mapEffects = new GameObject[chapters.Length];
         for (int i = 0; i < chapters.Length; i++)
         {
             chapters[i] = Engine.CreateSceneObject("lv" + i, adventure.transform).transform;
@@ -325,7 +333,12 @@ public static class Scenes
     {
         Engine.RegisterPrefab("dialog/tongLing", prefab => prefab.AddComponent<TongLing>());
         Engine.RegisterPrefab("dialog/danTiao", prefab => prefab.AddComponent<DanTiao>());
-        Engine.RegisterPrefab("dialog/moguzhan", prefab => prefab.AddComponent<MoGuZhan>());
+        Engine.RegisterPrefab("dialog/moguzhan", prefab =>
+        {
+            MoGuZhan fair = prefab.AddComponent<MoGuZhan>();
+            fair.tempSkillList = fair.tempSkillList.GetRange(0, 5);
+            fair.currtSkillImgInfos = fair.currtSkillImgInfos.GetRange(0, 5);
+        });
         Engine.RegisterPrefab("dialog/defendUI", prefab => prefab.AddComponent<JjDefend>());
         Engine.RegisterPrefab("dialog/buzhuaDG", prefab => prefab.AddComponent<BuZhuo>());
     }
