@@ -6,6 +6,8 @@ namespace Game.Tests
 {
     public class ModesTests
     {
+        const string Arena = "click Window/ScenceWinowMain/itemScroll/jingjichang";
+
         static string Message()
         {
             return Game.Shown("Window/messageRect");
@@ -54,13 +56,12 @@ namespace Game.Tests
         [Fact]
         public void ArenaOpensAfterAdventure25AndAChallengeGivesExpAndPoints()
         {
-            const string open = "click Window/ScenceWinowMain/itemScroll/jingjichang";
             Game.Login();
-            Game.Type(open);
+            Game.Type(Arena);
             Assert.Contains("冒险通过25关后开启竞技场", Message());
 
             Game.LoginFrom("modes", "veteran");
-            Game.Type(open, "wait 0.5");
+            Game.Type(Arena, "wait 0.5");
             Assert.Contains("岩石王", Game.Shown("Window/dialog/jingjichang/tiaoZhanParent"));
             Game.Type("click Window/dialog/jingjichang/tiaoZhanParent/tiaoZhanParent4/headBt", "wait 12");
             Assert.Contains("经验+30", Won());
@@ -72,8 +73,8 @@ namespace Game.Tests
         {
             const string d = "Window/dialog/defendUI(Clone)";
             Game.LoginFrom("modes", "veteran");
-            Game.Type("click Window/ScenceWinowMain/itemScroll/jingjichang", "wait 0.5", "click Window/dialog/jingjichang JinJiChang.showDefendUI Window/dialog");
-            Game.Type("click " + d + " JjDefend.closeSelectMons", "wait 0.5",
+            Game.Type(Arena, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.showDefendUI Window/dialog",
+                "click " + d + " JjDefend.closeSelectMons", "wait 0.5",
                 "click " + d + " JjDefend.battle 2", "click " + d + " JjDefend.showChoose",
                 "click " + d + " JjDefend.battleEnter 1002", "wait 0.5");
             Assert.Equal("出阵数：2/5", GameObject.Find(d).GetComponent<JjDefend>().count.text);
@@ -92,7 +93,7 @@ namespace Game.Tests
         public void LeaderboardAndRankedMatchChooseFightAndClaimDiamonds()
         {
             Game.LoginFrom("modes", "veteran");
-            Game.Type("click Window/NamalTools/Tools OpenTools.openPaiHang", "wait 0.5", "click Window/dialog/paihangbang PaiHangBang.init paiwei", "wait 0.5");
+            Game.Type("click Window/NamalTools/Tools OpenTools.openPaiHang", "wait 0.5", "click Window/dialog/paihangbang/scondBtParent/leftBtItem(Clone)#3", "wait 0.5");
             string board = Game.Shown("Window/dialog/paihangbang/itemParent");
             Assert.Contains("val1: 黄金3", board);
             Assert.Contains("val2: 小谷主", board);
@@ -128,13 +129,12 @@ namespace Game.Tests
         [Fact]
         public void FairFightIsLockedByRankThenRefusesASixthSkillSwapsOneAndMatchesAFight()
         {
-            const string open = "click Window/ScenceWinowMain/itemScroll/jingjichang";
             Game.LoginFrom("modes", "arena");
-            Game.Type(open, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 0");
+            Game.Type(Arena, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 0");
             Assert.Contains("食物链到达26后开启蘑菇公平战", Message());
 
             Game.LoginFrom("modes", "veteran");
-            Game.Type(open, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 0");
+            Game.Type(Arena, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 0");
             const string mg = "Window/dialog/moguzhan(Clone)";
             Game.Type("click " + mg + " MoGuZhan.ZhongZuName 兽族", "wait 0.5", "click " + mg + " MoGuZhan.changeSkill",
                 "click " + mg + " MoGuZhan.onClick " + mg + "/skillChooseParent/mgzItem(Clone)");
@@ -209,13 +209,12 @@ namespace Game.Tests
         public void CrossServerArenaNeedsRank45ThenShowsItsTop5AndAChallengeTakesATry()
         {
             const string kf = "Window/dialog/jingjichang/kuaFuZhan(Clone)";
-            const string open = "click Window/ScenceWinowMain/itemScroll/jingjichang";
             Game.LoginFrom("modes", "arena");
-            Game.Type(open, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1");
+            Game.Type(Arena, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1");
             Assert.Contains("食物链到达45后开启跨服战", Message());
 
             Game.LoginFrom("modes", "veteran");
-            Game.Type(open, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1", "wait 0.5");
+            Game.Type(Arena, "wait 0.5", "click Window/dialog/jingjichang JinJiChang.moGuAndJingJiClick 1", "wait 0.5");
             string board = Game.Shown(kf);
             Assert.Contains("itemParent1/shengdian: 胜点:60", board);
             Assert.Contains("剩余挑战次数:3", board);
