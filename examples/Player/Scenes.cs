@@ -367,7 +367,7 @@ public static class Scenes
         GameObject board = Engine.CreateSceneObject("paihangbang", dialog.transform);
         board.SetActive(false);
         board.AddComponent<PaiHangBang>().firstLeftBts = new Button[4];
-        window.transform.Find("NamalTools/Tools").gameObject.AddComponent<OpenTools>().paihangGm = board;
+        window.transform.Find("NamalTools/Tools").GetComponent<OpenTools>().paihangGm = board;
         GameObject tower = Engine.CreateSceneObject("qianCengTa", dialog.transform);
         tower.SetActive(false);
         tower.AddComponent<QianChengTa>();
@@ -413,13 +413,12 @@ public static class Scenes
             mapControl.noFinish[i] = Engine.CreateSceneObject("noFinish", mapControl.lands[i]);
             mapControl.noFinish[i].AddComponent<Button>().onClick.AddPersistentListener(() => adventure.openLevel(level));
         }
-        main.transform.Find("itemScroll/maps").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(maps));
+        main.transform.Find("itemScroll/maps").gameObject.AddComponent<Button>().onClick.AddPersistentListener(adventure.openMaps);
     }
 
     /// <summary>The prefabs for fight modes.</summary>
     static void ModesPrefabs()
     {
-        Engine.RegisterPrefab("dialog/tongLing", prefab => prefab.AddComponent<TongLing>());
         Engine.RegisterPrefab("dialog/danTiao", prefab => prefab.AddComponent<DanTiao>());
         Engine.RegisterPrefab("dialog/moguzhan", prefab =>
         {
@@ -468,9 +467,6 @@ public static class Scenes
         handbook.SetActive(false);
         handbook.AddComponent<HandBook>();
         main.transform.Find("RightPanel/tujian").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(handbook));
-        Adventure adventure = window.transform.Find("Adventure").GetComponent<Adventure>();
-        main.transform.Find("itemScroll/maps").gameObject.AddComponent<Button>().onClick.AddPersistentListener(adventure.openMaps);
-        window.transform.Find("maps/luoSenDe/Finish/title").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => adventure.openLevel(1));
     }
 
     /// <summary>The prefabs for monster screens.</summary>
@@ -501,10 +497,6 @@ public static class Scenes
         Engine.CreateSceneObject("close", firents.transform).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.closeGmScritp.closeGmNotAnim(firents));
         GameObject legion = dialog.transform.Find("oldLegion").gameObject;
         main.transform.Find("itemScroll/junTuan").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(legion));
-        GameObject shiWuLian = Engine.CreateSceneObject("shiWuLian", dialog.transform);
-        shiWuLian.SetActive(false);
-        System.Array.Resize(ref shiWuLian.AddComponent<ShiWuLian>().getFameList, 3);
-        main.transform.Find("itemScroll/shiwulian").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(shiWuLian));
     }
 
     /// <summary>The prefabs for chat, friends and tribes.</summary>
