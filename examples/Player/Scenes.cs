@@ -413,7 +413,7 @@ public static class Scenes
             mapControl.noFinish[i] = Engine.CreateSceneObject("noFinish", mapControl.lands[i]);
             mapControl.noFinish[i].AddComponent<Button>().onClick.AddPersistentListener(() => adventure.openLevel(level));
         }
-        main.transform.Find("itemScroll/maps").gameObject.AddComponent<Button>().onClick.AddPersistentListener(adventure.openMaps);
+        main.transform.Find("itemScroll/maps").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(maps));
     }
 
     /// <summary>The prefabs for fight modes.</summary>

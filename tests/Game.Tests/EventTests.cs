@@ -487,5 +487,17 @@ namespace Game.Tests
             Game.Type("click Window/newPlayerView/yanjiu", "wait 1");
             Assert.Contains("not shown", Game.Shown("Window/newPlayerView"));
         }
+
+        [Fact]
+        public void PastAdventureTenTheWelfareWindowFromTheNoticeBuildsEveryTab()
+        {
+            Game.LoginFrom("games", "veteran", 0.5f);
+            Game.Type("wait 3", "click Window/ScenceWinowMain InitScenceWindowMain.OpenOpenServiceActivities", "wait 1",
+                "click Window/dialog/GongGao(Clone)/temParent/gonggaoItem(Clone)#3", "wait 1");
+            string tabs = Game.Shown("Window/dialog/HuoDongPanel(Clone)/leftParent");
+            Assert.Contains("免费大餐", tabs);
+            Assert.Contains("限购礼盒", tabs);
+            Assert.True(GameObject.Find("Window/dialog/getMsg").GetComponent<HttpGetMsg>().getRedPointData["hDResult"].IsArray);
+        }
     }
 }

@@ -100,18 +100,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PastAdventureTenTheWelfareWindowFromTheNoticeBuildsEveryTab()
-        {
-            Game.LoginFrom("games", "veteran", 0.5f);
-            Game.Type("wait 3", "click Window/ScenceWinowMain InitScenceWindowMain.OpenOpenServiceActivities", "wait 1",
-                "click Window/dialog/GongGao(Clone)/temParent/gonggaoItem(Clone)#3", "wait 1");
-            string tabs = Game.Shown("Window/ScenceWinowMain/LeftPanel/fuLi/dialog/HuoDongPanel(Clone)/leftParent");
-            Assert.Contains("免费大餐", tabs);
-            Assert.Contains("限购礼盒", tabs);
-            Assert.True(GameObject.Find("Window/dialog/getMsg").GetComponent<HttpGetMsg>().getRedPointData["hDResult"].IsArray);
-        }
-
-        [Fact]
         public void ATrapHurtsAndAPotionASpringAndAPickUpHelp()
         {
             Enter();
