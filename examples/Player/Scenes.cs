@@ -539,7 +539,7 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/riskGame", prefab =>
         {
             RiskGame risk = prefab.AddComponent<RiskGame>();
-            risk.gameIcons = new Sprite[7];
+            System.Array.Resize(ref risk.gameIcons, 7);
             risk.itemParent = prefab.transform.Find("itemParent");
             for (int i = 0; i < 10; i++) risk.itemParent.Find("pai" + i).gameObject.AddComponent<Text>();
         });
