@@ -71,9 +71,10 @@ public static class Player
         Transform t = null;
         foreach (string part in path.Split('/'))
         {
-            int hash = part.LastIndexOf('#'), n = 1;
-            string name = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) ? part.Substring(0, hash) : part;
-            if (hash <= 0) n = 1;
+            int hash = part.LastIndexOf('#'), n;
+            string name = part;
+            if (hash > 0 && int.TryParse(part.Substring(hash + 1), out n)) name = part.Substring(0, hash);
+            else n = 1;
             System.Collections.Generic.IEnumerable<Transform> under = t == null ? Engine.Roots.Select(r => r.transform) : t.Cast<Transform>();
             t = under.Where(c => c.gameObject.name == name && c.gameObject != null).Skip(n - 1).FirstOrDefault();
             if (t == null) throw new ArgumentException("no object " + path);

@@ -134,7 +134,6 @@ public static class Scenes
             SocialScene(window, dialog, main);
             GamesScene(window, dialog, main);
         });
-        StartPrefabs();
         EventsPrefabs();
         ItemsPrefabs();
         ModesPrefabs();
@@ -205,11 +204,6 @@ public static class Scenes
         Engine.CreateSceneObject("sheZhi", main.transform).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(settings));
         main.transform.Find("itemScroll/tanSuo").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.instenceGm("ExploreChooseUI"));
         Engine.CreateSceneObject("shareEvent").AddComponent<CloseGameObject>().UM = window.GetComponent<UIUtilManager>();
-    }
-
-    /// <summary>The prefabs for the start: login, settings and the main screen's own panels.</summary>
-    static void StartPrefabs()
-    {
     }
 
     /// <summary>The main scene's panels for events, sign-ins, welfare and the daily hub.</summary>
@@ -289,9 +283,7 @@ public static class Scenes
         zhuzao.SetActive(false);
         ZhuZao forge = zhuzao.AddComponent<ZhuZao>();
         forge.addZBButtons = new Image[5];
-        for (int i = 0; i < 5; i++) forge.addZBButtons[i] = zhuzao.transform.Find("addZBButtons" + i).GetComponent<Image>();
         forge.addJYButtons = new Image[2];
-        for (int i = 0; i < 2; i++) forge.addJYButtons[i] = zhuzao.transform.Find("addJYButtons" + i).GetComponent<Image>();
         OpenTools openTools = tools.gameObject.AddComponent<OpenTools>();
         openTools.zhuZhaoGm = zhuzao;
         main.transform.Find("itemScroll/zuzao").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => openTools.openZhuZao());
@@ -299,7 +291,6 @@ public static class Scenes
         kaoGu.SetActive(false);
         KaoGu dig = kaoGu.AddComponent<KaoGu>();
         dig.muImgs = new Image[9];
-        for (int i = 0; i < 9; i++) dig.muImgs[i] = kaoGu.transform.Find("muImgs" + i).GetComponent<Image>();
         Engine.CreateSceneObject("bao", kaoGu.transform).AddComponent<Bao>();
         GameObject backpacks = Engine.CreateSceneObject("backpacks", dialog.transform);
         backpacks.SetActive(false);
@@ -312,9 +303,7 @@ public static class Scenes
         storeHouse.SetActive(false);
         StoreHouse store = storeHouse.AddComponent<StoreHouse>();
         store.btnTrs = new Transform[2];
-        for (int i = 0; i < 2; i++) store.btnTrs[i] = storeHouse.transform.Find("btnTrs" + i);
         store.cangKuBtImages = new Image[5];
-        for (int i = 0; i < 5; i++) store.cangKuBtImages[i] = storeHouse.transform.Find("cangKuBtImages" + i).GetComponent<Image>();
         Engine.CreateSceneObject("cangKu", tools).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(storeHouse));
         ShopManager shops = dialog.transform.Find("shops").GetComponent<ShopManager>();
         Engine.CreateSceneObject("jiaoyi", tools).AddComponent<Button>().onClick.AddPersistentListener(() => shops.showShop(false));
@@ -322,9 +311,7 @@ public static class Scenes
         pumpingCard.SetActive(false);
         PumpingCard draw = pumpingCard.AddComponent<PumpingCard>();
         draw.cards = new Transform[5];
-        for (int i = 0; i < 5; i++) draw.cards[i] = pumpingCard.transform.Find("cards" + i);
         draw.shiwulian = new Image[2];
-        for (int i = 0; i < 2; i++) draw.shiwulian[i] = pumpingCard.transform.Find("shiwulian" + i).GetComponent<Image>();
         main.transform.Find("cardLiBao").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(pumpingCard));
         main.transform.Find("RightPanel/zbTuJian").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.instenceGm("dialog/handbookZb"));
     }
