@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static class Player
 {
-    const string Help = "commands: click PATH [Component.method [args...]] | hold PATH SECONDS | type PATH TEXT | wait SECONDS | show PATH | quit";
+    const string Help = "commands: click PATH [Component.method [args...]] | hold PATH SECONDS [SHOWPATH] | type PATH TEXT | wait SECONDS | show PATH | quit";
 
     public static int Main(string[] args)
     {
@@ -47,7 +47,8 @@ public static class Player
                     Held<InputField>(Find(parts[1]), parts[1]).text = parts.Length > 2 ? parts[2] : "";
                     break;
                 case "hold":
-                    Hold(parts[1], float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
+                    string[] held = parts[2].Split(' ');
+                    Hold(parts[1], float.Parse(held[0], System.Globalization.CultureInfo.InvariantCulture), held.Length > 1 ? held[1] : null);
                     break;
                 case "click":
                     Click(parts[1], parts.Length > 2 ? parts[2] : null);
@@ -118,13 +119,14 @@ public static class Player
         m.Invoke(c, values);
     }
 
-    /// <summary>A press held for a span of time: pointer down on what the object holds, the game runs, pointer up.</summary>
-    static void Hold(string path, float seconds)
+    /// <summary>A press held for a span of time: pointer down on what the object holds, the game runs, what is shown under SHOWPATH is printed, pointer up.</summary>
+    static void Hold(string path, float seconds, string show)
     {
         GameObject go = Shown(path);
         UnityEngine.EventSystems.PointerEventData press = new UnityEngine.EventSystems.PointerEventData(null) { pointerPress = go };
         foreach (UnityEngine.EventSystems.IPointerDownHandler h in go.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>()) h.OnPointerDown(press);
         Engine.Step(seconds);
+        if (show != null) Console.Write(Texts(show));
         foreach (UnityEngine.EventSystems.IPointerUpHandler h in go.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>()) h.OnPointerUp(press);
     }
 

@@ -257,7 +257,7 @@ public static class Scenes
             for (int i = 10; i < days.signs.Length; i++) Object.DestroyImmediate(days.signs[i].gameObject);
             System.Array.Resize(ref days.signs, 10);
         });
-        Engine.RegisterPrefab("dialog/shouChong", gift => gift.AddComponent<ShouChongGm>());
+        Engine.RegisterPrefab("dialog/shouChong", gift => SkillTip(gift.AddComponent<ShouChongGm>().transform.Find("yanLongShow/monsterInofo/sks"), 10));
         Engine.RegisterPrefab("dialog/guaJi", guaJi => guaJi.AddComponent<MZG_GuaJi>());
         Engine.RegisterPrefab("dialog/chenHao", titles => titles.AddComponent<UserChenHao>());
         Engine.RegisterPrefab("dialog/JiJinPanel", card => card.AddComponent<JiJinPanel>());
@@ -329,6 +329,12 @@ public static class Scenes
     /// <summary>The main scene's panels for fight modes.</summary>
     static void ModesScene(GameObject window, GameObject dialog, GameObject main)
     {
+        PKControl fight = window.transform.Find("PkEvent").GetComponent<PKControl>();
+        fight.pkView = Engine.CreateSceneObject("pkView", fight.transform);
+        fight.skipGm = Engine.CreateSceneObject("skipGm", fight.pkView.transform);
+        fight.skipGm.AddComponent<Button>().onClick.AddPersistentListener(fight.tiaoGuo);
+        fight.gongLvBt = Engine.CreateSceneObject("gongLvBt", fight.pkView.transform);
+        fight.gongLvBt.AddComponent<Button>().onClick.AddPersistentListener(fight.openGongLv);
         GameObject arena = Engine.CreateSceneObject("jingjichang", dialog.transform);
         arena.SetActive(false);
         Slots(arena.transform, "tiaoZhanParent", 5);
@@ -360,6 +366,15 @@ public static class Scenes
         tower.AddComponent<QianChengTa>();
         GameObject territory = Engine.CreateSceneObject("lingDi", dialog.transform);
         territory.SetActive(false);
+        Slots(territory.transform, "parentTf", 6);
+        foreach (Transform row in territory.transform.Find("parentTf"))
+        {
+            GameObject owner = Engine.CreateSceneObject("shiwulian", row);
+            owner.AddComponent<Text>();
+            Engine.CreateSceneObject("bg", owner.transform);
+            Engine.CreateSceneObject("icon", owner.transform);
+            Engine.CreateSceneObject("nickName", owner.transform).AddComponent<Text>();
+        }
         territory.AddComponent<LingDi>();
         GameObject boss = Engine.CreateSceneObject("ranShao", dialog.transform);
         boss.SetActive(false);
@@ -380,6 +395,7 @@ public static class Scenes
         {
             chapters[i] = Engine.CreateSceneObject("lv" + i, adventure.transform).transform;
             chapters[i].gameObject.SetActive(false);
+            Engine.CreateSceneObject("gm", chapters[i]).SetActive(false);
             adventure.levelList.Add(chapters[i].gameObject);
         }
         adventure.gameObject.AddComponent<MaoXianControl>().lv = chapters;
@@ -426,6 +442,7 @@ public static class Scenes
         xingGeTip.SetActive(false);
         monsterSelect.monCanXingGe = Engine.CreateSceneObject("monCanXingGe", monsterSelect.transform).AddComponent<MonCanXingGe>();
         monsterSelect.monCanXingGe.descriptionGm = Engine.CreateSceneObject("descriptionGm", xingGeTip.transform).AddComponent<Text>();
+        SkillTip(window.transform.Find("canMonsterInfo/sksParent"), 10);
         WupinSelect bag = monsters.Find("bg/rightZhuangBei").GetComponent<WupinSelect>();
         monsters.Find("bg/Below_Left_BG").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => bag.OpenZhuangbeiPanel(0));
         monsters.Find("bg/Below_Middle_BG/jiyin").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => bag.OpenZhuangbeiPanel(1));
@@ -517,6 +534,8 @@ public static class Scenes
     static void GamesScene(GameObject window, GameObject dialog, GameObject main)
     {
         Engine.CreateSceneObject("joyStick", Engine.CreateSceneObject("UILayer", window.transform.Find("otherGameManager/bomGame")).transform).AddComponent<MEat_JoyStick>();
+        Transform shots = Engine.CreateSceneObject("AttackButton", window.transform.Find("otherGameManager/shouHuGame/UILayer")).transform;
+        foreach (string shot in new[] { "PenetrateShoot", "ShotShoot", "multiple" }) Engine.CreateSceneObject(shot, shots).SetActive(false);
         Resources.Load<GameObject>("dialog/riskGame").GetComponent<RiskGame>().managerBtn = window.transform.Find("otherGameManager").GetComponent<OtherGameManager>();
     }
 
@@ -537,5 +556,23 @@ public static class Scenes
     {
         GameObject slots = Engine.CreateSceneObject(name, panel);
         for (int i = 0; i < count; i++) Engine.CreateSceneObject(name + i, slots.transform);
+    }
+
+    /// <summary>The press-to-show tip of a row of skill slots: one panel beside the row, that each slot fills and shows.</summary>
+    static void SkillTip(Transform slots, int count)
+    {
+        GameObject tip = Engine.CreateSceneObject("skillTip", slots.parent);
+        tip.SetActive(false);
+        Text name = Engine.CreateSceneObject("Name", tip.transform).AddComponent<Text>(), des = Engine.CreateSceneObject("Des", tip.transform).AddComponent<Text>();
+        Text description = Engine.CreateSceneObject("descriptionGm", tip.transform).AddComponent<Text>();
+        Text strengthened = Engine.CreateSceneObject("qiangHuaTxt", Engine.CreateSceneObject("qiangHua", tip.transform).transform).AddComponent<Text>();
+        for (int i = 0; i < count; i++)
+        {
+            PKCanMoInfoDown slot = slots.GetChild(i).gameObject.AddComponent<PKCanMoInfoDown>();
+            slot.Name = name;
+            slot.Des = des;
+            slot.descriptionGm = description;
+            slot.qiangHuaTxt = strengthened;
+        }
     }
 }

@@ -43,17 +43,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SkipEndsTheFightSpeedIsRefusedBelowAdventureNineAndAFighterShowsItsCard()
+        public void SpeedIsRefusedBelowAdventureNineAndAFighterShowsItsCard()
         {
             PKControl pc = Fight(2);
+            Assert.Contains("not shown", Game.Shown("Window/PkEvent/pkView/skipGm"));
             Game.Type("click Window/PkEvent PKControl.canMonInfoClick 9");
             Assert.Contains("nameTxt: 雪狼", Game.Shown("Window/PkEvent/moInfoGm"));
             Assert.Contains("hp: 生命:100", Game.Shown("Window/PkEvent/moInfoGm"));
 
             Game.Type("click Window/PkEvent PKControl.jiaSu");
             Assert.Contains("通过冒险9开启更高加速功能", Game.Shown("Window/messageRect"));
+        }
 
-            Game.Type("click Window/PkEvent PKControl.tiaoGuo", "wait 2");
+        [Fact]
+        public void PastAdventureTwentyOneTheChapterShowsItsMiniGameAndSkipEndsTheFight()
+        {
+            Game.LoginFrom("battle", "adventure25");
+            Game.Type(Maps, Chapter1, "wait 1");
+            Assert.DoesNotContain("not shown", Game.Shown("Window/Adventure/lv0/gm"));
+            Game.Type("click Window/Adventure/lv0/2", "wait 3");
+            PKControl pc = AppGlobal.UM.PC;
+            Assert.Contains("not shown", Game.Shown("Window/PkEvent/pkView/gongLvBt"));
+            Game.Type("click Window/PkEvent/pkView/skipGm", "wait 2");
             Assert.True(pc.PkResultDialog.activeSelf && pc.shengjiGm.activeSelf);
             Assert.NotEqual(0f, pc.MC.rightXueTiaos[0].value);
             Assert.Contains("经验+30", Game.Shown("Window/PkEvent/JL"));
@@ -83,6 +94,7 @@ namespace Game.Tests
         {
             Game.Login();
             Game.Type(Maps, Chapter1, "wait 1", "click Window/Adventure/lv0/3");
+            Assert.Contains("not shown", Game.Shown("Window/Adventure/lv0/gm"));
             Assert.Contains("您前面关卡还未通过考验", Game.Shown("Window/messageRect"));
             Game.Type("click Window/Adventure/levelDifficulty/RightBt");
             Assert.Contains("普通难度通关后才能开启困难难度", Game.Shown("Window/messageRect"));
@@ -102,8 +114,8 @@ namespace Game.Tests
         [Fact]
         public void WalkthroughsListReadLikeAndWriteButAnEmptyTextIsRefused()
         {
-            Fight(1);
-            Game.Type("click Window/PkEvent PKControl.openGongLv", "wait 0.5");
+            Game.LoginFrom("battle", "adventure25");
+            Game.Type(Maps, "click Window/maps/chaoXi/Finish/title", "wait 1", "click Window/Adventure/lv2/5", "wait 3", "click Window/PkEvent/pkView/gongLvBt", "wait 0.5");
             string shown = Game.Shown(Gl);
             Assert.Contains("老谷主", shown);
             Assert.Contains("小萌新", shown);

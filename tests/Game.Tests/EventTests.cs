@@ -201,9 +201,9 @@ namespace Game.Tests
             Game.Type("click " + gift + " ShouChongGm.showYanLong");
             Assert.Contains("infoName: 炎龙", Game.Shown(gift));
             Assert.Equal("65", GameObject.Find(skills + "/sks4").GetComponent<PKCanMoInfoDown>().skid);
-            PKCanMoInfoDown tip = GameObject.Find(skills + "/sks0").GetComponent<PKCanMoInfoDown>();
-            Game.Type("hold " + skills + "/sks0 0.5");
-            Assert.Contains("龙息", tip.Name.text);
+            Assert.Contains("skillTip/Name: 龙息", Game.Type("hold " + skills + "/sks0 0.5 " + gift + "/yanLongShow/monsterInofo/skillTip"));
+            Assert.Contains("not shown", Game.Shown(gift + "/yanLongShow/monsterInofo/skillTip"));
+            Assert.DoesNotContain("not shown", Game.Shown(skills + "/sks0"));
         }
 
         [Fact]

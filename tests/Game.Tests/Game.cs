@@ -87,9 +87,10 @@ namespace Game.Tests
             return d.FullName;
         }
 
-        /// <summary>Runs typed lines as the player takes them.</summary>
-        public static void Type(params string[] lines)
+        /// <summary>Runs typed lines as the player takes them; gives what the player printed.</summary>
+        public static string Type(params string[] lines)
         {
+            string printed = "";
             foreach (string line in lines)
             {
                 // a line that the player refuses (no such object or component, not shown) fails the test
@@ -100,7 +101,9 @@ namespace Game.Tests
                 finally { Console.SetOut(output); }
                 string refused = seen.ToString().Split('\n').FirstOrDefault(l => l.StartsWith("cannot "));
                 Assert.True(refused == null, line + ": " + refused);
+                printed += seen;
             }
+            return printed;
         }
 
         /// <summary>The texts shown under a path, one "path: text" a line.</summary>

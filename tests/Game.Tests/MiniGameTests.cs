@@ -50,7 +50,10 @@ namespace Game.Tests
         public void AChargedShotHitsHarderAndEachSpecialShotSpendsItsAmmoOnceCooledDown()
         {
             Game.Login();
-            Game.Type(OpenTank, Tanker + "PlayerAttack.set_isShoot true", "wait 1.2");
+            string[] special = new[] { "ShotShoot", "PenetrateShoot", "multiple" }.Select(b => "show " + Tank + "/UILayer/AttackButton/" + b).ToArray();
+            Game.Type(OpenTank);
+            Assert.Equal(3, Game.Type(special).Split("not shown").Length - 1);
+            Game.Type(Tanker + "PlayerAttack.set_isShoot true", "wait 1.2");
             Assert.Contains("攻击X3", Game.Shown(Tank + "/UILayer/AttackButton/StorageLine"));
             Game.Type(Tanker + "PlayerAttack.set_isShoot false");
             Assert.Equal(3f, TankGameCtrl.instance.mapLayer.GetComponentsInChildren<Bullet>().Single().level);
@@ -60,6 +63,7 @@ namespace Game.Tests
             Game.Type("wait 2", "click " + Tank + "/UILayer/AttackButton/ShotShoot", "wait 2", "click " + Tank + "/UILayer/AttackButton/PenetrateShoot",
                 "wait 2", "click " + Tank + "/UILayer/AttackButton/multiple");
             Assert.Equal(new[] { 0, 0, 0 }, new[] { PlayerInfo.instance.ShotNum, PlayerInfo.instance.PenetrateNum, PlayerInfo.instance.MultipleNum });
+            Assert.Equal(3, Game.Type(special).Split("not shown").Length - 1);
             Assert.Equal(1 + 7 + 1 + 1, TankGameCtrl.instance.mapLayer.GetComponentsInChildren<Bullet>().Length);
         }
 

@@ -242,6 +242,8 @@ namespace Game.Tests
         {
             Game.LoginFrom("modes", "veteran");
             Hub("openLingDi Window/dialog/lingDi");
+            Assert.Contains("parentTf0/shiwulian: 30", Game.Shown("Window/dialog/lingDi"));
+            Assert.Contains("parentTf0/shiwulian/nickName: 岩石王", Game.Shown("Window/dialog/lingDi"));
             Game.Type("click Window/dialog/lingDi LingDi.occupyLingDi 2", "wait 12");
             Assert.Contains("野果×2", Won());
             string shown = Game.Shown("Window/dialog/lingDi");

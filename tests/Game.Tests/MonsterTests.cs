@@ -212,10 +212,10 @@ namespace Game.Tests
             string sheet = Game.Shown("Window/canMonsterInfo");
             Assert.Contains("nameJh: 岩石怪", sheet);
             Assert.Contains("性格:    坚韧", sheet);
-            Game.Type("hold Window/canMonsterInfo/sksParent/0 0.5");
-            Assert.Equal("受到攻击时护甲提高20%", GameObject.Find("Window/canMonsterInfo").transform.Find("sksParent/0").GetComponent<PKCanMoInfoDown>().Des.text);
-            Game.Type("hold " + M + "/monCanXingGe 0.5");
-            Assert.StartsWith("【勇敢】", GameObject.Find("Window/dialog/Monsters").transform.Find("bg/MonsterOption/monsterSelect/monCanXingGe").GetComponent<MonCanXingGe>().descriptionGm.text);
+            Assert.Contains("skillTip/Des: 受到攻击时护甲提高20%", Game.Type("hold Window/canMonsterInfo/sksParent/0 0.5 Window/canMonsterInfo/skillTip"));
+            Assert.Contains("not shown", Game.Shown("Window/canMonsterInfo/skillTip"));
+            Assert.Contains("xingGeTip/descriptionGm: 【勇敢】", Game.Type("hold " + M + "/monCanXingGe 0.5 " + M + "/xingGeTip"));
+            Assert.Contains("not shown", Game.Shown(M + "/xingGeTip"));
         }
 
         [Fact]
@@ -476,15 +476,11 @@ namespace Game.Tests
         {
             Open(false);
             Game.Type("click Window/ScenceWinowMain/itemScroll/createMonster");
-            Text tip = GameObject.Find(C).transform.Find("cellTip/txt").GetComponent<Text>();
             Game.Type("hold " + C + "/sourceImgs1 0.2", "wait 1");
-            Assert.True(string.IsNullOrEmpty(tip.text));
             Assert.Contains("not shown", Game.Shown(C + "/cellTip"));
-            Game.Type("hold " + C + "/sourceImgs1 1");
-            Assert.Equal("兽族细胞\n兽族的细胞", tip.text);
+            Assert.Contains("cellTip/txt: 兽族细胞\n兽族的细胞", Game.Type("hold " + C + "/sourceImgs1 1 " + C + "/cellTip"));
             Assert.Contains("not shown", Game.Shown(C + "/cellTip"));
-            Game.Type("hold " + C + "/sourceImgs4 1");
-            Assert.Equal("巨岩细胞\n巨岩的细胞", tip.text);
+            Assert.Contains("cellTip/txt: 巨岩细胞\n巨岩的细胞", Game.Type("hold " + C + "/sourceImgs4 1 " + C + "/cellTip"));
         }
     }
 }

@@ -57,7 +57,7 @@ public class MaoXianControl : MonoBehaviour
                 //已打过的关卡
                 if (UserInfoJH.userStarInfo.ContainsKey((i + 1).ToString()))
                 {
-                    Image[] Stars = maoxians[i].transform.Find("Grade").GetComponentsInChildren<Image>();
+                    Image[] Stars = maoxians[i].transform.Find("Grade").GetComponentsInChildren<Image>(true);
                     int c = 0;
                     while (c < UserInfoJH.userStarInfo[(i + 1).ToString()])
                     {
