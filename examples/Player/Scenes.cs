@@ -41,10 +41,6 @@ public static class Scenes
             Talk box = talk.AddComponent<Talk>();
             box.leftModel = Engine.CreateSceneObject("leftModel", talk.transform).AddComponent<TalkModel>();
             box.rightModel = Engine.CreateSceneObject("rightModel", talk.transform).AddComponent<TalkModel>();
-            GameObject legion = Engine.CreateSceneObject("oldLegion", dialog.transform);
-            legion.SetActive(false);
-            legion.AddComponent<OldLegion>();
-            legion.transform.Find("bg/jtMap").gameObject.AddComponent<JtMonMap>();
             GameObject main = Engine.CreateSceneObject("ScenceWinowMain", window.transform);
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();
@@ -482,8 +478,6 @@ public static class Scenes
         GameObject firents = window.transform.Find("firents").gameObject;
         Engine.CreateSceneObject("firends", window.transform.Find("NamalTools/Tools")).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(firents));
         Engine.CreateSceneObject("close", firents.transform).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.closeGmScritp.closeGmNotAnim(firents));
-        GameObject legion = dialog.transform.Find("oldLegion").gameObject;
-        main.transform.Find("itemScroll/junTuan").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(legion));
     }
 
     /// <summary>The prefabs for chat, friends and tribes.</summary>
@@ -504,6 +498,11 @@ public static class Scenes
         {
             Transform seats = prefab.AddComponent<TongLing>().selectRoomParent;
             for (int i = 1; i <= 5; i++) seats.Find(i.ToString());
+        });
+        Engine.RegisterPrefab("dialog/sgjuntuan", prefab =>
+        {
+            prefab.AddComponent<OldLegion>();
+            prefab.transform.Find("bg/jtMap").gameObject.AddComponent<JtMonMap>();
         });
         Engine.RegisterPrefab("dialog/chatSelectMos", prefab =>
         {

@@ -222,13 +222,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLegionBossMapShowsLiveBossesAndTheLeaderPicksOne()
+        public void TheLegionNeedsFoodChain44ThenItsBossMapShowsLiveBossesAndTheLeaderPicksOne()
         {
+            const string legion = "Window/sgjuntuan(Clone)";
+            const string hub = "click Window/dialog/riChang RiChang.opeMoShou dialog/sgjuntuan";
             Game.Login();
-            Game.Type("click Window/ScenceWinowMain/itemScroll/junTuan");
-            Assert.Equal("oldLegion/bg/jtMap/mapContent/monBtn(Clone): 雪狼王<color=yellow>(2星)</color>\n", Game.Shown("Window/dialog/oldLegion"));
-            Game.Type("click Window/dialog/oldLegion/bg/jtMap/mapContent/monBtn(Clone)");
-            Assert.Equal("oldLegion/zheZhaoGm: 队长选定目标,即将开始战斗!\n", Game.Shown("Window/dialog/oldLegion"));
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", hub);
+            Assert.Contains("开启上古魔兽副本，需要食物链达到44段哦！", Game.Shown("Window/messageRect"));
+
+            Game.LoginFrom("social", "legion");
+            Game.Type("click Window/ScenceWinowMain/itemScroll/richang", hub, "wait 0.5");
+            Assert.Equal("sgjuntuan(Clone)/bg/jtMap/mapContent/monBtn(Clone): 雪狼王<color=yellow>(2星)</color>\n", Game.Shown(legion));
+            Game.Type("click " + legion + "/bg/jtMap/mapContent/monBtn(Clone)");
+            Assert.Equal("sgjuntuan(Clone)/zheZhaoGm: 队长选定目标,即将开始战斗!\n", Game.Shown(legion));
         }
 
         [Fact]
