@@ -336,17 +336,6 @@ public static class Scenes
         foodChain.AddComponent<ShiWuLian>().getFameList = new Button[3];
         window.transform.Find("newPlayerGuide").GetComponent<NewPlayerGuide>().shiWuLianGo = foodChain;
         main.transform.Find("itemScroll/shiwulian").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(foodChain));
-        GameObject kof = Engine.CreateSceneObject("kof", dialog.transform);
-        kof.SetActive(false);
-        KofFifger kofFighter = kof.AddComponent<KofFifger>();
-        kofFighter.leftImgs = new System.Collections.Generic.List<Image>();
-        kofFighter.rightImgs = new System.Collections.Generic.List<Image>();
-        for (int i = 0; i < 3; i++)
-        {
-            kofFighter.leftImgs.Add(Engine.CreateSceneObject("leftImgs" + i, kof.transform).AddComponent<Image>());
-            kofFighter.rightImgs.Add(Engine.CreateSceneObject("rightImgs" + i, kof.transform).AddComponent<Image>());
-        }
-        main.transform.Find("itemScroll/kof").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(kof));
         GameObject board = Engine.CreateSceneObject("paihangbang", dialog.transform);
         board.SetActive(false);
         board.AddComponent<PaiHangBang>().firstLeftBts = new Button[4];
@@ -411,6 +400,12 @@ public static class Scenes
         });
         Engine.RegisterPrefab("dialog/defendUI", prefab => prefab.AddComponent<JjDefend>());
         Engine.RegisterPrefab("dialog/buzhuaDG", prefab => prefab.AddComponent<BuZhuo>());
+        Engine.RegisterPrefab("dialog/kof", prefab =>
+        {
+            KofFifger kof = prefab.AddComponent<KofFifger>();
+            kof.leftImgs = kof.leftImgs.GetRange(0, 3);
+            kof.rightImgs = kof.rightImgs.GetRange(0, 3);
+        });
     }
 
     /// <summary>The main scene's panels for monster screens.</summary>

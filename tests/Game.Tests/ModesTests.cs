@@ -112,18 +112,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void KofRefusesATooStrongMonsterThenPlacesOneAndFightsTheMatch()
+        public void KofIsLockedByRankThenRefusesATooStrongMonsterPlacesOneAndFightsTheMatch()
         {
+            const string kof = "Window/kof(Clone)";
             Game.Login();
-            Game.Type("click Window/ScenceWinowMain/itemScroll/kof", "click Window/dialog/kof KofFifger.modelClick 1", "click Window/dialog/kof KofFifger.SelectMonOk 1001",
-                "click Window/dialogisOK DialogisOK.okClick");
-            Assert.Contains("需要食物链等级：2", Message());
+            Hub("opPk3V3 dialog/kof");
+            Assert.Contains("需要食物链达到32段", Message());
 
-            Game.Type("click Window/dialog/kof KofFifger.SelectMonOk 1002", "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
-            Assert.Contains("岩石怪", Game.Shown("Window/dialog/kof/RoomContent"));
-            Game.Type("click Window/dialog/kof KofFifger.ClickMatch", "wait 15");
+            Game.LoginFrom("modes", "kof");
+            Hub("opPk3V3 dialog/kof");
+            Game.Type("wait 0.5", "click " + kof + " KofFifger.modelClick 1", "click " + kof + " KofFifger.SelectMonOk 1001", "click Window/dialogisOK DialogisOK.okClick");
+            Assert.Contains("需要食物链等级：33", Message());
+
+            Game.Type("click " + kof + " KofFifger.SelectMonOk 1002", "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
+            Assert.Contains("岩石怪", Game.Shown(kof + "/RoomContent"));
+            Game.Type("click " + kof + " KofFifger.ClickMatch", "wait 15");
             Assert.Contains("魔票+15", Won());
-            Assert.Contains("剩余挑战次数:4", Game.Shown("Window/dialog/kof/title"));
+            Assert.Contains("剩余挑战次数:4", Game.Shown(kof + "/title"));
         }
 
         [Fact]
