@@ -96,6 +96,8 @@ namespace UnityEngine
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
+            // Unity's Resources paths are case-insensitive: a path in any case names the prefab registered under it
+            path = Engine.prefabBuilders.Keys.FirstOrDefault(k => string.Equals(k, path, StringComparison.OrdinalIgnoreCase)) ?? path;
             string key = type.FullName + ":" + path;
             Object o;
             if (cache.TryGetValue(key, out o) && o) return o;

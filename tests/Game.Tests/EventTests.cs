@@ -433,6 +433,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTempleDailyTaskOpensTheTempleRooms()
+        {
+            LoginAsVeteran();
+            Game.Answered("events", "temple", "click Window/ScenceWinowMain/itemScroll/richang", "click Window/NamalTools/Tools/huoyue", "wait 0.5");
+            Game.Type("click Window/dialog/huoyue/itemParent/item(Clone)/bt", "wait 0.5");
+            Assert.Contains("岩石王的房间", Game.Shown("Window/dialog/tongLing(Clone)"));
+        }
+
+        [Fact]
         public void ShortcutsOpenTheirPanelsAndTheOpenCloseHelpersToggleThem()
         {
             Game.LoginFrom("items", "level21");
