@@ -41,10 +41,6 @@ public static class Scenes
             Talk box = talk.AddComponent<Talk>();
             box.leftModel = Engine.CreateSceneObject("leftModel", talk.transform).AddComponent<TalkModel>();
             box.rightModel = Engine.CreateSceneObject("rightModel", talk.transform).AddComponent<TalkModel>();
-            GameObject legion = Engine.CreateSceneObject("oldLegion", dialog.transform);
-            legion.SetActive(false);
-            legion.AddComponent<OldLegion>();
-            legion.transform.Find("bg/jtMap").gameObject.AddComponent<JtMonMap>();
             GameObject main = Engine.CreateSceneObject("ScenceWinowMain", window.transform);
             main.SetActive(false);
             main.AddComponent<InitScenceWindowMain>();
@@ -346,17 +342,6 @@ public static class Scenes
         foodChain.AddComponent<ShiWuLian>().getFameList = new Button[3];
         window.transform.Find("newPlayerGuide").GetComponent<NewPlayerGuide>().shiWuLianGo = foodChain;
         main.transform.Find("itemScroll/shiwulian").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(foodChain));
-        GameObject kof = Engine.CreateSceneObject("kof", dialog.transform);
-        kof.SetActive(false);
-        KofFifger kofFighter = kof.AddComponent<KofFifger>();
-        kofFighter.leftImgs = new System.Collections.Generic.List<Image>();
-        kofFighter.rightImgs = new System.Collections.Generic.List<Image>();
-        for (int i = 0; i < 3; i++)
-        {
-            kofFighter.leftImgs.Add(Engine.CreateSceneObject("leftImgs" + i, kof.transform).AddComponent<Image>());
-            kofFighter.rightImgs.Add(Engine.CreateSceneObject("rightImgs" + i, kof.transform).AddComponent<Image>());
-        }
-        main.transform.Find("itemScroll/kof").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(kof));
         GameObject board = Engine.CreateSceneObject("paihangbang", dialog.transform);
         board.SetActive(false);
         board.AddComponent<PaiHangBang>().firstLeftBts = new Button[4];
@@ -431,6 +416,12 @@ public static class Scenes
         });
         Engine.RegisterPrefab("dialog/defendUI", prefab => prefab.AddComponent<JjDefend>());
         Engine.RegisterPrefab("dialog/buzhuaDG", prefab => prefab.AddComponent<BuZhuo>());
+        Engine.RegisterPrefab("dialog/kof", prefab =>
+        {
+            KofFifger kof = prefab.AddComponent<KofFifger>();
+            kof.leftImgs = kof.leftImgs.GetRange(0, 3);
+            kof.rightImgs = kof.rightImgs.GetRange(0, 3);
+        });
     }
 
     /// <summary>The main scene's panels for monster screens.</summary>
@@ -499,8 +490,6 @@ public static class Scenes
         GameObject firents = window.transform.Find("firents").gameObject;
         Engine.CreateSceneObject("firends", window.transform.Find("NamalTools/Tools")).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(firents));
         Engine.CreateSceneObject("close", firents.transform).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.closeGmScritp.closeGmNotAnim(firents));
-        GameObject legion = dialog.transform.Find("oldLegion").gameObject;
-        main.transform.Find("itemScroll/junTuan").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(legion));
     }
 
     /// <summary>The prefabs for chat, friends and tribes.</summary>
@@ -521,6 +510,11 @@ public static class Scenes
         {
             Transform seats = prefab.AddComponent<TongLing>().selectRoomParent;
             for (int i = 1; i <= 5; i++) seats.Find(i.ToString());
+        });
+        Engine.RegisterPrefab("dialog/sgjuntuan", prefab =>
+        {
+            prefab.AddComponent<OldLegion>();
+            prefab.transform.Find("bg/jtMap").gameObject.AddComponent<JtMonMap>();
         });
         Engine.RegisterPrefab("dialog/chatSelectMos", prefab =>
         {
