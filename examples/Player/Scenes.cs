@@ -109,7 +109,7 @@ public static class Scenes
             fusion.AddComponent<FanZhi>();
             creator.rongHePanel = fusion;
             Transform infoSkills = Engine.CreateSceneObject("sksParent", Engine.CreateSceneObject("canMonsterInfo", window.transform).transform).transform;
-            for (int i = 0; i < 10; i++) Engine.CreateSceneObject("0", Engine.CreateSceneObject(i.ToString(), infoSkills).transform);
+            for (int i = 0; i < 10; i++) Engine.CreateSceneObject("0", Engine.CreateSceneObject(i.ToString(), infoSkills).AddComponent<PKCanMoInfoDown>().transform);
             infoSkills.parent.gameObject.AddComponent<CanMonsterInfo>();
             GameObject talents = Engine.CreateSceneObject("TalentSystem", dialog.transform);
             talents.SetActive(false);
@@ -190,7 +190,19 @@ public static class Scenes
         Engine.RegisterPrefab("dialog/mainTask", task => task.AddComponent<MainTask>());
         Engine.RegisterPrefab("dialog/firstAnim", anim => anim.AddComponent<MZG_FirstAnim>());
         Engine.RegisterPrefab("dialog/FriendInvitation", invite => invite.AddComponent<FriendInvitation>().boxParent.GetChild(4));
-        Engine.RegisterPrefab("dialog/HuoDongPanel", panel => panel.AddComponent<HuoDongCtrl>().hd_DuiHuanItem.transform.Find("DemandObject").GetChild(3));
+        Engine.RegisterPrefab("dialog/HuoDongPanel", panel =>
+        {
+            HuoDongCtrl welfare = panel.AddComponent<HuoDongCtrl>();
+            welfare.hd_DuiHuanItem.transform.Find("DemandObject").GetChild(3);
+            // the tabs' panels stand under rightMask, which hides them all before a tab shows its own
+            foreach (System.Reflection.FieldInfo right in typeof(HuoDongCtrl).GetFields())
+            {
+                if (right.FieldType != typeof(Transform) || right.Name == "leftParent" || right.Name == "rightMask") continue;
+                Object.DestroyImmediate(((Transform)right.GetValue(welfare)).gameObject);
+                right.SetValue(welfare, Engine.CreateSceneObject(right.Name, welfare.rightMask).transform);
+            }
+            Engine.CreateSceneObject("CreateMonster", welfare.rightMask);
+        });
         Engine.RegisterPrefab("dialog/FestivalExchange", fes => fes.AddComponent<FestivalExchange>().fesExchangeItem.transform.Find("DemandObject").GetChild(3));
     }
 

@@ -203,7 +203,8 @@ namespace UnityEngine
                 Component[] held = Engine.roots.ToArray().SelectMany(r => r.SelfAndDescendants()).Select(g => g.FindComponent(type)).Where(x => x != null).ToArray();
                 if (held.Length == 1) return held[0];
             }
-            if (c == null && placeholder && !isAsset && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface) c = AddComponent(type);
+            // a game script is added only to a blank placeholder: an object that a builder built holds the scripts that the scene gives it, no more
+            if (c == null && placeholder && !isAsset && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !(built && typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != typeof(Object).Assembly)) c = AddComponent(type);
             return c;
         }
         public T GetComponent<T>()

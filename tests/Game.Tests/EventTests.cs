@@ -22,6 +22,20 @@ namespace Game.Tests
             Game.Type(lines);
         }
 
+        /// <summary>Each tab of the open welfare window pressed in turn shows its own panel under rightMask and no other (sign-ins and the festival exchange open windows of their own).</summary>
+        static void ChooseEachTab()
+        {
+            Transform tabs = GameObject.Find(Panel + "/leftParent").transform, mask = GameObject.Find(Panel + "/rightMask").transform;
+            string shown = "";
+            for (int i = 1; i <= tabs.childCount; i++)
+            {
+                Game.Type("click " + Panel + "/leftParent/hd_leftButton(Clone)#" + i, "wait 0.5");
+                shown += tabs.GetChild(i - 1).Find("Text").GetComponent<Text>().text + ":" + string.Join(",", mask.Cast<Transform>().Where(p => p.gameObject.activeSelf).Select(p => p.name)) + " ";
+            }
+            Assert.Equal("免费大餐:rightLunchUI 免费许愿:rightWishUI 累计充值:rightChargeUI 限时兑换:rightExchangeUI 单笔充值:danBiUI 消耗钻石:LJXHUI 每日签到: 开服签到: "
+                + "材料兑换:duiHuanPanel 限时充值:xianShiChonZhiUI 创造异形:CreateMonster 节日兑换: 限购礼盒:xianGouLiHeUI ", shown);
+        }
+
         /// <summary>The login of the test player at food-chain level 20 and adventure level 18 with an achievement reward waiting, from this area's data; the rest from the stand-in.</summary>
         static void LoginAsVeteran()
         {
@@ -39,7 +53,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WelfareWindowListsOpenEventsAndServesTheFreeMeal()
+        public void WelfareWindowListsOpenEventsServesTheFreeMealAndShowsEachTabAlone()
         {
             OpenWelfare();
             string tabs = Game.Shown(Panel + "/leftParent");
@@ -47,12 +61,16 @@ namespace Game.Tests
             Assert.Contains("限购礼盒", tabs);
             Assert.DoesNotContain("冒险奖励", tabs);
 
-            Game.Type("click " + Panel + "/rightLunchUI/GetLunch", "wait 0.5");
+            Game.Type("click " + Panel + "/rightMask/rightLunchUI/GetLunch", "wait 0.5");
             Assert.Equal("90", AppGlobal.UM.TiLi);
-            Assert.Contains("已经领取", Game.Shown(Panel + "/rightLunchUI"));
+            Assert.Contains("已经领取", Game.Shown(Panel + "/rightMask/rightLunchUI"));
             Assert.Contains("饱餐一顿，体力+30", Game.Shown("Window/dialogisOK"));
             Game.Type("click Window/dialogisOK DialogisOK.noClick");
             Assert.Contains("not shown", Game.Shown("Window/dialogisOK"));
+
+            ChooseEachTab();
+            Game.Type("click " + Panel + "/leftParent/hd_leftButton(Clone)#2", "wait 0.5");
+            Assert.Contains("WishButton: 刷新愿望", Game.Shown(Panel + "/rightMask"));
         }
 
         [Fact]
@@ -75,14 +93,14 @@ namespace Game.Tests
         {
             OpenWelfare();
             Tab("14");
-            Assert.Contains("活动还剩:7天12小时0分钟", Game.Shown(Panel + "/xianShiChonZhiUI"));
-            Tab("6", "click " + Panel + "/danBiUI/GameObject/content/hd_DanBiCZItem(Clone)/Button");
+            Assert.Contains("活动还剩:7天12小时0分钟", Game.Shown(Panel + "/rightMask/xianShiChonZhiUI"));
+            Tab("6", "click " + Panel + "/rightMask/danBiUI/GameObject/content/hd_DanBiCZItem(Clone)/Button");
             Assert.Contains("充值该笔订单才能领取奖励!", Game.Shown("Window/messageRect"));
 
             OpenWelfare();
             Tab("3");
-            Assert.Contains("当前充值:0元", Game.Shown(Panel + "/rightChargeUI"));
-            Game.Type("click " + Panel + "/rightChargeUI/scrollRect/content/hd_rightChargeItem(Clone)/Button");
+            Assert.Contains("当前充值:0元", Game.Shown(Panel + "/rightMask/rightChargeUI"));
+            Game.Type("click " + Panel + "/rightMask/rightChargeUI/scrollRect/content/hd_rightChargeItem(Clone)/Button");
             Assert.True(GameObject.Find(Fuli).GetComponent<ShowFuli>().CZJM.activeSelf);
             Assert.Contains("not shown", Game.Shown(Panel));
         }
@@ -91,18 +109,18 @@ namespace Game.Tests
         public void ShopSpendRewardsAndPacksTradeDiamondsForItems()
         {
             OpenWelfare();
-            Tab("4", "click " + Panel + "/rightExchangeUI/Item1/Button", "wait 0.5");
+            Tab("4", "click " + Panel + "/rightMask/rightExchangeUI/Item1/Button", "wait 0.5");
             Assert.Equal("91", AppGlobal.UM.zuanShi.text);
             Assert.Equal(6, Count("5001"));
 
-            Tab("7", "click " + Panel + "/LJXHUI/GameObject/content/hd_LJXHItem(Clone)/Button", "wait 0.5");
-            string spend = Game.Shown(Panel + "/LJXHUI");
+            Tab("7", "click " + Panel + "/rightMask/LJXHUI/GameObject/content/hd_LJXHItem(Clone)/Button", "wait 0.5");
+            string spend = Game.Shown(Panel + "/rightMask/LJXHUI");
             Assert.Contains("Button: 已领取", spend);
             Assert.Contains("Button: 未满足", spend);
 
-            Tab("18", "click " + Panel + "/xianGouLiHeUI/scrollRect/content/liHeItem(Clone)/buyBtn", "wait 0.5");
+            Tab("18", "click " + Panel + "/rightMask/xianGouLiHeUI/scrollRect/content/liHeItem(Clone)/buyBtn", "wait 0.5");
             Assert.Equal("71", AppGlobal.UM.zuanShi.text);
-            string packs = Game.Shown(Panel + "/xianGouLiHeUI");
+            string packs = Game.Shown(Panel + "/rightMask/xianGouLiHeUI");
             Assert.Contains("剩余购买次数:1", packs);
             Assert.Contains("剩余购买次数:0", packs);
         }
@@ -112,16 +130,16 @@ namespace Game.Tests
         {
             OpenWelfare();
             Tab("13");
-            string rows = Game.Shown(Panel + "/duiHuanPanel");
+            string rows = Game.Shown(Panel + "/rightMask/duiHuanPanel");
             Assert.Contains("DemandObject1/num: <color=#F0FF00FF>x5</color>", rows);
             Assert.Contains("Button: <color=yellow>兑换</color>", rows);
             Assert.Contains("Button: 材料不足", rows);
-            Game.Type("click " + Panel + "/duiHuanPanel/GameObject/content/hd_DuiHuanItem(Clone)/Button", "wait 0.5");
+            Game.Type("click " + Panel + "/rightMask/duiHuanPanel/GameObject/content/hd_DuiHuanItem(Clone)/Button", "wait 0.5");
             Assert.Equal(5, Count("5001"));
             Game.Type("click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
             Assert.Equal(2, Count("5001"));
             Assert.Equal(3, Count("5002"));
-            Assert.DoesNotContain("兑换", Game.Shown(Panel + "/duiHuanPanel"));
+            Assert.DoesNotContain("兑换", Game.Shown(Panel + "/rightMask/duiHuanPanel"));
 
             Tab("16", "click " + Panel + "/rightMask/CreateMonster/GameObject/content/hd_CreateMonItem(Clone)/Button");
             Assert.Contains("该种族，今天没有创造次数了!", Game.Shown("Window/messageRect"));
@@ -489,7 +507,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PastAdventureTenTheWelfareWindowFromTheNoticeBuildsEveryTab()
+        public void PastAdventureTenTheWelfareWindowFromTheNoticeShowsEachTabAlone()
         {
             Game.LoginFrom("games", "veteran", 0.5f);
             Game.Type("wait 3", "click Window/ScenceWinowMain InitScenceWindowMain.OpenOpenServiceActivities", "wait 1",
@@ -497,6 +515,7 @@ namespace Game.Tests
             string tabs = Game.Shown("Window/dialog/HuoDongPanel(Clone)/leftParent");
             Assert.Contains("免费大餐", tabs);
             Assert.Contains("限购礼盒", tabs);
+            ChooseEachTab();
             Assert.True(GameObject.Find("Window/dialog/getMsg").GetComponent<HttpGetMsg>().getRedPointData["hDResult"].IsArray);
         }
     }

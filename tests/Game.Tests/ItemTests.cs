@@ -325,7 +325,7 @@ namespace Game.Tests
             const string welfare = "Window/dialog/HuoDongPanel(Clone)", preview = welfare + "/ScanJiangLi(Clone)";
             Game.Login();
             Game.Type("click Window/ScenceWinowMain/LeftPanel/fuLi", "wait 1", "click " + welfare + " HuoDongCtrl.doClick 18", "wait 0.5",
-                "click " + welfare + "/xianGouLiHeUI/scrollRect/content/liHeItem(Clone)/previewBtn");
+                "click " + welfare + "/rightMask/xianGouLiHeUI/scrollRect/content/liHeItem(Clone)/previewBtn");
             string shown = Game.Shown(preview);
             Assert.Contains("nm: ×5", shown);
             Game.Type("click " + preview + "/wpParent/wpGmItem(Clone)", "wait 0.5");
