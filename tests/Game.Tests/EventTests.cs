@@ -126,7 +126,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MaterialExchangeAndCreatingAnAlienRespectTheirLimits()
+        public void MaterialExchangeAndCreatingAnAlienRespectTheirLimitsAndTheAlienIsShown()
         {
             OpenWelfare();
             Tab("13");
@@ -143,9 +143,14 @@ namespace Game.Tests
 
             Tab("16", "click " + Panel + "/rightMask/CreateMonster/GameObject/content/hd_CreateMonItem(Clone)/Button");
             Assert.Contains("该种族，今天没有创造次数了!", Game.Shown("Window/messageRect"));
-            Game.Type("click " + Panel + " HuoDongCtrl.create_monster 2", "wait 0.5");
+            string result = "Window/dialog/CreateResult(Clone)";
+            Game.Type("click " + Panel + "/rightMask/CreateMonster/GameObject/content/hd_CreateMonItem(Clone)#2/Button", "wait 0.5");
             Assert.Equal("异形岩石怪", UserInfoJH.userMonsters["1003"].name);
             Assert.Equal("20", AppGlobal.UM.zuanShi.text);
+            Game.Type("wait 8");
+            Assert.Contains("resultTitle: 异形岩石怪", Game.Shown(result));
+            Game.Type("click " + result + "/okBtn", "wait 0.5");
+            Assert.Contains("not shown", Game.Shown(result));
         }
 
         [Fact]

@@ -94,7 +94,7 @@ public class CreatResult : MonoBehaviour
 
 
 		effect = info.transform.parent.Find("chuangZao").gameObject;
-		FZ = GameObject.Find("Window/dialog/createMoester/rongHe").GetComponent<FanZhi>();
+		FZ = GameObject.Find("Window/dialog").transform.Find("createMoester/rongHe").GetComponent<FanZhi>();
 
 		CloseGameObject closeGB = GameObject.Find ("shareEvent").GetComponent<CloseGameObject> ();
 		okBtn.onClick.AddListener (() => closing());
