@@ -456,6 +456,7 @@ public static class Scenes
         Transform races = Engine.CreateSceneObject("shulianParent", userInfo.transform).transform;
         foreach (string race in new[] { "wangling", "shouzu", "najia", "juyan", "putong", "jingling", "longzu" }) Engine.CreateSceneObject(race, races);
         main.transform.Find("info/head").gameObject.AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.showGmScritp.showGM(userInfo));
+        Engine.CreateSceneObject("yaoQing", userInfo.transform).AddComponent<Button>().onClick.AddPersistentListener(() => AppGlobal.UM.instenceGm("dialog/FriendInvitation"));
         GameObject changeHead = Engine.CreateSceneObject("changeHead", dialog.transform);
         changeHead.SetActive(false);
         changeHead.AddComponent<ChangeHead>();

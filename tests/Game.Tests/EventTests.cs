@@ -230,18 +230,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InviteFriendsShowsTheCodeAndTakesOnlyAnExistingCodeFromLevel25()
+        public void InviteFriendsFromTheInfoPanelShowsTheCodeAndTakesOnlyAnExistingCodeFromLevel25()
         {
             string invite = "Window/FriendInvitation(Clone)", code = "type " + invite + "/DownBlack/EnterNum ", enter = "click " + invite + "/DownBlack/OK";
+            string[] open = { "click Window/ScenceWinowMain/info/head", "click Window/dialog/userInfo/yaoQing" };
             Game.Login();
-            Game.Type("click Window UIUtilManager.instenceGm dialog/FriendInvitation", "wait 0.5");
+            Game.Type(open);
             Assert.Contains("Placeholder: MZG10001", Game.Shown(invite));
             Assert.Contains("boxParent4/bt/Text: 未满足", Game.Shown(invite));
+            Game.Type(code, enter);
+            Assert.Contains("邀请码不能为空", Game.Shown("Window/messageRect"));
             Game.Type(code + "MZG10002", enter);
             Assert.Contains("你未达到食物链25级，不能填写邀请码", Game.Shown("Window/messageRect"));
 
             Game.LoginFrom("events", "inviter", 1);
-            Game.Type("click Window UIUtilManager.instenceGm dialog/FriendInvitation", "wait 0.5");
+            Game.Type(open);
             Game.Answered("events", "inviter", code + "MZG99999", enter, "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
             Assert.Contains("邀请码不存在", Game.Shown("Window/messageRect"));
             Game.Type(code + "MZG10002", enter, "click Window/dialogisOK DialogisOK.okClick", "wait 0.5");
