@@ -24,6 +24,7 @@ public static class Scenes
             GameObject smi = Engine.CreateSceneObject("SMI", shops.transform);
             smi.AddComponent<ShopMonsterInfo>();
             Slots(smi.transform, "sksParent", 10);
+            SkillTip(smi.transform.Find("sksParent"), 10);
             Slots(Engine.CreateSceneObject("zhuzao", dialog.transform).transform, "imageGroup", 10);
             GameObject chat = Engine.CreateSceneObject("Chat", window.transform);
             chat.SetActive(false);
@@ -105,7 +106,7 @@ public static class Scenes
             fusion.AddComponent<FanZhi>();
             creator.rongHePanel = fusion;
             Transform infoSkills = Engine.CreateSceneObject("sksParent", Engine.CreateSceneObject("canMonsterInfo", window.transform).transform).transform;
-            for (int i = 0; i < 10; i++) Engine.CreateSceneObject("0", Engine.CreateSceneObject(i.ToString(), infoSkills).AddComponent<PKCanMoInfoDown>().transform);
+            for (int i = 0; i < 10; i++) Engine.CreateSceneObject("0", Engine.CreateSceneObject(i.ToString(), infoSkills).transform);
             infoSkills.parent.gameObject.AddComponent<CanMonsterInfo>();
             GameObject talents = Engine.CreateSceneObject("TalentSystem", dialog.transform);
             talents.SetActive(false);
