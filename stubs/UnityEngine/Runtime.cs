@@ -78,7 +78,7 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         /// <summary>The folder of the data files that the game ships (src/Assets/Resources).</summary>
         public static string dataFolder = FindDataFolder();
 
@@ -96,11 +96,11 @@ namespace UnityEngine
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
-            // Unity's Resources paths are case-insensitive: a path in any case names the prefab registered under it
-            path = Engine.prefabBuilders.Keys.FirstOrDefault(k => string.Equals(k, path, StringComparison.OrdinalIgnoreCase)) ?? path;
+            // Unity's Resources paths are case-insensitive: a path in any case names the asset loaded, or the prefab registered, under it
             string key = type.FullName + ":" + path;
             Object o;
             if (cache.TryGetValue(key, out o) && o) return o;
+            path = Engine.prefabBuilders.Keys.FirstOrDefault(k => string.Equals(k, path, StringComparison.OrdinalIgnoreCase)) ?? path;
             string last = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(TextAsset))
             {
