@@ -247,8 +247,9 @@ namespace Game.Tests
         {
             Game.LoginFrom("modes", "veteran");
             Hub("openLingDi Window/dialog/lingDi");
-            Assert.Contains("parentTf0/shiwulian: 30", Game.Shown("Window/dialog/lingDi"));
-            Assert.Contains("parentTf0/shiwulian/nickName: 岩石王", Game.Shown("Window/dialog/lingDi"));
+            string first = Game.Shown("Window/dialog/lingDi");
+            Assert.Contains("parentTf0/shiwulian: 30", first);
+            Assert.Contains("parentTf0/shiwulian/nickName: 岩石王", first);
             Game.Type("click Window/dialog/lingDi LingDi.occupyLingDi 2", "wait 12");
             Assert.Contains("野果×2", Won());
             string shown = Game.Shown("Window/dialog/lingDi");
