@@ -599,6 +599,7 @@ public class HuoDongCtrl : MonoBehaviour
 							if (tempJd["state"].ToString() != "1")
 							{
 								AppGlobal.UM.messageRect.showMessage((string)tempJd["msg"].ToString());
+								return;
 							}
 							AppGlobal.UM.wuPinJLDig.showWuPin(tempJd["wuPins"]);
 							btnDes.text = "已领取";
@@ -810,6 +811,7 @@ public class HuoDongCtrl : MonoBehaviour
 							if (tempJd["state"].ToString() != "1")
 							{
 								AppGlobal.UM.messageRect.showMessage((string)tempJd["msg"].ToString());
+								return;
 							}
 							AppGlobal.UM.wuPinJLDig.showWuPin(tempJd["wuPins"]);
 							btnDes.text = "已领取";
