@@ -21,7 +21,12 @@ namespace Game.Tests
         [Fact]
         public void AnAdventureFightPlaysItsLogToAWinWithRewardsThenHandsBackToTheChapter()
         {
-            PKControl pc = Fight(2);
+            Game.Login();
+            Game.Type(Maps, Chapter1, "wait 1");
+            // a fight refused for broken data leaves the next one free to start
+            Game.Answered("battle", "broken", "click Window/Adventure/lv0/2", "wait 1");
+            Game.Type("click Window/Adventure/lv0/2", "wait 3");
+            PKControl pc = AppGlobal.UM.PC;
             Slider left = pc.MC.leftXueTiaos[0], right = pc.MC.rightXueTiaos[0];
             Assert.Equal(new[] { 120f, 100f }, new[] { left.value, right.value });
             for (int i = 0; i < 20 && pc.huiheTxt.text != "第 2 回合"; i++) Game.Type("wait 0.5");

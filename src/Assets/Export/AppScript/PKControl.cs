@@ -431,6 +431,7 @@ public class PKControl : MonoBehaviour
 				string notMos = jd ["notMos"].ToString ();
 				if (notMos == "1") {
 						UM.messageRect.showMessage ("数据异常，战斗失败！");
+						isPking = false;
 						return;
 			
 				}
@@ -883,7 +884,7 @@ public class PKControl : MonoBehaviour
 				
 				JsonData huiHeData = JHJsonUtils.optionJson (huiHeOverInfo, huihe + "");
 				
-				if (huihe < pkLogo.Count || huiHeData != null) {
+				if (huiHeData != null) {
 						JsonData huiHeSkillInfo = huiHeData ["huiHeSkillInfo"];
 		//完成回刨
 						int maxCt = 0;
