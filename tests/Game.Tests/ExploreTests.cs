@@ -121,7 +121,9 @@ namespace Game.Tests
             Enter();
             Tap(50);
             Assert.Contains("汪！汪汪！", Game.Shown(Ui + "/dialogBox"));
-            Talk(1);
+            // a fight the server refuses leaves the dog free to be fought again
+            Game.Answered("explore", "refused", Next, "wait 1");
+            Tap(50);
             Game.Type("wait 15", "click Window/PkEvent PKControl.ClosePk True", "wait 2");
             Assert.Contains("hpText: 78%", Game.Shown(Ui));
             Assert.Equal(1, Explore.Instance.getCurrentTaskCount("1"));

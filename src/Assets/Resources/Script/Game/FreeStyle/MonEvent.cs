@@ -234,16 +234,19 @@ public class MonEvent : UiImageCrl
         {
 
             AppGlobal.UM.messageRect.showMessage("服务器连接失败,请检查网络");
+            carryout = false;
             return;
         }
         if (jd == null)
         {
             Debug.Log("json空的");
+            carryout = false;
             return;
         }
         if (jd["state"].ToString() != "1")
         {
             AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
+            carryout = false;
             return;
         }
 
