@@ -217,7 +217,7 @@ public class JinJie: MonoBehaviour
         }
 
         Debug.Log(count+"匹配");
-        int sqCount = getJinJieSkCT(jinjie,sourceSk);
+        int sqCount = getJinJieSkCT(jinjie,xianjiSkill);
         
         if (count >= sqCount)
         {
