@@ -102,7 +102,6 @@ public class ChengJiu : MonoBehaviour
 			obj.Find ("name").GetComponent<Text> ().text = js [j] ["name"].ToString ();
 			obj.Find ("des").GetComponent<Text> ().text = js [j] ["des"].ToString ();
 			obj.Find ("addCj/addCj").GetComponent<Text> ().text = js [j] ["addCj"].ToString ();
-			ShowChongZhi(int.Parse(js [j] ["addCj"].ToString()), showCJnum);
 			TextChangeImageCJ(int.Parse(js [j] ["addCj"].ToString()),obj.Find ("addCj/Show1").GetComponent<Image>(),
 				obj.Find ("addCj/Show2").GetComponent<Image>(),obj.Find ("addCj/Middle").GetComponent<Image>());
 			Text dc = obj.Find ("dc").GetComponent<Text> ();
