@@ -84,7 +84,7 @@ public class MapControl : MonoBehaviour
                 currentLevPar = Instantiate(currentLevParPre) as GameObject;
                 currentLevPar2 = Instantiate(currentLevParPre2) as GameObject;
                 currentLevPar.transform.SetParent(FinishBtn[level - 1].transform, false);
-                currentLevPar2.transform.SetParent(FinishBtn[level - 1].transform.Find("title/Image"));
+                currentLevPar2.transform.SetParent(FinishBtn[level - 1].transform.Find("title/Image"), false);
                 FinishBtn[i - 1].SetActive(true);
             }
             else if (i < level)
