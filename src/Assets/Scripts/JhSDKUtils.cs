@@ -17,9 +17,12 @@ public static class JhSDKUtils
 
     public static void showlogin()
     {
-        if (!ChannelSDK.isAvailable)
+        if (ChannelSDK.isAvailable)
         {
             AppGlobal.UM.messageRect.showMessage(ChannelSDK.login());
+        }
+        else
+        {
             lg.quDaoGm.SetActive(false);
             lg.guanfangLoginGm.SetActive(true);
         }
