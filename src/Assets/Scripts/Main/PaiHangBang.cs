@@ -64,6 +64,7 @@ public class PaiHangBang : MonoBehaviour
     void OnEnable()
     {
         init(firstLeftBtList1[0]);
+        scondLeftBts = scondBtParent.GetComponentsInChildren<Button>();
         for (int i = 0; i < scondLeftBts.Length; i++)
         {
             if (i <= 5)
