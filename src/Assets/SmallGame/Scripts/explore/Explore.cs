@@ -664,6 +664,8 @@ public class Explore : MonoBehaviour
     public void RedShady()
     {
         shady.DOKill(false);
+        shady.transform.DOKill(false);
+        CancelInvoke("ChangeShady");
         shady.DOColor(new Color(80f / 255f, 0, 0, 255f / 255f), 0.1f).OnComplete(delegate ()
         {
             shady.DOColor(new Color(0, 0, 0, 255f / 255f), 0.1f);
@@ -683,7 +685,7 @@ public class Explore : MonoBehaviour
         do
         {
             randomLayer = UnityEngine.Random.Range(1, sumCeng + 1);
-        } while (currentLayer == randomLayer);
+        } while (currentLayer == randomLayer && sumCeng > 1);
 
         InitMap(randomLayer.ToString());
     }
