@@ -81,12 +81,12 @@ public class AnimationPlayer : MonoBehaviour
         if (isTopOrBellowArrows)
         {
             float pos = 2;
-            RT.DOAnchorPosX(RT.anchoredPosition.x + pos, timer).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+            RT.DOAnchorPosY(RT.anchoredPosition.y + pos, timer).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
             return;
         }
 
         float r = -2;
 
-        RT.DOAnchorPosX(RT.anchoredPosition.x + r, timer).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+        RT.DOAnchorPosY(RT.anchoredPosition.y + r, timer).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
     }
 }
