@@ -38,6 +38,10 @@ public class StoreDialog : MonoBehaviour
             {
                 shuxing.text = a[1];
             }
+            else
+            {
+                shuxing.text = "";
+            }
             pingjiaTxt.text = grade;
             this.wpType.text = wpType;
             wpGold.text = gold;
