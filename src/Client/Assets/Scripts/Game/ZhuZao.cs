@@ -348,6 +348,7 @@ public class ZhuZao : MonoBehaviour {
 		
 		if(!isZhuangBei)
 		{
+			okJY.onClick.RemoveAllListeners();
 			okJY.onClick.AddListener(()=>{
 				resultModel.transform.GetChild(0).gameObject.SetActive(true);
 				resultModel.transform.GetChild(1).GetComponent<Image>().overrideSprite = null;
@@ -361,6 +362,7 @@ public class ZhuZao : MonoBehaviour {
 		}
 		else
 		{
+			okZB.onClick.RemoveAllListeners();
 			okZB.onClick.AddListener(()=>{
 				resultModel.transform.DOKill();
 				resultModel.transform.GetChild(0).DOKill();
@@ -626,6 +628,7 @@ public class ZhuZao : MonoBehaviour {
 		yield return new WaitForSeconds (1.5f);
 
 
+		okZB.onClick.RemoveAllListeners();
 		okZB.onClick.AddListener(()=>{
 			CloseAnimOneExtract(0.1f);
 		});
@@ -655,6 +658,7 @@ public class ZhuZao : MonoBehaviour {
 		
 		yield return new WaitForSeconds (1.5f);
 
+		okJY.onClick.RemoveAllListeners();
 		okJY.onClick.AddListener(()=>{
 			CloseAnimOneExtract(0.1f);
 		});
