@@ -274,7 +274,9 @@ namespace Game.Tests
 
             Game.LoginFrom("items", "level21");
             Game.Type("click Window/NamalTools/Tools/jiaoyi", "wait 0.5", "click Window/dialog/shops ShopManager.chuShou",
-                "click Window/dialog/shops/chushouDG(Clone)/monParent/monItem(Clone)#2");
+                "type Window/dialog/shops/chushouDG(Clone)/priceValueTxt 50", sell);
+            Assert.Contains("没有选择怪物", Message());
+            Game.Type("click Window/dialog/shops/chushouDG(Clone)/monParent/monItem(Clone)#2");
             Game.Type("type Window/dialog/shops/chushouDG(Clone)/priceValueTxt 5", sell);
             Assert.Contains("价格至少为10钻石", Message());
             Game.Type("type Window/dialog/shops/chushouDG(Clone)/priceValueTxt 50", sell, "wait 0.5");

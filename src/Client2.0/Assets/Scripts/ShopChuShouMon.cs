@@ -121,6 +121,8 @@ public class ShopChuShouMon : MonoBehaviour
         if (mos.pkPostion > 0)
         {
             UM.messageRect.showMessage("上阵的怪物不能出售");
+            currentUserMosId = null;
+            return;
         }
         priceValueTxt.text = getPrice(mos.pingJia).ToString();
         currentUserMosId = mos.userMoId;
