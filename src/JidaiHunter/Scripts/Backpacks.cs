@@ -464,6 +464,10 @@ public class Backpacks : MonoBehaviour
             StartCoroutine(initBackPacks());
         }
 
+        if (state <= 0)
+        {
+            selectedUsMid = "-1";
+        }
         if (state > 0)
         {
             int rCount=JHJsonUtils.optionInt(jd, "rCount");
