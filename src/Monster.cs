@@ -236,7 +236,7 @@ public class BaoZi : UnityEngine.MonoBehaviour {
         int currentLvIndex = this.TemporaryNum;
         this.baoIndex = currentLvIndex + 1;
         if(this.baoIdList[currentLvIndex] != null) {
-            this.baoziItem.transform.Find("item/Headline_BG/lv").GetComponent<UnityEngine.UI.Text>().text = "Lv." + this.baoziImgArr[this.TemporaryNum].transform.GetChild(1).GetComponent<UnityEngine.UI.Text>();
+            this.baoziItem.transform.Find("item/Headline_BG/lv").GetComponent<UnityEngine.UI.Text>().text = this.baoziImgArr[this.TemporaryNum].transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text;
             AppGlobal.UM.setActiveForAnim(this.baoziItem, true, 0f, true, true);
             this.baoziTitle.text = this.strs[System.Int32.Parse(this.baoIdList[this.baoIndex - 1]) - 3000] + "孢子" + this.baoziImgArr[this.TemporaryNum].transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text;
         } else {

@@ -103,6 +103,8 @@ namespace Game.Tests
             Game.Type("click " + B + " BaoZi.selectBaoZi 3000", "click " + B + " BaoZi.selectBaoZiEnter", Ok, "wait 0.5");
             Assert.Contains("孢子植入成功", Message());
             Assert.Contains("攻击孢子", Game.Shown(B));
+            Game.Type("click " + B + " BaoZi.baoziClick 0", "wait 0.3");
+            Assert.Equal("Lv.1", GameObject.Find(B).GetComponent<BaoZi>().baoziItem.transform.Find("item/Headline_BG/lv").GetComponent<Text>().text);
             Assert.Equal(1, UserInfoJH.userWupinList["5011"].count);
         }
 
