@@ -22,6 +22,7 @@ public class BianSe : UnityEngine.MonoBehaviour {
         this.bianSeSlider.value = System.Int32.Parse(UserInfoJH.userMonsters[currentMonId].byColor);
         this.bianSeMonImg.material.SetFloat("_Hue", this.bianSeSlider.value);
         this.colorText.text = "颜色值:" + this.bianSeSlider.value;
+        this.bianSeValue = this.bianSeSlider.value.ToString();
         this.bianSeSlider.onValueChanged.AddListener(this.BianSeSlider);
         this.cancelBt.onClick.AddListener(this.CloseBianSe);
         this.sumbitBt.onClick.AddListener(this.sumbEvent);
