@@ -834,7 +834,7 @@ public class NewPlayerGuide: MonoBehaviour {
             AppGlobal.UM.newPlayerView.gameObject.SetActive(false);
             Button temp = GameObject.Find("Window/dialog/handbook/bg/ScrollBG/monstersMask/monsters").transform.GetChild(0).GetComponent<Button>();
             temp.transform.parent.GetComponent<GridLayoutGroup>().enabled = false;
-            addEvent2(temp, ()=>removeClickTujian2(), 0.3f);
+            addEvent2(temp, removeClickTujian2, 0.3f);
         });
     }
     void TuJianImage() {
