@@ -297,7 +297,7 @@ public class JjDefend : MonoBehaviour
         for (int i = 0; i < selectRoomParent.childCount; i++)
         {
             var t = selectRoomParent.GetChild(i);
-            int mid = JHJsonUtils.optionInt(tempMonArrs[0], "p" + (i + 1));
+            int mid = tempMonArrs.Count > 0 ? JHJsonUtils.optionInt(tempMonArrs[0], "p" + (i + 1)) : 0;
             Monsters m = null;
             if (mid > 0 && UserInfoJH.userMonsters.ContainsKey(mid.ToString()))
             {
