@@ -344,7 +344,7 @@ public class KaoGu : MonoBehaviour
                     muImgs[i].transform.GetChild(0).gameObject.SetActive(true);
                     break;
             }
-            isOpened[i] = false;
+            isOpened[i] = jdj[i].ToString() == "-1";
         }
         StartCoroutine(goAnim());
     }
