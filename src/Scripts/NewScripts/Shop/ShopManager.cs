@@ -320,6 +320,7 @@ public class ShopManager : MonoBehaviour {
        
         int count = 0;
         JsonData newData = new JsonData();
+        newData.SetJsonType(JsonType.Array);
         for (int i = ((currentPage2 - 1) * 10); i < jsonDate.Count; i++)
         {
             if (count > 9)
@@ -557,12 +558,12 @@ public class ShopManager : MonoBehaviour {
             });
         }
         UM.setActiveForAnim(itemContent.gameObject,true);
-        if (jds[0]["typeId"].ToString() == "xibao" && !isZuanshi && AppGlobal.UM.maoxianLevel==10&&isSecendXiBao) { //新手登陆，点了第二个宝箱
+        if (jds.Count > 0 && jds[0]["typeId"].ToString() == "xibao" && !isZuanshi && AppGlobal.UM.maoxianLevel==10&&isSecendXiBao) { //新手登陆，点了第二个宝箱
             AppGlobal.UM.newPlayerGuide.ChoiceNormalXiBao();
             isSecendXiBao = false;
         }
 
-        if (jds[0]["typeId"].ToString() == "gushu" && !isZuanshi && int.Parse(AppGlobal.UM.level.text) == 4 && isSecendXiBao) { //新手登陆，选了骨术
+        if (jds.Count > 0 && jds[0]["typeId"].ToString() == "gushu" && !isZuanshi && int.Parse(AppGlobal.UM.level.text) == 4 && isSecendXiBao) { //新手登陆，选了骨术
             AppGlobal.UM.newPlayerGuide.ShowPanGuPanel();
             isSecendXiBao = false;
         }
