@@ -829,6 +829,7 @@ public class MonsterSelect : MonoBehaviour {
                     skb.image.overrideSprite = JhUtils.getSkillIcon(sksId[i]);
                 }
             }
+            Binding_Btn.onClick.RemoveAllListeners();
             Binding_Btn.onClick.AddListener(() => {
                 UM.dialogisOK.openDialog("绑定技后学习技能必定不会遗忘该技能(最多同时绑定一个)，是否确定绑定【" + SkillDescriptionBanding.transform.Find("TopHeadLine_BG/Text").GetComponent<Text>().text + "】", "绑定技能", "取消", delegate () {
                     bangDingOk(tempIndex);
