@@ -87,7 +87,7 @@ public class HuoDongCtrl : MonoBehaviour
 		}
 		else
 		{
-			AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 		}
 	}
 
@@ -427,7 +427,7 @@ public class HuoDongCtrl : MonoBehaviour
 		}
 		if (jd["state"].ToString() != "1")
 		{
-			AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 			return;
 		}
 		Transform content = xianShiChonZhiUI.Find("scrollRect/content");
@@ -598,7 +598,7 @@ public class HuoDongCtrl : MonoBehaviour
 							}
 							if (tempJd["state"].ToString() != "1")
 							{
-								AppGlobal.UM.messageRect.showMessage((string)tempJd["msg"].ToString());
+								AppGlobal.UM.messageRect.showMessage(tempJd["msg"].ToString());
 								return;
 							}
 							AppGlobal.UM.wuPinJLDig.showWuPin(tempJd["wuPins"]);
@@ -646,7 +646,7 @@ public class HuoDongCtrl : MonoBehaviour
 		}
 		if (jd["state"].ToString() != "1")
 		{
-			AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 			return;
 		}
 		Transform content = rightChargeUI.Find("scrollRect/content");
@@ -810,7 +810,7 @@ public class HuoDongCtrl : MonoBehaviour
 							}
 							if (tempJd["state"].ToString() != "1")
 							{
-								AppGlobal.UM.messageRect.showMessage((string)tempJd["msg"].ToString());
+								AppGlobal.UM.messageRect.showMessage(tempJd["msg"].ToString());
 								return;
 							}
 							AppGlobal.UM.wuPinJLDig.showWuPin(tempJd["wuPins"]);
@@ -859,7 +859,7 @@ public class HuoDongCtrl : MonoBehaviour
 		}
 		if (jd["state"].ToString() != "1")
 		{
-			AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 			return;
 		}
 		GameObject p1 = rightExchangeUI.gameObject;
@@ -933,7 +933,7 @@ public class HuoDongCtrl : MonoBehaviour
 					}
 					if (tempJd["state"].ToString() != "1")
 					{
-						AppGlobal.UM.messageRect.showMessage((string)tempJd["msg"].ToString());
+						AppGlobal.UM.messageRect.showMessage(tempJd["msg"].ToString());
 						return;
 					}
 					diamondTxt.text = "已售完";
@@ -1333,7 +1333,7 @@ public class HuoDongCtrl : MonoBehaviour
 		}
 		if (jd["state"].ToString() != "1")
 		{
-			AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 			return;
 		}
 		Transform content = danBiUI.Find("GameObject/content");
@@ -1436,7 +1436,7 @@ public class HuoDongCtrl : MonoBehaviour
 						}
 						if (tempJd["state"].ToString() != "1")
 						{
-							AppGlobal.UM.messageRect.showMessage((string)tempJd["msg"].ToString());
+							AppGlobal.UM.messageRect.showMessage(tempJd["msg"].ToString());
 							return;
 						}
 						btnDes.text = "已领取";
@@ -1492,7 +1492,7 @@ public class HuoDongCtrl : MonoBehaviour
 		}
 		if (jd["state"].ToString() != "1")
 		{
-			AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 			return;
 		}
 		Transform content = LJXHUI.Find("GameObject/content");
@@ -1593,7 +1593,7 @@ public class HuoDongCtrl : MonoBehaviour
 						}
 						if (tempJd["state"].ToString() != "1")
 						{
-							AppGlobal.UM.messageRect.showMessage((string)tempJd["msg"].ToString());
+							AppGlobal.UM.messageRect.showMessage(tempJd["msg"].ToString());
 							return;
 						}
 						btnDes.text = "已领取";
@@ -1650,7 +1650,7 @@ public class HuoDongCtrl : MonoBehaviour
 		}
 		if (jd["state"].ToString() != "1")
 		{
-			AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 			return;
 		}
 		Transform content = SWLUI.Find("GameObject/content");
@@ -1851,7 +1851,7 @@ public class HuoDongCtrl : MonoBehaviour
 			}
 			if (tempJd["state"].ToString() != "1")
 			{
-				AppGlobal.UM.messageRect.showMessage((string)tempJd["msg"].ToString());
+				AppGlobal.UM.messageRect.showMessage(tempJd["msg"].ToString());
 				return;
 			}
 			btnDes.text = "已领取";
@@ -1882,7 +1882,7 @@ public class HuoDongCtrl : MonoBehaviour
 		}
 		if (jd["state"].ToString() != "1")
 		{
-			AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 			return;
 		}
 		Transform content = MXUI.Find("GameObject/content");
@@ -1968,7 +1968,7 @@ public class HuoDongCtrl : MonoBehaviour
 							}
 							if (tempJd["state"].ToString() != "1")
 							{
-								AppGlobal.UM.messageRect.showMessage((string)tempJd["msg"].ToString());
+								AppGlobal.UM.messageRect.showMessage(tempJd["msg"].ToString());
 								return;
 							}
 							btnDes.text = "已领取";
@@ -2019,7 +2019,7 @@ public class HuoDongCtrl : MonoBehaviour
 		}
 		if (jd["state"].ToString() != "1")
 		{
-			AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 			return;
 		}
 		Text hdTimeTxt = xianGouLiHeUI.Find("time").GetComponent<Text>();
@@ -2106,12 +2106,12 @@ public class HuoDongCtrl : MonoBehaviour
 		}
 		if (jd["state"].ToString() != "1")
 		{
-			AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 			return;
 		}
 		AppGlobal.UM.zuanShi.text = (int.Parse(AppGlobal.UM.zuanShi.text) - int.Parse(jd["needZuan"].ToString())).ToString();
 		AppGlobal.UM.wuPinJLDig.showWuPin(jd["wps"]);
-		AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+		AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 		int ct = int.Parse(jd["syCt"].ToString());
 		if (ct < 1)
 		{
@@ -2136,7 +2136,7 @@ public class HuoDongCtrl : MonoBehaviour
 		}
 		if (jd["state"].ToString() != "1")
 		{
-			AppGlobal.UM.messageRect.showMessage((string)jd["msg"].ToString());
+			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 			return;
 		}
 		Text xsTimeText = XSBZUI.Find("Explain/Days").GetComponent<Text>();
