@@ -150,7 +150,7 @@ public class PaiHangBang : MonoBehaviour
     {
         for (int j = 0; j < this.scondBtParent.childCount; j++)
         {
-            Destroy((GameObject)this.scondBtParent.GetChild(j).gameObject);
+            Destroy(this.scondBtParent.GetChild(j).gameObject);
         }
         for (int i = 0; i < list.Length; i++)
         {
