@@ -81,12 +81,12 @@ public class TongLing : MonoBehaviour
 		UserInfoJH.canFirendPk = false;
         for (int i = 0; i < this.selectRoomParent.childCount; i++)
 		{
-			Transform transform = this.selectRoomParent.GetChild(i).Find("model").transform;
+			Transform model = this.selectRoomParent.GetChild(i).Find("model").transform;
             Sequence s = DOTween.Sequence();
             float t = UnityEngine.Random.Range(0.8f, 1.1f);
-			Tweener t2 = transform.DOScale(new Vector3(1f, 0.98f, 1f), t);
+			Tweener t2 = model.DOScale(new Vector3(1f, 0.98f, 1f), t);
 			s.Append(t2);
-            t2 = transform.DOScale(new Vector3(1f, 1f, 1f), t);
+            t2 = model.DOScale(new Vector3(1f, 1f, 1f), t);
             s.Append(t2);
             s.SetLoops(-1);
 		}
@@ -122,12 +122,12 @@ public class TongLing : MonoBehaviour
 		}
 		this.fangZhuNickName = JHJsonUtils.optionString(jd, "nickName");
 		this.roomOwner.text = "房主：" + this.fangZhuNickName;
-		int num = JHJsonUtils.optionInt(jd, "jlCount");
-		if (num <= 0)
+		int jlCount = JHJsonUtils.optionInt(jd, "jlCount");
+		if (jlCount <= 0)
 		{
-			num = 0;
+			jlCount = 0;
 		}
-		this.leftCountTxt.text = "剩余奖励次数:" + num;
+		this.leftCountTxt.text = "剩余奖励次数:" + jlCount;
 		this.roomTitle.text = string.Concat(new object[]
 		{
 			"关卡：第",
@@ -230,10 +230,10 @@ public class TongLing : MonoBehaviour
 		}
 		else if (jd["state"].ToString() == "1")
 		{
-			JsonData jsonData = jd["data"];
-			for (int i = 0; i < jsonData.Count; i++)
+			JsonData data = jd["data"];
+			for (int i = 0; i < data.Count; i++)
 			{
-				this.createSelectRoomItem(jsonData[i], i > 0 && (i + 1) % 2 == 0);
+				this.createSelectRoomItem(data[i], i > 0 && (i + 1) % 2 == 0);
 			}
 		}
 	}
@@ -275,10 +275,10 @@ public class TongLing : MonoBehaviour
 				UnityEngine.Object.Destroy(this.seleltRoomParent.GetChild(i).gameObject);
 			}
 			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
-			JsonData jsonData = jd["data"];
-			for (int j = 0; j < jsonData.Count; j++)
+			JsonData data = jd["data"];
+			for (int j = 0; j < data.Count; j++)
 			{
-				this.createSelectRoomItem(jsonData[j], j > 0 && (j + 1) % 2 == 0);
+				this.createSelectRoomItem(data[j], j > 0 && (j + 1) % 2 == 0);
 			}
 		}
 		else if (jd["state"].ToString() != "1")
@@ -289,12 +289,12 @@ public class TongLing : MonoBehaviour
 		{
 			this.fangZhuNickName = JHJsonUtils.optionString(jd, "nickName");
 			this.roomOwner.text = "房主：" + this.fangZhuNickName;
-			int num = JHJsonUtils.optionInt(jd, "jlCount");
-			if (num <= 0)
+			int jlCount = JHJsonUtils.optionInt(jd, "jlCount");
+			if (jlCount <= 0)
 			{
-				num = 0;
+				jlCount = 0;
 			}
-			this.leftCountTxt.text = "剩余奖励次数:" + num;
+			this.leftCountTxt.text = "剩余奖励次数:" + jlCount;
 			TongLing.currentRoomId = this.tempFid;
 			this.roomTitle.text = string.Concat(new object[]
 			{
@@ -321,9 +321,9 @@ public class TongLing : MonoBehaviour
 	{
 		Button button = UnityEngine.Object.Instantiate<Button>(this.seletRoomTtem);
 		button.transform.SetParent(this.seleltRoomParent, false);
-		int num = int.Parse(data["nandu"].ToString()) - 1;
+		int nanduIndex = int.Parse(data["nandu"].ToString()) - 1;
 		button.transform.Find("name").GetComponent<Text>().text = data["tgName"].ToString();
-		button.transform.Find("nandu").GetComponent<Text>().text = this.nandus[num];
+		button.transform.Find("nandu").GetComponent<Text>().text = this.nandus[nanduIndex];
 		button.transform.Find("coutn").GetComponent<Text>().text = data["ct"].ToString() + "/5";
 		string id = data["id"].ToString();
 		button.onClick.AddListener(delegate
@@ -339,8 +339,8 @@ public class TongLing : MonoBehaviour
 		this.battleOrTR.SetActive(true);
 		this.tRBtn.SetActive(false);
 		Transform fatherTransform = this.selectRoomParent.GetChild(this.currentP - 1);
-		Image component = fatherTransform.Find("model").GetComponent<Image>();
-		if (AppGlobal.UM.nickName.text == this.fangZhuNickName && component.overrideSprite != AppGlobal.UM.defaultSkIcon)
+		Image model = fatherTransform.Find("model").GetComponent<Image>();
+		if (AppGlobal.UM.nickName.text == this.fangZhuNickName && model.overrideSprite != AppGlobal.UM.defaultSkIcon)
 		{
 			this.tRBtn.SetActive(true);
 		}
@@ -389,8 +389,8 @@ public class TongLing : MonoBehaviour
 			this.comSelectUI.noClick();
 			if (!(jd["state"].ToString() == "0"))
 			{
-				JsonData data = jd["monArrs"];
-				this.initMons(data);
+				JsonData monArrs = jd["monArrs"];
+				this.initMons(monArrs);
 			}
 		}
 	}
@@ -408,21 +408,21 @@ public class TongLing : MonoBehaviour
 		for (int j = 0; j < monArrs.Count; j++)
 		{
 			int index = int.Parse(monArrs[j]["pkPostion"].ToString());
-			Transform transform = this.selectRoomParent.GetChild(index - 1);
-			transform.transform.Find("title").gameObject.SetActive(false);
-			transform.transform.Find("des").gameObject.SetActive(true);
-			Image component = transform.Find("model").GetComponent<Image>();
-			component.overrideSprite = JhUtils.getMonseterModel(monArrs[j]["sourceMid"].ToString());
-			component.SetNativeSize();
-			int num = int.Parse(monArrs[j]["isReady"].ToString());
-			if (num != 0)
+			Transform slot = this.selectRoomParent.GetChild(index - 1);
+			slot.transform.Find("title").gameObject.SetActive(false);
+			slot.transform.Find("des").gameObject.SetActive(true);
+			Image model = slot.Find("model").GetComponent<Image>();
+			model.overrideSprite = JhUtils.getMonseterModel(monArrs[j]["sourceMid"].ToString());
+			model.SetNativeSize();
+			int isReady = int.Parse(monArrs[j]["isReady"].ToString());
+			if (isReady != 0)
 			{
-				transform.Find("ready").gameObject.SetActive(true);
+				slot.Find("ready").gameObject.SetActive(true);
 			}
-			string a = monArrs[j]["uid"].ToString();
-			if (a == AppGlobal.USER_ID)
+			string uid = monArrs[j]["uid"].ToString();
+			if (uid == AppGlobal.USER_ID)
 			{
-				if (num == 1)
+				if (isReady == 1)
 				{
 					this.readyText.text = "已准备";
 				}
@@ -431,16 +431,16 @@ public class TongLing : MonoBehaviour
 					this.readyText.text = "请准备";
 				}
 			}
-			component.rectTransform.sizeDelta = new Vector2(component.rectTransform.sizeDelta.x * 0.7f, component.rectTransform.sizeDelta.y * 0.7f);
+			model.rectTransform.sizeDelta = new Vector2(model.rectTransform.sizeDelta.x * 0.7f, model.rectTransform.sizeDelta.y * 0.7f);
 			if (monArrs[j]["isBY"].ToString() == "1")
 			{
-				JhDataInfo.setByColor(monArrs[j]["byColor"].ToString(), component);
+				JhDataInfo.setByColor(monArrs[j]["byColor"].ToString(), model);
 			}
 			else
 			{
-				component.material = null;
+				model.material = null;
 			}
-            transform.Find("name").GetComponent<Text>().text = "[" + monArrs[j]["lv"].ToString() + "]" + monArrs[j]["nickName"];
+            slot.Find("name").GetComponent<Text>().text = "[" + monArrs[j]["lv"].ToString() + "]" + monArrs[j]["nickName"];
 		}
 	}
 
@@ -494,12 +494,12 @@ public class TongLing : MonoBehaviour
 				{
 					this.fangZhuNickName = JHJsonUtils.optionString(jd, "nickName");
 					this.roomOwner.text = "房主：" + this.fangZhuNickName;
-					int num = JHJsonUtils.optionInt(jd, "jlCount");
-					if (num <= 0)
+					int jlCount = JHJsonUtils.optionInt(jd, "jlCount");
+					if (jlCount <= 0)
 					{
-						num = 0;
+						jlCount = 0;
 					}
-					this.leftCountTxt.text = "剩余奖励次数:" + num;
+					this.leftCountTxt.text = "剩余奖励次数:" + jlCount;
 					JsonData monArrs = jd["monArrs"];
 					this.initMons(monArrs);
 				}
@@ -507,8 +507,8 @@ public class TongLing : MonoBehaviour
 				{
 					this.fangZhuNickName = JHJsonUtils.optionString(jd, "nickName");
 					this.roomOwner.text = "房主：" + this.fangZhuNickName;
-					JsonData monArrs2 = jd["monArrs"];
-					this.initMons(monArrs2);
+					JsonData monArrs = jd["monArrs"];
+					this.initMons(monArrs);
 					base.StartCoroutine(this.gotoLoadPk(jd));
 				}
 			}
@@ -532,12 +532,12 @@ public class TongLing : MonoBehaviour
 		string nandu = this.nandus[int.Parse(jd["result"]["nandu"].ToString()) - 1];
 		this.PC.startPK(jd["result"], names, delegate
 		{
-			int num = JHJsonUtils.optionInt(jd, "pkCount");
-			if (num <= 0)
+			int pkCount = JHJsonUtils.optionInt(jd, "pkCount");
+			if (pkCount <= 0)
 			{
-				num = 0;
+				pkCount = 0;
 			}
-			this.leftCountTxt.text = "剩余奖励次数:" + num;
+			this.leftCountTxt.text = "剩余奖励次数:" + pkCount;
 			this.isRelod = true;
 			this.reLoad();
 			this.waitShowInfo(lv, nandu, sl, jd["result"][AppGlobal.USER_ID]["isJiangLi"].ToString());
@@ -549,15 +549,15 @@ public class TongLing : MonoBehaviour
 			AppGlobal.UM.mingWang = jd["result"][AppGlobal.USER_ID]["mingWang"].ToString();
 			AppGlobal.UM.PC.JL.jinbiTxt.text = "金币+" + jd["result"][AppGlobal.USER_ID]["jbJiangLi"];
 			AppGlobal.UM.jinBi.text = jd["result"][AppGlobal.USER_ID]["usJinBi"].ToString();
-			JsonData jsonData = jd["result"][AppGlobal.USER_ID]["wpData"];
-			if (jsonData == null)
+			JsonData wpData = jd["result"][AppGlobal.USER_ID]["wpData"];
+			if (wpData == null)
 			{
 				AppGlobal.UM.PC.JL.wpImg.transform.parent.gameObject.SetActive(false);
 			}
-			else if (jsonData != null)
+			else if (wpData != null)
 			{
-				JHDataTools.addUserWuPin(jsonData);
-				AppGlobal.UM.PC.JL.setWp(jsonData["wupinId"].ToString(), jsonData["name"].ToString(), jsonData["wpCount"].ToString());
+				JHDataTools.addUserWuPin(wpData);
+				AppGlobal.UM.PC.JL.setWp(wpData["wupinId"].ToString(), wpData["name"].ToString(), wpData["wpCount"].ToString());
 			}
 		}
 		else
@@ -653,12 +653,12 @@ public class TongLing : MonoBehaviour
 		}
 		else
 		{
-			JsonData jsonData = jd["wpData"];
+			JsonData wpData = jd["wpData"];
 			this.showBtn("你已领取终极宝箱,点击任意地方,离开房间!", new UnityAction(this.closeRoom));
 			this.baoxiang.transform.Find("border").gameObject.SetActive(true);
-			this.baoxiang.transform.Find("box").GetComponent<Image>().overrideSprite = JhUtils.getWuPiIcon(jsonData["wupinId"].ToString(), false);
-			this.UM.messageRect.showMessage("你打开终极宝箱获得:" + jsonData["name"].ToString());
-			JHDataTools.addUserWuPin(jsonData);
+			this.baoxiang.transform.Find("box").GetComponent<Image>().overrideSprite = JhUtils.getWuPiIcon(wpData["wupinId"].ToString(), false);
+			this.UM.messageRect.showMessage("你打开终极宝箱获得:" + wpData["name"].ToString());
+			JHDataTools.addUserWuPin(wpData);
 		}
 	}
 
@@ -723,8 +723,8 @@ public class TongLing : MonoBehaviour
 			}
 			else if (jd["state"].ToString() == "2")
 			{
-				JsonData monArrs2 = jd["monArrs"];
-				this.initMons(monArrs2);
+				JsonData monArrs = jd["monArrs"];
+				this.initMons(monArrs);
 			}
 		}
 	}
@@ -733,11 +733,11 @@ public class TongLing : MonoBehaviour
 	{
 		this.bgClose.gameObject.SetActive(true);
 		this.bgClose.transform.GetComponentInChildren<Text>().text = msg;
-		Button component = this.bgClose.GetComponent<Button>();
-		component.onClick.RemoveAllListeners();
+		Button bgCloseBtn = this.bgClose.GetComponent<Button>();
+		bgCloseBtn.onClick.RemoveAllListeners();
 		if (ev != null)
 		{
-			component.onClick.AddListener(ev);
+			bgCloseBtn.onClick.AddListener(ev);
 		}
 		base.CancelInvoke("reLoad");
 		this.isRelod = false;
@@ -747,8 +747,8 @@ public class TongLing : MonoBehaviour
 	{
 		this.bgClose.gameObject.SetActive(false);
 		this.bgClose.transform.GetComponentInChildren<Text>().text = string.Empty;
-		Button component = this.bgClose.GetComponent<Button>();
-		component.onClick.RemoveAllListeners();
+		Button bgCloseBtn = this.bgClose.GetComponent<Button>();
+		bgCloseBtn.onClick.RemoveAllListeners();
 	}
 
 	public void closeTongLing()
@@ -760,8 +760,8 @@ public class TongLing : MonoBehaviour
 	{
 		this.bgClose.gameObject.SetActive(true);
 		this.bgClose.transform.GetComponentInChildren<Text>().text = msg;
-		Button component = this.bgClose.GetComponent<Button>();
-		component.onClick.RemoveAllListeners();
+		Button bgCloseBtn = this.bgClose.GetComponent<Button>();
+		bgCloseBtn.onClick.RemoveAllListeners();
 	}
 
     public void openComZfUI()
