@@ -43,8 +43,8 @@ public class GongGao : MonoBehaviour
             Button gm = Object.Instantiate(gonggaoItem);
             gm.transform.SetParent(temParent, false);
             gm.transform.SetAsFirstSibling();
-            Text component = gm.transform.Find("Text").GetComponent<Text>();
-            component.text = jd[i]["title"].ToString();
+            Text itemTitle = gm.transform.Find("Text").GetComponent<Text>();
+            itemTitle.text = jd[i]["title"].ToString();
             string content = jd[i]["content"].ToString();
             content = content.Replace("\\n", "\n");
             if (i == jd.Count - 1)
@@ -113,18 +113,18 @@ public class GongGao : MonoBehaviour
         }
         else if (jd["state"].ToString() == "1")
         {
-            JsonData jsonData = jd["data"];
-            for (int i = 0; i < jsonData.Count; i++)
+            JsonData data = jd["data"];
+            for (int i = 0; i < data.Count; i++)
             {
-                JsonData jsonData2 = jsonData[i];
-                string text = JHJsonUtils.optionString(jsonData2, "title");
-                string text2 = JHJsonUtils.optionString(jsonData2, "content");
-                string url = JHJsonUtils.optionString(jsonData2, "url");
+                JsonData activity = data[i];
+                string title = JHJsonUtils.optionString(activity, "title");
+                string content = JHJsonUtils.optionString(activity, "content");
+                string url = JHJsonUtils.optionString(activity, "url");
                 Button gm = Object.Instantiate(gonggaoItem);
                 gm.transform.SetParent(temParent, false);
                 gm.transform.SetAsFirstSibling();
-                Text component = gm.transform.Find("Text").GetComponent<Text>();
-                component.text = text;
+                Text itemTitle = gm.transform.Find("Text").GetComponent<Text>();
+                itemTitle.text = title;
                 if (url != "-1")
                 {
                     gm.onClick.AddListener(delegate
@@ -142,30 +142,30 @@ public class GongGao : MonoBehaviour
                     {
                         InfoImage.transform.parent.gameObject.SetActive(false);
                         gonggaoTxt.transform.parent.gameObject.SetActive(true);
-                        gonggaoTxt.text = text2;
+                        gonggaoTxt.text = content;
                         ChangeTip(gm.transform);
                     });
                 }
-                if (i == jsonData.Count - 1)
+                if (i == data.Count - 1)
                 {
                     gm.onClick.Invoke();
                     ChangeTip(gm.transform);
                 }
             }
-            Button gm2 = Object.Instantiate(gonggaoItem);
-            gm2.transform.SetParent(temParent, false);
-            Text component2 = gm2.transform.Find("Text").GetComponent<Text>();
-            component2.text = "开服礼包";
-            gm2.onClick.AddListener(delegate
+            Button liBaoItem = Object.Instantiate(gonggaoItem);
+            liBaoItem.transform.SetParent(temParent, false);
+            Text liBaoTitle = liBaoItem.transform.Find("Text").GetComponent<Text>();
+            liBaoTitle.text = "开服礼包";
+            liBaoItem.onClick.AddListener(delegate
             {
                 isLogin = false;
                 OpenLiBao();
             });
-            Button gm3 = Object.Instantiate(gonggaoItem);
-            gm3.transform.SetParent(temParent, false);
-            Text component3 = gm3.transform.Find("Text").GetComponent<Text>();
-            component3.text = "福利活动";
-            gm3.onClick.AddListener(delegate
+            Button fuLiItem = Object.Instantiate(gonggaoItem);
+            fuLiItem.transform.SetParent(temParent, false);
+            Text fuLiTitle = fuLiItem.transform.Find("Text").GetComponent<Text>();
+            fuLiTitle.text = "福利活动";
+            fuLiItem.onClick.AddListener(delegate
             {
                 isLogin = false;
                 GameObject.Find("Window/ScenceWinowMain/LeftPanel/fuLi").GetComponent<ShowFuli>().showFuliPanel(0);
