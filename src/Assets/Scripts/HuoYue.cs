@@ -247,7 +247,7 @@ public class HuoYue : MonoBehaviour
                 JsonData dataArr = jd["data"];
                 JsonData lqArrs = jd["lqArrs"];
                 int totalHuoYue = 0;
-                List<Transform> list = new List<Transform>();
+                List<Transform> lingquList = new List<Transform>();
                 for(int i = dataArr.Count - 1; i >= 0; i --)
                 {
                     Transform go = Instantiate(item).transform;
@@ -278,7 +278,7 @@ public class HuoYue : MonoBehaviour
                         }
                         if (lingqu) //领取
                         {
-                            list.Add(go);
+                            lingquList.Add(go);
                             go.Find("bt").GetChild(0).GetComponent<Text>().text = "<color=#B1B1B1FF>已领取</color>";
                             go.Find("bt").GetChild(1).gameObject.SetActive(false);
                         }
@@ -293,9 +293,9 @@ public class HuoYue : MonoBehaviour
                         }
                     }
                 }
-                for(int i = 0; i < list.Count; i ++)
+                for(int i = 0; i < lingquList.Count; i ++)
                 {
-                    list[i].SetAsLastSibling();
+                    lingquList[i].SetAsLastSibling();
                 }
 
                 sl.value = totalHuoYue;
@@ -518,11 +518,11 @@ public class HuoYue : MonoBehaviour
             foreach (object wpid in idc.Keys)
             {
                 string id = wpid.ToString();
-                string num1 = idc[wpid].ToString();
+                string wpCount = idc[wpid].ToString();
                 Button item = Instantiate(wpItem);
                 item.transform.SetParent(rewardParent, false);
                 item.GetComponent<Image>().overrideSprite = JhUtils.getWuPiIcon(id, false);
-                item.transform.Find("Num").GetComponent<Text>().text = num1;
+                item.transform.Find("Num").GetComponent<Text>().text = wpCount;
                 item.onClick.AddListener(() => AppGlobal.UM.zhuangBeiDes.openZbInfo(id));
             }
             getRewardBt.onClick.RemoveAllListeners();
@@ -574,13 +574,13 @@ public class HuoYue : MonoBehaviour
         {
             AppGlobal.UM.wuPinJLDig.showWuPin(jd["wps"]);
 
-            int num = int.Parse(jd["usLv"].ToString());
-            usLvNum = num;
-            for (int i = 0; i < num; i++)
+            int usLv = int.Parse(jd["usLv"].ToString());
+            usLvNum = usLv;
+            for (int i = 0; i < usLv; i++)
             {
                 baoXiangs[i].GetComponent<Image>().overrideSprite = opendedImgs[i];
             }
-            refreshEffect(num, maxBoxNum);
+            refreshEffect(usLv, maxBoxNum);
         }
         else
         {
