@@ -12,8 +12,8 @@ public static class Config
 
     public static Vector3 getPosByIndex(int index, int row, int col)
     {
-        int num = index / col;
-        int num2 = index % col;
-        return new Vector3((float)num2 * width, -(float)num * height, 0f);
+        int rowIndex = index / col;
+        int colIndex = index % col;
+        return new Vector3(colIndex * width, -rowIndex * height, 0f);
     }
 }
