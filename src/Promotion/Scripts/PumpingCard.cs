@@ -40,8 +40,8 @@ public class PumpingCard : MonoBehaviour
         OriginalPosition = new Vector3[cards.Length];
         for (int i = 0; i < cards.Length; i++)
         {
-            int num = i;
-            cards[i].Find("back").GetComponent<Button>().onClick.AddListener(() => { ClickCard(num); });
+            int cardIndex = i;
+            cards[i].Find("back").GetComponent<Button>().onClick.AddListener(() => { ClickCard(cardIndex); });
         }
         for (int i = 0; i < rewardId.Length; i++)
         {
@@ -143,16 +143,16 @@ public class PumpingCard : MonoBehaviour
     void randomCard(int clickNum)
     {
         string[] Ids = new string[rewardIdList.Count];
-        int num = 0;
+        int idIndex = 0;
         while (rewardIdList.Count > 0)
         {
             int i = Random.Range(0, rewardIdList.Count);
-            Ids[num] = rewardIdList[i];
-            if (Ids[num] == "54")
+            Ids[idIndex] = rewardIdList[i];
+            if (Ids[idIndex] == "54")
             {
-                originalS_Num = num;
+                originalS_Num = idIndex;
             }
-            num++;
+            idIndex++;
             rewardIdList.RemoveAt(i);
         }
         int lastNum = 0;
@@ -196,13 +196,13 @@ public class PumpingCard : MonoBehaviour
     {
         for (int i = 0; i < cards.Length; i++)
         {
-            int num = i;
+            int cardIndex = i;
             if (i == cards.Length - 1)
             {
                 cards[i].DOLocalMoveX(150, 0.2f, false).OnComplete(() =>
                 {
-                    cards[num].SetAsFirstSibling();
-                    cards[num].DOLocalMoveX(0, 0.2f, false);
+                    cards[cardIndex].SetAsFirstSibling();
+                    cards[cardIndex].DOLocalMoveX(0, 0.2f, false);
                 });
 
             }
@@ -210,7 +210,7 @@ public class PumpingCard : MonoBehaviour
             {
                 cards[i].DOLocalMoveX(-150, 0.2f, false).OnComplete(() =>
                 {
-                    cards[num].DOLocalMoveX(0, 0.2f, false);
+                    cards[cardIndex].DOLocalMoveX(0, 0.2f, false);
                 });
             }
 
