@@ -18,9 +18,9 @@ public class KofFifger : MonoBehaviour
 		pingBiBtnText = pingBiBtn.transform.Find("Text").GetComponent<Text>();
 		for (int i = 0; i < RoomContent.childCount; i++)
 		{
-			RectTransform component = RoomContent.GetChild(i).Find("model").GetComponent<RectTransform>();
+			RectTransform model = RoomContent.GetChild(i).Find("model").GetComponent<RectTransform>();
 			float duration = UnityEngine.Random.Range(0.6f, 1.2f);
-			component.DOScaleY(0.98f, duration).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
+			model.DOScaleY(0.98f, duration).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo);
 		}
 		parent = showUI.transform.parent;
 	}
@@ -62,16 +62,16 @@ public class KofFifger : MonoBehaviour
 		{
 			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
 		}
-		JsonData jsonData = jd["playerMonids"];
-		if (jsonData.Count > 0)
+		JsonData playerMonids = jd["playerMonids"];
+		if (playerMonids.Count > 0)
 		{
-			for (int i = 0; i < jsonData.Count; i++)
+			for (int i = 0; i < playerMonids.Count; i++)
 			{
-				string text = jsonData[i].ToString();
-				if (!text.Equals("0"))
+				string playerMonid = playerMonids[i].ToString();
+				if (!playerMonid.Equals("0"))
 				{
-					int key = i + 1;
-					this.kofFighers[key] = text;
+					int pos = i + 1;
+					this.kofFighers[pos] = playerMonid;
 				}
 			}
 		}
@@ -134,10 +134,10 @@ public class KofFifger : MonoBehaviour
 			return;
 		}
 		Monsters monsters = UserInfoJH.userMonsters[this.currentUserMid];
-		int num = (monsters.level + 1) / 2;
-		if (num > int.Parse(AppGlobal.UM.level.text))
+		int needLevel = (monsters.level + 1) / 2;
+		if (needLevel > int.Parse(AppGlobal.UM.level.text))
 		{
-			AppGlobal.UM.messageRect.showMessage("生物等级太高，你食物链无法驾驭，请先去提升自己，需要食物链等级：" + num);
+			AppGlobal.UM.messageRect.showMessage("生物等级太高，你食物链无法驾驭，请先去提升自己，需要食物链等级：" + needLevel);
 			return;
 		}
 		AppGlobal.UM.loding.showLoding();
@@ -184,27 +184,27 @@ public class KofFifger : MonoBehaviour
 		{
 			if (kofFighers.ContainsKey(j))
 			{
-				string text = string.Empty;
-				kofFighers.TryGetValue(j, out text);
-				if (UserInfoJH.userMonsters.ContainsKey(text))
+				string userMid = string.Empty;
+				kofFighers.TryGetValue(j, out userMid);
+				if (UserInfoJH.userMonsters.ContainsKey(userMid))
 				{
-					Monsters monsters = UserInfoJH.userMonsters[text];
+					Monsters monsters = UserInfoJH.userMonsters[userMid];
 					Transform child = RoomContent.GetChild(j - 1);
 					child.transform.Find("title").gameObject.SetActive(false);
-					Image component = child.Find("model").GetComponent<Image>();
-					component.overrideSprite = JhUtils.getMonseterModel(monsters.mid);
-					component.SetNativeSize();
-					component.rectTransform.sizeDelta = new Vector2(component.rectTransform.sizeDelta.x, component.rectTransform.sizeDelta.y);
-					RectTransform component2 = child.Find("Shadow").GetComponent<RectTransform>();
-					component2.gameObject.SetActive(true);
-					component2.sizeDelta = new Vector2(component.rectTransform.sizeDelta.x * 0.7f, 35f);
+					Image model = child.Find("model").GetComponent<Image>();
+					model.overrideSprite = JhUtils.getMonseterModel(monsters.mid);
+					model.SetNativeSize();
+					model.rectTransform.sizeDelta = new Vector2(model.rectTransform.sizeDelta.x, model.rectTransform.sizeDelta.y);
+					RectTransform shadow = child.Find("Shadow").GetComponent<RectTransform>();
+					shadow.gameObject.SetActive(true);
+					shadow.sizeDelta = new Vector2(model.rectTransform.sizeDelta.x * 0.7f, 35f);
 					if (monsters.isBY == "1")
 					{
-						JhDataInfo.setByColor(monsters.byColor, component);
+						JhDataInfo.setByColor(monsters.byColor, model);
 					}
 					else
 					{
-						component.material = null;
+						model.material = null;
 					}
 					child.transform.Find("name").GetComponent<Text>().text = string.Concat(new object[]
 					{
@@ -268,16 +268,16 @@ public class KofFifger : MonoBehaviour
 
 	private void updateShowUI(JsonData jd)
 	{
-		JsonData jsonData = jd["playerMonids"];
-		if (jsonData.Count > 0)
+		JsonData playerMonids = jd["playerMonids"];
+		if (playerMonids.Count > 0)
 		{
-			for (int i = 0; i < jsonData.Count; i++)
+			for (int i = 0; i < playerMonids.Count; i++)
 			{
-				string text = jsonData[i].ToString();
-				int key = i + 1;
-				if (text != "0")
+				string playerMonid = playerMonids[i].ToString();
+				int pos = i + 1;
+				if (playerMonid != "0")
 				{
-					this.kofFighers[key] = text;
+					this.kofFighers[pos] = playerMonid;
 				}
 			}
 		}
@@ -298,18 +298,18 @@ public class KofFifger : MonoBehaviour
 	private void updateRightData(JsonData jd)
 	{
 		this.fightImgDatas.Clear();
-		JsonData jsonData = jd["imgs"];
-		JsonData jsonData2 = jd["monIds"];
-		for (int i = 0; i < jsonData2.Count; i++)
+		JsonData imgs = jd["imgs"];
+		JsonData monIds = jd["monIds"];
+		for (int i = 0; i < monIds.Count; i++)
 		{
-			string y = jsonData2[i].ToString();
-			for (int j = 0; j < jsonData.Count; j++)
+			string monId = monIds[i].ToString();
+			for (int j = 0; j < imgs.Count; j++)
 			{
-				string x = jsonData[j]["id"].ToString();
-				string text = jsonData[j]["mid"].ToString();
-				if (y.Equals(x) && y != "0")
+				string id = imgs[j]["id"].ToString();
+				string mid = imgs[j]["mid"].ToString();
+				if (monId.Equals(id) && monId != "0")
 				{
-					this.fightImgDatas[i + 1] = text;
+					this.fightImgDatas[i + 1] = mid;
 					break;
 				}
 			}
@@ -335,13 +335,13 @@ public class KofFifger : MonoBehaviour
 			ShowMonList();
 		}
 		updateRightData(jd);
-		int num = JHJsonUtils.optionInt(jd["result"], "pos1");
-		int num2 = JHJsonUtils.optionInt(jd["result"], "pos2");
-		leftCurrent.localPosition = new Vector3((float)(205 - 147 * num), 0f, 0f);
-		rightCurrent.localPosition = new Vector3((float)(-205 + 147 * num2), 0f, 0f);
+		int pos1 = JHJsonUtils.optionInt(jd["result"], "pos1");
+		int pos2 = JHJsonUtils.optionInt(jd["result"], "pos2");
+		leftCurrent.localPosition = new Vector3((float)(205 - 147 * pos1), 0f, 0f);
+		rightCurrent.localPosition = new Vector3((float)(-205 + 147 * pos2), 0f, 0f);
 		for (int i = 0; i < 2; i++)
 		{
-			if (i < num)
+			if (i < pos1)
 			{
 				leftImgs[i].color = new Color(0.5f, 0.5f, 0.5f, 1f);
 				leftImgs[i].transform.Find("death").gameObject.SetActive(true);
@@ -354,7 +354,7 @@ public class KofFifger : MonoBehaviour
 		}
 		for (int j = 0; j < 2; j++)
 		{
-			if (j < num2)
+			if (j < pos2)
 			{
 				rightImgs[j].color = new Color(0.5f, 0.5f, 0.5f, 1f);
 				rightImgs[j].transform.Find("death").gameObject.SetActive(true);
@@ -467,10 +467,10 @@ public class KofFifger : MonoBehaviour
 		if (jd["state"].ToString() == "5")
 		{
 			AppGlobal.UM.messageRect.showMessage(jd["msg"].ToString());
-			JsonData jsonData = jd["result"]["wpData"];
-			if (jsonData != null)
+			JsonData wpData = jd["result"]["wpData"];
+			if (wpData != null)
 			{
-				AppGlobal.UM.wuPinJLDig.showWuPin(jsonData);
+				AppGlobal.UM.wuPinJLDig.showWuPin(wpData);
 			}
 			closeShowUI();
 			remainingNumber.text = "剩余挑战次数:" + (5 - (JHJsonUtils.optionInt(jd, "failCount") + JHJsonUtils.optionInt(jd, "jlCount")));
@@ -531,15 +531,15 @@ public class KofFifger : MonoBehaviour
 			AppGlobal.UM.PC.JL.gameObject.SetActive(true);
 			AppGlobal.UM.PC.JL.expTxt.text = "魔票+" + jd["result"]["jf"].ToString();
 			AppGlobal.UM.PC.JL.jinbiTxt.text = "金币+" + 0;
-			JsonData jsonData = jd["result"]["wpData"];
-			if (jsonData == null)
+			JsonData wpData = jd["result"]["wpData"];
+			if (wpData == null)
 			{
 				AppGlobal.UM.PC.JL.wpImg.transform.parent.gameObject.SetActive(false);
 			}
-			else if (jsonData != null)
+			else if (wpData != null)
 			{
-				JHDataTools.addUserWuPin(jsonData);
-				AppGlobal.UM.PC.JL.setWp(jsonData["wupinId"].ToString(), jsonData["name"].ToString(), jsonData["wpCount"].ToString());
+				JHDataTools.addUserWuPin(wpData);
+				AppGlobal.UM.PC.JL.setWp(wpData["wupinId"].ToString(), wpData["name"].ToString(), wpData["wpCount"].ToString());
 			}
 			closePinBi();
 		}
@@ -552,9 +552,9 @@ public class KofFifger : MonoBehaviour
 	public void openShop()
 	{
 		JiFenShop jiFenShop = Resources.Load<JiFenShop>("dialog/jiFenShop");
-		JiFenShop jiFenShop2 = UnityEngine.Object.Instantiate<JiFenShop>(jiFenShop);
-		jiFenShop2.transform.SetParent(GameObject.Find("Window/dialog").transform, false);
-		jiFenShop2.initShop();
+		JiFenShop jiFenShopUI = UnityEngine.Object.Instantiate<JiFenShop>(jiFenShop);
+		jiFenShopUI.transform.SetParent(GameObject.Find("Window/dialog").transform, false);
+		jiFenShopUI.initShop();
 	}
 
 	public GameObject pingBiBtn;
