@@ -101,11 +101,11 @@ public class PropItem : MonoBehaviour
         }
         try
         {
-            int num = int.Parse(this.wpid);
-            int num2 = int.Parse(this.count);
-            if (!(num > 0) || !(num2 > 0))
+            int wpidNum = int.Parse(this.wpid);
+            int countNum = int.Parse(this.count);
+            if (!(wpidNum > 0) || !(countNum > 0))
             {
-                Debug.Log("道具id" + num + "  道具数量" + num2);
+                Debug.Log("道具id" + wpidNum + "  道具数量" + countNum);
                 return false;
             }
         }
@@ -130,8 +130,8 @@ public class PropItem : MonoBehaviour
             Explore.Instance.EMR.showMessage("一个不存在的ID" + this.wpid);
             return;
         }
-        string text = this.wpid;
-        switch (text)
+        string propId = this.wpid;
+        switch (propId)
         {
             case "1":
             case "2":
@@ -153,19 +153,19 @@ public class PropItem : MonoBehaviour
                     if (this.addCount(user_count * -1))
                     {
                         Explore.Instance.mapInfo.ShowEffect(propInfo.eff, playerMzgMove.instance.transform);
-                        int num = int.Parse(propInfo.getHp());
-                        int num2 = int.Parse(propInfo.getMp());
-                        Debug.Log("加血" + num + "加蓝" + num2);
-                        if (num > 0)
+                        int hp = int.Parse(propInfo.getHp());
+                        int mp = int.Parse(propInfo.getMp());
+                        Debug.Log("加血" + hp + "加蓝" + mp);
+                        if (hp > 0)
                         {
                             AppGlobal.UM.playAudio(Explore.Instance.hpAudio);
                         }
-                        if (num2 > 0)
+                        if (mp > 0)
                         {
                             AppGlobal.UM.playAudio(Explore.Instance.mpAudio);
                         }
-                        Explore.Instance.addHp(num);
-                        Explore.Instance.addMp(num2);
+                        Explore.Instance.addHp(hp);
+                        Explore.Instance.addMp(mp);
                         AppGlobal.UM.playAudio(Explore.Instance.hpAudio);
                     }
                 };
@@ -238,12 +238,12 @@ public class PropItem : MonoBehaviour
 
     public void getChangeTileCall(int dir)
     {
-        int num = this.UsePropDir(dir);
+        int tileIndex = this.UsePropDir(dir);
         PropInfo propInfo = Explore.Instance.getPropInfo(this.wpid);
-        if (Explore.Instance.mapInfo.isCanChange(num))
+        if (Explore.Instance.mapInfo.isCanChange(tileIndex))
         {
             this.addCount(-1);
-            Explore.Instance.mapInfo.changeIndex(num);
+            Explore.Instance.mapInfo.changeIndex(tileIndex);
             return;
         }
         Explore.Instance.EMR.showMessage(propInfo.exception);
@@ -366,15 +366,15 @@ public class PropItem : MonoBehaviour
 
     private bool addCount(int num)
     {
-        int num2 = int.Parse(this.count);
-        num2 += num;
-        if (num2 < 0)
+        int newCount = int.Parse(this.count);
+        newCount += num;
+        if (newCount < 0)
         {
             return false;
         }
-        this.count = num2.ToString();
+        this.count = newCount.ToString();
         this.updateUI();
-        if (num2 == 0)
+        if (newCount == 0)
         {
             Explore.Instance.PropCtrl.updateOrder();
         }
