@@ -42,23 +42,23 @@ public class MaoXianGongLv : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(parentContent.GetChild(i).gameObject);
 		}
-		JsonData jsonData = jd["d1"];
-		for (int j = 0; j < jsonData.Count; j++)
+		JsonData d1 = jd["d1"];
+		for (int j = 0; j < d1.Count; j++)
 		{
-			if (!dic.Contains(jsonData[j]["id"].ToString()))
+			if (!dic.Contains(d1[j]["id"].ToString()))
 			{
-				dic.Add(jsonData[j]["id"].ToString());
+				dic.Add(d1[j]["id"].ToString());
 				Button button = UnityEngine.Object.Instantiate<Button>(maoXianItem);
-				button.transform.Find("Text").GetComponent<Text>().text = jsonData[j]["nickName"].ToString();
+				button.transform.Find("Text").GetComponent<Text>().text = d1[j]["nickName"].ToString();
 				int childCount = button.transform.Find("good/san").childCount;
-				Image[] array = new Image[childCount];
+				Image[] goodImgs = new Image[childCount];
 				for (int k = 0; k < childCount; k++)
 				{
-					array[k] = button.transform.Find("good/san").GetChild(k).GetComponent<Image>();
+					goodImgs[k] = button.transform.Find("good/san").GetChild(k).GetComponent<Image>();
 				}
-				JhDataInfo.ShowChongZhi(int.Parse(jsonData[j]["good"].ToString()), array);
+				JhDataInfo.ShowChongZhi(int.Parse(d1[j]["good"].ToString()), goodImgs);
 				button.transform.SetParent(parentContent, false);
-				string tId = jsonData[j]["id"].ToString();
+				string tId = d1[j]["id"].ToString();
 				if (j == 0)
 				{
 					itemClick(tId);
@@ -69,24 +69,24 @@ public class MaoXianGongLv : MonoBehaviour
 				});
 			}
 		}
-		JsonData jsonData2 = jd["d2"];
-		for (int l = 0; l < jsonData2.Count; l++)
+		JsonData d2 = jd["d2"];
+		for (int l = 0; l < d2.Count; l++)
 		{
-			if (!dic.Contains(jsonData2[l]["id"].ToString()))
+			if (!dic.Contains(d2[l]["id"].ToString()))
 			{
-				dic.Add(jsonData2[l]["id"].ToString());
-				Button button2 = UnityEngine.Object.Instantiate<Button>(maoXianItem);
-				button2.transform.Find("Text").GetComponent<Text>().text = jsonData2[l]["nickName"].ToString();
-				int childCount2 = button2.transform.Find("good/san").childCount;
-				Image[] array2 = new Image[childCount2];
-				for (int m = 0; m < childCount2; m++)
+				dic.Add(d2[l]["id"].ToString());
+				Button button = UnityEngine.Object.Instantiate<Button>(maoXianItem);
+				button.transform.Find("Text").GetComponent<Text>().text = d2[l]["nickName"].ToString();
+				int childCount = button.transform.Find("good/san").childCount;
+				Image[] goodImgs = new Image[childCount];
+				for (int m = 0; m < childCount; m++)
 				{
-					array2[m] = button2.transform.Find("good/san").GetChild(m).GetComponent<Image>();
+					goodImgs[m] = button.transform.Find("good/san").GetChild(m).GetComponent<Image>();
 				}
-				JhDataInfo.ShowChongZhi(int.Parse(jsonData2[l]["good"].ToString()), array2);
-				button2.transform.SetParent(parentContent, false);
-				string tId = jsonData2[l]["id"].ToString();
-				button2.onClick.AddListener(delegate()
+				JhDataInfo.ShowChongZhi(int.Parse(d2[l]["good"].ToString()), goodImgs);
+				button.transform.SetParent(parentContent, false);
+				string tId = d2[l]["id"].ToString();
+				button.onClick.AddListener(delegate()
 				{
 					itemClick(tId);
 				});
