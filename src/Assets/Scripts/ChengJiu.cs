@@ -147,37 +147,6 @@ public class ChengJiu : MonoBehaviour
 		}
 	}
 	
-	private void ShowChongZhi(int ChongZhi,Image[] images)
-	{
-		foreach(Image im in images)
-		{
-			im.gameObject.SetActive(false);
-		}
-		if (ChongZhi >= 100) {
-			images[0].gameObject.SetActive(true);
-			images[1].gameObject.SetActive(true);
-			images[2].gameObject.SetActive(true);
-			string sh=ChongZhi.ToString().Substring(0,1);
-			string sh1=ChongZhi.ToString().Substring(1,1);
-			string sh2=ChongZhi.ToString().Substring(2,1);
-			images[0].sprite=Resources.Load<Sprite>("VIPNumber/"+sh);
-			images[1].sprite=Resources.Load<Sprite>("VIPNumber/"+sh1);
-			images[2].sprite=Resources.Load<Sprite>("VIPNumber/"+sh2);
-		} else if (ChongZhi >= 10) {
-			images[3].gameObject.SetActive(true);
-			images[4].gameObject.SetActive(true);
-			string sh=ChongZhi.ToString().Substring(0,1);
-			string sh1=ChongZhi.ToString().Substring(1,1);
-			images[3].sprite=Resources.Load<Sprite>("VIPNumber/"+sh);
-			images[4].sprite=Resources.Load<Sprite>("VIPNumber/"+sh1);
-		} else {
-			images[1].gameObject.SetActive(true);
-		
-			string sh=ChongZhi.ToString().Substring(0,1);
-			images[1].sprite=Resources.Load<Sprite>("VIPNumber/"+sh);
-		}
-	}
-
 	public void TextChangeImageCJ (int cj,Image im1,Image im2,Image im3)
 	{
 		if (cj >= 10) {
