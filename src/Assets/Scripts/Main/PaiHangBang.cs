@@ -56,7 +56,6 @@ public class PaiHangBang : MonoBehaviour
 
 
         }
-        scondLeftBts = scondBtParent.GetComponentsInChildren<Button>();
         InitLeftBt();
         LeftBtnBG(0);
     }
