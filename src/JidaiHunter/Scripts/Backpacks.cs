@@ -464,10 +464,6 @@ public class Backpacks : MonoBehaviour
             StartCoroutine(initBackPacks());
         }
 
-        if (state <= 0)
-        {
-            selectedUsMid = "-1";
-        }
         if (state > 0)
         {
             int rCount=JHJsonUtils.optionInt(jd, "rCount");
@@ -538,6 +534,10 @@ public class Backpacks : MonoBehaviour
                 JHDataTools.addUsMonster(newMons);
                 return;
             }
+        }
+        else
+        {
+            selectedUsMid = "-1";
         }
         
     }
