@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -38,6 +39,8 @@ namespace Game.Tests
             Game.Type("type Window/login/register/uname newone", "click Window/login/register Register.submit", "wait 0.5");
             Assert.Contains("注册成功，请登录", Game.Shown("Window/messageRect"));
             Assert.Equal("newone", PlayerPrefs.GetString("uName"));
+            Assert.NotEqual("123456", PlayerPrefs.GetString("pwd"));
+            Assert.Equal("123456", GameObject.Find("Window/login/loginUi/pwd").GetComponent<InputField>().text);
         }
 
         [Fact]
@@ -54,6 +57,7 @@ namespace Game.Tests
             Assert.Equal("5000", AppGlobal.UM.jinBi.text);
             Assert.Equal("100", AppGlobal.UM.zuanShi.text);
             Assert.Equal("10001", AppGlobal.USER_ID);
+            Assert.NotEqual("123456", PlayerPrefs.GetString("pwd"));
             Assert.Equal(2, UserInfoJH.userMonsters.Count);
             Assert.True(GameObject.Find("Window/ScenceWinowMain").activeInHierarchy);
         }

@@ -43,7 +43,8 @@ public class Login : MonoBehaviour
         if (PlayerPrefs.HasKey("pwd"))
         {
             uname.text = PlayerPrefs.GetString("uName");
-            pwd.text = PlayerPrefs.GetString("pwd");
+            try { pwd.text = JHCodeUtil.Decrypt(PlayerPrefs.GetString("pwd"), AppGlobal.RegAndLoginKey); }
+            catch (Exception) { pwd.text = string.Empty; }//旧版本存的明文
         }
     }
 
@@ -58,7 +59,7 @@ public class Login : MonoBehaviour
         else
         {
             PlayerPrefs.SetString("uName", uname.text);
-            PlayerPrefs.SetString("pwd", pwd.text);
+            PlayerPrefs.SetString("pwd", JHCodeUtil.Encrypt(pwd.text, AppGlobal.RegAndLoginKey));
             AppGlobal.COOKIE = string.Empty;
             AppGlobal.MMKey = string.Empty;
             AppGlobal.TokenKey = string.Empty;

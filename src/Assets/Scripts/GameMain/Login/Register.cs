@@ -90,7 +90,7 @@ public class Register : MonoBehaviour
         {
             
             PlayerPrefs.SetString("uName", uname.text);
-            PlayerPrefs.SetString("pwd", pwd1.text);
+            PlayerPrefs.SetString("pwd", JHCodeUtil.Encrypt(pwd1.text, AppGlobal.RegAndLoginKey));
             lg.OnEnable();
             LI.playLodingAudio(false);
             AppGlobal.UM.setActiveForAnim(RegGm, false);
