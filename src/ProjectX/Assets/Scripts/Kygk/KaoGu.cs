@@ -179,6 +179,7 @@ public class KaoGu : MonoBehaviour
         UM.pingBi.SetActive(true);
         HttpUtil hu = new HttpUtil();
         WWWForm wf = new WWWForm();
+        wf.AddField("index", JHCodeUtil.Encrypt(index.ToString(), AppGlobal.MMKey));
         hu.resultHandler += openDaoMuResult_resultHandler;
         hu.post(AppGlobal.SERVER_IP + ServerAction.DaoMuing, wf, false);
     }
